@@ -1,0 +1,361 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Net.NetworkInformation;
+using System.Windows.Forms;
+using Fennemex.Common;
+using Workstation.Base.ecg_algorithm;
+
+namespace Workstation.Base.comm
+{
+    // 链接心电图机
+    public partial class ImacClient : RemoteDataComm
+    {
+        TcpClient _tcpClient;
+        int _frameCount;
+        readonly int _CallbackFrames;
+        EcgDataElement _ecgDataInfo;
+
+        /// <summary>
+        /// The client counts as disconnected when there is no client or socket, the socket is not
+        /// connected, or the stream was never marked ready.
+        /// </summary>
+        public override bool IsDisconnected => _tcpClient == null?true:_tcpClient.Client == null?true:_tcpClient.Connected == false?true:!IsReadyComm;
+        bool _newTransferStarted;
+        bool _cacheIsDiscarded;
+        static object _lockObj;
+        static ImacClient()
+        {
+            _lockObj = new object();
+        }
+
+        public ImacClient()
+        {
+            // The number of frames gathered before one batch goes to outputData.
+            _CallbackFrames = 40;
+            _ecgDataInfo = new EcgDataElement { RawData = new List<int>() };
+            // One detached flag per lead, in the same order as lead indexes 0..17.
+            _ecgDataInfo.LeadStatus = new bool[18];
+            _ecgDataInfo.LeadData = new Dictionary<int, List<PointD>>();
+        }
+
+        /// <summary>
+        /// Returns -1 for an empty address, an exception or an unreadable stream, 0 if the connect
+        /// did not take, and 1 once reading has started.
+        /// </summary>
+        public int Connect(string ip)
+        {
+            int b8;
+            // The shared app instance is disposed before this one is reset, so two instances never
+            // read at once.
+            if (FennemexApp.FennemexIMAC != null)
+            {
+                FennemexApp.FennemexIMAC.Dispose();
+            }
+            Init();
+            b8 = -1;
+            if (string.IsNullOrEmpty(ip))
+            {
+                return b8;
+            }
+            try
+            {
+                _tcpClient = new TcpClient();
+                // Port 0x270e is 9998.
+                _tcpClient.Connect(ip, 0x270e);
+                if (!_tcpClient.Connected)
+                {
+                    return 0;
+                }
+                Console.WriteLine("Connected " + DateTime.Now.ToString("HH:mm:ss:fff") + ", remote: " + _tcpClient.Client.RemoteEndPoint.ToString());
+                // The read buffer below is sized from this value, 8192 bytes.
+                _tcpClient.ReceiveBufferSize = 0x2000;
+                NetworkStream stream = (NetworkStream)_tcpClient.GetStream();
+                if (stream.CanRead)
+                {
+                    IsReadyComm = true;
+                    byte[] messages = new byte[_tcpClient.ReceiveBufferSize];
+                    Array.Clear(messages, 0, messages.Length);
+                    // The buffer is passed as state so the callback can reach the bytes it
+                    // received.
+                    stream.BeginRead(messages, 0, _tcpClient.ReceiveBufferSize, new AsyncCallback(onReceiveData), messages);
+                    b8 = 1;
+                    FennemexApp.LastImacHost = ((IPEndPoint)_tcpClient.Client.RemoteEndPoint).ToString();
+                }
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine(exception.ToString() + "\r\n" + exception.StackTrace);
+            }
+            return b8;
+        }
+
+        public void Init()
+        {
+            _frameCount = 0;
+            _ecgDataInfo.Reset();
+            Reset(false);
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            // Output control is called before the socket is closed.
+            DataOutputControl(1);
+            _newTransferStarted = false;
+            _cacheIsDiscarded = false;
+            IsReadyComm = false;
+            if (_tcpClient != null)
+            {
+                _tcpClient.Close();
+            }
+        }
+
+        void analyzeData(byte[] data, int len, bool isRealData = true)
+        {
+            // Bytes held back from the previous call are put in front of the new data, so a frame
+            // split across reads is joined before any search.
+            byte[] buffer;
+            if (_holdData != null)
+            {
+                buffer = new byte[_holdData.Length + len];
+                Buffer.BlockCopy(_holdData, 0, buffer, 0, _holdData.Length);
+                Buffer.BlockCopy(data, 0, buffer, _holdData.Length, len);
+                _holdData = null;
+            }
+            else
+            {
+                buffer = new byte[len];
+                if (isRealData)
+                {
+                    Buffer.BlockCopy(data, 0, buffer, 0, len);
+                }
+                else if (len >= 0x20)
+                {
+                    for (int i = 0; i < (len - 2); i += 0x20)
+                    {
+                        buffer[i] = 170;
+                        buffer[i + 1] = 0xbb;
+                    }
+                }
+            }
+            // Under 32 bytes cannot hold a full frame, so everything is held until the next call.
+            if (buffer.Length < 0x20)
+            {
+                _holdData = buffer;
+                return;
+            }
+            int num = 0;
+            for (int num3 = 0; num3 < buffer.Length; num3++)
+            {
+                if (!IsReadyComm)
+                {
+                    Console.WriteLine(string.Format("数据长度为：{1}，时间：{0}", DateTime.Now.ToString("HH:mm:ss:fff"), buffer.Length));
+                    break;
+                }
+                // Stops once fewer bytes remain than the rest of the current 32-byte frame needs.
+                // num3 - num points back at the 0xAA byte, so a partial frame is kept with its
+                // header. For example, a 40-byte buffer with one frame at offset 0 reaches num3 =
+                // 32 with num = 0 and keeps the last 8 bytes.
+                if ((buffer.Length - num3) < (0x20 - num))
+                {
+                    _holdData = new byte[buffer.Length - (num3 - num)];
+                    Array.Copy(buffer, num3 - num, _holdData, 0, _holdData.Length);
+                    return;
+                }
+                if (num <= 0)
+                {
+                    // A frame is 0xAA, 0xBB and then 30 payload bytes, 32 in all. num is 0 while
+                    // searching, 1 on the 0xBB byte, and 2 on the first payload byte.
+                    if ((buffer[num3] == 170) && ((num3 + 1) < buffer.Length) && (buffer[num3 + 1] == 0xbb))
+                    {
+                        num = 1;
+                    }
+                    continue;
+                }
+                if (num == 1)
+                {
+                    num = 2;
+                    continue;
+                }
+                if (num == 2)
+                {
+                    // Only 30 bytes are copied because num3 already sits past the two header
+                    // bytes. The check above guarantees that 30 bytes are available.
+                    byte[] destinationArray = new byte[30];
+                    Array.Copy(buffer, num3, destinationArray, 0, destinationArray.Length);
+                    saveData(destinationArray, 0x20, null, false);
+                    int[] result = processData(_ecgDataInfo, destinationArray, isRealData);
+                    // When output is not wanted, the counters and the collected points are
+                    // dropped, so a later batch never mixes in old frames.
+                    if (IsDataOutputReady || CommonValues.IsReserveFilterLine)
+                    {
+                        _ecgDataInfo.RawData.AddRange(result);
+                        for (int i = 0; i < 18; i++)
+                        {
+                            // The status word is result[0] and result[1..18] are the 18 leads, so
+                            // the loop reads i + 1.
+                            int statu = result[0];
+                            bool isPace = ECG.CHECK_STATU_PACE(statu);
+                            FunctionExtensions.AddData(_ecgDataInfo.LeadData, i, new PointD((short)result[i + 1], statu, isPace));
+                        }
+                        _frameCount++;
+                        if (ECG_preprocess.IsReady)
+                        {
+                            Action<int[]> dataReceived = DataReceived;
+                            if (dataReceived != null)
+                            {
+                                dataReceived(result);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        _frameCount = 0;
+                        _ecgDataInfo.Reset();
+                    }
+                    // Skips the rest of the payload, so the loop's increment lands on the first
+                    // byte after this frame.
+                    num3 += destinationArray.Length - 1;
+                    num = 0;
+                }
+            }
+            // Checked only after the whole buffer is parsed, so one batch can hold more than 40
+            // frames when a read carries many.
+            if (ECG_preprocess.IsReady && (_frameCount >= _CallbackFrames))
+            {
+                outputData(_ecgDataInfo);
+                _frameCount = 0;
+                _ecgDataInfo.Index++;
+            }
+        }
+
+        short[] processData0(EcgDataElement dataInfo, byte[] frameData)
+        {
+            short[] array = new short[0x13];
+            short num4 = BitConverter.ToInt16(frameData, 0);
+            short num3 = BitConverter.ToInt16(frameData, 2);
+            array[0] = num4;
+            array[1] = num3;
+            int offset = 4;
+            for (int i = 6; i < array.Length; i++)
+            {
+                array[i] = BitConverter.ToInt16(frameData, offset);
+                offset += 2;
+            }
+            // The last of the 19 values is the status word holding the per-lead off flags.
+            short statu = array[18];
+            if (ECG.CHECK_STATU_I_OFF(statu) || ECG.CHECK_STATU_II_OFF(statu))
+            {
+                array.Initialize();
+                array[0] = num4;
+                array[1] = num3;
+            }
+            for (int j = 0; j < 2; j++)
+            {
+                array[j] = doFilter(array[j], j);
+            }
+            // III = II - I. aVR = -(I + II) / 2. aVL = I - II / 2. aVF = II - I / 2. Integer
+            // division truncates. With I = 100 and II = 300 this gives III = 200, aVR = -200, aVL
+            // = -50 and aVF = 250.
+            array[2] = (short)(array[1] - array[0]);
+            array[3] = (short)((array[0] + array[1]) / -2);
+            array[4] = (short)(array[0] - (array[1] / 2));
+            array[5] = (short)(array[1] - (array[0] / 2));
+            for (int index = 6; index < 18; index++)
+            {
+                array[index] = doFilter(array[index], index - 4);
+            }
+            dataInfo.HR = calculateHR(array[1]);
+            dataInfo.LeadStatus[0] = ECG.CHECK_STATU_I_OFF(statu);
+            dataInfo.LeadStatus[1] = ECG.CHECK_STATU_II_OFF(statu);
+            dataInfo.LeadStatus[2] = ECG.CHECK_STATU_III_OFF(statu);
+            dataInfo.LeadStatus[3] = ECG.CHECK_STATU_AVR_OFF(statu);
+            dataInfo.LeadStatus[4] = ECG.CHECK_STATU_AVL_OFF(statu);
+            dataInfo.LeadStatus[5] = ECG.CHECK_STATU_AVF_OFF(statu);
+            dataInfo.LeadStatus[6] = ECG.CHECK_STATU_C1_OFF(statu);
+            dataInfo.LeadStatus[7] = ECG.CHECK_STATU_C2_OFF(statu);
+            dataInfo.LeadStatus[8] = ECG.CHECK_STATU_C3_OFF(statu);
+            dataInfo.LeadStatus[9] = ECG.CHECK_STATU_C4_OFF(statu);
+            dataInfo.LeadStatus[10] = ECG.CHECK_STATU_C5_OFF(statu);
+            dataInfo.LeadStatus[11] = ECG.CHECK_STATU_C6_OFF(statu);
+            dataInfo.LeadStatus[12] = ECG.CHECK_STATU_C7_OFF(statu);
+            dataInfo.LeadStatus[13] = ECG.CHECK_STATU_C8_OFF(statu);
+            dataInfo.LeadStatus[14] = ECG.CHECK_STATU_C9_OFF(statu);
+            dataInfo.LeadStatus[15] = ECG.CHECK_STATU_C3r_OFF(statu);
+            dataInfo.LeadStatus[16] = ECG.CHECK_STATU_C4r_OFF(statu);
+            dataInfo.LeadStatus[17] = ECG.CHECK_STATU_C5r_OFF(statu);
+            return array;
+        }
+        int PreprocessedNum;
+        private int[] processData(EcgDataElement dataInfo, byte[] frameData, bool isRealData = true)
+        {
+            // 30 payload bytes give 15 values. The first 14 little-endian shorts go to slots
+            // 1..14. The last two bytes are read unsigned into slot 0 as the status word.
+            int[] numArray = new int[frameData.Length / 2];
+            int num = 1;
+            int index;
+            for (index = 0; index < frameData.Length; index += 2)
+            {
+                if (index < (frameData.Length - 2))
+                {
+                    numArray[num] = BitConverter.ToInt16(frameData, index);
+                }
+                else
+                {
+                    numArray[0] = BitConverter.ToUInt16(frameData, index);
+                }
+                num++;
+            }
+            checkLittleSignal(numArray);
+            // For simulated data this all-zero array is what goes on to deriveLeadData. The
+            // preprocessor output is not used.
+            int[] result = new int[19];
+            if (isRealData)
+            {
+                result = ECG_preprocess.processRawData(numArray, 1, true);
+                int num2 = PreprocessedNum;
+                PreprocessedNum = num2 + 1;
+            }
+            else
+            {
+                ECG_preprocess.processRawData(numArray, 1, false);
+            }
+            result = deriveLeadData(result);
+            // The heart rate comes from the preprocessor state, which was just advanced by this
+            // frame.
+            dataInfo.HR = ECG_preprocess.getCurHeartRate();
+            int statu = result[0];
+            dataInfo.LeadStatus[0] = ECG.CHECK_STATU_I_OFF(statu);
+            dataInfo.LeadStatus[1] = ECG.CHECK_STATU_II_OFF(statu);
+            dataInfo.LeadStatus[2] = ECG.CHECK_STATU_III_OFF(statu);
+            dataInfo.LeadStatus[3] = ECG.CHECK_STATU_AVR_OFF(statu);
+            dataInfo.LeadStatus[4] = ECG.CHECK_STATU_AVL_OFF(statu);
+            dataInfo.LeadStatus[5] = ECG.CHECK_STATU_AVF_OFF(statu);
+            dataInfo.LeadStatus[6] = ECG.CHECK_STATU_C1_OFF(statu);
+            dataInfo.LeadStatus[7] = ECG.CHECK_STATU_C2_OFF(statu);
+            dataInfo.LeadStatus[8] = ECG.CHECK_STATU_C3_OFF(statu);
+            dataInfo.LeadStatus[9] = ECG.CHECK_STATU_C4_OFF(statu);
+            dataInfo.LeadStatus[10] = ECG.CHECK_STATU_C5_OFF(statu);
+            dataInfo.LeadStatus[11] = ECG.CHECK_STATU_C6_OFF(statu);
+            dataInfo.LeadStatus[12] = ECG.CHECK_STATU_C7_OFF(statu);
+            dataInfo.LeadStatus[13] = ECG.CHECK_STATU_C8_OFF(statu);
+            dataInfo.LeadStatus[14] = ECG.CHECK_STATU_C9_OFF(statu);
+            dataInfo.LeadStatus[15] = ECG.CHECK_STATU_C3r_OFF(statu);
+            dataInfo.LeadStatus[16] = ECG.CHECK_STATU_C4r_OFF(statu);
+            dataInfo.LeadStatus[17] = ECG.CHECK_STATU_C5r_OFF(statu);
+            return result;
+        }
+
+        short doFilter(short amp, int leadNum)
+        {
+            return amp;
+        }
+
+        int calculateHR(short amp)
+        {
+            return 0;
+        }
+    }
+}
