@@ -646,7 +646,7 @@ namespace Fennemex.Common
         ///<param name="keepOriginalSize">Keep the image size if true.</param>
         ///<param name="width">Width if it should be adjusted.</param>
         ///<param name="height">Height if it should be adjusted.</param>
-        public static Image GetImageFromFileT(string filePath, bool keepOriginalSize = false, int width = 0, int height = 0)
+        public static Image GetImageFromFile(string filePath, bool keepOriginalSize = false, int width = 0, int height = 0)
         {
             // initialize our variables...
             Image returnImage = null;
@@ -674,9 +674,9 @@ namespace Fennemex.Common
                             int imgHeight = tempImage.Height;
                             if (keepOriginalSize)
                             {
-                                // With keepOriginalSize the decoded image is returned as is and
-                                // its stream is disposed when this block ends.
-                                returnImage = tempImage;
+                                // With keepOriginalSize a copy at the original size is returned,
+                                // since the decoded image's stream is disposed when this block ends.
+                                returnImage = new Bitmap(tempImage);
                             }
                             else
                             {

@@ -9,6 +9,11 @@ namespace Fennemex.Common
     public partial class InfCustomTypeDescriptor : CustomTypeDescriptor
     {
         private object instance;
+
+        public InfCustomTypeDescriptor(object instance)
+        {
+            this.instance = instance;
+        }
         /// <summary>
         /// Wraps every property of the instance so a property grid shows translated category and
         /// display names, while values are still read and written through the original descriptors.

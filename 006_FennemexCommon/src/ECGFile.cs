@@ -83,10 +83,16 @@ namespace Fennemex.Common
     }
 
     /// <summary>
-    /// Pairs a catalogue entry with its content block. Both start out null until they are assigned.
+    /// Pairs a catalogue entry with its content block; both are created with the pair.
     /// </summary>
     public class ECGData
     {
+        public ECGData()
+        {
+            _catalog = new ECGCatalog();
+            _content = new ECGContent();
+        }
+
         ECGCatalog _catalog;
         public ECGCatalog Catalog
         {

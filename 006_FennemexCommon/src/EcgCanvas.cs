@@ -240,6 +240,14 @@ namespace Fennemex.Common
                 drawGridLines();
         }
 
+        private void drawGridLines()
+        {
+            using (Bitmap grid = DrawGridLines(Width, Height))
+            {
+                _graphic.DrawImage(grid, 0, 0);
+            }
+        }
+
         /// <summary>
         /// 重置画布到初始状态
         /// </summary>

@@ -27,7 +27,7 @@ namespace Fennemex.Common
             // caller. The folder creation above is outside this try.
             try
             {
-                StreamWriter streamWriter = File.AppendText(s + "\\" + filename + ".txt");
+                StreamWriter streamWriter = File.AppendText(Path.Combine(s, filename + ".txt"));
                 bool lockTaken = false;
                 try
                 {
@@ -48,9 +48,9 @@ namespace Fennemex.Common
             }
         }
 
-        public static void CreateLog(string msg, string module)
+        public static void CreateLog(string msg, string module = nameof(Logger))
         {
-            Logger.WriteLogFile(msg, module + ", " + DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss", CultureInfo.InvariantCulture));
+            Logger.WriteLogFile(msg, module + ", " + DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Fennemex.Common
                 else
                     msg = ex.Message + Environment.NewLine + ex.StackTrace;
             }
-            Logger.WriteLogFile(msg, module + ", " + DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss", CultureInfo.InvariantCulture));
+            Logger.WriteLogFile(msg, module + ", " + DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Management;
 using Microsoft.Win32;
-using Fennemex.Utility;
 
 namespace Fennemex.Common
 {

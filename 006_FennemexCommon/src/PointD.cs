@@ -17,7 +17,7 @@ namespace Fennemex.Common
         /// </summary>
         public bool IsPacing { get; set; }
 
-        public PointD(short val, int statu, bool pacing)
+        public PointD(short val, int statu = 0, bool pacing = false)
         {
             IsPacing = pacing;
             Statu = statu;

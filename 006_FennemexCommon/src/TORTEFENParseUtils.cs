@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.IO;
+using System.Security.Cryptography;
 using Fennemex.Utilities;
 
 namespace Fennemex.Common
@@ -504,6 +506,47 @@ namespace Fennemex.Common
                 ((ECGContent)ecgData.Content).Data = data;
                 ((ECGContent)ecgData.Content).Size = ((byte[])((ECGContent)ecgData.Content).Data).Length;
                 ecgFile.DataList.Add(ecgData);
+            }
+        }
+
+        /// <summary>
+        /// 生成文件内容：头部标记、MD5、目录数量（大端，偏移41），目录自128起（标签、偏移），随后各项（长度、数据）
+        /// </summary>
+        /// <param name="ecgFile"></param>
+        /// <returns></returns>
+        public static byte[] ConvertECGFileDataToBytes(TORTEFENFileInfo ecgFile)
+        {
+            int count = ecgFile.DataList.Count;
+            int offset = 128 + count * 8;
+            using (MemoryStream content = new MemoryStream())
+            {
+                foreach (ECGData data in ecgFile.DataList)
+                {
+                    data.Catalog.Pages = offset + (int)content.Length;
+                    content.Write(ByteUtils.IntToBytes(data.Content.Size), 0, 4);
+                    content.Write(data.Content.Data, 0, data.Content.Size);
+                }
+                byte[] body = content.ToArray();
+                using (MD5 md5 = MD5.Create())
+                {
+                    ecgFile.Marks.Md5 = string.Concat(md5.ComputeHash(body).Select(b => b.ToString("x2")));
+                }
+                ecgFile.Marks.Catalog_count = count;
+
+                byte[] ret = new byte[offset + body.Length];
+                Array.Copy(ecgFile.Marks.Marks, 0, ret, 0, Math.Min(8, ecgFile.Marks.Marks.Length));
+                Encoding.ASCII.GetBytes(ecgFile.Marks.Md5, 0, 32, ret, 9);
+                ret[41] = (byte)(count >> 24);
+                ret[42] = (byte)(count >> 16);
+                ret[43] = (byte)(count >> 8);
+                ret[44] = (byte)count;
+                for (int i = 0; i < count; i++)
+                {
+                    Array.Copy(ByteUtils.IntToBytes(ecgFile.DataList[i].Catalog.Chapter), 0, ret, 128 + i * 8, 4);
+                    Array.Copy(ByteUtils.IntToBytes(ecgFile.DataList[i].Catalog.Pages), 0, ret, 128 + i * 8 + 4, 4);
+                }
+                Array.Copy(body, 0, ret, offset, body.Length);
+                return ret;
             }
         }
 

@@ -6,17 +6,17 @@ namespace Fennemex.Utilities
     public class ByteUtils
     {
         /// <summary>
-        /// Little-endian: a 4-byte array reads four bytes, any other length reads only two, so
+        /// Little-endian: four bytes from offset where the array holds them, otherwise only two, so
         /// {0x01,0x02} gives 0x0201 = 513. Null gives 0.
         /// </summary>
-        public static int BytesToInt(byte[] src, int offset)
+        public static int BytesToInt(byte[] src, int offset = 0)
         {
             if (src == null)
             {
                 return 0;
             }
 
-            if (src.Length == 4)
+            if (src.Length >= offset + 4)
             {
                 return src[offset] & 0xFF
                 | (src[offset + 1] & 0xFF) << 8
@@ -33,7 +33,7 @@ namespace Fennemex.Utilities
         /// Big-endian, always four bytes from offset, so {0x01,0x02,0x03,0x04} gives 0x01020304.
         /// Null gives 0.
         /// </summary>
-        public static int BytesToInt2(byte[] src, int offset)
+        public static int BytesToInt2(byte[] src, int offset = 0)
         {
             if (src == null)
             {
@@ -62,7 +62,7 @@ namespace Fennemex.Utilities
             return (Int16)(((b[offset]) & 255) | (((b[1 + offset]) << 8) & 65280));
         } 
 
-        public static float ByteToFloat(Byte[] b, int offset)
+        public static float ByteToFloat(Byte[] b, int offset = 0)
         {
             return BitConverter.ToSingle(b, offset);
         }
@@ -78,8 +78,8 @@ namespace Fennemex.Utilities
         }
 
         /// <summary>
-        /// Returns the text before the first occurrence of the characters "00", e.g. "AB00CD" gives
-        /// "AB". Null or empty gives an empty string.
+        /// Returns the text before the first NUL character, e.g. "AB\0CD" gives "AB". Null or empty
+        /// gives an empty string.
         /// </summary>
         public static string StrCut(string str)
         {
@@ -90,7 +90,7 @@ namespace Fennemex.Utilities
                 return string.Empty;
             }
 
-            int hex = str.IndexOf("00");
+            int hex = str.IndexOf('\0');
             while (hex >= 0)
             {
                 return str.Substring(0,hex);
