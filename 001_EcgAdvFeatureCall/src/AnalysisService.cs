@@ -11,15 +11,15 @@ namespace Ecg.AdvFeatureCall
 
         public bool Init()
         {
-            mmFile = MemoryMappedFile.CreateNew("servicemap", 4096);
-            return Mutex.TryOpenExisting("lockcontroller", out lockMutex);
+            mmFile = MemoryMappedFile.CreateNew("GmAdvFeatureFunc_AdvCall", 4096);
+            return Mutex.TryOpenExisting("GmAdvFeatureFunc_ReportMaker", out lockMutex);
         }
         public void RunBackendProcess()
         {
             while (true) {
                 lockMutex.WaitOne();
                 try {
-                    using (var m = MemoryMappedFile.OpenExisting("servicemap")) {
+                    using (var m = MemoryMappedFile.OpenExisting("GmAdvFeatureFunc_AdvCall")) {
                         string msg = string.Empty;
                         using (var s = m.CreateViewStream()) {
                             using (var r = new BinaryReader(s)) {

@@ -17,7 +17,7 @@ namespace Ecg.AdvFeatureCall
                     Directory.CreateDirectory(logDir);
                 try
                 {
-                    var fileName = logDir + "\\" + filename + ".txt";
+                    var fileName = Path.Combine(logDir, filename + ".txt");
                     var str_file = System.IO.File.AppendText(fileName);
                     lock (str_file)
                     {

@@ -12,7 +12,7 @@ namespace Ecg.AdvFeatureCall
         {
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
-            Logger.LogPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + "\\log";
+            Logger.LogPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log");
 
             try
             {

@@ -1827,7 +1827,7 @@ namespace Fennemex.Common
                     CommonValues.CrossProcessMutex = new Mutex(true, "GmAdvFeatureFunc_ReportMaker", out bool createdSuccess);
                     curAdvProcess = new Process();
                     ProcessStartInfo si = new ProcessStartInfo();
-                    si.FileName = "cmd.exe";
+                    si.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GmAdvFeatureFunc_ReportMaker.exe");
                     si.UseShellExecute = false;
                     si.RedirectStandardError = true;
                     si.CreateNoWindow = true;
@@ -1875,7 +1875,7 @@ namespace Fennemex.Common
                                                 // BinaryWriter.Write(string) puts a length prefix
                                                 // before the text, and the reader uses ReadString to
                                                 // match it.
-                                                writer.Write(pEcgName + "," + pJsonName + "," + funType);
+                                                writer.Write(pEcgName + "|" + pJsonName + "|" + funType);
                                             }
                                         }
                                         // Releasing the mutex tells the helper that the request is
