@@ -537,7 +537,7 @@ namespace Fennemex.Component
 
                         actionRect = rowActionData.ActionRectangle;
                         if (actionRect.Contains(actionPosition))
-                            value = "<event field: text button>";
+                            value = nameof(DataGridViewEx.RowAction_TextButtonClick);
                         break;
                     case RowActionType.RadioButton:
                         if (!cellAction.Enabled)
@@ -571,7 +571,7 @@ namespace Fennemex.Component
                         // The whole column is repainted because other rows' radio states may have
                         // changed.
                         this.DataGridView.InvalidateColumn(e.ColumnIndex);
-                        value = "<event field: radio button>";
+                        value = nameof(DataGridViewEx.RowAction_RadioButtonClick);
                         break;
                     case RowActionType.ImageButton:
                         if (!cellAction.Enabled)
@@ -579,7 +579,7 @@ namespace Fennemex.Component
 
                         actionRect = rowActionData.ActionRectangle;
                         if (actionRect.Contains(actionPosition))
-                            value = "<event field: image button>";
+                            value = nameof(DataGridViewEx.RowAction_ImageButtonClick);
                         break;
                 }
 

@@ -30,6 +30,8 @@ namespace Fennemex.Component
             dialog.FormClosed += delegate
             {
                 _isModalActive = false;
+                // Under Mono both the owner and the wrapper get each message, so the wrapper lets go.
+                _ownerWindow.ReleaseHandle();
                 // Re-enables close on the same menu handle captured above.
                 EnableMenuItem(hMenu, 0xF060, 0x0);
             };

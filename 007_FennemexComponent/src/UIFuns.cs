@@ -169,7 +169,7 @@ namespace Fennemex.Component
             foreach (Control ctl in parentCtl.Controls)
             {
                 if (ctl.Controls.Count > 0)
-                    SetControls(ctl);
+                    SetControls(ctl, minZoomRate);
                 setControl(ctl, minZoomRate);
             }
 
@@ -352,12 +352,12 @@ namespace Fennemex.Component
 
         public static Font SetUniformFont(Form frm)
         {
-            var attr = frm.GetAttribute<Form>(typeof(Form), true);
+            var attr = PubFuns.GetAttribute<Form>(frm, typeof(UniformWindow), true);
             if (attr != null)
             {
                 Font font = null;
-                string name = attr.GetAttributeValue("Name").ToString();
-                float size = Convert.ToSingle(attr.GetAttributeValue("Size"));
+                string name = PubFuns.GetAttributeValue(attr, "FontFamily").ToString();
+                float size = Convert.ToSingle(PubFuns.GetAttributeValue(attr, "FontSize"));
                 frm.AutoScaleMode = AutoScaleMode.None;
                 frm.Font = font = new Font(name, Convert.ToSingle(size), FontStyle.Regular, frm.Font.Unit);
 

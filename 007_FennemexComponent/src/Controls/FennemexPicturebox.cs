@@ -290,13 +290,14 @@ namespace Fennemex.Component.Controls
         {
             // Outside design mode, background-erase messages are swallowed, and so are paint
             // messages carrying a non-zero LParam. Painting is driven by the background flag
-            // instead, which avoids flicker from the default erase.
+            // instead, which avoids flicker from the default erase. Mono leaves a stale value in
+            // LParam of every WM_PAINT, so there no paint is dropped.
             const int WM_ERASEBKGND = 0x14;
             const int WM_PAINT = 0xf;
             const int WM_UPDATEUISTATE = 0x128;
             if (!DesignMode)
             {
-                if (m.Msg == WM_PAINT && m.LParam != IntPtr.Zero) return;
+                if (m.Msg == WM_PAINT && m.LParam != IntPtr.Zero && Type.GetType("Mono.Runtime") == null) return;
                 if (m.Msg == WM_ERASEBKGND) return;
             }
             // UI-state updates are always dropped, so focus and accelerator cue changes do not

@@ -271,8 +271,9 @@ namespace Fennemex.Component.Controls
             if (!DesignMode)
             {
                 // A WM_PAINT that carries a non-zero LParam is dropped outside the designer, so
-                // only plain paint requests reach OnPaint.
-                if (m.Msg == 0x0F && m.LParam != IntPtr.Zero)
+                // only plain paint requests reach OnPaint. Mono leaves a stale value in LParam of
+                // every WM_PAINT, so there no paint is dropped.
+                if (m.Msg == 0x0F && m.LParam != IntPtr.Zero && Type.GetType("Mono.Runtime") == null)
                 {
                     return;
                 }

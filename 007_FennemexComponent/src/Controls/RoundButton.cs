@@ -489,7 +489,7 @@ namespace Fennemex.Component.Controls
                 {
                     if (this.ControlState == ControlState.Hover)
                     {
-                        using (GraphicsPath path2 = GraphicsPathHelper.CreatePath(rect, roundWidth, style, true))
+                        using (GraphicsPath path2 = GraphicsPathHelper.CreatePath(rect, roundWidth, style, 1))
                         {
                             g.FillPath(Brushes.Lavender, path2);
                         }
@@ -498,7 +498,7 @@ namespace Fennemex.Component.Controls
                     return;
                 }
 
-                using (GraphicsPath path = GraphicsPathHelper.CreatePath(rect, roundWidth, style, true))
+                using (GraphicsPath path = GraphicsPathHelper.CreatePath(rect, roundWidth, style, 1))
                 {
                     // When the button is not highlighted it is drawn as an outline in the state
                     // colour, and its text is that same colour.
@@ -528,7 +528,7 @@ namespace Fennemex.Component.Controls
                     }
 
                     rect.Inflate(-2, -2);
-                    using (GraphicsPath path3 = GraphicsPathHelper.CreatePath(rect, roundWidth, style, true))
+                    using (GraphicsPath path3 = GraphicsPathHelper.CreatePath(rect, roundWidth, style, 1))
                     {
                         g.FillPath(brush, path3);
                     }

@@ -389,6 +389,10 @@ namespace Fennemex.Component.Controls
                     base.WndProc(ref m);
                     WmPaint(ref m);
                     return;
+                case 256: // WM_KEYDOWN: under Mono, Ctrl+V pastes without a WM_PASTE
+                    if ((Keys)m.WParam.ToInt32() == Keys.V && ModifierKeys == Keys.Control)
+                        goto case 770;
+                    break;
                 // Raises OnPasteOccurred before the base paste runs; setting Cancel in the handler
                 // drops the paste.
                 case 770: // WM_PASTE

@@ -77,7 +77,7 @@ namespace Fennemex.Component.Controls
 				// Copying the image into a new Bitmap lets the greyscale conversion work on a
 				// private copy, which is disposed once the greyscale result exists.
 				Bitmap bitmap2 = new Bitmap(item.Image);
-				this.DisabledImages[item.Name] = PubFuns.GetGrayScaleImage(bitmap2);
+				this.DisabledImages[item.Name] = PubFuns.GetGrayScaleImage0(bitmap2);
 				bitmap2.Dispose();
 				bitmap2 = null;
 				return;
@@ -113,7 +113,7 @@ namespace Fennemex.Component.Controls
 				else
 				{
 					Bitmap bitmap = new Bitmap(toolStripItem.Image);
-					this.DisabledImages[toolStripItem.Name] = PubFuns.GetGrayScaleImage(bitmap);
+					this.DisabledImages[toolStripItem.Name] = PubFuns.GetGrayScaleImage0(bitmap);
 					bitmap.Dispose();
 					bitmap = null;
 				}
