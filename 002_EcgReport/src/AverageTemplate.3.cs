@@ -29,9 +29,8 @@ namespace Ecg.Report
                 propertyGrid.SelectedGridItem.Parent.GridItemType != GridItemType.Root)
                 propertyGrid.SelectedGridItem = propertyGrid.SelectedGridItem.Parent;
 
-            // Nothing is saved when the seven compared texts all match the report. Axis is not
-            // among them, so an edit to Axis alone never reaches the database.
-            if (string.Equals(_reportInfo.P, _templateInfo.P) && string.Equals(_templateInfo.Hr, _reportInfo.Hr) &&
+            // Nothing is saved when the seven compared texts all match the report.
+            if (string.Equals(_reportInfo.P, _templateInfo.P) && string.Equals(_templateInfo.HR, _reportInfo.HR) &&
                 string.Equals(_templateInfo.PR, _reportInfo.PR) && string.Equals(_templateInfo.QRS, _reportInfo.QRS) &&
                 string.Equals(_templateInfo.QtqtcRatio, _reportInfo.QtqtcRatio) &&
                 string.Equals(_templateInfo.PqrstRatio, _reportInfo.PqrstRatio) &&
@@ -43,10 +42,10 @@ namespace Ecg.Report
             var qrs = getInputValue(tbxQrs.Text);
             var qt = getInputValue(tbxQt.Text);
             int? qtc = getInputValue(tbxQtc.Text);
-            var sampleSpeed = speed / _reportInfo.EcgFileInfo.SampleRate;
+            var sampleSpeed = speed / _reportInfo.EcgFileInfo.SamplingRate;
 
             var oldModel = _MyEntities.EcgDiagnosis
-                .Where(x => x.rid == _reportInfo.Id && x.verify == 1)
+                .Where(x => x.recordId == _reportInfo.Id && x.verify == 1)
                 .FirstOrDefault();
             if (oldModel == null)
                 return;
@@ -59,17 +58,17 @@ namespace Ecg.Report
             // Setting id to zero lets the database assign a new key, so the clone is inserted as a
             // new row.
             newModel.id = 0L;
-            newModel.p = PubFuns.ParseInt(_templateInfo.P);
-            newModel.hr = PubFuns.ParseInt(_templateInfo.Hr);
-            newModel.pAxis = CommonFuns.GetIntValueFromPropertyText(_templateInfo.Axis, 0);
-            newModel.qrsAxis = CommonFuns.GetIntValueFromPropertyText(_templateInfo.Axis, 1);
-            newModel.tAxis = CommonFuns.GetIntValueFromPropertyText(_templateInfo.Axis, 2);
+            newModel.pWaveDuration = PubFuns.ParseInt(_templateInfo.P);
+            newModel.heartRate = PubFuns.ParseInt(_templateInfo.HR);
+            newModel.pAxis = CommonFuns.GetIntValueFromPropertyText(_templateInfo.PqrstRatio, 0);
+            newModel.qrsAxis = CommonFuns.GetIntValueFromPropertyText(_templateInfo.PqrstRatio, 1);
+            newModel.tAxis = CommonFuns.GetIntValueFromPropertyText(_templateInfo.PqrstRatio, 2);
             newModel.rv5 = CommonFuns.GetDoubleValueFromPropertyText(_templateInfo.Rv5sv1Ratio, 0);
             newModel.sv1 = CommonFuns.GetDoubleValueFromPropertyText(_templateInfo.Rv5sv1Ratio, 1);
-            newModel.pr = p;
+            newModel.prInterval = p;
             newModel.qrs = qrs;
-            newModel.qt = qt;
-            newModel.qtc = qtc;
+            newModel.qtInterval = qt;
+            newModel.qtcInterval = qtc;
             // This turns a pixel x position into a sample index. The 5 * pixScale offset is taken
             // off first, then the result is divided by pixels per sample. For example, with
             // pixScale 2 and sampleSpeed 0.5, x = 110 gives (110 - 10) / 1 = 100. The cast
@@ -80,11 +79,6 @@ namespace Ecg.Report
             newModel.sEnd = (int?)((sX - 5 * pixScale) / (sampleSpeed * pixScale));
             newModel.tBegin = (int?)((t1X - 5 * pixScale) / (sampleSpeed * pixScale));
             newModel.tEnd = (int?)((t2X - 5 * pixScale) / (sampleSpeed * pixScale));
-            newModel.vtGuid = Guid.NewGuid().ToString();
-            // The last three characters are the literal "999", not milliseconds, so every save in
-            // the same second gets the same timestamp.
-            newModel.vtTimestamp = DateTime.Now.ToString("yyyyMMddHHmmss999",
-                CultureInfo.InvariantCulture);
             newModel.verify = 1;
 
             _MyEntities.EcgDiagnosis.Add(newModel);
@@ -95,13 +89,13 @@ namespace Ecg.Report
             // The report is only updated after SaveChanges succeeds. If SaveChanges throws, the
             // report keeps its old texts.
             _reportInfo.P = _templateInfo.P;
-            _reportInfo.Hr = _templateInfo.Hr;
+            _reportInfo.HR = _templateInfo.HR;
             _reportInfo.PR = _templateInfo.PR;
             _reportInfo.QRS = _templateInfo.QRS;
             _reportInfo.QtqtcRatio = _templateInfo.QtqtcRatio;
             _reportInfo.PqrstRatio = _templateInfo.PqrstRatio;
             _reportInfo.Rv5sv1Ratio = _templateInfo.Rv5sv1Ratio;
-            _reportInfo.Axis = _templateInfo.Axis;
+            _reportInfo.PqrstRatio = _templateInfo.PqrstRatio;
 
             #endregion
 

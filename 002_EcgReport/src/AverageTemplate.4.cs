@@ -190,12 +190,12 @@ namespace Ecg.Report
                     Lead lead = enumerator.Current;
                     // Only lead values 0 to 11 get a tab. Values of 100 and above, and 12 to 99,
                     // are skipped.
-                    if ((int)lead >= 100)
+                    if (lead.Index >= 100)
                     {
                         continue;
                     }
 
-                    if ((int)lead > 11)
+                    if (lead.Index > 11)
                     {
                         continue;
                     }
@@ -204,7 +204,7 @@ namespace Ecg.Report
                     tp.Name = lead.RealName;
                     tp.BackColor = Color.White;
                     tp.UseVisualStyleBackColor = true;
-                    tp.Text = lead.ToText();
+                    tp.Text = lead.Alias;
                     PictureBox picbox = new PictureBox();
                     picbox.BackColor = Color.Transparent;
                     picbox.Dock = DockStyle.Fill;

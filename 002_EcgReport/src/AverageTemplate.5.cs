@@ -7,10 +7,8 @@ using System.Windows.Forms.DataVisualization.Charting;
 using Fennemex.Common;
 using Fennemex.Component.Controls;
 using Fennemex.Utilities;
-using Fennemex.Utilities.Ecg;
 using Workstation.Base;
-using Workstation.Base.ecg_algorithm.ECG_diagnose;
-using static Workstation.Base.MemberManager;
+using static Workstation.Base.ecg_algorithm.ECG_diagnose;
 
 namespace Ecg.Report
 {

@@ -89,12 +89,12 @@ namespace Ecg.Report
 				int acquisitionDuration = ((EcgFileInfo)Ef2HsLCBom9tBAgqKcB(this._reportInfo)).AcquisitionDuration / 1000;
 				int sampleRate = nV7KAkWbHB8RExqRcJk(Ef2HsLCBom9tBAgqKcB(this._reportInfo));
 				Dictionary<int, int[]> dataForDiagnosis = EcgSample.GetDataForDiagnosis(this._waveData, true, this.WaveOffset, false, acquisitionDuration, sampleRate);
-				this.avgBeats = ecg_algorithm.ECG_diagnose.GetAverageBeats(ecgreport, dataForDiagnosis, ref result, QbOULLCnGXpsF0xFjN4(this.SampleSettings));
+				this.avgBeats = Workstation.Base.ecg_algorithm.ECG_diagnose.GetAverageBeats(ecgreport, dataForDiagnosis, out result, QbOULLCnGXpsF0xFjN4(this.SampleSettings));
 				if (this.avgBeats != null)
 				{
 					for (int num = 0; num < this.avgBeats.Length; num++)
 					{
-						ecg_algorithm.ECG_diagnose.ZQAvgBeat zqavgBeat = this.avgBeats[num];
+						Workstation.Base.ecg_algorithm.ECG_diagnose.ZQAvgBeat zqavgBeat = this.avgBeats[num];
 						// The beat samples live in unmanaged memory and are copied here as 16-bit
 						// values, two bytes apart.
 						IntPtr data = zqavgBeat.data;

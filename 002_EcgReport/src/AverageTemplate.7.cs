@@ -79,6 +79,16 @@ namespace Ecg.Report
                 get { return this._rv5sv1Plus; }
                 set { this._rv5sv1Plus = value; }
             }
+            /// <summary>
+            /// RV5/SV1 的幅度系数（修改 RV5/SV1 时用于重算说明）
+            /// </summary>
+            [Category("诊断参数")]
+            public string AmplitudeScaler { get; set; }
+            /// <summary>
+            /// 按 RV5/SV1 得出的说明文字
+            /// </summary>
+            [ReadOnly(true), Category("诊断参数")]
+            public string InterpretationText { get; set; }
         }
     }
 }

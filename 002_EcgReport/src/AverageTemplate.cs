@@ -138,7 +138,7 @@ namespace Ecg.Report
                 // Only a diagnosis marked verify == 1 for this report is used; boundaries from it
                 // override the computed beat only when all six are present.
                 ecgdiagnosis ecgdiagnosis = (from x in _MyEntities.EcgDiagnosis
-                                             where x.rid == _reportInfo.Id && x.verify == new int?(1)
+                                             where x.recordId == _reportInfo.Id && x.verify == new int?(1)
                                              select x).FirstOrDefault<ecgdiagnosis>();
                 if (ecgdiagnosis != null
                     && ecgdiagnosis.pBegin.HasValue
@@ -176,7 +176,7 @@ namespace Ecg.Report
                 DrawAllWave();
             }
             AddParaInfoLabels();
-            tbxPr.Text = StripUnit(_reportInfo.Pr);
+            tbxPr.Text = StripUnit(_reportInfo.PR);
             tbxQrs.Text = StripUnit(_reportInfo.QRS);
             int num = 0;
             // A leading "/" is skipped so the split finds the separator between QT and QTc. For

@@ -126,7 +126,7 @@ namespace Ecg.Report
                 {
                     switch (fileFmt)
                     {
-                        case EcgFormat.PDF:
+                        case EcgFormat.EcgFormat_PDF:
                             // PDF pages are drawn with exportAsPDF set and into their own list, so
                             // they are never reused for the image formats even when the page count
                             // matches.
@@ -147,7 +147,7 @@ namespace Ecg.Report
                             successCount++;
                             break;
 
-                        case EcgFormat.JPG:
+                        case EcgFormat.EcgFormat_JPG:
                             // JPG and PNG share picStreams, so whichever comes first renders the
                             // pages and the second only re-reads them; this is why each loop
                             // rewinds Position before reading.
@@ -196,7 +196,7 @@ namespace Ecg.Report
                             successCount++;
                             break;
 
-                        case EcgFormat.PNG:
+                        case EcgFormat.EcgFormat_PNG:
                             if (picStreams.Count <= 0)
                             {
                                 fillMemoryStreamList(picStreams, standardImgSize, reportInfo, exportInfo, ecgData, false, false);
@@ -236,7 +236,7 @@ namespace Ecg.Report
                             successCount++;
                             break;
 
-                        case EcgFormat.FDA:
+                        case EcgFormat.EcgFormat_XML:
                             // FDA, HL7, DICOM, BMP, GIF, INI, JSON and SCP are produced only for
                             // category 0; for other categories `continue` moves to the next format
                             // without counting a success.
@@ -245,12 +245,12 @@ namespace Ecg.Report
                                 continue;
                             }
 
-                            Workstation.Base.AppCode.ExportToXml(fileName + Path.GetExtension(FormatExtension.FDAType), exportInfo, reportInfo.FilePath);
+                            Workstation.Base.AppCode.ExportToHL7(fileName + Path.GetExtension(FormatExtension.FDAType), exportInfo, reportInfo.FilePath);
                             releaseFile(fileName + Path.GetExtension(FormatExtension.FDAType));
                             successCount++;
                             break;
 
-                        case EcgFormat.HL7:
+                        case EcgFormat.EcgFormat_HL7:
                             if (reportInfo.ExaminationCategory != 0)
                             {
                                 continue;
@@ -261,7 +261,7 @@ namespace Ecg.Report
                             successCount++;
                             break;
 
-                        case EcgFormat.DICOM:
+                        case EcgFormat.EcgFormat_DICOM:
                             if (reportInfo.ExaminationCategory != 0)
                             {
                                 continue;
@@ -272,7 +272,7 @@ namespace Ecg.Report
                             successCount++;
                             break;
 
-                        case EcgFormat.BMP:
+                        case EcgFormat.EcgFormat_BMP:
                             if (reportInfo.ExaminationCategory != 0)
                             {
                                 continue;
@@ -309,9 +309,7 @@ namespace Ecg.Report
                                         file = Path.Combine(fileName, $"Page{i + 1}{Path.GetExtension(FormatExtension.BMPType)}");
                                     }
 
-                                    // The file keeps the BMP extension from FormatExtension while
-                                    // the encoder passed here is Jpeg.
-                                    image.Write(file, MagickFormat.Jpeg);
+                                    image.Write(file, MagickFormat.Bmp);
                                     releaseFile(file);
                                 }
 
@@ -321,7 +319,7 @@ namespace Ecg.Report
                             successCount++;
                             break;
 
-                        case EcgFormat.GIF:
+                        case EcgFormat.EcgFormat_GIF:
                             if (reportInfo.ExaminationCategory != 0)
                             {
                                 continue;
@@ -355,9 +353,7 @@ namespace Ecg.Report
                                         file = Path.Combine(fileName, $"Page{i + 1}{Path.GetExtension(FormatExtension.GIFType)}");
                                     }
 
-                                    // The file keeps the GIF extension from FormatExtension while
-                                    // the encoder passed here is Jpeg.
-                                    image.Write(file, MagickFormat.Jpeg);
+                                    image.Write(file, MagickFormat.Gif);
                                     releaseFile(file);
                                 }
 
@@ -367,7 +363,7 @@ namespace Ecg.Report
                             successCount++;
                             break;
 
-                        case EcgFormat.INI:
+                        case EcgFormat.EcgFormat_INI:
                             if (reportInfo.ExaminationCategory != 0)
                             {
                                 continue;
@@ -378,7 +374,7 @@ namespace Ecg.Report
                             successCount++;
                             break;
 
-                        case EcgFormat.JSON:
+                        case EcgFormat.EcgFormat_JSON:
                         {
                             if (reportInfo.ExaminationCategory != 0)
                             {
@@ -393,16 +389,16 @@ namespace Ecg.Report
                             break;
                         }
 
-                        case EcgFormat.SCP:
+                        case EcgFormat.EcgFormat_XML_NW:
                             if (reportInfo.ExaminationCategory != 0)
                             {
                                 continue;
                             }
 
-                            // SCP writes an ".xml" file through the XML exporter with an empty
+                            // SCP writes an ".xml" file through the HL7 aECG XML exporter with an empty
                             // source path, in contrast to the FDA branch, which passes the report
                             // file path.
-                            Workstation.Base.AppCode.ExportToXml(fileName + ".xml", exportInfo, "");
+                            Workstation.Base.AppCode.ExportToHL7(fileName + ".xml", exportInfo, "");
                             releaseFile(fileName + ".xml");
                             successCount++;
                             break;

@@ -70,6 +70,7 @@ namespace Ecg.Report
         public HeaderAndFooterEvent(PersistDictionary<string> langs)
         {
             _langs = langs;
+            _fontScale = 1f;
             string str = PubFuns.GetBaseDirectory() + Resource.fzskjt_gb;
             _baseFont = BaseFont.CreateFont(str, BaseFont.IDENTITY_H, false);
             _pagerFont = new Font(_baseFont, SysConstants.ParaFontSize * _fontScale);
@@ -101,13 +102,13 @@ namespace Ecg.Report
             base.OnCloseDocument(writer, document);
 
             tpl.BeginText();
-            tpl.SetColorFill(BaseColor.GRAY);
+            tpl.SetColorFill(BaseColor.Gray);
 
             tpl.SetFontAndSize(_pagerFont.BaseFont, _pagerFont.Size);
             tpl.SetTextMatrix(0, 1);
-            // This runs after the last page has ended, so the page number read here is the total
-            // page count.
-            string text = TotalPagePrefix + writer.PageNumber.ToString();
+            // This runs after the last page has ended, when the page number has already moved on to
+            // the next (empty) page, so the total is one less.
+            string text = TotalPagePrefix + (writer.PageNumber - 1).ToString();
             tpl.ShowTextAligned(PdfContentByte.ALIGN_LEFT, text, 0, 0, 0);
             tpl.EndText();
         }

@@ -10,7 +10,7 @@ namespace Ecg.Report
             //要把文本挂到col上去
             ColumnText col = new ColumnText(writer.DirectContent);
             // Text that does not fit inside rect is not written. No new page is started for it.
-            col.SetSimpleColumn(rect);
+            col.SetSimpleColumn(rect.Left, rect.Bottom, rect.Right, rect.Top);
 
             //写入文本
             col.AddElement(new Paragraph(text, font));
@@ -27,10 +27,10 @@ namespace Ecg.Report
             // The fixed leading of 18 and the newline chunk give one blank line of set height,
             // whatever lineFont is.
             Paragraph p = new Paragraph(18, "".ToString(), lineFont);
-            p.Add(Chunk.NEWLINE);
+            p.Add(Chunk.Newline);
 
             p.Alignment = Element.ALIGN_CENTER;
-            p.PaddingTop = 10;
+            p.SpacingBefore = 10;
 
             //一定要把文本挂到文档上
             document.Add(p);

@@ -731,7 +731,7 @@ namespace Ecg.Report
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(PrintPreview));
+            System.Resources.ResourceManager resources = Properties.Resources.ResourceManager;
             tableLayoutPanel1 = new TableLayoutPanel();
             toolStrip = new ToolStrip();
             btnFitWidth = new ToolStripButton();
@@ -1048,7 +1048,7 @@ namespace Ecg.Report
             btnExit.AutoSize = false;
             btnExit.BackColor = SystemColors.Control;
             btnExit.DisplayStyle = ToolStripItemDisplayStyle.Image;
-            btnExit.Image = Resources.exit;
+            btnExit.Image = Properties.Resources.exit;
             btnExit.ImageTransparentColor = Color.Magenta;
             btnExit.Name = "btnExit";
             btnExit.Size = new Size(24, 24);

@@ -61,7 +61,7 @@ namespace Ecg.Report
                     {
                         // The date follows the patient culture from PatConvert, not the thread
                         // culture, while the yyyy-MM-dd pattern stays fixed.
-                        string timeStr = _langs[ReportParaKey.PrintDate] + _langs[ReportParaKey.LabPrinted] + DateTime.Now.ToString("yyyy-MM-dd", PatConvert.GetCurCulture());
+                        string timeStr = _langs[ReportParaKey.PrintDate] + _langs[ReportParaKey.LabPrinted] + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.CurrentCulture);
                         DrawTop(g, boldFont, timeStr, font);
                     }
                     finally
@@ -81,9 +81,8 @@ namespace Ecg.Report
                     case 0:
                         // The resting layout needs the wave start offset worked out from the wave
                         // settings and the sample speed first.
-                        waveOffset = WaveShow.CalculateByte(WaveSets, SampleSets.SampleSpeed);
                         int vuno = 0;
-                        drawStdImage(g, ExportInfo, _ecgData, waveOffset, ref vuno, false);
+                        drawStdImage(g, ExportInfo, _ecgData, WaveSets.GetLayoutIndex(SampleSets.LeadMode), ref vuno, false);
                         break;
                     case 7:
                         DrawRhythmImage(g, ExportInfo, ReportInfo as RhythmReportInfo, ReportInfo as PropertyReportInfo);
@@ -126,30 +125,27 @@ namespace Ecg.Report
                             var filter = new filterInfo()
                             {
                                 baseline =
-                                    Convert.ToDouble(old.Baseline.Replace(
+                                    Convert.ToDouble(old.BaseLine.Replace(
                                         UnitPrefix + _langs[ReportParaKey.HertzW], "")),
                                 frequency =
                                     Convert.ToInt32(old.Frequency.Replace(
                                         UnitPrefix + _langs[ReportParaKey.HertzW], "")),
-                                notch =
-                                    Convert.ToInt32(old.NotchFilter.Replace(
+                                myoelectricity =
+                                    Convert.ToInt32(old.Myoelect.Replace(
                                         UnitPrefix + _langs[ReportParaKey.HertzW], ""))
                             };
                             var baseX = new baseInfo()
                             {
-                                mSmpRate = SamplingRate,
-                                postCode = old.Zip,
-                                sMediodcName = old.Office,
-                                sPatName = old.Name,
-                                reportDevice = Fennemex.Common.SysConstants.LeadModeMap[old.LeadMode]
+                                sample = SamplingRate,
+                                ecgLead = Fennemex.Common.SysConstants.LeadModeMap[SampleSets.LeadMode]
                             };
                             DrawBottom(g, filter, baseX, fs);
                         }
                     }
                     else
                     {
-                        DrawBottom(g, (filterInfo)ExportInfo.GetParamters("filter"),
-                            (baseInfo)ExportInfo.GetParamters("base"), fs);
+                        DrawBottom(g, ExportInfo.filterInfo,
+                            ExportInfo.baseInfo, fs);
                     }
                 }
                 finally

@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using Fennemex;
 using Fennemex.Common;
+using Fennemex.Utilities;
 using Workstation.Base;
 namespace Ecg.Report {
     public partial class ReportDraw {
@@ -15,9 +16,9 @@ namespace Ecg.Report {
             // The logo is drawn only when a file name is configured and the file exists; otherwise
             // the header shows text only.
             if (!string.IsNullOrEmpty(CommonValues.OrganizationLogo)) {
-                string logoPath = CommonValues.ConfFolder + CommonValues.OrganizationLogo;
+                string logoPath = PubFuns.GetBaseDirectory() + @"\report\" + CommonValues.OrganizationLogo;
                 if (File.Exists(logoPath)) {
-                    Image img = ImageAddWaterMark.CompressImg(logoPath, 0, TitleRect.Height);
+                    Image img = CommonFuns.GetFittedImage(logoPath, 0, TitleRect.Height);
                     // The compressed image is disposed here because the drawing call does not take
                     // ownership of it.
                     using (img) {
@@ -43,21 +44,21 @@ namespace Ecg.Report {
         public void DrawBottom(Graphics graphics, filterInfo filter, baseInfo basicInfo, Font paraFont) {
             StringBuilder builder = new StringBuilder();
             // A zero cutoff means the filter is off, so the off label is shown instead of "0 Hz".
-            string highpassStr = filter.highpass == 0d ? _langs["filterOff"] : filter.highpass + " " + _langs["hz"];
+            string highpassStr = filter.baseline == 0d ? _langs["filterOff"] : filter.baseline + " " + _langs["hz"];
             string myoStr = filter.myoelectricity != 0 ? filter.myoelectricity + " " + _langs["hz"] : _langs["filterOff"];
-            string acStr = _langs["acFilter"] + " " + (filter.acFilter != 0 ? filter.acFilter + " " + _langs["hz"] : _langs["filterOff"]);
-            string rateStr = SysConstants.PaperSpeeds[WaveSets.PaperSpeedIndex];
-            string ampStr = _langs[WaveSets.AmplitudeType + "_amp"];
-            string deviceStr = basicInfo.deviceModel;
+            string acStr = _langs["acFilter"] + " " + (filter.frequency != 0 ? filter.frequency + " " + _langs["hz"] : _langs["filterOff"]);
+            string rateStr = SysConstants.PaperSpeeds[WaveSets.ScanSpeed];
+            string ampStr = _langs[WaveSets.Gain + "_amp"];
+            string deviceStr = basicInfo.deviceId;
             string versionStr = basicInfo.version;
-            string generateTimeStr = _langs["generateTime"] + _langs["colon"] + basicInfo.generateTime.ToLocalString();
+            string generateTimeStr = _langs["generateTime"] + _langs["colon"] + basicInfo.checkTime;
             builder.Append(highpassStr);
             builder.Append(" - ");
             builder.Append(myoStr)
                 .Append(" - ");
             builder.Append(acStr)
                 .Append(" ");
-            int handheld = (int)basicInfo.handheld;
+            int handheld = (int)CommonValues.EcgSettings.DeviceType;
             // Handheld types 1 and 3 omit paper speed and gain from the footer.
             if (handheld != 1 && handheld != 3) {
                 builder.Append(rateStr).Append(" ");

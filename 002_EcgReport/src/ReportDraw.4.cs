@@ -45,7 +45,7 @@ namespace Ecg.Report
 					stringFormat2.LineAlignment = StringAlignment.Center;
 					stringFormat2.Alignment = StringAlignment.Near;
 					stringFormat2.Trimming = StringTrimming.None;
-					using (Brush brush = new SolidBrush(ResourceService.ColorProfile.UIDrawingColor))
+					using (Brush brush = new SolidBrush(Color.Black))
 					{
 						for (int i = 0; i < array5.Length; i++)
 						{
@@ -55,7 +55,7 @@ namespace Ecg.Report
 					}
 					string pid = this._langs["PatId"] + SysConstants.Colon + patInfo.pid;
 					string s4 = this._langs["PatId"] + SysConstants.Colon + patInfo.name;
-					string s2 = this._langs["PatId"] + SysConstants.Colon + SysConstants.Genders[patInfo._gender];
+					string s2 = this._langs["PatId"] + SysConstants.Colon + SysConstants.Genders[patInfo.gender];
 					string text7;
 					// An age of zero or less leaves the age text empty, with no unit.
 					if (patInfo.age > 0)
@@ -76,8 +76,8 @@ namespace Ecg.Report
 						text7 = string.Empty;
 					}
 					string s = this._langs["PatId"] + SysConstants.Colon + text7;
-					string s5 = this._langs["PatId"] + SysConstants.Colon + patInfo.title;
-					string s6 = this._langs["PatId"] + SysConstants.Colon + patInfo.room;
+					string s5 = this._langs["PatId"] + SysConstants.Colon + patInfo.department;
+					string s6 = this._langs["PatId"] + SysConstants.Colon + patInfo.bedNo;
 					string[] array6 = new string[6]
 					{
 						pid,
@@ -87,7 +87,7 @@ namespace Ecg.Report
 						s5,
 						s6
 					};
-					using (Brush brush2 = new SolidBrush(ResourceService.ColorProfile.UIDrawingColor))
+					using (Brush brush2 = new SolidBrush(Color.Black))
 					{
 						for (int j = 0; j < array6.Length; j++)
 						{

@@ -76,7 +76,7 @@ namespace Ecg.Report
                     // rows.
                     while (lineIndex < lines.Length && usedHeight < availableHeight)
                     {
-                        int firstLength = CommonFuns.GetMaxLengthOfTextArea(graphics, lines[lineIndex], _infoFont, DiagRect, lineFormat, ref textWidth);
+                        int firstLength = CommonFuns.GetMaxLengthOfTextArea(graphics, lines[lineIndex], _infoFont, DiagRect, lineFormat, out textWidth);
                         graphics.DrawString(lines[lineIndex].Substring(0, firstLength), _infoFont, Brushes.Black, lineRect, lineFormat);
                         lineRect.Offset(0.0f, _lineHeight);
                         usedHeight += _lineHeight;
@@ -87,7 +87,7 @@ namespace Ecg.Report
                             remainder = lines[lineIndex].Substring(lines[lineIndex].Length - rest);
                             if (usedHeight >= availableHeight)
                                 break;
-                            int length = CommonFuns.GetMaxLengthOfTextArea(graphics, remainder, _infoFont, DiagRect, lineFormat, ref textWidth);
+                            int length = CommonFuns.GetMaxLengthOfTextArea(graphics, remainder, _infoFont, DiagRect, lineFormat, out textWidth);
                             graphics.DrawString(remainder.Substring(0, length), _infoFont, Brushes.Black, lineRect, lineFormat);
                             rest = remainder.Length - length;
                             lineRect.Offset(0.0f, _lineHeight);
@@ -135,7 +135,7 @@ namespace Ecg.Report
             // the image: below the caption for position 0, to its right for position 1. Any other
             // position draws no image.
             ReportHandler.GetSignContentHeight(g, format, _infoFont, SignRect, _eSignatureHeight, out contentWidth, out contentHeight, SignatureFile, false);
-            using (Bitmap signatureImage = (Bitmap)ReportHandler.GetSignatureImage(SignatureFile, 0, _eSignatureHeight))
+            using (Bitmap signatureImage = (Bitmap)CommonFuns.GetFittedImage(SignatureFile, 0, _eSignatureHeight))
             {
                 switch (CommonValues.SignaturePosition)
                 {

@@ -8,23 +8,10 @@ namespace Ecg.Report
 {
     public partial class ReportDraw
     {
-        private Font _infoFont;
-
-        private Size _imgSize;
-        private float _fontScale = 0.0f;
-        private float _sizeScale;
-        public Rectangle ParaRect { get; set; }
-        public Rectangle PatientRect { get; set; }
-        public Rectangle GraphicsRect { get; set; }
-
-        private readonly PersistDictionary<string> _langs = CommonFuns.GetLanguageInfo(4);
-
-        public bool IsPrint { get; set; }
-        public bool IsShowGrid { get; set; }
 
         public void DrawVCGImage(Graphics g, string fontName, ReportContent exportInfo, VcgReportInfo vcgInfo)
         {
-            PmData d = new PmData();
+            PmData d = new PmData(this);
             d.g = g;
             d.vcgInfo = vcgInfo;
             d.exportInfo = exportInfo;
@@ -38,7 +25,7 @@ namespace Ecg.Report
             d.pixScale = 3.7795f;
             if (_fontScale > 0)
             {
-                d.pixScale = GetPixScale();
+                d.pixScale = ReportHandler.GetPixScaleForExport();
             }
             d.annotationFont = new Font(fontName, SysConstants.ParaFontSize - 1.5f);
             if (_infoFont == null)
@@ -63,7 +50,7 @@ namespace Ecg.Report
             {
                 // The grid drawer receives gr by ref and may adjust it. All later layout uses gr,
                 // not GraphicsRect, so the traces line up with the drawn grid.
-                EcgCanvas.DrawGridForReport(d.g, GraphicsRect, ref gr, d.pixScale, _sizeScale, IsPrint);
+                EcgCanvas.DrawGridForReport(d.g, GraphicsRect, out gr, d.pixScale, _sizeScale, IsPrint);
             }
             VcgReportInfo pr = d.vcgInfo;
             VcgJson vcgJson = (pr != null) ? pr.DataInfo : null;
@@ -73,7 +60,7 @@ namespace Ecg.Report
             {
                 d.annotationFont.Dispose(); return;
             }
-            PmData pa = new PmData();
+            PmData pa = new PmData(this);
             pa.pi = d;
             // With pixScale 3.7795, imgWidth = (int)28.34 = 28, padding = (int)9.45 = 9, and
             // markHeight = 37.795. The trace column then starts at para_x = (int)(28 + 37.795 +
@@ -96,14 +83,14 @@ namespace Ecg.Report
             pa.rectSingleBeatZ = new Rectangle(gr.Left + para_x, pa.rectSingleBeatY.Bottom + padding, wid, s);
             // The line height is measured with the scaled annotation font. It sets the height of
             // the bottom parameter panel.
-            pa.lineHeight = (int)pa.pi.g.MeasureString(_langs[3236], pa.pi.annotationFont).Height;
-            pa.samplingRate = pa.pi.vcgInfo.EcgFileInfo.HzRate;
+            pa.lineHeight = (int)pa.pi.g.MeasureString(_langs["3236"], pa.pi.annotationFont).Height;
+            pa.samplingRate = pa.pi.vcgInfo.EcgFileInfo.SamplingRate;
             pa.marks = new int[]
             {
-            vcgJson.DataInfo.Count,
+            vcgJson.xyzEachLen,
             vcgJson.q_begin,
             vcgJson.t_begin,
-            vcgJson.q_end,
+            vcgJson.s_end,
             vcgJson.t_end,
             };
             // The bottom panel is four text lines tall and sits one padding above the grid bottom.
@@ -130,7 +117,7 @@ namespace Ecg.Report
             }, $@"{nameof(ReportDraw)}:{nameof(DrawVCGImage)}");
             // The caption is drawn last, at the top-left of the X beat box, so it sits over the
             // traces.
-            pa.pi.g.DrawString(_langs[3244] + " " + _langs[3260], pa.pi.annotationFont, Brushes.Black, pa.rectSingleBeatX.Left, top);
+            pa.pi.g.DrawString(_langs["3244"] + " " + _langs["3260"], pa.pi.annotationFont, Brushes.Black, pa.rectSingleBeatX.Left, top);
             // The signature block is added only for export output and only when SignaturePosition
             // is 1.
             if (pa.pi.exportInfo != null && CommonValues.SignaturePosition == 1)
@@ -141,7 +128,7 @@ namespace Ecg.Report
         }
         public void DrawVCGImage2(Graphics g, string fontName, ReportContent exportInfo, VcgReportInfo vcgInfo)
         {
-            PmData d = new PmData();
+            PmData d = new PmData(this);
             d.g = g;
             d.vcgInfo = vcgInfo;
             d.exportInfo = exportInfo;
@@ -152,11 +139,11 @@ namespace Ecg.Report
             }
             // This line height is measured with the unscaled font before annotationFont is
             // replaced. It sizes the top band and the bottom panel.
-            d.lineHeight = (int)d.g.MeasureString(_langs[3236], d.annotationFont).Height;
+            d.lineHeight = (int)d.g.MeasureString(_langs["3236"], d.annotationFont).Height;
             d.pixScale = 3.7795f;
             if (_fontScale > 0)
             {
-                d.pixScale = GetPixScale();
+                d.pixScale = ReportHandler.GetPixScaleForExport();
             }
             d.annotationFont = new Font(fontName, SysConstants.ParaFontSize * _fontScale);
             // Portrait reserves 18 text lines below the title for the top parameter panel. The
@@ -167,7 +154,7 @@ namespace Ecg.Report
             Rectangle gr = GraphicsRect;
             if (IsShowGrid)
             {
-                EcgCanvas.DrawGridForReport(d.g, GraphicsRect, ref gr, d.pixScale, _sizeScale, IsPrint);
+                EcgCanvas.DrawGridForReport(d.g, GraphicsRect, out gr, d.pixScale, _sizeScale, IsPrint);
             }
             VcgReportInfo pr = d.vcgInfo;
             VcgJson vcgJson = (pr != null) ? pr.DataInfo : null;
@@ -175,7 +162,7 @@ namespace Ecg.Report
             {
                 d.annotationFont.Dispose(); return;
             }
-            PmData pa = new PmData();
+            PmData pa = new PmData(this);
             pa.pi = d;
             int imgWidth = (int)(pa.pi.pixScale * 1.5 * 5);
             // Portrait uses twice the landscape padding: 5 × pixScale instead of 2.5 ×.
@@ -192,13 +179,13 @@ namespace Ecg.Report
             pa.rectSingleBeatX = new Rectangle(gr.Left + para_x, gr.Top + padding, wid, s);
             pa.rectSingleBeatY = new Rectangle(gr.Left + para_x, pa.rectSingleBeatX.Bottom + padding, wid, s);
             pa.rectSingleBeatZ = new Rectangle(gr.Left + para_x, pa.rectSingleBeatY.Bottom + padding, wid, s);
-            pa.samplingRate = pa.pi.vcgInfo.EcgFileInfo.HzRate;
+            pa.samplingRate = pa.pi.vcgInfo.EcgFileInfo.SamplingRate;
             pa.marks = new int[]
             {
-            vcgJson.DataInfo.Count,
+            vcgJson.xyzEachLen,
             vcgJson.q_begin,
             vcgJson.t_begin,
-            vcgJson.q_end,
+            vcgJson.s_end,
             vcgJson.t_end,
             };
             pa.rectBottomParas = new Rectangle(gr.Left, gr.Bottom - 4 * pa.pi.lineHeight - padding, (int)(gr.Width * (CommonValues.LanguageID == 2052 ? 0.9 : 1.0)), 4 * pa.pi.lineHeight);
@@ -221,7 +208,7 @@ namespace Ecg.Report
                 pa.DrawRightParas
             }, $@"{nameof(ReportDraw)}:{nameof(DrawVCGImage)}");
             // The caption is drawn after the steps, over the top-left of the X beat box.
-            pa.pi.g.DrawString(_langs[3244] + " " + _langs[3260], pa.pi.annotationFont, Brushes.Black, pa.rectSingleBeatX.Left, top);
+            pa.pi.g.DrawString(_langs["3244"] + " " + _langs["3260"], pa.pi.annotationFont, Brushes.Black, pa.rectSingleBeatX.Left, top);
             d.annotationFont.Dispose();
         }
     }

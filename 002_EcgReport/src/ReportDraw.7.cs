@@ -36,7 +36,7 @@ namespace Ecg.Report
             // The QRS and T loops share this denominator, so the longer of the two spans draws at
             // scale 0.1 and the shorter one proportionally smaller. This keeps their sizes
             // comparable. If both spans are zero, the later divisions yield NaN.
-            var scale = (float)Math.Max(dataInfo.q_end - dataInfo.q_begin, dataInfo.t_end - dataInfo.t_begin);
+            var scale = (float)Math.Max(dataInfo.s_end - dataInfo.q_begin, dataInfo.t_end - dataInfo.t_begin);
 
             var thick = pixScale / 2;
 
@@ -91,7 +91,7 @@ namespace Ecg.Report
                     var rcAnno = new Rectangle(rcRing.Right, rcRing.Top, pW, pH);
 
                     var qrsArray =
-                        data.Skip(dataInfo.q_begin * 5).Take(dataInfo.q_end * 5 - dataInfo.q_begin * 5 + 5).ToList();
+                        data.Skip(dataInfo.q_begin * 5).Take(dataInfo.s_end * 5 - dataInfo.q_begin * 5 + 5).ToList();
                     var qrs = new Point[qrsArray.Count / 5];
                     for (int i = 0; i < qrsArray.Count; i = i + 5)
                     {
@@ -99,10 +99,10 @@ namespace Ecg.Report
                         qrs[i / 5].Y = (int)qrsArray[i + 1];
                     }
 
-                    // QRS loop drawn to the right of the plane's loop, with scale 0.1 * (q_end -
+                    // QRS loop drawn to the right of the plane's loop, with scale 0.1 * (s_end -
                     // q_begin) / scale. For example, a QRS span of 40 and a T span of 200 give 0.1
                     // * 40 / 200 = 0.02.
-                    ReportDraw_VCG.drawVectorLoop(g, "QRS", 80f, rcAnno, _sizeScale, pixScale, annotationFont, qrs, 0.1f * (dataInfo.q_end - dataInfo.q_begin) / scale);
+                    ReportDraw_VCG.drawVectorLoop(g, "QRS", 80f, rcAnno, _sizeScale, pixScale, annotationFont, qrs, 0.1f * (dataInfo.s_end - dataInfo.q_begin) / scale);
 
                     g.DrawLine(pen, rcAnno.Left, rcAnno.Bottom, rcAnno.Right, rcAnno.Bottom);
 
@@ -127,7 +127,7 @@ namespace Ecg.Report
                     // the ring.
                     var pTitle = new Point(rcRing.Left - (int)(sz.Height * 1.2),
                         (int)(rcRing.Top + (rcRing.Height - sz.Width) / 2f + sz.Width));
-                    ReportDraw_VCG.DrawRotateString(g, plans[j].Title, pTitle, annotationFont, Brushes.Black, 270f);
+                    ReportHandler.DrawRotatedText(g, plans[j].Title, pTitle, annotationFont, Brushes.Black, 270f);
 
                     // The separator is skipped after the last plane because the outer rectangle
                     // drawn after the loop already closes the bottom edge.

@@ -15,7 +15,7 @@ namespace Ecg.Report
         /// <summary>
         /// Read through _rptInfo on each use, so it cannot be read before ReportInfo has been set.
         /// </summary>
-        private int SamplingRate => _rptInfo.EcgFileInfo.SampleRate();
+        private int SamplingRate => _rptInfo.EcgFileInfo.SamplingRate;
         // Graph coordinates
 
         public Rectangle TitleRect { get; private set; }

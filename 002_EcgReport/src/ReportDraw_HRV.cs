@@ -101,17 +101,17 @@ namespace Ecg.Report
       info.pNN60 = resJson.pNN60.ToReportText(2, langDic["report_persent_unit"]);
       info.pNN70 = resJson.pNN70.ToReportText(2, langDic["report_persent_unit"]);
 
-      info.TP = resJson.TP.ToReportText(2, "report_power_unit");
+      info.TP = resJson.TP.ToReportText(2, langDic["report_power_unit"]);
 
-      info.VLF = resJson.VLF.ToReportText(2, "report_power_unit");
+      info.VLF = resJson.VLF.ToReportText(2, langDic["report_power_unit"]);
 
-      info.LF = resJson.LF.ToReportText(2, "report_power_unit");
+      info.LF = resJson.LF.ToReportText(2, langDic["report_power_unit"]);
 
-      info.LFnorm = resJson.LFnorm.ToReportText(2, "report_power_unit");
+      info.LFnorm = resJson.LFnorm.ToReportText(2, langDic["report_power_unit"]);
 
-      info.HF = resJson.HF.ToReportText(2, "report_power_unit");
+      info.HF = resJson.HF.ToReportText(2, langDic["report_power_unit"]);
 
-      info.HFnorm = resJson.HFnorm.ToReportText(2, "report_power_unit");
+      info.HFnorm = resJson.HFnorm.ToReportText(2, langDic["report_power_unit"]);
 
       // The LF/HF ratio is not read from the JSON; it is computed from the two band powers.
       info.LFHF_Ratio = (resJson.LF / resJson.HF).ToReportText(2, "");

@@ -37,7 +37,7 @@ namespace Ecg.Report
                 ECG_diagnose_rhythm.TorteFenRhythmAnalysisOutput bfData = new ECG_diagnose_rhythm.TorteFenRhythmAnalysisOutput();
                 // Only a zero return from Diagnose fills the report fields and sets the result to
                 // 1; any other return leaves them unchanged and the method returns 0.
-                if (ECG_diagnose_rhythm.Diagnose((short)leadIndex, tempData, ref bfData) == 0)
+                if (ECG_diagnose_rhythm.Diagnose((short)leadIndex, tempData, out bfData) == 0)
                 {
                     rhythmPropInfo.RRCount = bfData.rrCount.ToString();
                     rhythmPropInfo.HR = bfData.hr + Langs["BPM"];

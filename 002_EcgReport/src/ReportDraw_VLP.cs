@@ -259,7 +259,7 @@ namespace Ecg.Report
                     for (int f = 0; f < complexTable.Length; f++)
                         complexTable[f] = new Complex(data[f], (double)0.0);
 
-                    ZQFFT.DoFFT(complexTable.Length, complexTable);
+                    complexTable = FFT_JS.FFT_ZQ(complexTable, false);
 
                     // Slice 0 is the window at sEnd, and each slice is drawn further up and right
                     // along the depth axis. For example, dataStartId = sEnd-10 gives slice 5.

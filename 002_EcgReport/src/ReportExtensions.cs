@@ -19,5 +19,21 @@ namespace Ecg.Report
                 str = val.ToString("F"+decimals);
             return str + unit;
         }
+
+        // 测量值文字加上单位（按设备类型的显示方式：数值后直接接单位）
+        public static string SetLanguagAware(this string value, string deviceType, string unit)
+        {
+            return value + unit;
+        }
+
+        // 图像以 PNG 编码为字节（供 PDF 图像使用）
+        public static byte[] ToPngBytes(this System.Drawing.Image image)
+        {
+            using (var ms = new System.IO.MemoryStream())
+            {
+                image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                return ms.ToArray();
+            }
+        }
     }
 }

@@ -62,7 +62,7 @@ namespace Ecg.Report
 
         public static int GetMeasureParasCount(BasicReportInfo rptInfo)
         {
-            var attribute = PubFuns.GetAttribute<BasicReportInfo>(rptInfo, "MeasureInfoAttribute");
+            var attribute = PubFuns.GetAttribute<BasicReportInfo>(rptInfo, typeof(MeasureInfoAttribute));
             if (attribute != null)
             {
                 foreach (var attr in attribute.ConstructorArguments)
@@ -81,7 +81,7 @@ namespace Ecg.Report
         {
             using (var pen = new Pen(gridColor))
             {
-                using (var lightPen = new Pen(gridColor.GetColorPlus(0, 100, 100, 100), 0.5f))
+                using (var lightPen = new Pen(PubFuns.GetColorPlus(gridColor, 0, 100, 100, 100), 0.5f))
                 {
                     // Dot pattern places a short dash at each small-square position, so thin lines
                     // show as dotted crossings.
@@ -230,7 +230,7 @@ namespace Ecg.Report
         {
             var axis = new AxisInfo();
 
-            axis.AxisType = AxisZQ.AXIS_X;
+            axis.AxisType = AxisZQ.AxisX;
             axis.Length = Math.Abs(endP.X - startP.X);
             g.DrawLine(pen, startP, endP);
 
@@ -297,7 +297,7 @@ namespace Ecg.Report
         {
             var axis = new AxisInfo();
 
-            axis.AxisType = AxisZQ.AXIS_Y;
+            axis.AxisType = AxisZQ.AxisY;
             axis.Length = Math.Abs(endP.Y - startP.Y);
             g.DrawLine(pen, startP, endP);
 
@@ -746,7 +746,7 @@ namespace Ecg.Report
                             var leadBuf = waveData[leadIdx].Skip(offset).ToArray();
                             var canvas = graphicsInfo[i].Canvas;
                             var baseline = canvas.BaseLineY;
-                            var points = canvas.Render(leadBuf, gain, speed, out bool isNewPack, eclInfo.SamplingRate, pixScale, isLithe: false).Points;
+                            var points = canvas.Render(leadBuf, gain, speed, out bool isNewPack, eclInfo.SamplingRate, pixScale).Points;
 
                             if (points.Count > 1)
                             {
@@ -892,9 +892,9 @@ namespace Ecg.Report
                         List<PointD> edGLeads = new List<PointD>();
                         for (int j = 0; j < points.Count; j++)
                             edGLeads.Add(new PointD((short)points[j].Y, 0));
-                        points2 = canvas.Render(edGLeads, gain, speed, out _, samplingRate, pixScale, isLithe: true);
+                        points2 = canvas.Render(edGLeads, gain, speed, out _, samplingRate, pixScale, isBrowse: true);
                     }
-                    else points2 = canvas.RenderRpt(points, gain, speed, out _, samplingRate, pixScale, isLithe: true);
+                    else points2 = canvas.RenderRpt(points, gain, speed, out _, samplingRate, pixScale, isBrowse: true);
                     var iPoints = points2.Points;
                     if (iPoints.Count > 1)
                     {
@@ -964,7 +964,7 @@ namespace Ecg.Report
                 {
                     var realLead = graphicsInfo[rowIndex].Canvas;
 
-                    var points = realLead.Render(leadData, gain, speed, out var isNewPack, samplingRate, pixScale, isLithe: false, pageSize: -1);
+                    var points = realLead.Render(leadData, gain, speed, out var isNewPack, samplingRate, pixScale, amountLimit: -1);
                     if (isNewPack)
                         rowIndex++;
 
@@ -1149,7 +1149,7 @@ namespace Ecg.Report
                         var canvas = graphInfo.Canvas;
                         // Every lead renders from the same pointOffset, so all columns show the
                         // same time window (synchronous mode).
-                        var renderResult = canvas.Render(leadBuf, gain, speed, out bool isNewPack, samplingRate, pixScale, isLithe: false, pageSize: pageSize);
+                        var renderResult = canvas.Render(leadBuf, gain, speed, out bool isNewPack, samplingRate, pixScale, amountLimit: pageSize);
                         var points = renderResult.Points;
                         if (points.Count > 1)
                         {
@@ -1241,7 +1241,7 @@ namespace Ecg.Report
                         var isIndependent = (lead.Index >= 100);
                         if (isIndependent)
                         {
-                            renderResult = canvas.Render(leadBuf, gain, speed, out var isNewPack, samplingRate, pixScale, isLithe: false, pageSize: pageSize);
+                            renderResult = canvas.Render(leadBuf, gain, speed, out var isNewPack, samplingRate, pixScale, amountLimit: pageSize);
                         }
                         else
                         {
@@ -1261,7 +1261,7 @@ namespace Ecg.Report
                             var cutLen = retLen - skip;
                             var reverseLeadData = new PointD[cutLen];
                             Array.Copy(leadBuf, skip, reverseLeadData, 0, reverseLeadData.Length);
-                            renderResult = canvas.Render(reverseLeadData, gain, speed, out var rNewPack, samplingRate, pixScale, isLithe: false, pageSize: (pageSizeValue > 0) ? pageSizeValue : pageSize);
+                            renderResult = canvas.Render(reverseLeadData, gain, speed, out var rNewPack, samplingRate, pixScale, amountLimit: (pageSizeValue > 0) ? pageSizeValue : pageSize);
 
                             // On a full page each column records how many samples it actually
                             // drew, so the next column starts after them and the page offset

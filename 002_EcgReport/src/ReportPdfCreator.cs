@@ -195,7 +195,7 @@ namespace Ecg.Report
 
 		private void createPdf(Document document, PdfWriter pw)
 		{
-			HeaderAndFooterEvent hfEvent = new HeaderAndFooterEvent();
+			HeaderAndFooterEvent hfEvent = new HeaderAndFooterEvent(_langs);
 			hfEvent.HeaderText = _langs["Sys-Hospital"] + _langs["Ctl-Time"] +
 			                     DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 			hfEvent.ParaRect = ParaRect;
@@ -207,7 +207,7 @@ namespace Ecg.Report
 			pw.PageEvent = hfEvent;
 			document.Open();
 
-			string strFile = PubFuns.GetBaseDirectory() + @"report\SourceHanSans-Regular.ttf";
+			string strFile = PubFuns.GetBaseDirectory() + @"\report\SourceHanSans-Regular.ttf";
 			// IDENTITY_H encoding with a TrueType font allows non-Latin captions to be drawn.
 			// Creating the font throws if the file is absent from the report folder.
 			_baseFont = BaseFont.CreateFont(strFile, BaseFont.IDENTITY_H, false);
@@ -241,15 +241,15 @@ namespace Ecg.Report
 				// at the start of its image data.
 				using (System.Drawing.Image image = System.Drawing.Image.FromStream(_imageStreamList[i]))
 				{
-					img = iTextSharp.text.Image.GetInstance(image, ImageFormat.Png);
+					img = iTextSharp.text.Image.GetInstance(image.ToPngBytes());
 					if (i == 0)
 					{
-						img.ScaleToFit(GraphicsRect);
+						img.ScaleToFit(GraphicsRect.Width, GraphicsRect.Height);
 						img.SetAbsolutePosition(_graphicsRect.Left, _graphicsRect.Bottom);
 					}
 					else
 					{
-						img.ScaleToFit(WaveOnlyRect);
+						img.ScaleToFit(WaveOnlyRect.Width, WaveOnlyRect.Height);
 						img.SetAbsolutePosition(WaveOnlyRect.Left, WaveOnlyRect.Bottom);
 					}
 					canvas.AddImage(img);
@@ -279,7 +279,7 @@ namespace Ecg.Report
 			cb.EndText();
 			if (!string.IsNullOrWhiteSpace(CommonValues.OrganizationLogo))
 			{
-				string logo = PubFuns.GetBaseDirectory() + @"report\" + CommonValues.OrganizationLogo;
+				string logo = PubFuns.GetBaseDirectory() + @"\report\" + CommonValues.OrganizationLogo;
 				if (File.Exists(logo))
 				{
 					// The logo is fitted to the drawer's title height in pixels. It is then scaled
@@ -287,7 +287,7 @@ namespace Ecg.Report
 					// edge of the title region.
 					using (System.Drawing.Image img = CommonFuns.GetFittedImage(logo, 0, _rptDrawer.TitleRect.Height))
 					{
-						iTextSharp.text.Image image2 = iTextSharp.text.Image.GetInstance(img, ImageFormat.Png);
+						iTextSharp.text.Image image2 = iTextSharp.text.Image.GetInstance(img.ToPngBytes());
 						image2.ScaleToFit(TitleRect.Height * img.Width / img.Height, TitleRect.Height);
 						image2.SetAbsolutePosition(TitleRect.Left, TitleRect.Bottom);
 						cb.AddImage(image2);
@@ -398,7 +398,7 @@ namespace Ecg.Report
 			ColumnText ct = new ColumnText(canvas);
 			string caption = _langs["Ctl-AllDita"] + _langs["Ctl-PatientName"];
 			ct.AddText(new Phrase(caption, _contentTextFont));
-			ct.AddText(Chunk.NEWLINE);
+			ct.AddText(Chunk.Newline);
 			diagnosisInfo diagnosisInfo = _rptDrawer.ExportInfo.diagnosisInfo;
 			// When the diagnosis is empty, the method returns before any Go call, so not even the
 			// caption added above is drawn.
@@ -439,7 +439,7 @@ namespace Ecg.Report
 			float signHeight = 8f * ratio;
 			using (System.Drawing.Image image = CommonFuns.GetFittedImage(_rptDrawer.SignatureFile, 0, (int)signHeight))
 			{
-				iTextSharp.text.Image signIcon = iTextSharp.text.Image.GetInstance(image, ImageFormat.Png);
+				iTextSharp.text.Image signIcon = iTextSharp.text.Image.GetInstance(image.ToPngBytes());
 				signIcon.ScaleToFit(image.Width * scale, image.Height * scale);
 				// With SignaturePosition 0, the signature goes below the caption line, separated
 				// by _ptScale. With position 1, it goes to the right of the caption text,

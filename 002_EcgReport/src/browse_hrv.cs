@@ -9,7 +9,6 @@ using Fennemex.Component;
 using Fennemex.Utilities;
 using Workstation.Base;
 using Fennemex.Component.Controls;
-using Fennemex.DAL.Entity;
 
 
 namespace Ecg.Report

@@ -253,6 +253,14 @@ namespace Ecg.Report
         /// <summary>
         ///  Draw wave with waveData
         /// </summary>
+        // 画出当前绘制好的波形图
+        private void picBoard_Paint(object sender, PaintEventArgs e)
+        {
+            RenderUnitInfo info = (_graphicsInfo != null) ? _graphicsInfo.CurrentRenderInfo : null;
+            if (info != null && info.PointImage != null)
+                e.Graphics.DrawImage(info.PointImage, info.ClientRect.Location);
+        }
+
         private void drawWave()
         {
             // Null or empty data leaves the canvas as it is and draws nothing.
@@ -283,7 +291,7 @@ namespace Ecg.Report
 
             var canvas = (EcgCanvas)this._graphicsInfo.Canvas;
             bool eof = false;
-            RenderUnitInfo renderRes = canvas.Render(renderPoints, this._waveSets.Gain, this._waveSets.ScanSpeed, ref eof,
+            RenderUnitInfo renderRes = canvas.Render(renderPoints, this._waveSets.Gain, this._waveSets.ScanSpeed, out eof,
                 this.SamplingRate, this._pixScale, true);
             this._graphicsInfo.CurrentRenderInfo = renderRes;
             this.picBoard.Invalidate();

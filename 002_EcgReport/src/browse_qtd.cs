@@ -169,7 +169,7 @@ namespace Ecg.Report
 				Array.Copy(array, index, array2, 0, array2.Length);
 				// 3.7795 is the pixels-per-millimetre factor for 96 DPI, the same one used when
 				// building the canvases.
-				graphicsInfo.CurrentRenderInfo = canvas.Render(array2, _waveSettings.Gain, _waveSettings.ScanSpeed, ref isArriveRight, samplingRate, 3.7795f, false);
+				graphicsInfo.CurrentRenderInfo = canvas.Render(array2, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
 			}
 			picBoard.Refresh();
 			labBegin.Refresh();
@@ -414,7 +414,7 @@ namespace Ecg.Report
 				{
 					continue;
 				}
-				RenderUnitInfo renderUnitInfo = canvas.Render(array, _waveSettings.Gain, _waveSettings.ScanSpeed, ref isArriveRight, samplingRate, 3.7795f, false);
+				RenderUnitInfo renderUnitInfo = canvas.Render(array, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
 				// num holds the point count of the last lead rendered and sets the page size used
 				// for scrolling.
 				num = renderUnitInfo.Points.Count;
@@ -443,7 +443,7 @@ namespace Ecg.Report
 			Size[] array = new Size[2] { SysConstants.EXPORT_SIZE, new Size(SysConstants.EXPORT_SIZE.Height, SysConstants.EXPORT_SIZE.Width) };
 			for (int i = 0; i < 2; i++)
 			{
-				Image item = new ReportDraw(array[i], CommonValues.Langs["browse_qtd_Text"], 5, _waveDataInfo, Font.Name, fontScale, true)
+				Image item = new ReportDraw(array[i], CommonValues.Langs["browse_qtd_Text"], 5, _ecgData, Font.Name, fontScale, true)
 				{
 					ExportInfo = ReportContent,
 					ReportInfo = _qtdReportInfo,
@@ -475,7 +475,7 @@ namespace Ecg.Report
 				EcgCanvas canvas = _graphicsInfo[relatedLead.Index].Canvas;
 				if (array.Length != 0)
 				{
-					canvas.Render(array, _waveSettings.Gain, _waveSettings.ScanSpeed, ref isArriveRight, samplingRate, 3.7795f, false);
+					canvas.Render(array, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
 					if (isArriveRight)
 					{
 						return true;
@@ -618,7 +618,7 @@ namespace Ecg.Report
 			cbxGain.BackColor = System.Drawing.Color.FromArgb(11, 113, 191);
 			cbxGain.CheckedListBox = null;
 			cbxGain.Control = null;
-			cbxGain.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+			cbxGain.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
 			cbxGain.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
 			cbxGain.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			cbxGain.ForeColor = System.Drawing.Color.White;
@@ -636,7 +636,7 @@ namespace Ecg.Report
 			cbxPaperSpeed.BackColor = System.Drawing.Color.FromArgb(11, 113, 191);
 			cbxPaperSpeed.CheckedListBox = null;
 			cbxPaperSpeed.Control = null;
-			cbxPaperSpeed.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+			cbxPaperSpeed.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
 			cbxPaperSpeed.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
 			cbxPaperSpeed.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			cbxPaperSpeed.ForeColor = System.Drawing.Color.White;

@@ -300,7 +300,7 @@ namespace Ecg.Report
             {
                 // Average-beat measurement needs a diagnosis record for this report with verify ==
                 // 1. Without one, the user gets an error and no dialog opens.
-                var data = _MyEntities.EcgDiagnosis.FirstOrDefault(o => o.rid == _reportInfo.Id && o.verify == 1);
+                var data = _MyEntities.EcgDiagnosis.FirstOrDefault(o => o.recordId == _reportInfo.Id && o.verify == 1);
 
                 if (data == null)
                 {
@@ -341,7 +341,7 @@ namespace Ecg.Report
             var export = false;
 
             Workstation.Base.AppCode.ShowProcessing("", this, (para) => {
-                var GenericExportForm = new FileExport(Workstation.Base.AppCode.GetSampleSets(curReportInfo, curReportInfo.EcgFileInfo, true), Fennemex.Common.CommonFuns.GetWaveSettingInfo());
+                var GenericExportForm = new FileExport(Workstation.Base.AppCode.GetSampleSets(curReportInfo, curReportInfo.EcgFileInfo, true), Fennemex.Common.CommonFuns.GetWaveSettingInfo(null));
                 GenericExportForm.FontName = Font.Name;
                 GenericExportForm.StartPosition = hScrollBar.Value;
 
@@ -481,7 +481,7 @@ namespace Ecg.Report
                 await Task.Run(() => {
                     try
                     {
-                        var GenericExportForm = new FileExport(Workstation.Base.AppCode.GetSampleSets(curReportInfo, curReportInfo.EcgFileInfo, true), Fennemex.Common.CommonFuns.GetWaveSettingInfo());
+                        var GenericExportForm = new FileExport(Workstation.Base.AppCode.GetSampleSets(curReportInfo, curReportInfo.EcgFileInfo, true), Fennemex.Common.CommonFuns.GetWaveSettingInfo(null));
                         GenericExportForm.FontName = Font.Name;
                         GenericExportForm.StartPosition = hScrollBar.Value;
 
@@ -516,17 +516,17 @@ namespace Ecg.Report
             // they still see the old diagnosisInfo values.
             OnReportModified?.Invoke(_reportInfo, _diagnoseResult, reportContent.diagnosisData);
 
-            reportContent.diagnosisInfo.p = diagInfo.p;
-            reportContent.diagnosisInfo.hr = diagInfo.hr;
+            reportContent.diagnosisInfo.p = diagInfo.pWaveDuration;
+            reportContent.diagnosisInfo.hr = diagInfo.heartRate;
             reportContent.diagnosisInfo.pAxis = diagInfo.pAxis;
             reportContent.diagnosisInfo.qrsAxis = diagInfo.qrsAxis;
             reportContent.diagnosisInfo.tAxis = diagInfo.tAxis;
             reportContent.diagnosisInfo.rv5 = diagInfo.rv5;
             reportContent.diagnosisInfo.sv1 = diagInfo.sv1;
-            reportContent.diagnosisInfo.pr = diagInfo.pr;
+            reportContent.diagnosisInfo.pr = diagInfo.prInterval;
             reportContent.diagnosisInfo.qrs = diagInfo.qrs;
-            reportContent.diagnosisInfo.qt = diagInfo.qt;
-            reportContent.diagnosisInfo.qtc = diagInfo.qtc;
+            reportContent.diagnosisInfo.qt = diagInfo.qtInterval;
+            reportContent.diagnosisInfo.qtc = diagInfo.qtcInterval;
             propertyGrid.SelectedObject = curReportInfo.SyncLangs();
         }
 

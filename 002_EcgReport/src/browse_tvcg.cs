@@ -191,7 +191,7 @@ namespace Ecg.Report
                     ptDs.CopyTo(singlePoints);
 
                     renderInfo = canvas.RenderRpt(singlePoints.Skip(_startPosition).ToList(), _waveSettings.Gain,
-                        _waveSettings.ScanSpeed, ref multChannel, samplingRate, 3.7795f,
+                        _waveSettings.ScanSpeed, out multChannel, samplingRate, 3.7795f,
                         true);
 
                     gInfo.CurrentRenderInfo = renderInfo;
@@ -203,7 +203,7 @@ namespace Ecg.Report
                     pts.CopyTo(points);
 
                     renderInfo = canvas.RenderRpt(points.Skip(_startPosition).ToList(), _waveSettings.Gain,
-                        _waveSettings.ScanSpeed, ref vectorMultChannel, samplingRate, 3.7795f,
+                        _waveSettings.ScanSpeed, out vectorMultChannel, samplingRate, 3.7795f,
                         true);
 
                     gInfo.CurrentRenderInfo = renderInfo;
@@ -273,7 +273,7 @@ namespace Ecg.Report
             {
                 // The images are disposed here on every path, including after the preview dialog
                 // closes. The preview and print objects must not hold on to them beyond this call.
-                Fennemex.Utilities.ToolExtensions.Dispose<Image>(images);
+                Fennemex.Utilities.ToolExtensions.Dispose(images);
             }
         }
 
@@ -483,7 +483,7 @@ namespace Ecg.Report
                     List<PointD> ptDs = _singleBeatData[i];
 
                     renderInfo = canvas.RenderRpt(ptDs, _waveSettings.Gain, _waveSettings.ScanSpeed,
-                        ref multChannel, samplingRate, 3.7795f, true);
+                        out multChannel, samplingRate, 3.7795f, true);
                     // Only the point count from the time-series leads is kept. The last of them
                     // (Z) sets the scroll page size below.
                     pointCount = renderInfo.Points.Count;
@@ -498,7 +498,7 @@ namespace Ecg.Report
                     List<PointF> pts = _vectorData[i];
 
                     renderInfo = canvas.RenderRpt(pts, _waveSettings.Gain, _waveSettings.ScanSpeed,
-                        ref vectorMultChannel, samplingRate, 3.7795f, true);
+                        out vectorMultChannel, samplingRate, 3.7795f, true);
 
                     if (vectorMultChannel)
                         cnt++;

@@ -6,9 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Workstation.Base;
 using Fennemex.Common;
-using Fennemex.DAL.DaoForCloud;
 using Fennemex.Utilities;
-using Fennemex.Utilities.DataModels;
 
 namespace Ecg.Report
 {
@@ -122,7 +120,7 @@ namespace Ecg.Report
 			catch (Exception ex)
 			{
 				errMsg = _langs[Langs.FMT_ProgramRuningFailed];
-				Logger.CreateLog(ex);
+				Logger.CreateLog(ex, nameof(browse_vlp));
 			}
 			finally
 			{
@@ -191,7 +189,7 @@ namespace Ecg.Report
 			}
 			catch (Exception ex)
 			{
-				Logger.CreateLog(ex);
+				Logger.CreateLog(ex, nameof(browse_vlp));
 				CommonFuns.PromptError(this, ex.Message);
 			}
 		}
@@ -239,7 +237,7 @@ namespace Ecg.Report
 			}
 			catch (Exception ex)
 			{
-				Logger.CreateLog(ex);
+				Logger.CreateLog(ex, nameof(browse_vlp));
 				CommonFuns.PromptError(this, ex.Message);
 			}
 			finally
@@ -368,7 +366,7 @@ namespace Ecg.Report
 				if (CommonValues.EcgSettings.ShowGrid == 1)
 				{
 					//绘制栅格
-					EcgCanvas.DrawGridForReport(g, rect, ref gridRect, 3.7795f, 0.32f, false);
+					EcgCanvas.DrawGridForReport(g, rect, out gridRect, 3.7795f, 0.32f, false);
 				}
 
 				int pageMargin = 80;	//页面左右留白

@@ -36,7 +36,7 @@ namespace Ecg.Sample
             InitializeComponent();
             EcgDeviceType devType = CommonValues.EcgSettings.DeviceType;
             string devName = SysConstants.SampleDevices[devType];
-            if (devType == EcgDeviceType.DTC)
+            if (devType == EcgDeviceType.Device_iMAC)
             {
                 //默认设备名称为网关型号
                 devName = CommonValues.Langs["Gateway"];
@@ -126,7 +126,7 @@ namespace Ecg.Sample
             _sampleSettings = new SampleSettings()
             {
                 LeadMode = 1,
-                LeadSystem = Tissues.Einthoven,
+                LeadSystem = Tissues.STANDARD,
                 OutputPath = PubFuns.GetAbsolutePath("Outputs", true, true)
             };
             if(_sampleSettings.WaveSettingInfo == null)
@@ -174,7 +174,7 @@ namespace Ecg.Sample
             picBoard.Refresh();
             // Format puts the number before the unit text, for example "10" followed by the
             // localized seconds word.
-            lblDuration.Text = string.Format("{1}{0}", ((BaseForm)this)._langs["Second"], _sampleSettings.SamplingDuration);
+            lblDuration.Text = string.Format("{1}{0}", this._langs["Second"], _sampleSettings.SamplingDuration);
             lblDuration.Tag = _sampleSettings.SamplingDuration;
             _rdc.Start();
         }
@@ -341,7 +341,7 @@ namespace Ecg.Sample
                             GraphicsInfo gInfo = _graphicsInfo[i];
                             gInfo.DataList = data;
                             RenderUnitInfo renderUnitInfo = gInfo.Canvas.RenderNext(gInfo.DataList, _waveSettings.Gain, _waveSettings.ScanSpeed, out bool bOutofQueue,
-                                dataInfo.LeadStatus[leadIndex] != 0, false);
+                                dataInfo.LeadStatus[leadIndex], false);
                             if (bOutofQueue)  //队列里面无数据
                             {
                                 _rdc.ClearDataOutput();
@@ -366,7 +366,7 @@ namespace Ecg.Sample
                             if (startX + width > gInfo.Rect.Right)
                                 width = clientRect.Width;
                             Rectangle rect = new Rectangle(startX, startY, width, clientRect.Height);
-                            renderUnitInfo.LeadStatus = dataInfo.LeadStatus[leadIndex] != 0;
+                            renderUnitInfo.LeadStatus = dataInfo.LeadStatus[leadIndex];
                             // A nonzero lead status turns the lead name red, and it returns to
                             // white when the status clears. The color check avoids reassigning the
                             // same value on every frame.
@@ -429,7 +429,7 @@ namespace Ecg.Sample
             showPatientInfo(_patientInfo);
 
             lblDuration.Tag = _sampleSettings.SamplingDuration;
-            lblDuration.Text = string.Format("{1}{0}", ((BaseForm)this)._langs["Second"], _sampleSettings.SamplingDuration);
+            lblDuration.Text = string.Format("{1}{0}", this._langs["Second"], _sampleSettings.SamplingDuration);
             lblDuration.Visible = true;
         }
         private void stopAcquisition(bool isAbort = true)
@@ -476,7 +476,7 @@ namespace Ecg.Sample
             try
             {
                 string name = e.ClickedItem.Name;
-                if (name == "btnSave")
+                if (name == "btnPatient")
                 {
                     PatientRegister reg = new PatientRegister();
                     reg.ShowDialogEx(this, false, false);
@@ -487,7 +487,7 @@ namespace Ecg.Sample
                     _patientInfo_setup.examinationCategory = 4;
                     showPatientInfo(_patientInfo_setup);
                 }
-                else if (name == "btnStart")
+                else if (name == "btnAcquisition")
                 {
                     startAcquisition();
                 }
@@ -530,13 +530,13 @@ namespace Ecg.Sample
                 if (_commTrialTimes == 10)
                 {
                     string msg = "";
-                    if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.DTC)
+                    if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_iMAC)
                     {
                         msg = _langs["Ecg_NoConnection_Warning0"];
                         msg = msg + Environment.NewLine + "1. " + _langs["Ecg_NoConnection_Warning1"];
                         msg = msg + Environment.NewLine + "2. " + _langs["Ecg_NoConnection_Warning2"];
                     }
-                    else if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Bluetooth)
+                    else if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_bluetoothDaq)
                     {
                         msg = _langs["Ecg_DeviceDisconnect"];
                         msg = msg + Environment.NewLine + "1. " + _langs["Ecg_DeviceDisconnect_WarningMsg"];
@@ -545,7 +545,7 @@ namespace Ecg.Sample
                     CommonFuns.PromptError(this, msg, this.Text, true);
                     this.Close();
                 }
-                if (Convert.ToInt32(lblHR.Text) <= 0)
+                if (!int.TryParse(lblHR.Text, out int heartRate) || heartRate <= 0)
                     return;
                 picHeart.Visible = !picHeart.Visible;
             });
@@ -563,7 +563,7 @@ namespace Ecg.Sample
                     {
                         dur = dur - 1;
                         lblDuration.Tag = dur;
-                        lblDuration.Text = string.Format("{1}{0}", ((BaseForm)this)._langs["Second"], dur);
+                        lblDuration.Text = string.Format("{1}{0}", this._langs["Second"], dur);
                     }
                     try
                     {
@@ -648,10 +648,10 @@ namespace Ecg.Sample
                                 leadSystem = SysConstants.LeadSystems[_sampleSettings.LeadSystem],
                                 fileNames = System.IO.Path.Combine(_patientInfo.filePath, _patientInfo.fileName)
                             });
-                            string logTitle = ((BaseForm)this)._langs["LogSample"] + " - " + ((BaseForm)this)._langs["LogReport"]
-                                + ((BaseForm)this)._langs["LogPatient"] + " " + _patientInfo.pid;
+                            string logTitle = this._langs["LogSample"] + " - " + this._langs["LogReport"]
+                                + this._langs["LogPatient"] + " " + _patientInfo.pid;
                             log.logParam(logTitle, logCtx, "", zqSamplingDurationInSecond * 1000, user.Loginer.username,
-                                ((BaseForm)this)._langs["LogSave"], "", "ECG-FCG报告录入", "FCG 报告闪报");
+                                this._langs["LogSave"], "", "ECG-FCG报告录入", "FCG 报告闪报");
 
                             // The form is hidden and closed before the report opens modally on the
                             // owner, so the acquisition window does not stay behind the report.

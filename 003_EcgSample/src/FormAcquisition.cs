@@ -43,6 +43,11 @@ namespace Ecg.Sample
         public Action Callback;
         private IContainer components;
 
+        public FormAcquisition()
+        {
+            InitializeComponent();
+        }
+
         private void FormAcquisition_Load(object sender, EventArgs e)
         {
             try
@@ -110,7 +115,7 @@ namespace Ecg.Sample
                         break;
                     case "btnWaveGain":
                         break;
-                    case "btnRegister":
+                    case "btnPatient":
                         {
                             FuncForm.PatientRegister patRegiser = new FuncForm.PatientRegister();
                             patRegiser.ShowDialogEx(this, false, false);
@@ -135,13 +140,13 @@ namespace Ecg.Sample
                             frm.ShowDialogEx(this, false, false);
                         }
                         break;// setting
-                    case "btnStart":
+                    case "btnAcquisition":
                         startAcquisition();
                         break; // start
-                    case "button3":
+                    case "btnStop":
                         stopAcquisition(false);
                         break; // stop
-                    case "btnClose":
+                    case "btnExit":
                         this.Close();
                         break;
                     case "button2":
@@ -280,7 +285,7 @@ namespace Ecg.Sample
                         // Only when diagnosis returns 0 and the option is on does a reversed-lead
                         // result ask the user; answering No drops the recording with nothing
                         // saved.
-                        if (Workstation.Base.EcgSample.DoDiagnosis(_patientInfo, _sampleSettings, waveData, ref diagResult, duration) == 0
+                        if (Workstation.Base.EcgSample.DoDiagnosis(_patientInfo, _sampleSettings, waveData, out diagResult, duration) == 0
                             && CommonValues.IsPromptLeadReversed
                             && !string.IsNullOrEmpty(diagResult.reversedLeads)
                             && CommonFuns.PromptMessage("Reversed leads detected: {0}. Continue?", 1, MessageBoxButtons.YesNo, new object[] { diagResult.reversedLeads }) != DialogResult.Yes)
@@ -481,12 +486,12 @@ namespace Ecg.Sample
                 _rdc.Stop(false);
             }
 
-            _rdc.DerivationType = EcgDerivation.Lead012;
+            _rdc.DerivationType = EcgDerivation.None;
             // The series derivation is used only in lead mode 3 with DerivateFrom10To18 set; every
             // other case uses Lead012.
             if (_sampleSettings.LeadMode == 3 && _sampleSettings.DerivateFrom10To18 == 1)
             {
-                _rdc.DerivationType = EcgDerivation.LeadSeries;
+                _rdc.DerivationType = EcgDerivation.From10To18;
             }
 
             this.resetWaveUI(resetData);
@@ -500,7 +505,7 @@ namespace Ecg.Sample
 
             // On first start with an Imac device the UI keeps pumping messages for about 50 ms
             // before Init, so the form stays responsive during the wait.
-            if (resetData && CommonValues.EcgSettings.DeviceType == EcgDeviceType.Imac)
+            if (resetData && CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_iMAC)
             {
                 ImacClient rdc = _rdc as ImacClient;
                 Stopwatch sw = Stopwatch.StartNew();
@@ -694,7 +699,7 @@ namespace Ecg.Sample
                                 GraphicsInfo graphincsInfo = _graphicsInfo[i];
                                 graphincsInfo.DataList = leadData;
                                 EcgCanvas canvas = graphincsInfo.Canvas;
-                                var renderResult = canvas.RenderNext(leadData, _waveSettings.Gain, _waveSettings.ScanSpeed, out var userStopFlag, dataInfo.LeadStatus[lead] != 0, false);
+                                var renderResult = canvas.RenderNext(leadData, _waveSettings.Gain, _waveSettings.ScanSpeed, out var userStopFlag, dataInfo.LeadStatus[lead], false);
 
                                 if (userStopFlag)
                                 {
@@ -738,7 +743,7 @@ namespace Ecg.Sample
 
                                 // Green while recording, gold while only previewing.
                                 renderResult.LeadColor = _shouldAcquire ? Color.LimeGreen : Color.Gold;
-                                renderResult.LeadStatus = dataInfo.LeadStatus[lead] != 0;
+                                renderResult.LeadStatus = dataInfo.LeadStatus[lead];
                                 if (renderResult.LeadStatus)
                                 {
                                     // A lead with a status flag turns its name red, and back to
@@ -781,7 +786,7 @@ namespace Ecg.Sample
             toolStrip1.DisabledItems.Clear();
             foreach (ToolStripItem item in toolStrip1.Items)
             {
-                if (item.Name.Equals("button3"))
+                if (item.Name.Equals("btnStop"))
                     continue;
                 toolStrip1.DisabledItems.Add(item.Name);
             }
@@ -819,7 +824,7 @@ namespace Ecg.Sample
             CommonFuns.InvokeIfRequired(this, () =>
             {
                 toolStrip1.DisabledItems.Clear();
-                toolStrip1.DisabledItems.Add("button3");
+                toolStrip1.DisabledItems.Add("btnStop");
                 lblPID.Visible = false;
                 lblDuration.Visible = false;
             });
@@ -886,7 +891,7 @@ namespace Ecg.Sample
         {
             // Device mode and pace commands are sent only to the GEHM401 and only for values that
             // changed.
-            if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.GEHM401)
+            if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_bluetoothDaq)
             {
                 if (settings.DataCommMode != _sampleSettings.DataCommMode)
                 {

@@ -42,7 +42,7 @@ namespace Ecg.Sample
         {
             InitializeComponent();
 
-            Text = CommonValues.Langs["DiagRes"] + "-" + (CommonValues.EcgSettings.DeviceType != EcgDeviceType.VM300 ? SysConstants.SampleDevices[CommonValues.EcgSettings.DeviceType] : CommonValues.Langs["RemoteSampleECG25"]);
+            Text = CommonValues.Langs["DiagRes"] + "-" + (CommonValues.EcgSettings.DeviceType != EcgDeviceType.Device_iMAC ? SysConstants.SampleDevices[CommonValues.EcgSettings.DeviceType] : CommonValues.Langs["RemoteSampleECG25"]);
         }
 
         #region 事件处理
@@ -110,7 +110,7 @@ namespace Ecg.Sample
 
                 switch (name)
                 {
-                    case "PatientInfo":
+                    case "btnPatient":
                         {
                             PatientRegister patForm = new PatientRegister();
                             patForm.ShowDialogEx(this, false, false);
@@ -122,13 +122,13 @@ namespace Ecg.Sample
                             }
                         }
                         break;
-                    case "Start":
+                    case "btnAcquisition":
                         startAcquisition();
                         break;
-                    case "Stop":
+                    case "btnStop":
                         stopAcquisition(false);
                         break;
-                    case "Close":
+                    case "btnExit":
                         this.Close();
                         break;
                     default:
@@ -239,7 +239,7 @@ namespace Ecg.Sample
                         _patientInfo.id = 0;
 
                         ecg_algorithm.ECG_diagnose.DiagResultInfo diagResult = null;
-                        EcgSample.DoDiagnosis(_patientInfo, _sampleSettings, waveform, ref diagResult, duration);
+                        EcgSample.DoDiagnosis(_patientInfo, _sampleSettings, waveform, out diagResult, duration);
 
                         ecgdiagnosis diagnosis = EcgSample.SaveSampleInfoToDB(_patientInfo, _sampleSettings, _waveSettings, diagResult);
 
@@ -340,13 +340,13 @@ namespace Ecg.Sample
             {
                 string str = string.Empty;
 
-                if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.VM300)
+                if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_iMAC)
                 {
                     str = _langs["T_516"];
                     str += Environment.NewLine + "T_560" + _langs["T_570"];
                     str += Environment.NewLine + "T_606" + _langs["T_616"];
                 }
-                else if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Wifi)
+                else if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_wifiDaq)
                 {
                     str = _langs["T_628"];
                     str += Environment.NewLine + "T_560" + _langs["T_666"];
@@ -466,9 +466,9 @@ namespace Ecg.Sample
                 SamplingDuration = 300
             };
 
-            model.LeadSystem = Tissues.V1V2V3V4V5V6;
+            model.LeadSystem = Tissues.STANDARD;
 
-            model.OutputPath = Fennemex.Utilities.PubFuns.GetAbsolutePath("\\hrv", true, true);
+            model.OutputPath = Fennemex.Utilities.PubFuns.GetAbsolutePath("hrv", true, true);
 
             this._sampleSettings = model;
 
@@ -633,7 +633,7 @@ namespace Ecg.Sample
             List<GridMark> xMarks = null;
             List<GridMark> yMarks = null;
 
-            var gridImage = EcgCanvas.DrawGridLines(picBoard.Width, picBoard.Height, ref xMarks, ref yMarks, false);
+            var gridImage = EcgCanvas.DrawGridLines(picBoard.Width, picBoard.Height, out xMarks, out yMarks, false);
 
             _backGridInfo = new BackgroundGrid()
             {
@@ -733,8 +733,8 @@ namespace Ecg.Sample
                             GraphicsInfo gInfo = _graphicsInfo[graphicsIndex];
                             gInfo.DataList = data;
 
-                            RenderUnitInfo ruInfo = gInfo.Canvas.RenderNext(data, _waveSettings.Gain, _waveSettings.ScanSpeed, ref reachedEnd,
-                                dataInfo.LeadStatus[leadIndex] != 0, false);
+                            RenderUnitInfo ruInfo = gInfo.Canvas.RenderNext(data, _waveSettings.Gain, _waveSettings.ScanSpeed, out reachedEnd,
+                                dataInfo.LeadStatus[leadIndex], false);
 
                             // When a canvas reaches the right edge, pending device output is
                             // cleared so that drawing restarts from the left without a backlog.
@@ -770,7 +770,7 @@ namespace Ecg.Sample
 
                             var rect = new Rectangle(xPos, yPos, renderWidth, clientRect.Height);
 
-                            ruInfo.LeadStatus = dataInfo.LeadStatus[leadIndex] != 0;
+                            ruInfo.LeadStatus = dataInfo.LeadStatus[leadIndex];
                             // _curLead is compared with the position in RelatedLeads. The lead
                             // list item tags are set from that same position in resetWaveUI.
                             ruInfo.LeadColor = graphicsIndex != _curLead ? Color.LimeGreen : Color.Gold;
@@ -818,7 +818,7 @@ namespace Ecg.Sample
             // While sampling, every toolbar item except Stop is disabled.
             foreach (ToolStripItem item in toolStrip1.Items)
             {
-                if (item.Name.Equals("Stop"))
+                if (item.Name.Equals("btnStop"))
                     continue;
                 toolStrip1.DisabledItems.Add(item.Name);
             }
@@ -857,7 +857,7 @@ namespace Ecg.Sample
             CommonFuns.InvokeIfRequired(this, () =>
             {
                 toolStrip1.DisabledItems.Clear();
-                toolStrip1.DisabledItems.Add("Stop");
+                toolStrip1.DisabledItems.Add("btnStop");
                 lblPID.Visible = false;
                 lblDuration.Visible = false;
             });

@@ -49,7 +49,7 @@ namespace Ecg.Sample
 
             EcgDeviceType deviceType = CommonValues.EcgSettings.DeviceType;
             string devName = SysConstants.SampleDevices[deviceType];
-            if (deviceType == EcgDeviceType.WS6000)
+            if (deviceType == EcgDeviceType.Device_unknow)
             {
                 devName = CommonValues.Langs[(string)"未知设备"];
             }
@@ -119,15 +119,13 @@ namespace Ecg.Sample
                 EcgSample.SaveSampleSetting_rhythm(this._sampleSettings);
             }
 
-            // The timer is stopped before the diagnosis engines are shut down; the short sleep
-            // gives a tick already running a moment to finish first.
+            // The timer is stopped; the short sleep gives a tick already running a moment to
+            // finish. The engines stay up: the main window runs them for the whole session.
             if (this._timer != null)
             {
                 this._timer.Change(Timeout.Infinite, 1000);
             }
             Thread.Sleep(50);
-            ECG_diagnose_rhythm.Deinit();
-            ECG_diagnose.Deinit();
 
             CommonFuns.DeinitGraphicsInfo(this._graphicsInfo);
             if (this._backGridInfo != null && this._backGridInfo.GridImage != null)
@@ -139,13 +137,7 @@ namespace Ecg.Sample
         // called when the form is closed.
         private void RhythmAnalysis_Sample_FormClosed(object sender, FormClosedEventArgs e)
         {
-            // The preprocessor is shut down after a 200 ms delay rather than at once, after the
-            // form has closed.
-            PubFuns.DelayDoWork(() =>
-            {
-                ECG_preprocess.Deinit();
-                return true;
-            }, 200, 1, null);
+            // The preprocessor is left running: the main window shuts it down when it closes.
         }
 
         private void toolStrip1_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
@@ -155,16 +147,16 @@ namespace Ecg.Sample
                 // Items are matched by Name, so renaming a toolbar item silently stops its action.
                 switch ((string)e.ClickedItem.Name)
                 {
-                    case "miStartStop":
+                    case "btnAcquisition":
                         this.startAcquisition();
                         break;
-                    case "miAbort":
+                    case "btnStop":
                         this.stopAcquisition(false);
                         break;
-                    case "miClose":
+                    case "btnExit":
                         this.Close();
                         break;
-                    case "miPatientInfoSetup":
+                    case "btnPatient":
                         PatientRegister infoSetup = new PatientRegister();
                         infoSetup.ShowDialogEx(this, false, false);
                         if (infoSetup.DialogResult == DialogResult.OK)
@@ -172,7 +164,7 @@ namespace Ecg.Sample
                             // A registered patient is kept aside and only copied into _patientInfo
                             // when acquisition starts.
                             this._patientInfo_setup                             = infoSetup.PatientInfo;
-                            this._patientInfo_setup.examinationCategory         = (int)ExaminationCategory.RhythmAnalysis;
+                            this._patientInfo_setup.examinationCategory         = 7;
                             this.showPatientInfo(this._patientInfo_setup);
                         }
                         break;
@@ -211,8 +203,8 @@ namespace Ecg.Sample
                 {
                     string msg = "";
 
-                    if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.WS6000 ||
-                        CommonValues.EcgSettings.DeviceType == EcgDeviceType.ItmoCM12)
+                    if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_unknow ||
+                        CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_iMAC)
                     {
                         msg = this._langs[(string)"获取设备数据超时"];
                         msg += Environment.NewLine + this._langs["请在ECG设备上确认输出设置是否合法"];
@@ -426,7 +418,7 @@ namespace Ecg.Sample
                 gender = ("男"),
                 ageUnit = ("岁"),
                 race = ("汉"),
-                examinationCategory = (int)ExaminationCategory.RhythmAnalysis
+                examinationCategory = 7
             };
 
             CustomToolStripDropdownButton btnLayout = (CustomToolStripDropdownButton)this.createToolStripDropdownButton("btnLayout", this._langs["导联视图"], 3);
@@ -524,7 +516,7 @@ namespace Ecg.Sample
             this._sampleSettings = new SampleSettings
             {
                 LeadMode            = 1,
-                LeadSystem          = Tissues.Standard,
+                LeadSystem          = Tissues.STANDARD,
                 OutputPath          = PubFuns.GetAbsolutePath("OFFLINE_REVIEWS", true, true),
                 SamplingDuration    = 60,
                 OneLeadOnly         = true,
@@ -754,7 +746,7 @@ namespace Ecg.Sample
                             curgInfo.DataList = data;
 
                             bool lineMoved;
-                            RenderUnitInfo renderUnitInfo = curgInfo.Canvas.RenderNext(data, this._waveSettings.Gain, this._waveSettings.ScanSpeed, out lineMoved, dataInfo.LeadStatus[leadIndex] != 0, false);
+                            RenderUnitInfo renderUnitInfo = curgInfo.Canvas.RenderNext(data, this._waveSettings.Gain, this._waveSettings.ScanSpeed, out lineMoved, dataInfo.LeadStatus[leadIndex], false);
                             // When the sweep line wraps, drawing moves to the next row; after the
                             // last row it returns to row 0 and repaints the board. Pending output
                             // is cleared at each wrap.
@@ -789,7 +781,7 @@ namespace Ecg.Sample
                             }
                             Rectangle invalidRect = new Rectangle(anchorX, anchorY, width, rUnit.Height);
 
-                            renderUnitInfo.LeadStatus = dataInfo.LeadStatus[leadIndex] != 0;
+                            renderUnitInfo.LeadStatus = dataInfo.LeadStatus[leadIndex];
 
                             if (curgInfo.LeadNameLabel != null)
                             {
@@ -844,7 +836,7 @@ namespace Ecg.Sample
             foreach (ToolStripItem item in this.toolStrip1.Items)
             {
                 // During recording every toolbar item except Abort is disabled.
-                if (!item.Name.Equals("miAbort"))
+                if (!item.Name.Equals("btnStop"))
                 {
                     this.toolStrip1.DisabledItems.Add((string)item.Name);
                 }
@@ -862,7 +854,7 @@ namespace Ecg.Sample
                     gender = ("男"),
                     ageUnit = ("岁"),
                     race = ("汉"),
-                    examinationCategory = (int)ExaminationCategory.RhythmAnalysis
+                    examinationCategory = 7
                 };
             }
             Workstation.Base.FennemexApp.LastSamplingRecord = _patientInfo;
@@ -880,7 +872,7 @@ namespace Ecg.Sample
             CommonFuns.InvokeIfRequired(this, new MethodInvoker(()=>
             {
                 this.toolStrip1.DisabledItems.Clear();
-                this.toolStrip1.DisabledItems.Add((string)"miAbort");
+                this.toolStrip1.DisabledItems.Add((string)"btnStop");
 
                 this.lblPID.Visible       = false;
                 this.lblDuration.Visible  = false;

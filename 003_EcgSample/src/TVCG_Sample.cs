@@ -38,7 +38,7 @@ namespace Ecg.Sample
             string deviceName = SysConstants.SampleDevices[ecgDeviceType];
             this.InitializeComponent();
 
-            if (ecgDeviceType == EcgDeviceType.虚拟设备)
+            if (ecgDeviceType == EcgDeviceType.Device_iMAC)
             {
                 deviceName = CommonValues.Langs["虚拟"];
             }
@@ -95,11 +95,11 @@ namespace Ecg.Sample
             try
             {
                 string name = e.ClickedItem.Name;
-                if (name == GetLangString(308))
+                if (name == this.btnStop.Name)
                 {
                     this.stopAcquisition(false);
                 }
-                else if (name == GetLangString(206))
+                else if (name == this.btnPatient.Name)
                 {
                     PatientRegister patientRegister = new PatientRegister();
                     if (patientRegister.ShowDialogEx((IWin32Window)this, false, false) != DialogResult.OK)
@@ -109,11 +109,11 @@ namespace Ecg.Sample
 
                     this.showPatientInfo(this._patientInfo_setup);
                 }
-                else if (name == GetLangString(276))
+                else if (name == this.btnAcquisition.Name)
                 {
                     this.startAcquisition();
                 }
-                else if (name == GetLangString(326))
+                else if (name == this.btnExit.Name)
                 {
                     this.Close();
                 }
@@ -142,7 +142,7 @@ namespace Ecg.Sample
                 if (this._commTrialTimes == 10)
                 {
                     string message = "";
-                    if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.虚拟设备)
+                    if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_iMAC)
                     {
                         message = this._langs[GetLangString(516)]
                                   + Environment.NewLine + GetLangString(560) + this._langs[GetLangString(570)]
@@ -158,8 +158,7 @@ namespace Ecg.Sample
                     this.Close();
                 }
                 // The heart icon blinks once per tick only while a positive heart rate is shown.
-                // lblHR must hold an integer here, or Convert.ToInt32 throws.
-                if (Convert.ToInt32(this.lblHR.Text) > 0)
+                if (int.TryParse(this.lblHR.Text, out int heartRate) && heartRate > 0)
                     this.picHeart.Visible = !this.picHeart.Visible;
             }));
 
@@ -228,7 +227,7 @@ namespace Ecg.Sample
                 // rather than over a previous one.
                 this._patientInfo.id = 0L;
                 ECG_diagnose.DiagResultInfo pRet = null;
-                EcgSample.DoDiagnosis(this._patientInfo, this._sampleSettings, d, ref pRet, duration);
+                EcgSample.DoDiagnosis(this._patientInfo, this._sampleSettings, d, out pRet, duration);
                 ecgdiagnosis m = EcgSample.SaveSampleInfoToDB(this._patientInfo, this._sampleSettings, this._waveSettings, pRet);
                 tortefenSaved = AppCode.SaveToTortefen(this._sampleSettings, this._patientInfo, m, data, duration);
                 // Only a return value of 0 from SaveToTortefen opens the report. Any other value
@@ -477,7 +476,7 @@ namespace Ecg.Sample
             this._backGridInfo?.GridImage?.Dispose();
             List<GridMark> xMarkList = null;
             List<GridMark> yMarkList = null;
-            Bitmap gridImage = EcgCanvasAdv.DrawGridLines(this.picBoard.Width, this.picBoard.Height, SysConstants.SAMPLE_GRID_COLOR, ref xMarkList, ref yMarkList);
+            Bitmap gridImage = EcgCanvas.DrawGridLines(this.picBoard.Width, this.picBoard.Height, out xMarkList, out yMarkList, false);
             BackgroundGrid backgroundGrid = new BackgroundGrid();
             backgroundGrid.GridImage = gridImage;
             backgroundGrid.XMarkList = xMarkList;
@@ -570,13 +569,13 @@ namespace Ecg.Sample
                     RenderUnitInfoAdv renderInfo;
                     if (index > 2)
                     {
-                        renderInfo = canvas.Render(vectorPoints, this._waveSettings.Gain, this._waveSettings.ScanSpeed, ref vectorOverflow, 1000, 3.7795f, false);
+                        renderInfo = canvas.Render(vectorPoints, this._waveSettings.Gain, this._waveSettings.ScanSpeed, out vectorOverflow, 1000, 3.7795f, false);
                         if (vectorOverflow)
                             this._rdc.ClearDataOutput();
                     }
                     else
                     {
-                        renderInfo = canvas.Render(points, this._waveSettings.Gain, this._waveSettings.ScanSpeed, ref pointsOverflow, 1000, 3.7795f, false);
+                        renderInfo = canvas.Render(points, this._waveSettings.Gain, this._waveSettings.ScanSpeed, out pointsOverflow, 1000, 3.7795f, false);
                         if (pointsOverflow)
                             this._rdc.ClearDataOutput();
                     }
@@ -610,7 +609,7 @@ namespace Ecg.Sample
             this.toolStrip1.DisabledItems.Clear();
             foreach (ToolStripItem ts1Item in this.toolStrip1.Items)
             {
-                if (!ts1Item.Name.Equals(GetLangString(308)))
+                if (!ts1Item.Name.Equals(this.btnStop.Name))
                     this.toolStrip1.DisabledItems.Add(ts1Item.Name);
             }
             if (this._patientInfo_setup != null)
@@ -644,7 +643,7 @@ namespace Ecg.Sample
             CommonFuns.InvokeIfRequired((Control)this, (MethodInvoker)(() =>
             {
                 this.toolStrip1.DisabledItems.Clear();
-                this.toolStrip1.DisabledItems.Add(GetLangString(308));
+                this.toolStrip1.DisabledItems.Add(this.btnStop.Name);
                 this.lblPID.Visible = false;
                 this.lblDuration.Visible = false;
             }));
@@ -692,7 +691,7 @@ namespace Ecg.Sample
 
         private static string GetLangString(int id)
         {
-            return Localization.StringResources.L3hoFlcqP6(id);
+            return Workstation.Core.ResourceStrings.Bootstrap.L3hoFlcqP6(id);
         }
     }
 }

@@ -127,13 +127,13 @@ namespace Ecg.Sample
                 if (this._commTrialTimes == 10)
                 {
                     var hint = string.Empty;
-                    if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.XShp_600)
+                    if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_iMAC)
                     {
                         hint = this._langs[ModuleName.EcgCommErr];
                         hint = string.Concat(hint, Environment.NewLine, "1. ", this._langs[ModuleName.EcgCommHint1]);
                         hint = string.Concat(hint, Environment.NewLine, "2. ", this._langs[ModuleName.EcgCommHint2]);
                     }
-                    else if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.XShp_650)
+                    else if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_bluetoothDaq)
                     {
                         hint = this._langs[ModuleName.EcgCommErr2];
                         hint = string.Concat(hint, Environment.NewLine, "1. ", this._langs[ModuleName.EcgCommHint3]);
@@ -225,7 +225,7 @@ namespace Ecg.Sample
                         // Setting id to 0 makes the save step store this exam as a new record.
                         this._patientInfo.id = 0;
                         var diagnoseResult = default(ECG_diagnose.DiagResultInfo);
-                        EcgSample.DoDiagnosis(this._patientInfo, this._sampleSettings, waveData, ref diagnoseResult, duration);
+                        EcgSample.DoDiagnosis(this._patientInfo, this._sampleSettings, waveData, out diagnoseResult, duration);
 
                         var diagnoseInfo = (ecgdiagnosis)EcgSample.SaveSampleInfoToDB(this._patientInfo, this._sampleSettings, this._waveSettings, diagnoseResult);
 
@@ -245,7 +245,7 @@ namespace Ecg.Sample
                         viewInfo.ExaminationCategory = 1;
                         viewInfo.ExaminationCategoryStr = SysConstants.EcgTypes[viewInfo.ExaminationCategory];
                         viewInfo.ExaminationItem = this._patientInfo.examinationItem.Value;
-                        viewInfo.LeadSystem = SysConstants.LeadSystems[Tissues.VCG];
+                        viewInfo.LeadSystem = SysConstants.LeadSystems[Tissues.FRANK];
                         viewInfo.AcquisitionDurationVal = duration;
                         viewInfo.Frequency = CommonValues.EcgSettings.EcgFrequency == 0
                             ? this._langs[ModuleName.Unknown]
@@ -269,7 +269,7 @@ namespace Ecg.Sample
                         {
                             Pid = this._patientInfo.pid,
                             LeadMode = SysConstants.LeadModes[this._sampleSettings.LeadMode],
-                            LeadSystem = SysConstants.LeadSystems[Tissues.VCG],
+                            LeadSystem = SysConstants.LeadSystems[Tissues.FRANK],
                             FilePath = Path.Combine(this._patientInfo.filePath, this._patientInfo.fileName)
                         });
 
@@ -397,7 +397,7 @@ namespace Ecg.Sample
             this._sampleSettings = new SampleSettings
             {
                 LeadMode = 1,
-                LeadSystem = Tissues.VCG,
+                LeadSystem = Tissues.FRANK,
                 OutputPath = PubFuns.GetAbsolutePath("EcgData", true, true),
                 SamplingDuration = 30,
             };
@@ -509,7 +509,7 @@ namespace Ecg.Sample
                 this._backGridInfo.GridImage?.Dispose();
 
             List<GridMark> lstXGrid = null, lstYGrid = null;
-            var bmp = EcgCanvasAdv.DrawGridLines(this.picBoard.Width, this.picBoard.Height, SysConstants.SAMPLE_GRID_COLOR, ref lstXGrid, ref lstYGrid);
+            var bmp = EcgCanvas.DrawGridLines(this.picBoard.Width, this.picBoard.Height, out lstXGrid, out lstYGrid, false);
             this._backGridInfo = new BackgroundGrid { GridImage = bmp, XMarkList = lstXGrid, YMarkList = lstYGrid };
             // 3.7795 converts millimetres to pixels at 96 DPI, so the scale is the channel width
             // in mm times the gain, given in pixels.
@@ -609,9 +609,9 @@ namespace Ecg.Sample
 
                             bool needClear = false;
                             if (i > 2)
-                                renderInfo = canvas.Render(pulseData, _waveSettings.Gain, _waveSettings.ScanSpeed, ref needClear, 1000, 3.7795f, false);
+                                renderInfo = canvas.Render(pulseData, _waveSettings.Gain, _waveSettings.ScanSpeed, out needClear, 1000, 3.7795f, false);
                             else
-                                renderInfo = canvas.Render(frankData, _waveSettings.Gain, _waveSettings.ScanSpeed, ref needClear, 1000, 3.7795f, false);
+                                renderInfo = canvas.Render(frankData, _waveSettings.Gain, _waveSettings.ScanSpeed, out needClear, 1000, 3.7795f, false);
 
                             if (needClear)
                                 this._rdc.ClearDataOutput();
@@ -802,7 +802,7 @@ namespace Ecg.Sample
                 var itemName = e.ClickedItem.Name;
                 switch (itemName)
                 {
-                    case "btnPatInfo":
+                    case "btnPatient":
                         FuncForm.PatientRegister dlgRegister = new FuncForm.PatientRegister();
                         dlgRegister.ShowDialogEx(this, false, false);
                         if (dlgRegister.DialogResult == DialogResult.OK)
@@ -814,7 +814,7 @@ namespace Ecg.Sample
 
                         break;
 
-                    case "btnStart":
+                    case "btnAcquisition":
                         this.startAcquisition();
                         break;
 
@@ -822,7 +822,7 @@ namespace Ecg.Sample
                         this.stopAcquisition(false);
                         break;
 
-                    case "btnQuit":
+                    case "btnExit":
                         this.Close();
                         break;
 

@@ -43,6 +43,11 @@ namespace Ecg.Sample
 
 		#endregion
 
+		public VLP_Sample()
+		{
+			InitializeComponent();
+		}
+
 		#region 【方法】数据处理和显示相关
 		private void VLP_Sample_Load(object sender, EventArgs e)
 		{
@@ -117,7 +122,7 @@ namespace Ecg.Sample
 			try
 			{
 				string sItemClicked = e.ClickedItem.Name;			// 控制菜单功能。
-				if (sItemClicked == "病人登记")
+				if (sItemClicked == "btnPatient")
 				{
 					PatientRegister form = new PatientRegister();
 					form.ShowDialogEx(this, false, false);
@@ -131,15 +136,15 @@ namespace Ecg.Sample
 					}
 				}
 				//修正采样(启动采集)
-				else if (sItemClicked == "btnSampleStart")
+				else if (sItemClicked == "btnAcquisition")
 				{
 					startAcquisition();
 				}
-				else if (sItemClicked == "btnSampleStop")
+				else if (sItemClicked == "btnStop")
 				{
 					stopAcquisition(false);
 				}
-				else if (sItemClicked == "btnSampleCancel")
+				else if (sItemClicked == "btnExit")
 				{
 					this.Close();
 				}
@@ -174,13 +179,13 @@ namespace Ecg.Sample
 				if (_commTrialTimes == 10)
 				{
 					string message = "";
-					if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Murphy)
+					if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_iMAC)
 					{
 						message = _langs[LangResource.comm_text1];
 						message = message + Environment.NewLine + _langs[LangResource.comm_text2];
 						message = message + Environment.NewLine + _langs[LangResource.comm_text3];
 					}
-					else if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Murphy20)
+					else if (CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_bluetoothDaq)
 					{
 						message = _langs[LangResource.comm_text4];
 						message = message + Environment.NewLine + _langs[LangResource.comm_text5];
@@ -264,7 +269,7 @@ namespace Ecg.Sample
 						// save that follow.
 						_patientInfo.id = 0L;
 						ECG_diagnose.DiagResultInfo diagInfo = default(ECG_diagnose.DiagResultInfo);
-						EcgSample.DoDiagnosis(_patientInfo, _sampleSettings, leadWaveData, ref diagInfo, duration);
+						EcgSample.DoDiagnosis(_patientInfo, _sampleSettings, leadWaveData, out diagInfo, duration);
 						ecgdiagnosis diagnosis = (ecgdiagnosis)EcgSample.SaveSampleInfoToDB(_patientInfo, _sampleSettings, _waveSettings, diagInfo);
 						tortefenSaved = AppCode.SaveToTortefen(_sampleSettings, _patientInfo, diagnosis, waveData, duration);
 
@@ -282,7 +287,7 @@ namespace Ecg.Sample
 							propertyReportInfo.ExaminationCategory = 3;
 							propertyReportInfo.ExaminationCategoryStr = SysConstants.EcgTypes[propertyReportInfo.ExaminationCategory];
 							propertyReportInfo.ExaminationItem = _patientInfo.examinationItem.Value;
-							propertyReportInfo.LeadSystem = SysConstants.LeadSystems[Tissues.EINTHOVEN];
+							propertyReportInfo.LeadSystem = SysConstants.LeadSystems[Tissues.STANDARD];
 							propertyReportInfo.AcquisitionDurationVal = duration;
 							propertyReportInfo.Frequency = CommonValues.EcgSettings.EcgFrequency == 0 ? this._langs[LangResource.Unknow] :
 								string.Concat(CommonValues.EcgSettings.EcgFrequency, ",", this._langs[LangResource.Frequency_U]);
@@ -300,7 +305,7 @@ namespace Ecg.Sample
 							{
 								pid = _patientInfo.pid,
 								leadMode = SysConstants.LeadModes[_sampleSettings.LeadMode],
-								leadSystem = SysConstants.LeadSystems[Tissues.EINTHOVEN],
+								leadSystem = SysConstants.LeadSystems[Tissues.STANDARD],
 								filePath = Path.Combine(_patientInfo.filePath, _patientInfo.fileName)
 							});
 							log.logParam(string.Concat(new string[] { this._langs[LangResource.BrowseReport], "VLP",
@@ -416,7 +421,7 @@ namespace Ecg.Sample
 			{
 				LeadMode = 1,
 				SamplingDuration = 30,
-				LeadSystem = Tissues.EINTHOVEN,
+				LeadSystem = Tissues.STANDARD,
 				OutputPath = PubFuns.GetAbsolutePath("Root\\Data\\report", true, true),
 			};
 
@@ -535,7 +540,7 @@ namespace Ecg.Sample
 			//背景网络
 			List<GridMark> xMarkList = null;
 			List<GridMark> yMarkList = null;
-			Bitmap CurrentImage = EcgCanvasAdv.DrawGridLines(picBoard.Width, picBoard.Height, SysConstants.SAMPLE_GRID_COLOR, ref xMarkList, ref yMarkList);
+			Bitmap CurrentImage = EcgCanvas.DrawGridLines(picBoard.Width, picBoard.Height, out xMarkList, out yMarkList, false);
 			_backGridInfo = new BackgroundGrid()
 			{
 				GridImage = CurrentImage,
@@ -630,7 +635,7 @@ namespace Ecg.Sample
 
 							if (i > 2)
 							{
-								frame = can.Render(points, _waveSettings.Gain, _waveSettings.ScanSpeed, ref redrawPoints, 1000, 3.7795f, false);
+								frame = can.Render(points, _waveSettings.Gain, _waveSettings.ScanSpeed, out redrawPoints, 1000, 3.7795f, false);
 								if (redrawPoints)
 								{
 									_rdc.ClearDataOutput();
@@ -638,7 +643,7 @@ namespace Ecg.Sample
 							}
 							else
 							{
-								frame = can.Render(values, _waveSettings.Gain, _waveSettings.ScanSpeed, ref redrawValues, 1000, 3.7795f, false);
+								frame = can.Render(values, _waveSettings.Gain, _waveSettings.ScanSpeed, out redrawValues, 1000, 3.7795f, false);
 								if (redrawValues)
 								{
 									_rdc.ClearDataOutput();
@@ -679,7 +684,7 @@ namespace Ecg.Sample
 			toolStrip1.DisabledItems.Clear();
 			foreach (ToolStripItem item in toolStrip1.Items)
 			{
-				if (!item.Name.Equals("btnSampleStop"))
+				if (!item.Name.Equals("btnStop"))
 					toolStrip1.DisabledItems.Add(item.Name);
 			}
 
@@ -713,7 +718,7 @@ namespace Ecg.Sample
 			CommonFuns.InvokeIfRequired(this, () =>
 			{
 				this.toolStrip1.DisabledItems.Clear();
-				this.toolStrip1.DisabledItems.Add("btnSampleStop");
+				this.toolStrip1.DisabledItems.Add("btnStop");
 				this.lblPID.Visible = false;
 				this.lblDuration.Visible = false;
 			});

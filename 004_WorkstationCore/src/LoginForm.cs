@@ -90,7 +90,7 @@ namespace Workstation.Core
                 if (verifyMode)
                 {
                     if (!CommonValues.SoftDogInitialized)
-                        FennemexDogHandler.Init(PubFuns.GetBaseDirectory() + "fennemex.dll", true, true);
+                        FennemexDogHandler.Init(Path.Combine(PubFuns.GetBaseDirectory(), "fennemex.dll"), true, true);
 
                     if (!AppCode.CheckUsbDogStatus(this))
                         return;
@@ -129,7 +129,7 @@ namespace Workstation.Core
                 var userName = this.tbxUserName.Text;
                 var md5Key = ClientKey.GetMD5(this.tbxPwd.Text);
 
-                var login = user.Login(userName, md5Key, ref info);
+                var login = user.Login(userName, md5Key, out info);
                 if (!login)
                     return;
 
@@ -220,8 +220,8 @@ namespace Workstation.Core
 
         private void fillLanguageCombobox()
         {
-            this.cbxLanguage.ValueMember = "Value";
-            this.cbxLanguage.DisplayMember = "Text";
+            this.cbxLanguage.ValueMember = nameof(ListBoxItem.ItemValue);
+            this.cbxLanguage.DisplayMember = nameof(ListBoxItem.ItemText);
             var langListItems = new List<ListBoxItem>()
             {
                 new ListBoxItem(2052, @"简体中文"),
@@ -405,7 +405,7 @@ namespace Workstation.Core
             this.cbxLanguage.BackColor = System.Drawing.Color.FromArgb(11, 113, 191);
             this.cbxLanguage.CheckedListBox = null;
             this.cbxLanguage.Control = null;
-            this.cbxLanguage.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Normal;
+            this.cbxLanguage.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.SizeChangeable;
             this.cbxLanguage.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxLanguage.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxLanguage.ForeColor = System.Drawing.SystemColors.WindowText;

@@ -23,12 +23,12 @@ namespace Workstation.Core
 		{
 			if (dgvReport.SelectedRows.Count <= 0)
 			{
-				showInformation("请选择相关的报告记录。");
+				CommonFuns.PromptMessage("请选择相关的报告记录。", 0);
 				return;
 			}
 			if (dgvReport.SelectedRows.Count > 1)
 			{
-				showInformation("请选择到单条报告记录。");
+				CommonFuns.PromptMessage("请选择到单条报告记录。", 0);
 				return;
 			}
 
@@ -43,7 +43,7 @@ namespace Workstation.Core
 				// An empty path or a missing file stops here, before any read is tried.
 				if (string.IsNullOrEmpty(reportInfo.FilePath) || !File.Exists(reportInfo.FilePath))
 				{
-					showInformation("报告文件不存在。");
+					CommonFuns.PromptMessage("报告文件不存在。", 0);
 					return;
 				}
 
@@ -52,10 +52,10 @@ namespace Workstation.Core
 				readECGFile(reportInfo, true);
 				waveform = reportInfo.EcgFileInfo.Waveform;
 
-				sampleSettings = Fennemex.Common.AppCode.GetSampleSettings(reportInfo, reportInfo.EcgFileInfo, false);
+				sampleSettings = Workstation.Base.AppCode.GetSampleSets(reportInfo, reportInfo.EcgFileInfo, false);
 				waveSettings = Workstation.Base.AppCode.GetWaveSets(reportInfo, reportInfo.EcgFileInfo, false);
-				waveSettings.SetSampleSettings(sampleSettings);
-				int reportType = (int)reportInfo.ReportType;
+				sampleSettings.WaveSettingInfo = waveSettings;
+				int reportType = reportInfo.ExaminationCategory;
 				string result = txtResult.Text.Trim();
 
 				// Report types outside 0 to 7 open no viewer, but the property grid is still
@@ -129,23 +129,23 @@ namespace Workstation.Core
 			{
 				// The log entry records the source and stack trace, while the user sees only the
 				// message.
-				Fennemex.Common.EventLog.WriteEntry("打开报告浏览窗体出错：" + e1.Source + "\r\n" + e1.StackTrace, System.Diagnostics.EventLogEntryType.Error);
-				showInformation(e1.Message);
+				Logger.CreateLog("打开报告浏览窗体出错：" + e1.Source + "\r\n" + e1.StackTrace);
+				CommonFuns.PromptMessage(e1.Message, 0);
 			}
 		}
 
 		private void readECGFile(PropertyReportInfo reportInfo, bool readWaveData = true)
 		{
-			EcgFileInfo ecgInfo = Fennemex.Common.EcgDocument.ReadFile(reportInfo.FilePath, readWaveData);
+			EcgFileInfo ecgInfo = Workstation.Base.AppCode.ReadEcgFile(reportInfo.FilePath, readWaveData);
 
-			int reportType = (int)reportInfo.ReportType;
-			// Report types 1 to 3 always show the five-lead system, whatever lead system the file
+			int reportType = reportInfo.ExaminationCategory;
+			// Report types 1 to 3 always show the Frank lead system, whatever lead system the file
 			// records; other types use the file's own value.
 			bool isFiveLead = reportType >= 1 && reportType <= 3;
 			if (isFiveLead)
 			{
-				reportInfo.LeadSystem = SysConstants.LeadSystems[Tissues.FiveLead];
-				reportInfo.LeadSystemVal = Tissues.FiveLead;
+				reportInfo.LeadSystem = SysConstants.LeadSystems[Tissues.FRANK];
+				reportInfo.LeadSystemVal = Tissues.FRANK;
 			}
 			else
 			{
@@ -156,12 +156,12 @@ namespace Workstation.Core
 			reportInfo.FileTime = ecgInfo.FileTime;
 			// The file's duration is divided by 1000 with integer-style truncation if the type is
 			// integral, so 2500 becomes 2.
-			reportInfo.AcquisitionDuration = ecgInfo.AcquisitionDuration / 1000;
+			reportInfo.AcquisitionDurationVal = ecgInfo.AcquisitionDuration / 1000;
 
 			// A zero sample rate, TH amplitude or myoelectric value is shown as the localized
 			// "none" text instead of a number.
-			reportInfo.Frequency = ecgInfo.SampleRate == 0 ? _langs["无"] : ecgInfo.SampleRate + "Hz" + _langs["("]; ;
-			reportInfo.THamplitude = ecgInfo.THAmplitude == 0 ? _langs["无"] : ecgInfo.THAmplitude + "uV" + _langs[")"]; ;
+			reportInfo.Frequency = ecgInfo.Frequency == 0 ? _langs["无"] : ecgInfo.Frequency + "Hz" + _langs["("]; ;
+			reportInfo.BaseLine = ecgInfo.BaseLine == 0 ? _langs["无"] : ecgInfo.BaseLine + "uV" + _langs[")"]; ;
 			reportInfo.Myoelect = (ecgInfo.Myoelect == 0) ? _langs["无"] : (ecgInfo.Myoelect + "uV" + _langs[")"]);
 			reportInfo.EcgFileInfo = ecgInfo;
 		}
@@ -171,7 +171,7 @@ namespace Workstation.Core
 			Ecg.Report.FileExport result;
 			// isExport is passed to both settings builders, so export settings may differ from the
 			// on-screen settings built in openBrowseForm.
-			SampleSettings sampleSettings = Fennemex.Common.AppCode.GetSampleSettings(reportInfo, reportInfo.EcgFileInfo, isExport);
+			SampleSettings sampleSettings = Workstation.Base.AppCode.GetSampleSets(reportInfo, reportInfo.EcgFileInfo, isExport);
 			WaveSettings waveSettings = Workstation.Base.AppCode.GetWaveSets(reportInfo, reportInfo.EcgFileInfo, isExport);
 			Ecg.Report.FileExport fileExport = new Ecg.Report.FileExport(sampleSettings, waveSettings);
 			fileExport.FontName = this.Font.Name;
@@ -179,7 +179,7 @@ namespace Workstation.Core
 			// treated as 0 ms.
 			bool exportDiagnosis = exportInfo.diagnosisData != null;
 			if (exportDiagnosis)
-				fileExport.ExportDiagnosis(exportInfo.diagnosisData.startMs ?? 0);
+				fileExport.StartPosition = exportInfo.diagnosisData.startMs ?? 0;
 			result = fileExport;
 			return result;
 		}

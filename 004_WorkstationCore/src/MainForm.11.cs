@@ -38,10 +38,8 @@ namespace Workstation.Core
         #region 上传按钮移动
         private void ApplyToolStripState(object sender, System.EventArgs args)
         {
-            // GetDefaultCursor returns object, and the cast throws InvalidCastException if it ever
-            // returns something other than a Cursor.
-            toolStrip1.Cursor = (Cursor)GetDefaultCursor();
-            btnUpload.BackColor = GetToolStripBackColor(toolStrip1);
+            toolStrip1.Cursor = Cursors.Default;
+            btnUpload.BackColor = toolStrip1.BackColor;
         }
         #endregion
 
@@ -442,7 +440,7 @@ namespace Workstation.Core
 
         internal static long GetReportId(Fennemex.DAL.ecgreport report) => report.id;
 
-        internal static void SetDiagnosisRid(Fennemex.DAL.ecgdiagnosis diagnosis, long rid) => diagnosis.rid = rid;
+        internal static void SetDiagnosisRid(Fennemex.DAL.ecgdiagnosis diagnosis, long rid) => diagnosis.recordId = rid;
 
         /// <summary>
         /// The return value is the number of state entries written, so 0 means nothing was pending,
@@ -465,12 +463,12 @@ namespace Workstation.Core
             return string.Join(separator, values);
         }
 
-        internal static object GetLoginer()
+        internal static Fennemex.DAL.user GetLoginer()
         {
             return Fennemex.DAL.user.Loginer;
         }
 
-        internal static object GetUsername(Fennemex.DAL.user user) => user.username;
+        internal static string GetUsername(Fennemex.DAL.user user) => user.username;
 
         internal static void LogParameters(string first, string second, string third, double value, string fourth, string fifth, string sixth, string seventh, string eighth)
         {

@@ -554,7 +554,7 @@ namespace Workstation.Core
         /// </summary>
         internal static void ReleaseFormResources(object form, bool disposing)
         {
-            ((BaseForm)form).Dispose(disposing);
+            ((MainForm)form).Dispose(disposing);
         }
 
         /// <summary>

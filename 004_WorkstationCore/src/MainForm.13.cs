@@ -30,15 +30,14 @@ namespace Workstation.Core
                 {
                     toolStrip1.Cursor = Cursors.Hand;
                     var color = PubFuns.GetColorPlus(toolStrip1.BackColor, 0, -30, -30, -30);
-                    // The hover test uses btnSetting's bounds but recolours btnUpload; the colour
-                    // is the strip background shifted by -30 on each channel.
-                    btnUpload.BackColor = color;
+                    // The colour is the strip background shifted by -30 on each channel.
+                    btnSetting.BackColor = color;
 
                 }
                 else
                 {
                     toolStrip1.Cursor = Cursors.Default;
-                    btnUpload.BackColor = toolStrip1.BackColor;
+                    btnSetting.BackColor = toolStrip1.BackColor;
                 }
             };
         }
@@ -115,7 +114,7 @@ namespace Workstation.Core
                 string message = null;
                 foreach (PropertyReportInfo info in rptInfoList)
                 {
-                    int result = AppCode.UploadTortefen(CommonValues.UploadServerAddress, info, ref message);
+                    int result = AppCode.UploadTortefen(CommonValues.UploadServerAddress, info, out message);
                     // Only a result of exactly 1 counts as uploaded; any other value lists the PId
                     // and logs the message.
                     if (result == 1)

@@ -13,13 +13,6 @@ namespace Workstation.Core
 {
     public partial class MainForm : BaseForm
     {
-        private int dongleStatus=0;
-        private PropertyGrid propertyGrid;
-        private Fennemex.Component.Controls.DataGridViewEx dgvReport;
-        private ContextMenuStrip contextMenuStrip;
-        private ToolStripMenuItem toolConvert;
-        private ToolStripMenuItem toolDelete;
-        protected Fennemex.Component.Controls.TextBoxEx txtResult;
 
         private void dgvReport_SelectionChanged(object sender, EventArgs e)
         {
@@ -76,8 +69,8 @@ namespace Workstation.Core
                     else if (curReport.ExaminationCategory == EnumExamCategory.导入诊断文件)
                     {
                         // Imported diagnosis files show measurement items only when the wave
-                        // duration is at most 60000, in whatever unit GetWaveDuration returns.
-                        showMeasure = GetWaveDuration(ecgFile) <= 60000;
+                        // duration is at most 60000 ms.
+                        showMeasure = GetAcquisitionDuration(ecgFile) <= 60000;
                     }
                     else
                     {
@@ -88,12 +81,12 @@ namespace Workstation.Core
 
                     //将报告对象加入到propertyGrid中进行显示
                     propertyGrid.SelectedObject = SyncLangs(curReport);
-                    txtResult.Text = curReport.DiagnoseResult;
+                    txtResult.Text = curReport.DiagnosticResult;
                 }
             }
             catch (Exception ex)
             {
-                MessageBoxEx.Show(ex, false);
+                CreateExceptionLog(ex, nameof(dgvReport_SelectionChanged), false);
             }
         }
 

@@ -7,8 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Workstation.Base;
-using Workstation.ServiceModel;
-using Workstation.UserControls;
 using Fennemex.DAL;
 using Fennemex.Utilities;
 using Microsoft.EntityFrameworkCore;

@@ -54,7 +54,7 @@ namespace Workstation.Core
                 // The recording must be loaded before Waveform is read, because EcgInfo is cast to
                 // EcgFileInfo on the next line.
                 readECGFile(selectReports, true);
-                var waves = (selectReports.EcgInfo as EcgFileInfo).Waveform;
+                var waves = (selectReports.EcgFileInfo as EcgFileInfo).Waveform;
                 var content = getReportContent(selectReports);
                 var exportHandler = getExportHandler(selectReports, content, false);
                 Bitmap image = exportHandler.GetExportImage(exportSize, selectReports, content, waves, false);
@@ -75,10 +75,10 @@ namespace Workstation.Core
                         };
                         // A category above zero is passed on as a flag; zero or negative values
                         // count as false.
-                        PrintPreview printPreview = new PrintPreview(imgs, selectReports.PatientName, (selectReports.ExaminationCategory > 0));
-                        printPreview.SetFileExportHandler(exportHandler);
-                        printPreview.SetExportPatientName(selectReports);
-                        printPreview.SetReportContent(content);
+                        PrintPreview printPreview = new PrintPreview(imgs, selectReports.Name, (selectReports.ExaminationCategory > 0));
+                        printPreview.FileExporting = exportHandler;
+                        printPreview.ReportInfo = selectReports;
+                        printPreview.ExportInfo = content;
                         printPreview.ShowDialogEx(this, false, false);
                     }
                     finally
@@ -146,14 +146,14 @@ namespace Workstation.Core
                 try
                 {
                     readECGFile(selectReport, true);
-                    ReportPrint printHandler = ReportHandler.GetPrintHandler(this, selectReport.PatientName, new List<Image>(), null, selectReport.ExaminationCategory > 0, true);
+                    ReportPrint printHandler = ReportHandler.GetPrintHandler(this, selectReport.Name, new List<Image>(), null, selectReport.ExaminationCategory > 0, true);
                     // A null handler ends the click silently; the finally block still runs and
                     // disposes whatever is in the list, which is empty at this point.
                     if (printHandler == null)
                     {
                         return;
                     }
-                    Dictionary<int, PointD[]> waves = (selectReport.EcgInfo as EcgFileInfo).Waveform;
+                    Dictionary<int, PointD[]> waves = (selectReport.EcgFileInfo as EcgFileInfo).Waveform;
                     ReportContent content = getReportContent(selectReport);
                     FileExport exportHandler = getExportHandler(selectReport, content, false);
                     bool isLandscape = printHandler.PrintSettings.DefaultPageSettings.Landscape;
@@ -177,7 +177,7 @@ namespace Workstation.Core
                 }
                 catch (Exception exc)
                 {
-                    Logger.CreateLog("Err_ReportPrint_Fileld" + selectReport.PatientName + "原因:" + exc.ToString(), "Error");
+                    Logger.CreateLog("Err_ReportPrint_Fileld" + selectReport.Name + "原因:" + exc.ToString(), "Error");
                     CommonFuns.PromptError(this, _langs["Err_ReportPrint_Fileld"] + exc.Message, "", true);
                 }
             }

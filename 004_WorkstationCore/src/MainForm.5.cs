@@ -107,7 +107,7 @@ namespace Workstation.Core
             catch (Exception ex)
             {
                 Logger.CreateLog(ex, nameof(btnConvert_Click), false);
-                CommonFuns.PromptError(this, ex.GetInnerMessage(), "", false);
+                CommonFuns.PromptError(this, (ex.InnerException ?? ex).Message, "", false);
             }
         }
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using Fennemex.Component.Pub;
 using Fennemex.Common;
 using Fennemex.DAL;
 using Fennemex.Utilities;
@@ -41,13 +40,13 @@ namespace Workstation.Core
             foreach (DataGridViewRow row in dgvReport.SelectedRows)
             {
                 PropertyReportInfo report = (PropertyReportInfo)(row.DataBoundItem);
-                sbReports.AppendLine(report.PatientId);
+                sbReports.AppendLine(report.PId);
                 reports.Add(report);
             }
 
             // One patient id is listed per selected row, so the same patient can appear more than
             // once when several of their reports are selected.
-            if (MyMessageBox.Show(CommonValues.Langs["Str_ConfirmDeleteFollow"] + "：\r\n" + sbReports, 1, MessageBoxButtons.OKCancel) != DialogResult.OK)
+            if (CommonFuns.PromptMessage(CommonValues.Langs["Str_ConfirmDeleteFollow"] + "：\r\n" + sbReports, 1, MessageBoxButtons.OKCancel) != DialogResult.OK)
             {
                 return;
             }
@@ -60,7 +59,7 @@ namespace Workstation.Core
                     List<patientInfo> patients = new List<patientInfo>();
                     foreach (PropertyReportInfo report in reports)
                     {
-                        var reportId = report.id;
+                        var reportId = report.Id;
 
                         //标记删除
                         ecgreport ecgrep = _MyEntities.EcgReport.First(s => s.id == reportId);
@@ -73,8 +72,8 @@ namespace Workstation.Core
                             ecgrep.isDeleted = 1;
 
                             //获取诊断数据记录
-                            List<ecgdiagnosis> ecgdias = _MyEntities.EcgDiagnosis.Where(s => s.rid == reportId).ToList();
-                            ecgdias.ForEach(ResetVerification);
+                            List<ecgdiagnosis> ecgdias = _MyEntities.EcgDiagnosis.Where(s => s.recordId == reportId).ToList();
+                            ecgdias.ForEach(d => d.verify = 0);
 
                             // File removal happens inside the loop, before SaveChanges and Commit,
                             // so it is not covered by the transaction.
@@ -89,7 +88,7 @@ namespace Workstation.Core
 
                             // Only reports that reached this point are logged, so the log lists
                             // the patients whose reports were flagged.
-                            patients.Add(new patientInfo { pid = report.PatientId, name = report.PatientName });
+                            patients.Add(new patientInfo { pid = report.PId, name = report.Name });
                         }
                     }
 
@@ -102,10 +101,10 @@ namespace Workstation.Core
                     refreshReportList(1);
 
                     //记录日志
-                    string patientJson = JsonConvert.SerializeObject(patients.Select(ToPatientPair));
+                    string patientJson = JsonConvert.SerializeObject(patients.Select(p => new { p.pid, p.name }));
                     // Elapsed time covers the database work, the file deletion and the list
                     // refresh, not the confirmation dialog.
-                    log.logParam(_langs["62002"], patientJson, "", sw.Elapsed.TotalMilliseconds, user.Loginer.UserName, _langs["200001"], "", "EcgManage", "MainForm");
+                    log.logParam(_langs["62002"], patientJson, "", sw.Elapsed.TotalMilliseconds, user.Loginer.username, _langs["200001"], "", "EcgManage", "MainForm");
                 }
                 catch (Exception ex)
                 {
@@ -192,22 +191,22 @@ namespace Workstation.Core
                     if (!isFileMissing)
                     {
                         frmEcgFile = new Workstation.Core.FuncForm.EcgFileUpload(report);
-                        frmEcgFile.SN = report.EcgFileInfo.PhysicalDisk;
+                        frmEcgFile.SN = report.EcgFileInfo.DeviceSN;
                         frmEcgFile.ShowDialogEx(this, false, false);
                     }
                     else
                     {
-                        CommonFuns.PromptError(CommonValues.Langs[1128], "", false);
+                        CommonFuns.PromptError(CommonValues.Langs["1128"], "", false);
                     }
                 }
                 else
                 {
-                    CommonFuns.PromptError(this, CommonValues.Langs[1126], "", true);
+                    CommonFuns.PromptError(this, CommonValues.Langs["1126"], "", true);
                 }
             }
             else
             {
-                CommonFuns.PromptError(this, CommonValues.Langs[1129], "", true);
+                CommonFuns.PromptError(this, CommonValues.Langs["1129"], "", true);
             }
         }
     }

@@ -29,7 +29,7 @@ namespace Workstation.Core
             if (b)
             {
                 var frm = new Workstation.Core.FuncForm.EcgFileUploadSetting();
-                frm.ShowDialog(this, false, false);
+                frm.ShowDialogEx(this, false, false);
                 return;
             }
 
@@ -57,7 +57,7 @@ namespace Workstation.Core
                 if (string.IsNullOrEmpty(reportInfo.FilePath) || !File.Exists(reportInfo.FilePath))
                 {
                     ///无效数据
-                    sbInvalidRow.AppendLine(reportInfo.PatientId);
+                    sbInvalidRow.AppendLine(reportInfo.PId);
                 }
                 else
                 {
@@ -90,13 +90,13 @@ namespace Workstation.Core
             // The code after this line reads the worker's results, so it depends on ShowProcessing
             // returning only after UploadReportsAsync has finished.
             AppCode.ShowProcessing("", this, l.UploadReportsAsync, null);
-            var logmsg = string.Concat(ResourceStrings.Bootstrap.L3hoFlcqP6(3352), string.Join(",", l.rptInfoList.Select(DelegateCache.instance2.GetReportPid)));
+            var logmsg = string.Concat(ResourceStrings.Bootstrap.L3hoFlcqP6(3352), string.Join(",", l.rptInfoList.Select(r => r.PId)));
             // One or more successful uploads counts as success; files that failed are added to the
             // message from sbUnupload.
             bool flag4 = l.uploadedNum > 0;
             if (flag4)
             {
-                log.logParam(_langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3364)], logmsg, "", stopwatch.Elapsed.TotalMilliseconds, AppCode.Loginer.UserName, _langs[ResourceStrings.Bootstrap.L3hoFlcqP6(2744)], "", ResourceStrings.Bootstrap.L3hoFlcqP6(2752), ResourceStrings.Bootstrap.L3hoFlcqP6(2764));
+                log.logParam(_langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3364)], logmsg, "", stopwatch.Elapsed.TotalMilliseconds, user.Loginer.username, _langs[ResourceStrings.Bootstrap.L3hoFlcqP6(2744)], "", ResourceStrings.Bootstrap.L3hoFlcqP6(2752), ResourceStrings.Bootstrap.L3hoFlcqP6(2764));
                 string resultMsg = _langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3380)];
                 bool hasUnuploaded = l.sbUnupload.Length > 0;
                 if (hasUnuploaded)
@@ -108,7 +108,7 @@ namespace Workstation.Core
             else
             {
                 // Logged as a failure when nothing was uploaded, whatever the cause.
-                log.logParam(_langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3364)], logmsg, "", stopwatch.Elapsed.TotalMilliseconds, AppCode.Loginer.UserName, _langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3442)], "", ResourceStrings.Bootstrap.L3hoFlcqP6(2752), ResourceStrings.Bootstrap.L3hoFlcqP6(2764));
+                log.logParam(_langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3364)], logmsg, "", stopwatch.Elapsed.TotalMilliseconds, user.Loginer.username, _langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3442)], "", ResourceStrings.Bootstrap.L3hoFlcqP6(2752), ResourceStrings.Bootstrap.L3hoFlcqP6(2764));
                 CommonFuns.PromptError(ResourceStrings.Bootstrap.L3hoFlcqP6(3450), "", false);
             }
         }
@@ -164,7 +164,7 @@ namespace Workstation.Core
             catch (Exception exc)
             {
                 CommonFuns.PromptError(this, exc.Message, "", false);
-                WriteLogAlone.SaveErrorLog(exc, "DeviceSettingForm", false);
+                CreateExceptionLog(exc, "DeviceSettingForm", false);
             }
         }
 
@@ -202,7 +202,7 @@ namespace Workstation.Core
             catch (Exception exc)
             {
                 CommonFuns.PromptError(this, exc.Message, "", false);
-                WriteLogAlone.SaveErrorLog(exc, "DeviceSettingForm", false);
+                CreateExceptionLog(exc, "DeviceSettingForm", false);
             }
         }
 
@@ -252,7 +252,7 @@ namespace Workstation.Core
             }
             catch (Exception exc)
             {
-                WriteLogAlone.SaveErrorLog(exc, "DeviceSettingForm", false);
+                CreateExceptionLog(exc, "DeviceSettingForm", false);
             }
         }
     }

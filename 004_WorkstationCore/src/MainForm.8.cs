@@ -50,7 +50,7 @@ namespace Workstation.Core
                         var btn = new ToolStripMenuItem();
                         // Each menu item name gets the feature key appended, so names stay unique
                         // within the drop-down.
-                        btn.Name = Workstation.ServiceReference.ServiceManager.ButtonSuggestReSmpClick + 
+                        btn.Name = nameof(btnAdvanceFeature) + 
                             key;                        
                         btn.Text = advancedFeatures[key];
                         // The lambda captures key from the foreach, and since C# 5 each pass has
@@ -163,13 +163,14 @@ namespace Workstation.Core
             {
                 Directory.CreateDirectory(path);
             }
-            // The watcher is held only in a local variable here, so nothing in this method
-            // disposes it or stops its events.
+            // One watcher per pattern: a filter holds a single pattern.
+            foreach (var pattern in filter.Split(';'))
+            {
             var watch = new FileSystemWatcher()
             {
                 Path = path
             };                  
-            watch.Filter = filter;
+            watch.Filter = pattern;
             watch.Created += OnReportFileCreated;
             watch.EnableRaisingEvents = true;
             // These settings come after EnableRaisingEvents, so they apply to a watcher that is
@@ -179,6 +180,7 @@ namespace Workstation.Core
             // report files arrive at once.
             watch.InternalBufferSize = 65536;
             watch.NotifyFilter = NotifyFilters.FileName;
+            }
         }
     }
 }

@@ -12,7 +12,6 @@ using Fennemex.Common;
 using Ecg;
 using Fennemex.Utilities;
 using Fennemex.Component.Controls;
-using Fennemex.Component.Tools;
 
 
 namespace Workstation.Core
@@ -43,7 +42,7 @@ namespace Workstation.Core
                 var rptInfo = item.DataBoundItem as PropertyReportInfo;
                 if (rptInfo.Id == rid)
                 {
-                    rptInfo.PatientId = reportInfo.PatientId;
+                    rptInfo.PId = reportInfo.PId;
                     rptInfo.Name = reportInfo.Name;
                     rptInfo.Gender = reportInfo.Gender;
                     rptInfo.AgeStr = reportInfo.AgeStr;
@@ -64,9 +63,9 @@ namespace Workstation.Core
                     if (srcInfo != null)
                     {
                         rptInfo.P = srcInfo.P;
-                        rptInfo.Hr = srcInfo.Hr;
-                        rptInfo.Pr = srcInfo.Pr;
-                        rptInfo.Qrs = srcInfo.Qrs;
+                        rptInfo.HR = srcInfo.HR;
+                        rptInfo.PR = srcInfo.PR;
+                        rptInfo.QRS = srcInfo.QRS;
                         rptInfo.QtqtcRatio = srcInfo.QtqtcRatio;
                         rptInfo.PqrstRatio = srcInfo.PqrstRatio;
                         rptInfo.Rv5sv1Ratio = srcInfo.Rv5sv1Ratio;
@@ -83,9 +82,9 @@ namespace Workstation.Core
 
                     // The indexer requires an export entry for every report id in the grid; a
                     // missing id throws KeyNotFoundException.
-                    dicExportInfo[rid].patientInfo.medicalRecord = reportInfo.PId;
+                    dicExportInfo[rid].patientInfo.pid = reportInfo.PId;
                     dicExportInfo[rid].patientInfo.name = reportInfo.Name;
-                    dicExportInfo[rid].patientInfo.sex = reportInfo.GenderStr;
+                    dicExportInfo[rid].patientInfo.gender = reportInfo.GenderStr;
                     dicExportInfo[rid].patientInfo.age = reportInfo.Age;
                     dicExportInfo[rid].patientInfo.ageUnit = reportInfo.AgeUnit;
                     dicExportInfo[rid].patientInfo.department = reportInfo.Department;
@@ -94,16 +93,16 @@ namespace Workstation.Core
 
                     // Only the verified diagnosis row (verify == 1) feeds the export measurements;
                     // with none, the previous export measurements stay as they were.
-                    DAL.ecgdiagnosis sourceDiag = _MyEntities.EcgDiagnosis.Where(e => e.rid == reportInfo.Id && e.verify == 1).FirstOrDefault();
+                    DAL.ecgdiagnosis sourceDiag = _MyEntities.EcgDiagnosis.Where(e => e.recordId == reportInfo.Id && e.verify == 1).FirstOrDefault();
                     if (sourceDiag != null)
                     {
-                        dicExportInfo[rid].diagnosisInfo.hr = Common.CommonFuns.ConvertInvalidValue(sourceDiag.hr);
-                        dicExportInfo[rid].diagnosisInfo.p = Common.CommonFuns.ConvertInvalidValue(sourceDiag.p);
-                        dicExportInfo[rid].diagnosisInfo.rr = Common.CommonFuns.ConvertInvalidValue(sourceDiag.rr);
-                        dicExportInfo[rid].diagnosisInfo.pr = Common.CommonFuns.ConvertInvalidValue(sourceDiag.pr);
+                        dicExportInfo[rid].diagnosisInfo.hr = Common.CommonFuns.ConvertInvalidValue(sourceDiag.heartRate);
+                        dicExportInfo[rid].diagnosisInfo.p = Common.CommonFuns.ConvertInvalidValue(sourceDiag.pWaveDuration);
+                        dicExportInfo[rid].diagnosisInfo.rr = Common.CommonFuns.ConvertInvalidValue(sourceDiag.rrInterval);
+                        dicExportInfo[rid].diagnosisInfo.pr = Common.CommonFuns.ConvertInvalidValue(sourceDiag.prInterval);
                         dicExportInfo[rid].diagnosisInfo.qrs = Common.CommonFuns.ConvertInvalidValue(sourceDiag.qrs);
-                        dicExportInfo[rid].diagnosisInfo.qt = Common.CommonFuns.ConvertInvalidValue(sourceDiag.qt);
-                        dicExportInfo[rid].diagnosisInfo.qtc = Common.CommonFuns.ConvertInvalidValue(sourceDiag.qtc);
+                        dicExportInfo[rid].diagnosisInfo.qt = Common.CommonFuns.ConvertInvalidValue(sourceDiag.qtInterval);
+                        dicExportInfo[rid].diagnosisInfo.qtc = Common.CommonFuns.ConvertInvalidValue(sourceDiag.qtcInterval);
                         dicExportInfo[rid].diagnosisInfo.pAxis = Common.CommonFuns.ConvertInvalidValue(sourceDiag.pAxis);
                         dicExportInfo[rid].diagnosisInfo.qrsAxis = Common.CommonFuns.ConvertInvalidValue(sourceDiag.qrsAxis);
                         dicExportInfo[rid].diagnosisInfo.tAxis = Common.CommonFuns.ConvertInvalidValue(sourceDiag.tAxis);
@@ -112,7 +111,7 @@ namespace Workstation.Core
                         // Code and result text are copied as stored, while numeric measurements
                         // pass through ConvertInvalidValue first.
                         dicExportInfo[rid].diagnosisInfo.minnesotaCode = sourceDiag.minnesotaCode;
-                        dicExportInfo[rid].diagnosisInfo.result = sourceDiag.result;
+                        dicExportInfo[rid].diagnosisInfo.diagnosis = sourceDiag.diagnosticResult;
                     }
                     // Report ids are unique in the grid, so the loop stops at the first match.
                     break;
@@ -150,8 +149,8 @@ namespace Workstation.Core
                     string v_path = Common.CommonValues.DirectoryToRefresh;
                     if (string.IsNullOrWhiteSpace(v_path))
                     {
-                        SampleSettings dest = SettingsHelper.Settings.Sample;
-                        v_path = dest.DataTransitionDirectory;
+                        SampleSettings dest = (SampleSettings)GetSampleSetting();
+                        v_path = dest.OutputPath;
                     }
                     DirectoryInfo info = new System.IO.DirectoryInfo(v_path);
                     srcFiles = info.GetFiles("*.json");
@@ -177,31 +176,42 @@ namespace Workstation.Core
                         // The archive unpacks into a folder named after the file without its
                         // extension, e.g. "a.json" gives importPath + "a".
                         var outFolder = importPath + f_info.Name.Substring(0, f_info.Name.LastIndexOf('.') );
-                        JsonParser(f_info.FullName);
                         // curfileName tracks the file being handled so it holds the last file
                         // touched when a step fails.
                         curfileName = f_info.FullName;
-                        Xml.Helper.ZipUtil.UnZipFile(f_info.FullName, outFolder);
+                        System.IO.Compression.ZipFile.ExtractToDirectory(f_info.FullName, outFolder);
                         // Only the first file found in the unpacked folder is read as the sample
                         // data.
-                        var src = DirectoryInfoHelper.DirectoryToDirectoryInfo(outFolder).GetFiles().FirstOrDefault();
+                        var src = new DirectoryInfo(outFolder).GetFiles().FirstOrDefault();
                         curfileName = src.FullName;
                         if (src.Exists)
                         {
                             DEntity sourceData = PubFuns.DeserializeXMLFile<DEntity>(src.FullName);
                             DAL.ecgreport rpt = sourceData.report.Sample2Report();
                             tmpReports.Add(rpt);
-                            // The diagnosis is tied to the report by the rid of the report just
-                            // converted, so both lists stay aligned by index.
-                            tmpDiag.Add(sourceData.diagnosis.Sample2Diagnosis(rpt.rid));
+                            // The lists stay aligned by index; the diagnosis gets the report's id
+                            // once the report is saved below.
+                            tmpDiag.Add(sourceData.diagnosis.Sample2Diagnosis(rpt.id));
                         }
                     }
                 }, null);
+
+                // 保存刷新得到的报告与诊断
+                for (int i = 0; i < tmpReports.Count; i++)
+                {
+                    _MyEntities.EcgReport.Add(tmpReports[i]);
+                    _MyEntities.SaveChanges();
+                    tmpDiag[i].recordId = tmpReports[i].id;
+                    _MyEntities.EcgDiagnosis.Add(tmpDiag[i]);
+                }
+                _MyEntities.SaveChanges();
+                if (tmpReports.Count > 0)
+                    refreshReportList(1);
             }
             catch (Exception ex)
             {
-                FileLogger.Error(ex.Message, "");
-                MsgBox(this, ex.Message, "", MessageBoxIcon.Error);
+                Logger.CreateLog(ex.Message);
+                CommonFuns.PromptError(this, ex.Message);
             }
         }
         #endregion

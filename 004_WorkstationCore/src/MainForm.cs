@@ -79,7 +79,7 @@ namespace Workstation.Core
             // Feature entries are added before InitializeComponent, so they exist before any
             // control is created.
             InitializeComponent();
-            string path = Path.Combine(CommonValues.StartUpPath, "logo", Fennemex.Common.Values.RESOURCE_LOGO_ICO);
+            string path = Path.Combine(Application.StartupPath, "logo", Values.RESOURCE_LOGO_ICO);
             if (File.Exists(path))
             {
                 this.Icon = new Icon(path);
@@ -103,7 +103,7 @@ namespace Workstation.Core
                 InitEcgPreprocess(CommonValues.EcgSettings);
                 InitEcgDiagnose(CommonValues.EcgSettings, 0);
                 InitEcgRhythmDiagnose(CommonValues.EcgSettings);
-                CommonFuns.ExecuteAdvFeatureCall(null, null);
+                CommonFuns.ExecuteAdvFeatureCall(null, null, null);
                 LoadAdvancedFeatures();
 
                 //init ui
@@ -125,7 +125,7 @@ namespace Workstation.Core
             }
             catch (Exception ex)
             {
-                showMessage(ex, MsgID.ErrLoadMainForm, false);
+                CreateExceptionLog(ex, MsgID.ErrLoadMainForm, false);
             }
         }
 
@@ -155,7 +155,7 @@ namespace Workstation.Core
                 // settings.
                 if (string.IsNullOrWhiteSpace(path))
                 {
-                    path = (string)GetSampleOutputPath(GetSampleSetting());
+                    path = (string)GetSampleOutputPath((SampleSettings)GetSampleSetting());
                 }
                 startFileWatch(path, "衡准云争*.db;*.sav");
             }
@@ -168,7 +168,7 @@ namespace Workstation.Core
             bool noDongle = dongleStatus == 0;
             if (noDongle)
             {
-                bool isCancelled = (showMessage(MsgID.MsgIsClose, MessageType.Question, MessageBoxButtons.OKCancel, new object[0]) == DialogResult.Cancel);
+                bool isCancelled = (PromptMessage(MsgID.MsgIsClose, 1, MessageBoxButtons.OKCancel, new object[0]) == DialogResult.Cancel);
                 if (isCancelled)
                 {
                     e.Cancel = true;
@@ -211,10 +211,8 @@ namespace Workstation.Core
         {
             txtSearchCondition.Clear();
 
-            // Comparing the selected item's text to a fixed literal means this branch runs only
-            // while the combo box item text matches that literal exactly; other search fields fall
-            // to the else branch.
-            if (cbxSearchCondition.SelectedItem.ToString().Equals("合并时间"))
+            // 检查时间：按日期范围查询
+            if (VersionInformation.CONDITION.Equals(cbxSearchCondition.SelectedValue))
             {
                 // AutoSize lets the date pickers and label size themselves; column 1 is then set
                 // to 0 so the text box and the date range never show together.

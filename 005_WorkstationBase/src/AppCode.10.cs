@@ -8,7 +8,6 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Newtonsoft.Json;
 using Fennemex.Common;
-using dog_net_windows;
 
 namespace Workstation.Base
 {
@@ -19,19 +18,19 @@ namespace Workstation.Base
         {
             // This assignment writes back into the caller's ReportContent, so the export also
             // changes the report time the caller holds.
-            fennemex.ReportTime = DateTime.Now.ToString("yyyy/MM/ddTHH:mm:ss", System.Globalization.CultureInfo.DefaultThreadCurrentCulture);
+            fennemex.createTime = DateTime.Now.ToString("yyyy/MM/ddTHH:mm:ss", System.Globalization.CultureInfo.DefaultThreadCurrentCulture);
             // This one generated UID is stored as the SOPInstanceUID. The Study and Series
             // instance UIDs further down are generated separately, so each export gets fresh
             // identifiers for all three.
             DicomUID studyUID = DicomUIDGenerator.GenerateDerivedFromUUID();
 
             DicomDataset dataset = new DicomDataset();
-            string description = fennemex.filterInfo.baseline + "/" + fennemex.filterInfo.lowPass + "Hz/" + fennemex.filterInfo.acFilter + "Hz";
-            // The ReportTime format "yyyy/MM/ddTHH:mm:ss" loses its separators here, leaving 14
+            string description = fennemex.filterInfo.baseline + "/" + fennemex.filterInfo.myoelectricity + "Hz/" + fennemex.filterInfo.frequency + "Hz";
+            // The createTime format "yyyy/MM/ddTHH:mm:ss" loses its separators here, leaving 14
             // digits, for example "2024/03/05T09:07:02" becomes "20240305090702". The date is then
             // the first 8 digits and the time is digits 8 to 13. If the culture yields non-ASCII
             // digits or a different calendar, the Substring offsets no longer line up.
-            string studytime = fennemex.ReportTime.Replace("/", "").Replace("T", "").Replace(":", "");
+            string studytime = fennemex.createTime.Replace("/", "").Replace("T", "").Replace(":", "");
             // "ISO_IR 192" declares UTF-8, which matches the Encoding.UTF8 used for the patient
             // name and diagnosis text.
             dataset.Add(DicomTag.SpecificCharacterSet, "ISO_IR 192");
@@ -55,21 +54,20 @@ namespace Workstation.Base
             dataset.Add(DicomTag.PerformingPhysicianName, "自动生成");
             dataset.Add(DicomTag.NameOfPhysiciansReadingStudy, ":");
             dataset.Add(DicomTag.OperatorsName, ":");
-            dataset.Add(DicomTag.ManufacturerModelName, fennemex.deviceInfo.model);
+            dataset.Add(DicomTag.ManufacturerModelName, fennemex.baseInfo.deviceId);
 
             string age = string.Empty;
             if (fennemex.patientInfo.age > 0)
             {
-                // The format string holds no placeholder, so the age number never appears in the
-                // result; only the literal text and ageUnit are written. An age of zero or below
-                // leaves PatientAge empty.
-                age = string.Format("#年", fennemex.patientInfo.age) + fennemex.patientInfo.ageUnit;
+                // The age number followed by ageUnit. An age of zero or below leaves PatientAge
+                // empty.
+                age = string.Format("{0}", fennemex.patientInfo.age) + fennemex.patientInfo.ageUnit;
             }
-            dataset.Add(DicomTag.PatientName, Encoding.UTF8, fennemex.patientInfo.pName);
-            dataset.Add(DicomTag.PatientID, fennemex.patientInfo.pId.ToString());
+            dataset.Add(DicomTag.PatientName, Encoding.UTF8, fennemex.patientInfo.name);
+            dataset.Add(DicomTag.PatientID, fennemex.patientInfo.pid);
             dataset.Add(DicomTag.PatientBirthDate, (fennemex.patientInfo.birthdate == null) ? string.Empty : fennemex.patientInfo.birthdate.Replace("/", ""));
-            // Any sex value other than 1 is written as "F".
-            dataset.Add(DicomTag.PatientSex, fennemex.patientInfo.sex == 1 ? "M" : "F");
+            // Any gender other than "M" is written as "F".
+            dataset.Add(DicomTag.PatientSex, fennemex.patientInfo.gender == "M" ? "M" : "F");
             dataset.Add(DicomTag.OtherPatientIDsRETIRED, ":");
             dataset.Add(DicomTag.PatientAge, age);
             dataset.Add(DicomTag.PatientSize, ":");
@@ -285,9 +283,9 @@ namespace Workstation.Base
             dataset.Add(DicomTag.UnformattedTextValue, Encoding.UTF8, diagnosis);
 
             DicomDataset waveform = new DicomDataset();
-            ushort channelCount = (ushort)fennemex.deviceInfo.conductLead;
-            uint sampleCount = (uint)fennemex.deviceInfo.sampleCount;
-            string samplingFrequency = fennemex.deviceInfo.sampleRate.ToString();
+            ushort channelCount = (ushort)fennemex.baseInfo.ecgLead;
+            uint sampleCount = (uint)(fennemex.baseInfo.sample * fennemex.baseInfo.second);
+            string samplingFrequency = fennemex.baseInfo.sample.ToString();
             // Samples are 16-bit signed ("SS"), so writeEcgOriginalData has to produce one ushort
             // per sample holding the two's-complement bit pattern. The padding value is zero.
             ushort bitsAllocated = 16;
@@ -299,14 +297,14 @@ namespace Workstation.Base
                 EcgWaveform channel = new EcgWaveform();
                 // LeadAlias is indexed from 0 to 17, so it must hold at least 18 entries.
                 channel.source = new CodeSequence { codeSchemeDesignator = "99FenneMex", codeSchemeVersion = "0.4.1", codeMeaning = Fennemex.Common.SysConstants.LeadAlias[i] };
-                channel.channelSensitivityUnits = new CodeSequence { codeValue = "uV", codeSchemeDesignator = "UCUM", codeSchemeVersion = "1.4", codeMeaning = "microvolt" };
+                channel.sensitivityUnits = new CodeSequence { codeValue = "uV", codeSchemeDesignator = "UCUM", codeSchemeVersion = "1.4", codeMeaning = "microvolt" };
                 // A sensitivity of 1.0 uV with correction factor 1 and baseline 0 means each
                 // stored sample count is read as one microvolt.
-                channel.channelSensitivity = "1.0";
-                channel.channelSensitivityCorrectionFactor = "1";
+                channel.sensitivity = "1.0";
+                channel.sensitivityCorrectionFactor = "1";
                 channel.baseline = "0";
                 channel.sampleSkew = "0";
-                channel.waveformBitsStored = "16";
+                channel.bitsStored = "16";
                 // The lead table index maps onto source code values in five bands: 0-1 give
                 // suffixes 1-2, 2-5 give 61-64, 6-12 give 3-9, 13-14 give 66-67, and 15-17 give
                 // 11-13. For example, i = 3 gives "5.6.3-9-62" and i = 16 gives "5.6.3-9-12".
@@ -337,8 +335,8 @@ namespace Workstation.Base
             // 17; the entries at 12 to 14 are overwritten and never emitted. Any other leadCount
             // takes waveforms in table order, and a value above 18 would index past the end of the
             // array.
-            int leadCount = fennemex.deviceInfo.conductLead;
-            if (fennemex.deviceInfo.conductLead == 15)
+            int leadCount = fennemex.baseInfo.ecgLead;
+            if (fennemex.baseInfo.ecgLead == 15)
             {
                 waveforms[12] = waveforms[15];
                 waveforms[13] = waveforms[16];
@@ -358,7 +356,7 @@ namespace Workstation.Base
             List<DicomDataset> channels = new List<DicomDataset>();
             for (int i = 0; i < leadCount; i++)
             {
-                channels.Add(writeEcgWaveform(waveforms[i], fennemex));
+                channels.Add(writeEcgOriginalInfo(waveforms[i], fennemex));
             }
             DicomSequence channelDefinitionSequence = new DicomSequence(DicomTag.ChannelDefinitionSequence, channels.ToArray());
             waveform.Add(channelDefinitionSequence);

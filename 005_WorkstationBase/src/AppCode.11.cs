@@ -28,10 +28,10 @@ namespace Workstation.Base
         {
             var subItem = new DicomDataset();
             var codeSeq1 = new DicomDataset();
-            codeSeq1.Add<string>(DicomTag.CodeValue, ecgInfo.codeSource.codeValue);
-            codeSeq1.Add<string>(DicomTag.CodingSchemeDesignator, ecgInfo.codeSource.codeSchemeDesignator);
-            codeSeq1.Add<string>(DicomTag.CodingSchemeVersion, ecgInfo.codeSource.codeSchemeVersion);
-            codeSeq1.Add<string>(DicomTag.CodeMeaning, ecgInfo.codeSource.codeMeaning);
+            codeSeq1.Add<string>(DicomTag.CodeValue, ecgInfo.source.codeValue);
+            codeSeq1.Add<string>(DicomTag.CodingSchemeDesignator, ecgInfo.source.codeSchemeDesignator);
+            codeSeq1.Add<string>(DicomTag.CodingSchemeVersion, ecgInfo.source.codeSchemeVersion);
+            codeSeq1.Add<string>(DicomTag.CodeMeaning, ecgInfo.source.codeMeaning);
 
             var codeSeq = new DicomDataset();
             codeSeq.Add<string>(DicomTag.CodeValue, ecgInfo.sensitivityUnits.codeValue);
@@ -43,23 +43,23 @@ namespace Workstation.Base
             subItem.Add<string>(DicomTag.ChannelStatus, "8326");
             // The filter values are written as their default ToString text, so the decimal
             // separator follows the current culture.
-            subItem.Add<string>(DicomTag.FilterLowFrequency, fennemex.filterInfo.filterLowVal.ToString());
-            subItem.Add<string>(DicomTag.FilterHighFrequency, fennemex.filterInfo.filterHighVal.ToString());
-            subItem.Add<string>(DicomTag.NotchFilterFrequency, fennemex.filterInfo.filterNotchVal.ToString());
+            subItem.Add<string>(DicomTag.FilterLowFrequency, fennemex.filterInfo.baseline.ToString());
+            subItem.Add<string>(DicomTag.FilterHighFrequency, fennemex.filterInfo.myoelectricity.ToString());
+            subItem.Add<string>(DicomTag.NotchFilterFrequency, fennemex.filterInfo.frequency.ToString());
 
             // Each sequence built here holds exactly one item: the source code for this channel.
             var sequence1 = new DicomSequence(DicomTag.ChannelSourceSequence, codeSeq1);
             subItem.Add(sequence1);
 
-            subItem.Add<string>(DicomTag.ChannelSensitivity, ecgInfo.getSensitivity());
+            subItem.Add<string>(DicomTag.ChannelSensitivity, ecgInfo.sensitivity);
             var sequence = new DicomSequence(DicomTag.ChannelSensitivityUnitsSequence, codeSeq);
             subItem.Add(sequence);
             // The sensitivity, correction factor and bits-stored text all come from the
             // EcgWaveform helpers, so their format is set there.
-            subItem.Add<string>(DicomTag.ChannelSensitivityCorrectionFactor, ecgInfo.getSensitivityFactor());
+            subItem.Add<string>(DicomTag.ChannelSensitivityCorrectionFactor, ecgInfo.sensitivityCorrectionFactor);
             subItem.Add<string>(DicomTag.ChannelBaseline, ecgInfo.baseline);
-            subItem.Add<string>(DicomTag.ChannelSampleSkew, ecgInfo.channelSampleSkew.ToString());
-            subItem.Add<string>(DicomTag.WaveformBitsStored, ecgInfo.getSampleBit());
+            subItem.Add<string>(DicomTag.ChannelSampleSkew, ecgInfo.sampleSkew);
+            subItem.Add<string>(DicomTag.WaveformBitsStored, ecgInfo.bitsStored);
             return subItem;
         }
 
@@ -132,19 +132,19 @@ namespace Workstation.Base
             var subItem = new DicomDataset();
 
             var unitsCodeSeq = new DicomDataset();
-            unitsCodeSeq.Add<string>(DicomTag.CodeValue, measure.codeUints.codeValue);
-            unitsCodeSeq.Add<string>(DicomTag.CodingSchemeDesignator, measure.codeUints.codeSchemeDesignator);
-            unitsCodeSeq.Add<string>(DicomTag.CodingSchemeVersion, measure.codeUints.codeSchemeVersion);
-            unitsCodeSeq.Add<string>(DicomTag.CodeMeaning, measure.codeUints.codeMeaning);
+            unitsCodeSeq.Add<string>(DicomTag.CodeValue, measure.measureUnit.codeValue);
+            unitsCodeSeq.Add<string>(DicomTag.CodingSchemeDesignator, measure.measureUnit.codeSchemeDesignator);
+            unitsCodeSeq.Add<string>(DicomTag.CodingSchemeVersion, measure.measureUnit.codeSchemeVersion);
+            unitsCodeSeq.Add<string>(DicomTag.CodeMeaning, measure.measureUnit.codeMeaning);
             // The units sequence is built first but is added to the item next to the concept name,
             // below.
             var unitsCodeSeqSequence = new DicomSequence(DicomTag.MeasurementUnitsCodeSequence, unitsCodeSeq);
 
             var codeSeq = new DicomDataset();
-            codeSeq.Add<string>(DicomTag.CodeValue, measure.codeSource.codeValue);
-            codeSeq.Add<string>(DicomTag.CodingSchemeDesignator, measure.codeSource.codeSchemeDesignator);
-            codeSeq.Add<string>(DicomTag.CodingSchemeVersion, measure.codeSource.codeSchemeVersion);
-            codeSeq.Add<string>(DicomTag.CodeMeaning, measure.codeSource.codeMeaning);
+            codeSeq.Add<string>(DicomTag.CodeValue, measure.conceptName.codeValue);
+            codeSeq.Add<string>(DicomTag.CodingSchemeDesignator, measure.conceptName.codeSchemeDesignator);
+            codeSeq.Add<string>(DicomTag.CodingSchemeVersion, measure.conceptName.codeSchemeVersion);
+            codeSeq.Add<string>(DicomTag.CodeMeaning, measure.conceptName.codeMeaning);
             var sequence = new DicomSequence(DicomTag.ConceptNameCodeSequence, codeSeq);
 
             subItem.Add(unitsCodeSeqSequence);
@@ -170,8 +170,8 @@ namespace Workstation.Base
             codeSeq.Add<string>(DicomTag.CodeValue, measure.conceptName.codeValue);
             // The designator and version come from conceptSource, while the value and meaning come
             // from conceptName.
-            codeSeq.Add<string>(DicomTag.CodingSchemeDesignator, measure.conceptSource.codeSchemeDesignator);
-            codeSeq.Add<string>(DicomTag.CodingSchemeVersion, measure.conceptSource.codeSchemeVersion);
+            codeSeq.Add<string>(DicomTag.CodingSchemeDesignator, measure.conceptName.codeSchemeDesignator);
+            codeSeq.Add<string>(DicomTag.CodingSchemeVersion, measure.conceptName.codeSchemeVersion);
             codeSeq.Add<string>(DicomTag.CodeMeaning, measure.conceptName.codeMeaning);
 
             var sequence = new DicomSequence(DicomTag.ConceptNameCodeSequence, codeSeq);
@@ -201,9 +201,6 @@ namespace Workstation.Base
             // createTime is a 14-digit local timestamp, yyyyMMddHHmmss, written with invariant
             // culture so the digits do not depend on the machine's locale.
             fennemex.createTime = DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
-            // The check time has its dashes and colons removed and a trailing space added before
-            // it is used as the identifier extension. For example, "2-3 4:5" becomes "23 45 ".
-            setSelfIdentifierExtension(fennemex.baseInfo, fennemex.baseInfo.checkTime.Replace("-", "").Replace(":", "")+TORTEFENConfig.BLANK_SPACE_EN);
             GeneralHL7(fileName,schemaMT,schemaDtVoc,fennemex,filePath);
         }
         #endregion
@@ -216,7 +213,8 @@ namespace Workstation.Base
             try
             {
                 var doc = new XmlDocument();
-                doc.Load(AppData.Instance.FilePathManager.BaseDir + @"schema\schemaMT.xml");
+                doc.Load(Path.Combine(PubFuns.GetBaseDirectory(), "schema", "schemaMT.xml"));
+                EcgToHL7.SetXmlDeclaration(doc.FirstChild, schemaMT);
                 var theMain = doc.DocumentElement?.FirstChild;
                 while (theMain != null)
                 {
@@ -226,6 +224,7 @@ namespace Workstation.Base
                         // A top-level element node only records its type as RootType. Its children
                         // are not read.
                         schemaMT.RootType = theMain.Attributes?["type"].Value;
+                        schemaMT.RootName = theMain.Attributes?["name"].Value;
                     }
                     else if (theMain.Name == @"complexType")
                     {
@@ -291,6 +290,8 @@ namespace Workstation.Base
                             }
                             nodePoint = nodePoint.NextSibling;
                         }
+                        // 复杂类型的元素定义存入SmtMap
+                        MtComplexTypeParse(doc, schemaMT, theMain);
                     }
                     theMain = theMain.NextSibling;
                 }

@@ -1,34 +1,13 @@
-using dogNet;
 using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO.Compression;
 using Microsoft.EntityFrameworkCore;
-using Fennemex.Model.Implements;
-using Fennemex.Component.Repository;
-using Fennemex.Component.Service;
-using Fennemex.Model.Option;
-using Fennemex.Component.Option;
-using Fennemex.Model.ClassEntity;
-using Fennemex.Service;
 using Newtonsoft.Json;
-using Fennemex.WorkFlow.Service;
-using Fennemex.Model.BusinessObject.BusinessObect;
 using System.Xml.Serialization;
-using Fennemex.Utilities.Implements.Communication;
-using Workstation.Base.ParseHelper;
 using System.Security.Cryptography;
-using Dicom;
-using Dicom.IO.Buffer;
-using Dicom.Imaging;
-using Fennemex.Model.ClassItem;
-using Fennemex.Utilities.Implements.HttpHelper;
-using Workstation.Base.Controler;
-using Workstation.UserControl;
-using Workstation.Forms;
 using System.Drawing.Imaging;
 using Color = System.Drawing.Color;
-using Workstation.Base.ClassItem;
 using Fennemex;
 
 namespace Workstation.Base
@@ -228,7 +207,7 @@ namespace Workstation.Base
 
                                         // The xsd namespace declaration is added to each generated
                                         // element so its prefixed attributes can be resolved.
-                                        var cAttribute = EcgToHL7.GetNameSpaceAttribute(xmlDoc, "xsd", "http://www.w3.org/2001/XMLSchema");
+                                        var cAttribute = EcgToHL7.GetNameSpaceAttribute(xmlDoc, "http://www.w3.org/2001/XMLSchema", "xsd");
                                         element.Attributes.SetNamedItem(cAttribute);
 
                                         XmlNode schemaElement = define.FirstChild;
@@ -344,7 +323,7 @@ namespace Workstation.Base
         public static SchemaDtVoc SchemaDtVocParse()
         {
             //词汇头文件全路径名
-            string dtVocFilePath = MtData.DataPath + MtID.DT_VOC_QC_FILE_NAME;
+            string dtVocFilePath = System.IO.Path.Combine(MtData.DataPath, MtID.DT_VOC_QC_FILE_NAME);
             // A fresh vocabulary object is filled each call. If loading fails, it comes back
             // partly filled or empty rather than throwing.
             SchemaDtVoc dtVoc = new SchemaDtVoc();

@@ -138,7 +138,7 @@ namespace Workstation.Base
         public static void GeneralHL7(string fileName, SchemaMT mt, SchemaDtVoc dtVoc, ReportContent fennemex, string filePath)
         {
             Dictionary<string, XmlElement> smap = mt.SmtMap;
-            string logkey = mt.LogKey;
+            string logkey = mt.RootType;
 
             if(smap.ContainsKey(logkey))
             {
@@ -190,7 +190,7 @@ namespace Workstation.Base
                     node = next;
                 }
                 UpdateHL7Body(root, mt, fennemex, doc, filePath);
-                SaveHL7File(fileName, root, mt);
+                EcgToHL7.SaveHL7(fileName, root, mt);
             }
         }       
     }

@@ -3,16 +3,8 @@ using System.Reflection.Emit;
 using System.Xml;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Fennemex.Base;
 using Fennemex.Component;
-using Fennemex.Core;
-using Fennemex.Core.BusinessLogic;
-using Fennemex.Core.Model;
-using Fennemex.Core.Service;
-using Fennemex.Data;
 using Fennemex.Utilities;
-using Fennemex.Service;
-using Fennemex.ServiceModel;
 
 namespace Workstation.Base
 {
@@ -44,7 +36,7 @@ namespace Workstation.Base
                         {
                             if (cName == "id")
                             {
-                                child.SetAttribute("extension", fennemex.patientInfo.patientNo);
+                                child.SetAttribute("extension", fennemex.patientInfo.pid);
                                 child.RemoveAttribute("assigningAuthorityName");
                                 child.RemoveAttribute("root");
                             }
@@ -74,7 +66,7 @@ namespace Workstation.Base
                                     }
                                     else
                                     {
-                                        ((XmlElement)timeNode).SetAttribute("value", fennemex.reportInfo.reportTime);
+                                        ((XmlElement)timeNode).SetAttribute("value", fennemex.createTime);
                                         timeNode = timeNode.NextSibling;
                                     }
                                 }
@@ -84,7 +76,7 @@ namespace Workstation.Base
                         {
                             if (cName == "id")
                             {
-                                child.SetAttribute("extension", fennemex.patientInfo.patientNo);
+                                child.SetAttribute("extension", fennemex.patientInfo.pid);
                                 child.SetAttribute("root", fennemex.patientInfo.pid);
                                 child.RemoveAttribute("assigningAuthorityName");
                             }
@@ -132,7 +124,7 @@ namespace Workstation.Base
                                     // Elements created here carry no namespace. Under a template
                                     // with a default namespace they serialize with an empty xmlns.
                                     XmlElement ageElement = xmlDoc.CreateElement("age");
-                                    ageElement.SetAttribute("unit", fennemex.patientInfo.ageUnitName);
+                                    ageElement.SetAttribute("unit", fennemex.patientInfo.ageUnit);
                                     XmlText ageText = xmlDoc.CreateTextNode(fennemex.patientInfo.age.HasValue ? fennemex.patientInfo.age.ToString() : "");
                                     ageElement.AppendChild(ageText);
                                     n.AppendChild(ageElement);
@@ -156,15 +148,15 @@ namespace Workstation.Base
                         }
                         else if (pName == "author")
                         {
-                            SetHl7ZidAttr(child, fennemex, filePath);
+                            EcgToHL7.UpdateHL7AuthorInfo(child, fennemex);
                         }
                         else if (pName == "custodian")
                         {
-                            UpdateHL7Custodian(child, fennemex);
+                            EcgToHL7.UpdateHL7OrganizationInfo(child);
                         }
                         else if (pName == "component")
                         {
-                            UpdateHL7Component(child, fennemex);
+                            EcgToHL7.UpdateHL7DataInfo(child, fennemex, filePath);
                         }
 
                         // Recursion happens after this child is filled, so elements added above,

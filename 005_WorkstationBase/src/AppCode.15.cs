@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq.Expressions;
 
 using Fennemex.Component;
-using Fennemex.Component.Widgets;
 using Fennemex.Common;
 using Fennemex.Utilities;
 using System.Runtime.CompilerServices;

@@ -9,6 +9,7 @@ using Microsoft.Win32;
 using System.Xml;
 using System.Windows.Forms;
 using System.Drawing;
+using static Fennemex.Common.TORTEFENParseUtils;
 namespace Workstation.Base
 {
     public partial class AppCode
@@ -735,7 +736,11 @@ namespace Workstation.Base
         {
             // The bitmap is re-encoded in the format given as b, which here is BMP from
             // GetBmpFormat. This avoids a lossy step for waveform images.
-            return iTextSharp.text.Image.GetInstance((Image)a, (System.Drawing.Imaging.ImageFormat)b);
+            using (MemoryStream ms = new MemoryStream())
+            {
+                ((Image)a).Save(ms, (System.Drawing.Imaging.ImageFormat)b);
+                return iTextSharp.text.Image.GetInstance(ms.ToArray());
+            }
         }
 
         internal static float GetRectangleWidth(object a)

@@ -6,7 +6,6 @@ using System.IO;
 using Fennemex.DAL;
 using Fennemex.Common;
 using Fennemex.Utilities;
-using Fennemex.Component.DataEdit;
 using Fennemex.Component;
 
 namespace Workstation.Base
@@ -28,9 +27,7 @@ namespace Workstation.Base
             PersistDictionary<string> langs = CommonValues.Langs;
 
             PropertyReportInfo propInfo = new PropertyReportInfo();
-            propInfo.PQrstInfo = GetPQrstInfo(dInfo);
             propInfo.Id = rInfo.id;
-            propInfo.OrgName = rInfo.orgName;
             propInfo.Name = rInfo.name;
             propInfo.Gender = rInfo.gender;
             propInfo.GenderStr = SysConstants.Genders[rInfo.gender];
@@ -38,9 +35,9 @@ namespace Workstation.Base
             // examinationCategory and examinationItem are read with .Value, so a null in either
             // throws.
             propInfo.ExaminationCategory = rInfo.examinationCategory.Value;
-            propInfo.EcgType = SysConstants.EcgTypes[rInfo.examinationCategory.Value];
-            propInfo.LeadMode = SysConstants.LeadModes[rInfo.examinationItem.Value];
-            propInfo.PathForImage = rInfo.filePath + Path.DirectorySeparatorChar.ToString() + rInfo.id;
+            propInfo.ExaminationCategoryStr = SysConstants.EcgTypes[rInfo.examinationCategory.Value];
+            propInfo.ExaminationItem = rInfo.examinationItem.Value;
+            propInfo.ExaminationItemStr = SysConstants.LeadModes[rInfo.examinationItem.Value];
 
             propInfo.Age = rInfo.age;
             // The age is appended only when it is zero or more. A negative age leaves just the
@@ -52,21 +49,21 @@ namespace Workstation.Base
             propInfo.Height = rInfo.height;
             propInfo.Weight = rInfo.weight;
 
-            propInfo.HRVal = CommonFuns.GetTextForMeasureValue(dInfo.hr) + langs["HrUnit"];
-            propInfo.PVal = CommonFuns.GetTextForMeasureValue(dInfo.p) + langs["Ms"];
-            propInfo.PR = CommonFuns.GetTextForMeasureValue(dInfo.pr) + langs["Ms"];
+            propInfo.HR = CommonFuns.GetTextForMeasureValue(dInfo.heartRate) + langs["HrUnit"];
+            propInfo.P = CommonFuns.GetTextForMeasureValue(dInfo.pWaveDuration) + langs["Ms"];
+            propInfo.PR = CommonFuns.GetTextForMeasureValue(dInfo.prInterval) + langs["Ms"];
 
             // The P, QRS and T axes are joined by slashes and followed by a single degree sign.
-            propInfo.AxisVal = CommonFuns.GetTextForMeasureValue(dInfo.pAxis, true) + LangConstants.Slash +
+            propInfo.PqrstRatio = CommonFuns.GetTextForMeasureValue(dInfo.pAxis, true) + LangConstants.Slash +
                                CommonFuns.GetTextForMeasureValue(dInfo.qrsAxis, true) + LangConstants.Slash +
                                CommonFuns.GetTextForMeasureValue(dInfo.tAxis, true) + LangConstants.Degree;
-            propInfo.QrsVal = CommonFuns.GetTextForMeasureValue(dInfo.qrs) + langs["Ms"];
+            propInfo.QRS = CommonFuns.GetTextForMeasureValue(dInfo.qrs) + langs["Ms"];
             // The QT and QTc texts share one millisecond unit, then a divider and the ratio label
             // follow.
-            propInfo.QtqtcRatio = CommonFuns.GetTextForMeasureValue(dInfo.qt) + LangConstants.Slash + CommonFuns.GetTextForMeasureValue(dInfo.qtc) + langs["Ms"] + langs["Divider"] + langs["Ratio"];
+            propInfo.QtqtcRatio = CommonFuns.GetTextForMeasureValue(dInfo.qtInterval) + LangConstants.Slash + CommonFuns.GetTextForMeasureValue(dInfo.qtcInterval) + langs["Ms"] + langs["Divider"] + langs["Ratio"];
             CommonFuns.GetTextForRv5Sv1(dInfo.rv5, dInfo.sv1, out rvStr, out svStr);
-            propInfo.RV5Val = rvStr;
-            propInfo.SV1Val = svStr;
+            propInfo.Rv5sv1Ratio = rvStr;
+            propInfo.Rv5sv1Plus = svStr;
 
             return propInfo;
         }
@@ -90,7 +87,7 @@ namespace Workstation.Base
                 string t1 = t.ToLower();
                 if (t1 == "patient_number")
                 {
-                    fileName += rptContent.baseInfo.ID.Replace("-", "");
+                    fileName += rptContent.patientInfo.pid.Replace("-", "");
                 }
                 else if (t1 == "patient_name")
                 {
@@ -102,22 +99,22 @@ namespace Workstation.Base
                     // The ID is stripped of '-', '.' and '_' before parsing. If that text is not a
                     // date DateTime.TryParse accepts, the stripped ID itself is used instead, so
                     // this token never adds nothing.
-                    if (DateTime.TryParse(rptContent.baseInfo.ID.Replace("-", "").Replace(".", "").Replace("_", ""), out tempDt))
+                    if (DateTime.TryParse(rptContent.baseInfo.checkTime.Replace("-", "").Replace(".", "").Replace("_", ""), out tempDt))
                     {
                         fileName += tempDt.ToString("yyyyMMddHHmmss");
                     }
                     else
-                        fileName += rptContent.baseInfo.ID.Replace("-", "").Replace(".", "").Replace("_", "");
+                        fileName += rptContent.baseInfo.checkTime.Replace("-", "").Replace(".", "").Replace("_", "");
                 }
                 else if (t1 == "report_time")
                 {
                     DateTime tempDt;
-                    if (DateTime.TryParse(rptContent.baseInfo.ReportTime, out tempDt))
+                    if (DateTime.TryParse(rptContent.createTime, out tempDt))
                     {
                         fileName += tempDt.ToString("yyyyMMddHHmmss");
                     }
                     else
-                        fileName += rptContent.baseInfo.ReportTime;
+                        fileName += rptContent.createTime;
                 }
             }
             // Every fragment goes through this final strip, so '-', '.' and '_' never appear in
@@ -137,14 +134,14 @@ namespace Workstation.Base
         {
             SampleSettings sampleSets = new SampleSettings();
 
-            sampleSets.SampleIdentification = reportInfo.ExaminationItem;
+            sampleSets.LeadMode = reportInfo.ExaminationItem;
             if (isExport)
             {
                 // First throws if no lead-mode entry has this key, so exporting requires every
                 // report lead mode to be configured.
-                LeadModeInfo lmInfo = CommonValues.EcgSettings.LeadModesInfo.First(m => m.Key == reportInfo.LeadMode); ;
+                LeadModeInfo lmInfo = CommonValues.EcgSettings.LeadModesInfo.First(m => m.LeadMode == reportInfo.ExaminationItem); ;
                 sampleSets.LeadSystem = lmInfo.LeadSystem;
-                sampleSets.OneRhythm = lmInfo.OneRhythmLead;
+                sampleSets.SingleRhythm = lmInfo.SingleRhythmLead;
                 sampleSets.ThreeRhythm1 = lmInfo.ThreeRhythmLead1;
                 sampleSets.ThreeRhythm2 = lmInfo.ThreeRhythmLead2;
                 sampleSets.ThreeRhythm3 = lmInfo.ThreeRhythmLead3;
@@ -152,15 +149,15 @@ namespace Workstation.Base
             else
             {
                 sampleSets.LeadSystem = reportInfo.LeadSystemVal;
-                sampleSets.OneRhythm = ecgFileInfo.OneRhythm;
+                sampleSets.SingleRhythm = ecgFileInfo.SingleRhythm;
                 sampleSets.ThreeRhythm1 = ecgFileInfo.ThreeRhythm1;
                 sampleSets.ThreeRhythm2 = ecgFileInfo.ThreeRhythm2;
                 sampleSets.ThreeRhythm3 = ecgFileInfo.ThreeRhythm3;
             }
             // The pace flag always comes from the recorded file, whether or not the settings are
             // for export.
-            sampleSets.PaceFlag = ecgFileInfo.PaceFlag;
-            sampleSets.AcquisitionDuration = reportInfo.AcquisitionDurationVal;
+            sampleSets.PaceOn = ecgFileInfo.PaceFlag;
+            sampleSets.SamplingDuration = reportInfo.AcquisitionDurationVal;
             return sampleSets;
         }
 
@@ -177,9 +174,9 @@ namespace Workstation.Base
             WaveSettings waveSettings = new WaveSettings();
 
             dur = reportInfo.AcquisitionDurationVal;
-            // A negative FilterModes gives no wave settings for display, and the caller gets null.
+            // A negative filter frequency gives no wave settings for display, and the caller gets null.
             // Export goes on with whatever the file holds.
-            if (ecgFileInfo.FilterModes >= 0)
+            if (ecgFileInfo.Frequency >= 0)
             {
                 // Only a five-unit acquisition duration presets five leads here.
                 // SetDurationAndLeadCount below may still change the lead count and returns the
@@ -192,7 +189,7 @@ namespace Workstation.Base
                 return null;
             }
 
-            waveSettings.LeadMode = reportInfo.LeadMode;
+            waveSettings.LeadMode = reportInfo.ExaminationItem;
             dur = waveSettings.SetDurationAndLeadCount(reportInfo.AcquisitionDurationVal, dur);
 
             // Zero means the file recorded no gain, so the workstation default applies. Any
@@ -201,7 +198,7 @@ namespace Workstation.Base
 
             // Zero means the file recorded no paper speed, so the workstation default is used, as
             // with gain.
-            waveSettings.PaperSpeed = ecgFileInfo.PaperSpeed == 0 ? CommonValues.EcgSettings.PaperSpeed : ecgFileInfo.PaperSpeed;
+            waveSettings.ScanSpeed = ecgFileInfo.PaperSpeed == 0 ? CommonValues.EcgSettings.PaperSpeed : ecgFileInfo.PaperSpeed;
 
             return waveSettings;
         }

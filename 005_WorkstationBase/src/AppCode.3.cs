@@ -19,13 +19,12 @@ namespace Workstation.Base
             var baseInfo = new baseInfo();
             var patientInfo = new patientInfo();
             var fileInfo = reportInfo.EcgFileInfo;
-            baseInfo.date = reportInfo.ExaminationTime;
-            baseInfo.examinationCategory = reportInfo.ExaminationCategoryStr;
-            baseInfo.hospital = reportInfo.HospitalName;
-            baseInfo.lead = SysConstants.LeadModeMap[reportInfo.LeadMode];
-            baseInfo.sampleRate = fileInfo.SampleRate;
-            patientInfo.name = reportInfo.PatientName;
-            patientInfo.patientId = reportInfo.PatientId;
+            baseInfo.checkTime = reportInfo.ExaminationTimeStr;
+            baseInfo.ecgType = reportInfo.ExaminationCategoryStr;
+            baseInfo.ecgLead = SysConstants.LeadModeMap[reportInfo.ExaminationItem];
+            baseInfo.sample = fileInfo.SamplingRate;
+            patientInfo.name = reportInfo.Name;
+            patientInfo.pid = reportInfo.PId;
             patientInfo.age = reportInfo.Age;
             // Strips the "N/A" placeholder so the report shows an empty field instead. This throws
             // if AgeUnit or Gender is null.
@@ -36,52 +35,51 @@ namespace Workstation.Base
             patientInfo.height = reportInfo.Height;
             patientInfo.weight = reportInfo.Weight;
             var filterInfo = new filterInfo();
-            filterInfo.frequency = fileInfo.PowerFrequency;
-            filterInfo.baseline = fileInfo.Baseline;
-            filterInfo.myoelect = fileInfo.Myoelect;
+            filterInfo.frequency = fileInfo.Frequency;
+            filterInfo.baseline = fileInfo.BaseLine;
+            filterInfo.myoelectricity = fileInfo.Myoelect;
             if (string.IsNullOrEmpty(fileInfo.DeviceTypeName))
             {
-                int deviceType = fileInfo.DeviceType;
+                int deviceType = fileInfo.MachineType;
                 // Only device types 1 to 8 are looked up in IMacTypes. Any other value, including
                 // 0, is exported as "Unknown".
-                baseInfo.deviceName = deviceType > 0 && deviceType < 9 ? SysConstants.IMacTypes[deviceType] : "Unknown";
+                baseInfo.deviceId = deviceType > 0 && deviceType < 9 ? SysConstants.IMacTypes[deviceType - 1] : "Unknown";
             }
             else
             {
-                baseInfo.deviceName = fileInfo.DeviceTypeName;
+                baseInfo.deviceId = fileInfo.DeviceTypeName;
             }
             // The file time replaces the examination time set above, so the exported date is
             // always the recording's own time; moving this before line 22 would change which one
             // wins.
-            baseInfo.date = fileInfo.FileTime;
+            baseInfo.checkTime = fileInfo.FileTime;
             baseInfo.second = fileInfo.AcquisitionDuration;
-            baseInfo.gain = fileInfo.Gain;
             var diagnosisInfo = new diagnosisInfo();
             // Only a verified diagnosis record (verify == 1) is used. Without one, the
             // measurements fall back to the recording file.
             var ecgDiagnosis =
-                FennemexEntities.Instance.EcgDiagnosis.Where(i => i.rid == reportInfo.Id && i.verify == 1)
+                FennemexEntities.Instance.EcgDiagnosis.Where(i => i.recordId == reportInfo.Id && i.verify == 1)
                     .FirstOrDefault();
             if (ecgDiagnosis != null)
             {
-                diagnosisInfo.hr = ecgDiagnosis.hr;
-                diagnosisInfo.p = ecgDiagnosis.p;
-                diagnosisInfo.rr = ecgDiagnosis.rr;
-                diagnosisInfo.pr = ecgDiagnosis.pr;
+                diagnosisInfo.hr = ecgDiagnosis.heartRate;
+                diagnosisInfo.p = ecgDiagnosis.pWaveDuration;
+                diagnosisInfo.rr = ecgDiagnosis.rrInterval;
+                diagnosisInfo.pr = ecgDiagnosis.prInterval;
                 diagnosisInfo.qrs = ecgDiagnosis.qrs;
-                diagnosisInfo.qt = ecgDiagnosis.qt;
-                diagnosisInfo.qtc = ecgDiagnosis.qtc;
+                diagnosisInfo.qt = ecgDiagnosis.qtInterval;
+                diagnosisInfo.qtc = ecgDiagnosis.qtcInterval;
                 diagnosisInfo.pAxis = ecgDiagnosis.pAxis;
                 diagnosisInfo.qrsAxis = ecgDiagnosis.qrsAxis;
                 diagnosisInfo.tAxis = ecgDiagnosis.tAxis;
                 diagnosisInfo.rv5 = ecgDiagnosis.rv5;
                 diagnosisInfo.sv1 = ecgDiagnosis.sv1;
-                diagnosisInfo.minnesota = ecgDiagnosis.minnesota;
-                diagnosisInfo.diagnosis = ecgDiagnosis.result;
+                diagnosisInfo.minnesotaCode = ecgDiagnosis.minnesotaCode;
+                diagnosisInfo.diagnosis = ecgDiagnosis.diagnosticResult;
             }
             else
             {
-                string filename = reportInfo.EcgFilePath;
+                string filename = reportInfo.FilePath;
                 // If the file is missing, diagnosisInfo keeps its default values, and the
                 // normalisation below still runs on them.
                 if (File.Exists(filename))
@@ -108,7 +106,7 @@ namespace Workstation.Base
                     diagnosisInfo.tAxis = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_MEASURE_T, pReadByte);
                     diagnosisInfo.rv5 = TORTEFENParseUtils.GetFloat(TORTEFENConfig.ECG_NO_MEASURE_RV5, pReadByte);
                     diagnosisInfo.sv1 = TORTEFENParseUtils.GetFloat(TORTEFENConfig.ECG_NO_MEASURE_SV1, pReadByte);
-                    diagnosisInfo.minnesota = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_RESULT_MINNESOTA, pReadByte);
+                    diagnosisInfo.minnesotaCode = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_RESULT_MINNESOTA, pReadByte);
                     diagnosisInfo.diagnosis = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_RESULT_ADVICE, pReadByte);
                 }
             }
@@ -135,7 +133,7 @@ namespace Workstation.Base
             content.diagnosisInfo = diagnosisInfo;
             // The raw verified record is passed along as well; it is null when the file fallback
             // was used.
-            content.ecgDiagnosis = ecgDiagnosis;
+            content.diagnosisData = ecgDiagnosis;
             return content;
         }
 

@@ -33,22 +33,22 @@ namespace Workstation.Base
                 TORTEFENParseUtils.IsEncrypted = true;
             }
             ecgReport = new ecgreport();
-            ecgReport.prName = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_NAME, bytes);
-            ecgReport.prSex = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_PATIENT_GENDER, bytes);
+            ecgReport.name = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_NAME, bytes);
+            ecgReport.gender = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_PATIENT_GENDER, bytes);
             ecgReport.age = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_AGE, bytes);
-            ecgReport.prAgeUnit = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_PATIENT_AGE_UNIT, bytes);
+            ecgReport.ageUnit = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_PATIENT_AGE_UNIT, bytes);
             ecgReport.examinationCategory = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_TYPE, bytes);
-            ecgReport.prId = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_ID, bytes);
+            ecgReport.pid = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_ID, bytes);
             ecgReport.examinationDoctor = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_DEPARTMENTS, bytes);
             ecgReport.examinationTime = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_BASE_TIME, bytes);
             ecgReport.birthdate = TORTEFENParseUtils.GetDate(TORTEFENConfig.ECG_NO_PATIENT_BIRTHDAY, bytes);
             ecgReport.weight = TORTEFENParseUtils.GetFloat(TORTEFENConfig.ECG_NO_PATIENT_WEIGHT, bytes);
             ecgReport.height = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_HEIGHT, bytes);
-            ecgReport.prRace = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_PATIENT_RACE, bytes);
+            ecgReport.race = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_PATIENT_RACE, bytes);
             // Each code is an int?, and a null one prints as empty text, so a record missing the
             // second drug comes out as "5 , ".
-            ecgReport.drug = StrCat((TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_DRUG1, bytes)).ToString(), " , ", (TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_DRUG2, bytes)).ToString());
-            ecgReport.prevDiag = StrCat((TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_CDRUG1, bytes)).ToString(), " , ", (TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_CDRUG2, bytes)).ToString());
+            ecgReport.drug = string.Concat((TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_DRUG1, bytes)).ToString(), " , ", (TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_DRUG2, bytes)).ToString());
+            ecgReport.prevDiag = string.Concat((TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_CDRUG1, bytes)).ToString(), " , ", (TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_CDRUG2, bytes)).ToString());
             ecgReport.bedNo = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_BED_NUMBER, bytes);
             // Layout values map to examinationItem as 6 to 0, 12 to 1, 15 to 2 and 18 to 3. A
             // missing or other value falls back to 0.
@@ -74,8 +74,7 @@ namespace Workstation.Base
                 }
             }
             ecgReport.examinationItem = lead;
-            ecgReport.fileName = GetFileName(fileName);
-            ecgReport.diagnosticType = GetReportType(fileName);
+            ecgReport.fileName = System.IO.Path.GetFileName(fileName);
             // Every imported record starts with checkStatus 1 and isDeleted 0.
             ecgReport.checkStatus = 1;
             ecgReport.isDeleted = 0;
@@ -84,8 +83,8 @@ namespace Workstation.Base
 
         /// <summary>
         /// Builds the measurement and diagnosis record from the same bytes. Returns null when bytes
-        /// is null. A fresh Guid id is made on every call, so parsing one file twice gives two
-        /// distinct rows.
+        /// is null. The id is left for the database to assign on insert, so parsing one file twice
+        /// gives two distinct rows.
         /// </summary>
         public static ecgdiagnosis GetEcgdiagnosis(byte[] bytes)
         {
@@ -109,21 +108,21 @@ namespace Workstation.Base
                 // 800 and a rate of 70 gives 857.
                 s = 60000 / (hr ?? 0);
             }
-            ecgdiagnosis.hr = hr;
-            ecgdiagnosis.rr = s;
+            ecgdiagnosis.heartRate = hr;
+            ecgdiagnosis.rrInterval = s;
             int? p_axis = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_MEASURE_P, bytes); //P-axis P轴方向
             int? qrs_axis = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_MEASURE_QRS_, bytes); //QRS-axis QRS轴方向
             int? t_axis = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_MEASURE_T, bytes); //T-Axis
             int? p_interval = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_MEASURE_P_INTERVAL, bytes); //P Interval
             int? pr = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_MEASURE_PR, bytes); //P-R Interval PR间期
-            ecgdiagnosis.p = p_interval;
-            ecgdiagnosis.pr = pr;
+            ecgdiagnosis.pWaveDuration = p_interval;
+            ecgdiagnosis.prInterval = pr;
             int? qrs = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_MEASURE_QRS, bytes); //QRS Interval QRS间期
             int? qt = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_MEASURE_QT, bytes); //Q-T Interval QT间期
             int? qtc = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_MEASURE_QTC, bytes); //QTc
             ecgdiagnosis.qrs = qrs;
-            ecgdiagnosis.qt = qt;
-            ecgdiagnosis.qtc = qtc;
+            ecgdiagnosis.qtInterval = qt;
+            ecgdiagnosis.qtcInterval = qtc;
             ecgdiagnosis.pAxis = p_axis;
             ecgdiagnosis.qrsAxis = qrs_axis;
             ecgdiagnosis.tAxis = t_axis;
@@ -158,10 +157,9 @@ namespace Workstation.Base
             ecgdiagnosis.layout = layout;
             // Whitespace is trimmed from the Minnesota codes only. The advice and doctor text are
             // stored as read.
-            ecgdiagnosis.minnesota = szTags.Trim();
+            ecgdiagnosis.minnesotaCode = szTags.Trim();
             ecgdiagnosis.diagnosticResult = diagConclusion;
-            ecgdiagnosis.doctorDiagnosis = diagnosis;
-            ecgdiagnosis.id = Guid.NewGuid().ToString();
+            ecgdiagnosis.diagnosticDoctor = diagnosis;
             // The raw lead count is stored here as read, unlike the 0 to 3 code in
             // examinationItem.
             int? nLead = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_LEAD, bytes);

@@ -8,7 +8,7 @@ namespace Workstation.Base
     /// <summary>
     /// 定义公共类
     /// </summary>
-    public class AppCode
+    public partial class AppCode
     {
         /// <summary>
         /// 读取心电文件
@@ -64,39 +64,39 @@ namespace Workstation.Base
 
                         // Kept in a local because it is only used at the end to look up the layout
                         // id.
-                        layoutCode = (string)TORTEFENParseUtils.GetLayoutCode(TORTEFENConfig.ECG_NO_BASE_LAYOUT, bytes);
+                        layoutCode = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_BASE_LAYOUT, bytes);
 
                         result.LeadSystem = (Tissues)leadSystem;
 
-                        result.RecordTime = TORTEFENParseUtils.GetDate(TORTEFENConfig.ECG_NO_BASE_TIME, bytes);
+                        result.FileTime = TORTEFENParseUtils.GetDate(TORTEFENConfig.ECG_NO_BASE_TIME, bytes);
 
                         result.MachineType = machineType;
 
-                        result.SN = (string)TORTEFENParseUtils.GetLayoutCode(TORTEFENConfig.ECG_NO_BASE_SN, bytes);
+                        result.DeviceSN = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_BASE_SN, bytes);
 
-                        result.MachineTypeName = (string)TORTEFENParseUtils.GetLayoutCode(TORTEFENConfig.ECG_NO_BASE_MACHINE_TYPE_NAME, bytes);
+                        result.DeviceTypeName = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_BASE_MACHINE_TYPE_NAME, bytes);
 
-                        result.RecordSecond = recordSecond;
+                        result.AcquisitionDuration = recordSecond;
 
                         result.Frequency = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_RECORD_FREQUENCY, bytes)??0;
                         
                         // Rounded to two decimals with midpoint away from zero, for example 0.125
                         // becomes 0.13 rather than the banker's 0.12.
-                        result.Gain = (float)Math.Round(TORTEFENParseUtils.GetFloat(TORTEFENConfig.ECG_NO_RECORD_BASELINE, bytes)??0,2,MidpointRounding.AwayFromZero);
+                        result.BaseLine = Math.Round(TORTEFENParseUtils.GetFloat(TORTEFENConfig.ECG_NO_RECORD_BASELINE, bytes)??0,2,MidpointRounding.AwayFromZero);
 
-                        result.Myoelectric = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_RECORD_MYOELECT, bytes)??0;
+                        result.Myoelect = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_RECORD_MYOELECT, bytes)??0;
 
-                        result.SampleRate = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_SAMPLE, bytes)??1000;
+                        result.SamplingRate = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_SAMPLE, bytes)??1000;
 
-                        result.RhythmNumber = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_C_RHYINDEX, bytes)??0;
+                        result.RhyIndex = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_C_RHYINDEX, bytes)??0;
 
                         // The waveform is decoded only when asked, so listing many recordings
                         // parses just the header fields and Waveform stays unset.
                         if (readWaveData)
                         {
-                            waveData = (byte[])TORTEFENParseUtils.GetWaveformData(TORTEFENConfig.ECG_NO_WAVEFORM_DATA, bytes);
+                            waveData = TORTEFENParseUtils.GetOpt(TORTEFENConfig.ECG_NO_WAVEFORM_DATA, bytes);
 
-                            result.Waveform = TORTEFENParseUtils.GetWaveformData(waveData, leadType, recordSecond, baseType, machineType, result.Gain, result.Speed);
+                            result.Waveform = TORTEFENParseUtils.GetWaveformData(waveData, leadType, recordSecond * 1000, baseType, machineType, result.SamplingRate, result.RhyIndex);
                         }
 
                         result.SingleRhythm = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_SINGLE_RHYTHM, bytes) ?? 0;
@@ -109,14 +109,14 @@ namespace Workstation.Base
 
                         result.Gain = TORTEFENParseUtils.GetFloat(TORTEFENConfig.ECG_NO_BASE_GAIN, bytes) ?? 10;
 
-                        result.Speed = TORTEFENParseUtils.GetFloat(TORTEFENConfig.ECG_NO_BASE_SPEED, bytes) ?? 25;
+                        result.PaperSpeed = TORTEFENParseUtils.GetFloat(TORTEFENConfig.ECG_NO_BASE_SPEED, bytes) ?? 25;
 
                         result.PaceFlag = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_PACE, bytes)??0;
 
                         int id = -1;
 
                         // The first layout whose code equals the stored layout string gives
-                        // Version; if none matches, Version stays -1.
+                        // layoutIndex; if none matches, layoutIndex stays -1.
                         foreach (var code in SysConstants.Layouts.Keys)
                         {
                             if (SysConstants.Layouts[code] == layoutCode)
@@ -127,13 +127,13 @@ namespace Workstation.Base
                             }
                         }
 
-                        result.Version = id;
+                        result.layoutIndex = id;
                     }
                 }
             }
             catch (Exception ex)
             {
-                Log.WriteError(ex.ToString(), "读取心电文件异常");
+                Logger.CreateLog(ex.ToString(), "读取心电文件异常");
                 // Any failure while reading or parsing is logged and turns into a null result, so
                 // callers cannot tell a bad file from one that failed partway.
                 result = null;

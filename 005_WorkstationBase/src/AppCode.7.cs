@@ -44,20 +44,20 @@ namespace Workstation.Base
             files.Add(new UploadFile()
             {
                 FileKeyName = ZQConfig.UPLOAD_ECG_DATA_FILE_ID,
-                Filename = Path.GetFileName(rptInfo.Ecgfile),
+                Filename = Path.GetFileName(rptInfo.FilePath),
                 ContentType = "application/octet-stream",
-                Stream = File.Open(rptInfo.Ecgfile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)
+                Stream = File.Open(rptInfo.FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)
             });
 
             parameters = new NameValueCollection();
-            parameters.Add(ZQConfig.UPLOAD_ECG_NO, $"{rptInfo.EcgIndex}");
+            parameters.Add(ZQConfig.UPLOAD_ECG_NO, $"{rptInfo.Id}");
 
-            responstText = HttpService.UploadFiles(remoteUrl, ZQConfig.UPLOAD_ECG_DATE_FILE_URL, files, parameters, ref uploadMessage);
+            responstText = HttpService.UploadFiles(remoteUrl, ZQConfig.UPLOAD_ECG_DATE_FILE_URL, files, parameters, out uploadMessage);
 
-            if (TextUtils.IsBlank(uploadMessage))
+            if (string.IsNullOrWhiteSpace(uploadMessage))
             {
                 dataFileId = string.Empty;
-                if (!TextUtils.IsBlank(responstText))
+                if (!string.IsNullOrWhiteSpace(responstText))
                 {
                     try
                     {
@@ -103,12 +103,12 @@ namespace Workstation.Base
             // 循环读取数据
             result = new TORTEFENFileInfo();
             for (var i = 0; i < eccgNos.Length; i++) {
-                Set(result, eccgNos[i], Get(eccgNos[i], data));
+                SetEcgOptionBytes(result, eccgNos[i], GetEcgOption(eccgNos[i], data));
             }
 
             // 获取版本数据
             var baseLayout = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_BASE_LAYOUT, (byte[])data);
-            if (!TextUtils.IsBlank(baseLayout))
+            if (!string.IsNullOrWhiteSpace(baseLayout))
             {
                 // 设置版本
                 TORTEFENParseUtils.SetOpt(result, TORTEFENConfig.ECG_NO_BASE_LAYOUT, baseLayout + "");
@@ -119,12 +119,12 @@ namespace Workstation.Base
             // The rhythm index is read only for records whose base type is 7.
             if (type == 7)
             {
-                Set(result, TORTEFENConfig.ECG_NO_C_RHYINDEX, Get(TORTEFENConfig.ECG_NO_C_RHYINDEX, data));
+                SetEcgOptionBytes(result, TORTEFENConfig.ECG_NO_C_RHYINDEX, GetEcgOption(TORTEFENConfig.ECG_NO_C_RHYINDEX, data));
             }
 
             // 生日
-            var birthday = (string)GetString(TORTEFENConfig.ECG_NO_PATIENT_BIRTHDAY, data);
-            if (!TextUtils.IsBlank(birthday))
+            var birthday = TORTEFENParseUtils.GetDate(TORTEFENConfig.ECG_NO_PATIENT_BIRTHDAY, (byte[])data);
+            if (!string.IsNullOrWhiteSpace(birthday))
             {
                 // The birthday text is parsed with the current culture, so the same record can
                 // parse differently on machines with other regional settings, and a malformed
@@ -133,7 +133,7 @@ namespace Workstation.Base
                 TORTEFENParseUtils.SetOpt(result, TORTEFENConfig.ECG_NO_PATIENT_BIRTHDAY, br);
             }
 
-            var patientRace = (string)GetRawString(TORTEFENConfig.ECG_NO_PATIENT_RACE, data);
+            var patientRace = TORTEFENParseUtils.GetString(TORTEFENConfig.ECG_NO_PATIENT_RACE, (byte[])data);
             // Race uses the raw string and only a null or empty check, so whitespace-only values
             // are kept, unlike the blank-checked fields.
             if (!string.IsNullOrEmpty(patientRace))
@@ -142,21 +142,21 @@ namespace Workstation.Base
             }
 
             // 科室
-            var depairments = (string)GetCutString(TORTEFENConfig.ECG_NO_PATIENT_DEPARTMENTS, data);
-            if (!TextUtils.IsBlank(depairments))
+            var depairments = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_DEPARTMENTS, (byte[])data);
+            if (!string.IsNullOrWhiteSpace(depairments))
             {
                 TORTEFENParseUtils.SetOpt(result, TORTEFENConfig.ECG_NO_PATIENT_DEPARTMENTS, depairments + "");
             }
 
             // 病床号
-            var bedNo = (string)GetCutString(TORTEFENConfig.ECG_NO_PATIENT_BED_NUMBER, data);
-            if (!TextUtils.IsBlank(bedNo))
+            var bedNo = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_BED_NUMBER, (byte[])data);
+            if (!string.IsNullOrWhiteSpace(bedNo))
             {
                 TORTEFENParseUtils.SetOpt(result, TORTEFENConfig.ECG_NO_PATIENT_BED_NUMBER, bedNo + "");
             }
 
             // 体检结论
-            var ecgResult = (string)GetCutString(TORTEFENConfig.ECG_NO_RESULT_ADVICE, data);
+            var ecgResult = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_RESULT_ADVICE, (byte[])data);
             // Minnesota医嘱/结论/诊断
             var ecgResultMinnesota = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_RESULT_MINNESOTA, (byte[])data);
             // 获取导联系统数据
@@ -164,7 +164,7 @@ namespace Workstation.Base
 
             // The advice conclusion is kept only when the lead system value is 0; the Minnesota
             // conclusion is kept for any lead system.
-            if (!TextUtils.IsBlank(ecgResult) && lead == 0)
+            if (!string.IsNullOrWhiteSpace(ecgResult) && lead == 0)
             {
                 TORTEFENParseUtils.SetOpt(result, TORTEFENConfig.ECG_NO_RESULT_ADVICE, ecgResult + "");
             }

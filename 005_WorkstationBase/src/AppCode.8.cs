@@ -17,7 +17,7 @@ namespace Workstation.Base
             // The settings file is resolved under the application's base directory. If the file is
             // missing, the method returns and every CommonValues setting keeps whatever value it
             // already had.
-            string configFilePath = Fennemex.Utilities.PubFuns.GetBaseDirectory() + "Config/ApplicationSettings.xml";
+            string configFilePath = Path.Combine(Fennemex.Utilities.PubFuns.GetBaseDirectory(), "Config", "ApplicationSettings.xml");
             if (!File.Exists(configFilePath))
                 return;
 
@@ -60,25 +60,25 @@ namespace Workstation.Base
                                     CommonValues.OrganizationLogo = xnNode.InnerText;
                                     break;
                                 case "ReportBackgroundColor":
-                                    // The conversion is done by BaseFun.StringToColor. Any
+                                    // The conversion is done by ColorTranslator.FromHtml. Any
                                     // exception it raises ends the loading of the rest of the file
                                     // in the same way as the integer settings.
-                                    CommonValues.ReportBackgroundColor = BaseFun.StringToColor(xnNode.InnerText);
+                                    CommonValues.ReportBackgroundColor = System.Drawing.ColorTranslator.FromHtml(xnNode.InnerText);
                                     break;
                                 case "ReportWaveColor":
-                                    CommonValues.ReportWaveColor = BaseFun.StringToColor(xnNode.InnerText);
+                                    CommonValues.ReportWaveColor = System.Drawing.ColorTranslator.FromHtml(xnNode.InnerText);
                                     break;
                                 case "ReportGridColor1":
-                                    CommonValues.ReportGridColor1 = BaseFun.StringToColor(xnNode.InnerText);
+                                    CommonValues.ReportGridColor1 = System.Drawing.ColorTranslator.FromHtml(xnNode.InnerText);
                                     break;
                                 case "ReportGridColor5":
-                                    CommonValues.ReportGridColor5 = BaseFun.StringToColor(xnNode.InnerText);
+                                    CommonValues.ReportGridColor5 = System.Drawing.ColorTranslator.FromHtml(xnNode.InnerText);
                                     break;
                                 case "ReportGridStyle":
-                                    CommonValues.ReportGridStyle = xnNode.InnerText;
+                                    CommonValues.ReportGridStyle = Convert.ToInt32(xnNode.InnerText);
                                     break;
                                 case "SignaturePosition":
-                                    CommonValues.SignaturePosition = xnNode.InnerText;
+                                    CommonValues.SignaturePosition = Convert.ToInt32(xnNode.InnerText);
                                     break;
                                 case "IsShowParamBeforePrint":
                                     // Boolean settings are true only when the text is exactly "是".
@@ -144,7 +144,7 @@ namespace Workstation.Base
                                     CommonValues.IsAutoExport = xnNode.InnerText.Equals("是");
                                     break;
                                 case "LanguageID":
-                                    CommonValues.LanguageID = xnNode.InnerText;
+                                    CommonValues.LanguageID = Convert.ToInt32(xnNode.InnerText);
                                     break;
                                 case "IsPromptLeadReversed":
                                     CommonValues.IsPromptLeadReversed = xnNode.InnerText.Equals("是");

@@ -26,12 +26,12 @@ namespace Workstation.Base
         private static void LoadEcgSettings()
         {
             EcgSettings es = new EcgSettings();
-            es.LeadModeInfoes = new LeadModeInfo[]
+            es.LeadModesInfo = new LeadModeInfo[]
             {
-               new LeadModeInfo{ Id=0, LayoutIndex=12 },
-               new LeadModeInfo{ Id=1, LayoutIndex=3 },
-               new LeadModeInfo{ Id=2, LayoutIndex=10 },
-               new LeadModeInfo{ Id=3, LayoutIndex=6 }
+               new LeadModeInfo{ LeadMode=0, LayoutIndex=12 },
+               new LeadModeInfo{ LeadMode=1, LayoutIndex=3 },
+               new LeadModeInfo{ LeadMode=2, LayoutIndex=10 },
+               new LeadModeInfo{ LeadMode=3, LayoutIndex=6 }
             };
             var ecgSettings = es;
 
@@ -89,19 +89,19 @@ namespace Workstation.Base
                 {
                     StringBuilder sb = new StringBuilder();
                     sb.AppendLine("[系统信息]");
-                    sb.AppendFormat("File={0}", fennemex.ecgFile).AppendLine();
+                    sb.AppendFormat("File={0}", Path.GetFileNameWithoutExtension(fileName)).AppendLine();
                     sb.AppendLine();
                     sb.AppendLine("[基础信息]");
                     sb.AppendFormat("Version={0}", bInfo.version).AppendLine();
-                    sb.AppendFormat("Computer={0}", bInfo.computer).AppendLine();
+                    sb.AppendFormat("Computer={0}", Environment.MachineName).AppendLine();
                     sb.AppendFormat("CheckTime={0}", bInfo.checkTime).AppendLine();
                     sb.AppendFormat("EcgType={0}", bInfo.ecgType).AppendLine();
-                    sb.AppendFormat("EcgId={0}", bInfo.ecgId).AppendLine();
-                    sb.AppendFormat("IsMale={0}", bInfo.isMale).AppendLine();
-                    sb.AppendFormat("Duration={0}", bInfo.duration).AppendLine();
+                    sb.AppendFormat("EcgId={0}", fennemex.diagnosisData?.recordId).AppendLine();
+                    sb.AppendFormat("IsMale={0}", patient.gender == "M").AppendLine();
+                    sb.AppendFormat("Duration={0}", bInfo.second).AppendLine();
                     sb.AppendLine();
                     sb.AppendLine("[基本信息]");
-                    sb.AppendFormat("Number={0}", patient.number).AppendLine();
+                    sb.AppendFormat("Number={0}", patient.pid).AppendLine();
                     sb.AppendFormat("Name={0}", patient.name).AppendLine();
                     sb.AppendFormat("Age={0}", patient.age).AppendLine();
                     sb.AppendFormat("Sex={0}", patient.sex()).AppendLine();
@@ -181,7 +181,7 @@ namespace Workstation.Base
                     writer = PdfWriter.GetInstance(doc, fileStream);
                     doc.Open();
 
-                    var img = iTextSharp.text.Image.GetInstance(srcImage, ImageFormat.Png);
+                    var img = iTextSharp.text.Image.GetInstance(ToPngBytes(srcImage));
                     img.ScaleAbsolute(img.Width, img.Height);
                     // The page size must be set before NewPage so the new page takes the image's
                     // exact size; the zero-size page opened with the document stays empty and
@@ -211,7 +211,7 @@ namespace Workstation.Base
                     // readable image from its current position.
                     using (System.Drawing.Image img = System.Drawing.Image.FromStream(stream))
                     {
-                        var iimg = iTextSharp.text.Image.GetInstance(img, ImageFormat.Png);
+                        var iimg = iTextSharp.text.Image.GetInstance(ToPngBytes(img));
                         // Each page is resized to its image before NewPage, so every image gets a
                         // page of its own dimensions, with margins of zero.
                         doc.SetPageSize(new iTextSharp.text.Rectangle(0, 0, iimg.Width, iimg.Height));

@@ -7,8 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using Workstation.LoginInfo;
-using Fennemex.Bll;
 using Fennemex.Common;
 using Fennemex.DAL;
 using Fennemex.Utilities;
@@ -34,11 +32,11 @@ namespace Workstation.Base
                             break;
 
                         case -1:
-                            CommonFuns.PromptMessage(owner, "ERROR_USB_DISCONNECT", string.Empty, false);
+                            CommonFuns.PromptMessage("ERROR_USB_DISCONNECT", 0, MessageBoxButtons.OKCancel);
                             break;
 
                         case 1:
-                            CommonFuns.PromptMessage(owner, "ERROR_SOFT_OVERRUN", string.Empty, false);
+                            CommonFuns.PromptMessage("ERROR_SOFT_OVERRUN", 0, MessageBoxButtons.OKCancel);
                             break;
 
                         case 2:
@@ -48,7 +46,7 @@ namespace Workstation.Base
                 }
                 else
                 {
-                    CommonFuns.PromptMessage("无法判断软件加密狗的现状", string.Empty, false);
+                    CommonFuns.PromptMessage("无法判断软件加密狗的现状", 0, MessageBoxButtons.OKCancel);
                 }
             }
             catch (Exception ex)
@@ -100,6 +98,7 @@ namespace Workstation.Base
             {
                 #region 2、读取系统配置信息
                 LoadSystemSettings();
+                LoadEcgSettings();
                 #endregion
             }
 
@@ -122,7 +121,7 @@ namespace Workstation.Base
 
         public static void UpdateSystemSetting(string nodeName, string value)
         {
-            string fullName = Path.Combine(PubFuns.GetCurrentDirectory(), "ConfigFile\\Config.xml");
+            string fullName = Path.Combine(PubFuns.GetBaseDirectory(), "Config", "ApplicationSettings.xml");
 
             if (!File.Exists(fullName))
             {
@@ -130,10 +129,10 @@ namespace Workstation.Base
             }
 
             XmlDocument doc = new XmlDocument();
-            CommonFuns.SetupEncoding(doc, true);
+            SetupEncoding(doc, true);
             doc.Load(fullName);
 
-            foreach (XmlNode main in doc.SelectSingleNode("Config").ChildNodes)
+            foreach (XmlNode main in doc.SelectSingleNode("FennemexSetting/SettingItems").ChildNodes)
             {
                 foreach (XmlNode node in main.ChildNodes)
                 {
@@ -150,15 +149,15 @@ namespace Workstation.Base
         public static void UpdateSystemSetting(NameValueCollection paraValues)
         {
             XmlDocument doc = new XmlDocument();
-            CommonFuns.SetupEncoding(doc, true);
+            SetupEncoding(doc, true);
 
-            string fullName = Path.Combine(PubFuns.GetBaseDirectory(), "ConfigFile\\Config.xml");
+            string fullName = Path.Combine(PubFuns.GetBaseDirectory(), "Config", "ApplicationSettings.xml");
 
             if (!File.Exists(fullName))
                 return;
 
             doc.Load(fullName);
-            foreach (XmlNode main in doc.SelectSingleNode("Config").ChildNodes)
+            foreach (XmlNode main in doc.SelectSingleNode("FennemexSetting/SettingItems").ChildNodes)
                 foreach (XmlNode node in main.ChildNodes)
                     if (paraValues.AllKeys.Contains(node.Name, StringComparer.InvariantCulture))
                     {

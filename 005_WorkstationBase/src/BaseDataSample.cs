@@ -173,7 +173,7 @@ namespace Workstation.Base
 
         protected void initCOMM()
         {
-            if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.ImacClient)
+            if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_iMAC)
             {
                 ImacClient imac = FennemexApp.FennemexIMAC;
                 if (imac == null)
@@ -189,7 +189,7 @@ namespace Workstation.Base
                     t.Wait(2000);
                     if (!imac.IsReadyComm)
                     {
-                        CommonFuns.PromptError(this, Fennemex.Common.CommonValues.LangResource[LangConstants.MSG_CONNECT_SERVER_FAILED].ToString(), this.Text, true);
+                        CommonFuns.PromptError(this, Fennemex.Common.CommonValues.Langs[LangConstants.MSG_CONNECT_SERVER_FAILED].ToString(), this.Text, true);
                         Close();
                         return;
                     }
@@ -203,7 +203,7 @@ namespace Workstation.Base
                 // connection.
                 _rdc = FennemexApp.FennemexIMAC = imac;
             }
-            else if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.SpaceNetClient)
+            else if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_bluetoothDaq)
             {
                 bool isCommReady = false;
                 // With no COM port configured, no client is created and the failure path below is
@@ -220,7 +220,7 @@ namespace Workstation.Base
                 }
                 if (!isCommReady)
                 {
-                    CommonFuns.PromptError(this, Fennemex.Common.CommonValues.LangResource[LangConstants.MSG_CONNECT_SERVER_FAILED].ToString(), this.Text, true);
+                    CommonFuns.PromptError(this, Fennemex.Common.CommonValues.Langs[LangConstants.MSG_CONNECT_SERVER_FAILED].ToString(), this.Text, true);
                     this.Close();
                     return;
                 }
@@ -399,7 +399,7 @@ namespace Workstation.Base
             // == 1 gives preset 2 with inhibit 1, and any other value gives 0 and 0.
             int preset = 1;
             int inhibit = 0;
-            if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.SpaceNetClient)
+            if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_bluetoothDaq)
             {
                 if (sampleSettings.PaceOn == 1)
                 {
@@ -421,13 +421,13 @@ namespace Workstation.Base
             string _message = "";
             // The message stays empty for device types other than IMAC and SpaceNet. The form
             // closes after the prompt in every case.
-            if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.ImacClient)
+            if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_iMAC)
             {
                 _message = _langs[LangConstants.MSG_RECEIVE_DATA_FAILED];
                 _message = string.Concat(_message, System.Environment.NewLine, LangConstants.MSG_1_DATA_SOURCE, _langs[LangConstants.TXT_MENU_CONFIG]);
                 _message = string.Concat(_message, System.Environment.NewLine, LangConstants.MSG_2_DATA_SOURCE, _langs[LangConstants.TXT_DEVICE_MANAGE]);
             }
-            else if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.SpaceNetClient)
+            else if (Fennemex.Common.CommonValues.EcgSettings.DeviceType == EcgDeviceType.Device_bluetoothDaq)
             {
                 _message = _langs[LangConstants.MSG_RECEIVE_DATA_FAILED_SPACENET];
                 _message = string.Concat(_message, System.Environment.NewLine, LangConstants.MSG_1_DATA_SOURCE, _langs[LangConstants.TXT_MENU_CONFIG]);

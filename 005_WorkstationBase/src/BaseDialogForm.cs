@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using Fennemex.Utilities;
 
-using Workstation.UserManagement;
 
 namespace Workstation.Base
 {

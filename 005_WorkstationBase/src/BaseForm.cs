@@ -204,7 +204,7 @@ namespace Workstation.Base
                             // The image file name is the item name with its first three characters
                             // dropped, lower-cased, plus ".png". A non-empty name shorter than
                             // three characters makes Substring throw.
-                            string picname = PubFuns.GetBaseDirectory() + @"Config\MenuImage\" + item.Name.Substring(3).ToLower() + ".png";
+                            string picname = PubFuns.GetBaseDirectory() + @"\Config\MenuImage\" + item.Name.Substring(3).ToLower() + ".png";
                             item.Image = CommonFuns.GetImageFromFile(picname, false, 32, 32);
                         }
 

@@ -5,15 +5,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
-using Fennemex.Bll;
 using Fennemex.Common;
 using Fennemex.Component.Controls;
-using Fennemex.Dal;
 using Fennemex.Utilities;
-using Fennemex.Utilities.CommonRecordTree;
-using Fennemex.Utilities.Export;
-using static Fennemex.Utilities.CommonWindowsForm.CommonWindowsForm;
-using Fennemex.Utilities.DockForm;
 
 namespace Workstation.Base {
     public partial class BaseReportBrowse : BaseDialogForm
@@ -22,9 +16,13 @@ namespace Workstation.Base {
         {
             _PropertyGridTextBox = null;
             var item = propertyGrid.SelectedGridItem;
+            // A category row has no property descriptor, so there is nothing to edit.
+            if (item == null || item.PropertyDescriptor == null) return;
             // The grid's inner view is a non-public field, read by reflection, because the
-            // in-place edit box is only reachable among that view's child controls.
-            var propGridView = (Control)propertyGrid.GetType().GetField("gridView", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.CreateInstance).GetValue(propertyGrid);
+            // in-place edit box is only reachable among that view's child controls. Mono names
+            // the field property_grid_view.
+            var propGridView = (Control)(propertyGrid.GetType().GetField("gridView", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.CreateInstance)
+                ?? typeof(PropertyGrid).GetField("property_grid_view", BindingFlags.Instance | BindingFlags.NonPublic)).GetValue(propertyGrid);
 
             foreach (Control control in propGridView.Controls)
             {
@@ -162,20 +160,20 @@ namespace Workstation.Base {
 
                 // If the text already matches the stored age, nothing has changed and the grid is
                 // not refreshed.
-                if (curReportInfo.Age == _PropertyGridTextBox.Text)
+                if (curReportInfo.Age.ToString() == _PropertyGridTextBox.Text)
                 {
                     return;
                 }
 
                 // An empty unit defaults to years, so an entry of 35 gives AgeText "Y35".
-                if (curReportInfo.AgeUnitType == "")
+                if (curReportInfo.AgeUnit == "")
                 {
-                    curReportInfo.AgeUnitType = "Y";
-                    curReportInfo.AgeText = "Y" + age.ToString();
+                    curReportInfo.AgeUnit = "Y";
+                    curReportInfo.AgeStr = "Y" + age.ToString();
                 }
                 else if (CommonValues.LanguageID == 1049)
                 {
-                    curReportInfo.AgeText = CommonFuns.GetAgeUnits(getAgeUnit(curReportInfo.AgeUnit), age.ToString());
+                    curReportInfo.AgeStr = CommonFuns.GetAgeUnits(getAgeUnit(curReportInfo.AgeUnit), age.ToString());
                 }
                 else
                 {
@@ -193,11 +191,11 @@ namespace Workstation.Base {
             {
                 var rv5val = CommonFuns.GetDoubleValueFromPropertyText(curReportInfo.Rv5sv1Ratio, 0);
                 // A missing value falls back to a default: 0 for RV5 and 1 for SV1.
-                var sv1val = CommonFuns.GetDoubleValueFromPropertyText(curReportInfo.H_Sv1, 1);
+                var sv1val = CommonFuns.GetDoubleValueFromPropertyText(curReportInfo.Rv5sv1Ratio, 1);
                 string rv5Sv1NorVal;
                 string rv5Sv1AppVal;
                 CommonFuns.GetTextForRv5Sv1(rv5val, sv1val, out rv5Sv1NorVal, out rv5Sv1AppVal, false);
-                curReportInfo.H_Rv5sv1Ratio = rv5Sv1AppVal;
+                curReportInfo.Rv5sv1Plus = rv5Sv1AppVal;
                 propertyGrid.Refresh();
             }
         }
@@ -245,7 +243,7 @@ namespace Workstation.Base {
             }
             catch (Exception ex)
             {
-                LogHelper.WriteLog(ex, "toolStrip1_ItemClicked", false);
+                Logger.CreateLog(ex, "toolStrip1_ItemClicked", false);
                 this.ShowWarningMessage(ex.Message, "", false);
             }
         }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using Newtonsoft.Json;
 
-using Fennemex.Dialog;
 using Fennemex.Common;
 using Fennemex.Utilities;
 using Fennemex.Component;
@@ -26,9 +25,9 @@ namespace Workstation.Base
                 this.hScrollBar.Value = this.hScrollBar.Value / this.hScrollBar.SmallChange * this.hScrollBar.SmallChange + this.hScrollBar.SmallChange;
 
             int curValue = this.hScrollBar.Value;
-            // Start time shown is the thumb's fraction of Maximum times Last_Time, to one decimal:
-            // value 250 of 1000 with Last_Time 10 gives 2.5.
-            labBegin.Text = Math.Round(((Double)curValue / (Double)this.hScrollBar.Maximum) * curReportInfo.Last_Time, 1, MidpointRounding.AwayFromZero).ToString();
+            // Start time shown is the thumb's fraction of Maximum times the recording length, to one decimal:
+            // value 250 of 1000 with a 10 s recording gives 2.5.
+            labBegin.Text = Math.Round(((Double)curValue / (Double)this.hScrollBar.Maximum) * curReportInfo.AcquisitionDurationVal, 1, MidpointRounding.AwayFromZero).ToString();
             labBegin.Refresh();
         }
 
@@ -114,16 +113,7 @@ namespace Workstation.Base
                 if (_waveSettings.ScanSpeed == item.Key)
                     tmp.Image = checkImg;
             }
-            this.btnPaper.DropDownItemClicked += (s, e) =>
-            {
-                var i = e.ClickedItem;
-                // The Tag holds a boxed float, so it is unboxed to float before being narrowed to
-                // int; a direct int cast would throw.
-                int val = (int)(float)i.Tag;
-                _waveSettings.ScanSpeed = val;
-                drawWave(_ecgData, this.hScrollBar.Value);
-                this.picBoard.Invalidate();
-            };
+            this.btnPaper.DropDownItemClicked += CreatePaperSpeedClickedHandler(checkImg);
 
             this.btnGain.DropDownItems.Clear();
             foreach (var item in SysConstants.Gains)
@@ -131,17 +121,10 @@ namespace Workstation.Base
                 ToolStripItem tmp = this.btnGain.DropDownItems.Add(SysConstants.Gains[item.Key]);
                 tmp.Tag = item.Key;
                 tmp.ImageScaling = ToolStripItemImageScaling.SizeToFit;
-                if (_waveSettings.Sensitivity == item.Key)
+                if (_waveSettings.Gain == item.Key)
                     tmp.Image = checkImg;
             }
-            this.btnGain.DropDownItemClicked += (s, e) =>
-            {
-                var i = e.ClickedItem;
-                var val = (float)i.Tag;
-                _waveSettings.Sensitivity = val;
-                drawWave(_ecgData, this.hScrollBar.Value);
-                this.picBoard.Invalidate();
-            };
+            this.btnGain.DropDownItemClicked += CreateGainClickedHandler(checkImg);
         }
 
         private void initUI()
@@ -160,7 +143,7 @@ namespace Workstation.Base
                 // Item names carry a three-character prefix; the rest, lowercased, names the icon
                 // file under Resources.
                 var iUrl = i.Name.Substring(3).ToLower();
-                i.Image = (Image)Image.FromStream(File.Open(PubFuns.GetBaseDirectory() + @"Resources\" + iUrl + ".png", FileMode.Open)).GetThumbnailImage(32, 32, null, IntPtr.Zero);
+                i.Image = (Image)Image.FromStream(File.Open(PubFuns.GetBaseDirectory() + @"\Resources\" + iUrl + ".png", FileMode.Open)).GetThumbnailImage(32, 32, null, IntPtr.Zero);
             }
             int width = 0;
             foreach (ToolStripItem item in this.toolStrip1.Items)
@@ -177,13 +160,13 @@ namespace Workstation.Base
         private void loadEcgSettings()
         {
             if (_sampleSettings == null)
-                _sampleSettings = CommonValues.SampleSettings;
+                _sampleSettings = EcgSample.GetSampleSetting();
             // A missing WaveSettings is created and stored back into the sample settings, so both
             // refer to one object.
-            if (_sampleSettings.WaveSettings != null)
-                _waveSettings = _sampleSettings.WaveSettings;
+            if (_sampleSettings.WaveSettingInfo != null)
+                _waveSettings = _sampleSettings.WaveSettingInfo;
             else
-                _sampleSettings.WaveSettings = _waveSettings = new WaveSettings();
+                _sampleSettings.WaveSettingInfo = _waveSettings = new WaveSettings();
         }
 
         private void setDiagnosePostion()

@@ -6,7 +6,6 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using Fennemex.Common;
-using Fennemex.Common.Resources;
 using Fennemex.DAL;
 using Fennemex.Utilities;
 
@@ -39,12 +38,12 @@ namespace Workstation.Base
             _graphicsInfo.Clear();
 
             /**设置参数*/
-            var pixelTimeRatio = _waveSettings.ScanSpeed.ToFloat();          //一秒种在波形图上所需像素的个数，与走纸速度有关
+            var pixelTimeRatio = _waveSettings.ScanSpeed;          //一秒种在波形图上所需像素的个数，与走纸速度有关
             // Pixels per sample. For example, a ScanSpeed of 25 at 500 Hz gives 0.05.
             var pixelWaveRatio = pixelTimeRatio / _reportInfo.EcgFileInfo.SamplingRate;  //导联波形幅值与时间之间的比例
 
             /**计算layout*/
-            _layout = _sampleSettings.LeadMode.GetLayoutTuple();
+            _layout = CommonFuns.GetLayoutTuple(_waveSettings.GetLayoutIndex(_sampleSettings.LeadMode));
             int xLimit = _layout.Item1;
             int yLimit = _layout.Item2;
             int yCount = _layout.Item3;
@@ -66,7 +65,7 @@ namespace Workstation.Base
                 // Captured before the axes advance, so it describes the cell this lead takes.
                 inGrid = xAxis < xLimit;
                 GraphicsInfo info = new GraphicsInfo();
-                info.SetLead(leadIndex.Index);
+                info.LeadIndex = leadIndex.Index;
                 info.RowIndex = xAxis;
                 info.ColIndex = yAxis;
 
@@ -105,7 +104,7 @@ namespace Workstation.Base
         protected virtual void setCanvas()
         {
             /**设置画布的最大容量*/
-            _capacity = (int)Math.Ceiling(_waveSettings.Constant * 25 * _waveSettings.ScanSpeed.ToFloat() * 3.7795f);
+            _capacity = (int)Math.Ceiling(_waveSettings.ChannelWidth * 25 * _waveSettings.ScanSpeed * 3.7795f);
 
             //是否画网格线
             if (_hideGrid)
@@ -116,7 +115,7 @@ namespace Workstation.Base
             else
             {
                 List<GridMark> grid1, grid2;
-                _backGridImage = EcgCanvas.DrawGridLines(picBoard.Width, picBoard.Height, out grid1, out grid2, true);
+                _backGridImage = EcgCanvas.DrawGridLines(picBoard.Width, picBoard.Height);
             }
             // The board shows the whole grid, and each canvas below gets its own slice of it.
             picBoard.BackgroundImage = _backGridImage;
@@ -144,8 +143,8 @@ namespace Workstation.Base
                     // grid lines up with the board grid.
                     g.DrawImage(_backGridImage, 0, 0, rect, GraphicsUnit.Pixel);
                 }
-                canvas.SetBackGridImage(bmp);
-                canvas.DrawBackground(_reportInfo.EcgFileInfo.MachineType.ToMachineTypeEnumVal());
+                canvas.BaseGridImage = bmp;
+                canvas.DeviceType = (EcgDeviceType)_reportInfo.EcgFileInfo.MachineType;
                 canvas.UseNormalAnalyze = _sampleSettings.IsUseNormalAnalyze == 1;
                 graphicItem.Canvas = canvas;    //各个图形的画布
             }
@@ -347,7 +346,7 @@ namespace Workstation.Base
 
             this._patientInfo = new patientInfo
             {
-                patientId = this._reportInfo.PatId,
+                pid = this._reportInfo.PId,
                 name = this._reportInfo.Name,
                 age = this._reportInfo.Age
             };
@@ -371,7 +370,7 @@ namespace Workstation.Base
                 return;
 
             rptContent.patientInfo.age = this._reportInfo.Age;
-            rptContent.patientInfo.name = ((string)this._reportInfo.PatId).Replace(DictionaryTypes.PAT_ID, "");
+            rptContent.patientInfo.name = ((string)this._reportInfo.PId).Replace(DictionaryTypes.PAT_ID, "");
             rptContent.patientInfo.bedNo = this._reportInfo.BedNo;
             rptContent.patientInfo.department = (string)this._reportInfo.Department;
             rptContent.patientInfo.patientIp_id = this._reportInfo.AdNum;
@@ -385,14 +384,14 @@ namespace Workstation.Base
 
             // Each measurement passes through ConvertInvalidValue before it is stored.
             rptContent.diagnosisInfo.pAxis = CommonFuns.ConvertInvalidValue(diagData.pAxis);
-            rptContent.diagnosisInfo.hr = CommonFuns.ConvertInvalidValue(diagData.hr);
-            rptContent.diagnosisInfo.pr = CommonFuns.ConvertInvalidValue(diagData.pr);
+            rptContent.diagnosisInfo.hr = CommonFuns.ConvertInvalidValue(diagData.heartRate);
+            rptContent.diagnosisInfo.pr = CommonFuns.ConvertInvalidValue(diagData.prInterval);
             rptContent.diagnosisInfo.qrs = CommonFuns.ConvertInvalidValue(diagData.qrs);
-            rptContent.diagnosisInfo.qtc = CommonFuns.ConvertInvalidValue(diagData.qtc);
-            rptContent.diagnosisInfo.qt = CommonFuns.ConvertInvalidValue(diagData.qt);
+            rptContent.diagnosisInfo.qtc = CommonFuns.ConvertInvalidValue(diagData.qtcInterval);
+            rptContent.diagnosisInfo.qt = CommonFuns.ConvertInvalidValue(diagData.qtInterval);
             rptContent.diagnosisInfo.qrsAxis = CommonFuns.ConvertInvalidValue(diagData.qrsAxis);
             rptContent.diagnosisInfo.tAxis = CommonFuns.ConvertInvalidValue(diagData.tAxis);
-            rptContent.diagnosisInfo.p = CommonFuns.ConvertInvalidValue(diagData.p);
+            rptContent.diagnosisInfo.p = CommonFuns.ConvertInvalidValue(diagData.pWaveDuration);
             rptContent.diagnosisInfo.sv1 = CommonFuns.ConvertInvalidValue(diagData.sv1);
             rptContent.diagnosisInfo.rv5 = CommonFuns.ConvertInvalidValue(diagData.rv5);
             rptContent.diagnosisInfo.minnesotaCode = diagData.minnesotaCode;

@@ -2,11 +2,9 @@ namespace Workstation.Base {
 	using System;
 	using System.Linq;
 	using System.Windows.Forms;
-	using HISPlus;
 	using Newtonsoft.Json.Linq;
 	using Fennemex.Common;
 	using Fennemex.DAL;
-	using Fennemex.UICompnents;
 
 	/// <summary>
 	/// 报表浏览

@@ -4,9 +4,8 @@ using Fennemex.Common;
 using Fennemex.Utilities;
 using Fennemex.DAL;
 using Fennemex.Component.Controls;
-using Workstation.ServiceAdapter;
 using Workstation.Base.ecg_algorithm;
-using Workstation.Base.ecg_algorithm.ECG_diagnose;
+using static Workstation.Base.ecg_algorithm.ECG_diagnose;
 
 using iTextSharp.text;
 using iTextSharp.text.pdf;

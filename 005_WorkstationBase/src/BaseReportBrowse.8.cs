@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Fennemex.Common;
-using Workstation.BaseExtension;
 using Fennemex.Utilities;
 
 namespace Workstation.Base

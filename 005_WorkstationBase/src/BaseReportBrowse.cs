@@ -12,7 +12,6 @@ using Newtonsoft.Json.Linq;
 using Fennemex.Common;
 using Fennemex.Component;
 using Fennemex.Component.Controls;
-using Fennemex.Component.Helper;
 using Fennemex.DAL;
 using Fennemex.Utilities;
 using static Workstation.Base.ecg_algorithm.ECG_diagnose;
@@ -99,8 +98,8 @@ namespace Workstation.Base
             _reportInfo = propertyReportInfo;
             // Work on a copy so edits shown in the grid stay off the caller's object until saved.
             // The file info is cloned separately because it is excluded from the outer clone.
-            curReportInfo = propertyReportInfo.CloneObject(nameof(_reportInfo.EcgFileInfo));
-            curReportInfo.EcgFileInfo = propertyReportInfo.EcgFileInfo.CloneObject(nameof(propertyReportInfo.EcgFileInfo.Waveform));
+            curReportInfo = PubFuns.CloneObject(propertyReportInfo, nameof(_reportInfo.EcgFileInfo));
+            curReportInfo.EcgFileInfo = PubFuns.CloneObject(propertyReportInfo.EcgFileInfo, nameof(propertyReportInfo.EcgFileInfo.Waveform));
             // The waveform is shared by reference with the original report, so any change to it is
             // seen by both.
             curReportInfo.EcgFileInfo.Waveform = propertyReportInfo.EcgFileInfo.Waveform;//这表示层比较浅，不需要使用深拷贝
@@ -131,12 +130,8 @@ namespace Workstation.Base
                 propertyGrid.SelectedGridItem = gridItem;
             }
             txtResult.Text = _diagnoseResult;
-            labBegin.SetText("0.00");
-            labEnd.Text = curReportInfo.RecordingTime + _langs[nameof(Enums.LangEnum.S)];
-        }
-
-        protected virtual void init()
-        {
+            labBegin.Text = "0.00";
+            labEnd.Text = curReportInfo.AcquisitionDurationVal + _langs[nameof(Enums.LangEnum.S)];
         }
 
         private void BaseReportBrowse_Shown(object sender, EventArgs e)
@@ -191,15 +186,14 @@ namespace Workstation.Base
 
         private void btnReDiagnosis_Click(object sender, EventArgs e)
         {
-            var rid = _reportInfo.rid;
+            var rid = _reportInfo.Id;
             // The record is null when no report row has this rid, and it is passed on as it is.
             ecgreport record = _MyEntities.EcgReport.Where(x => x.id == rid).FirstOrDefault();
             try
             {
                 var ecgData = TORTEFENParseUtils.ConvertEcgDataToShort(_ecgData, true);
-                // The recording time is converted to an int, and it sets both the window length
-                // and the sampling interval.
-                int needIntNum = _reportInfo.EcgFileInfo.RecordingTime.ToInt32();
+                // The recording time sets both the window length and the analysed duration.
+                int needIntNum = _reportInfo.EcgFileInfo.AcquisitionDuration;
                 // The scroll window length is ten units per second of recording. For example, a 10
                 // s recording gives a window of 100.
                 int ScrollingLen = 10 * needIntNum;
@@ -211,32 +205,30 @@ namespace Workstation.Base
                 {
                     rhythmBegin = Math.Max(0, hScrollBar.Maximum - ScrollingLen);
                 }
-                // The division is integer division after the cast, so any remainder below 1000 is
-                // dropped. For example, 1500 gives 1.
-                var anaEcgData = EcgSample.GetDataForDiagnosis(ecgData, true, rhythmBegin, samplingRate: (int)_reportInfo.EcgFileInfo.SampleRate / 1000, samplingInterval: needIntNum);
+                var anaEcgData = EcgSample.GetDataForDiagnosis(ecgData, true, rhythmBegin, samplingRate: _reportInfo.EcgFileInfo.SamplingRate, duration: needIntNum);
                 // Analysis runs on the slice chosen by the current scroll position, not on the
                 // whole recording.
-                _stdDiagInfo = GetDiagResultInfo(record, anaEcgData, true, _sampleSettings.ConvertCmUv());
+                _stdDiagInfo = GetDiagResultInfo(record, anaEcgData, true, _sampleSettings.PaceOn);
                 // A null result leaves the text, the measurements and the grid unchanged and only
                 // warns.
                 if (_stdDiagInfo != null)
                 {
-                    txtResult.SetText(SetReportContentValues(_stdDiagInfo));
+                    txtResult.Text = SetReportContentValues(_stdDiagInfo);
                     // Each measurement string is built as the formatted value plus a localized
                     // unit.
-                    curReportInfo.HeartRate = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.hr, false) + " " + _langs[nameof(Enums.LangEnum.unit_BPM)];
+                    curReportInfo.HR = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.hr, false) + " " + _langs[nameof(Enums.LangEnum.unit_BPM)];
                     String intvalue, feaValue;
                     CommonFuns.GetTextForRv5Sv1(_stdDiagInfo.rv5, _stdDiagInfo.sv1, out intvalue, out feaValue, false);
-                    curReportInfo.Sv1Rv5 = intvalue;
-                    curReportInfo.Sv1RvPlus5Rv = feaValue;
-                    curReportInfo.PPeriod = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.p, false) + " " + _langs[nameof(Enums.LangEnum.unit_ms)];
-                    curReportInfo.PRInterval = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.pr, false) + " " + _langs[nameof(Enums.LangEnum.unit_ms)];
+                    curReportInfo.Rv5sv1Ratio = intvalue;
+                    curReportInfo.Rv5sv1Plus = feaValue;
+                    curReportInfo.P = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.p, false) + " " + _langs[nameof(Enums.LangEnum.unit_ms)];
+                    curReportInfo.PR = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.pr, false) + " " + _langs[nameof(Enums.LangEnum.unit_ms)];
                     curReportInfo.QRS = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.qrs, false) + " " + _langs[nameof(Enums.LangEnum.unit_ms)];
                     curReportInfo.QtqtcRatio = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.qt, false) + "/"
                         + CommonFuns.GetTextForMeasureValue(_stdDiagInfo.qtc, false) + " " + _langs[nameof(Enums.LangEnum.unit_ms)];
 
                     // The axes are joined as P/QRS/T in one string with a degree sign.
-                    curReportInfo.FlowRatio = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.pAxis, true) + "/"
+                    curReportInfo.PqrstRatio = CommonFuns.GetTextForMeasureValue(_stdDiagInfo.pAxis, true) + "/"
                         + CommonFuns.GetTextForMeasureValue(_stdDiagInfo.qrsAxis, true) + "/"
                         + CommonFuns.GetTextForMeasureValue(_stdDiagInfo.tAxis, true) + " °";
                     // Assign the object again so the grid redraws with the new measurement
@@ -250,7 +242,7 @@ namespace Workstation.Base
             }
             catch (Exception ex)
             {
-                Common.ShowErrorMessage(ex, "reanalyzeFail");
+                Logger.CreateLog(ex, "reanalyzeFail"); this.ShowWarningMessage("reanalyzeFail", "", false);
             }
         }
     }

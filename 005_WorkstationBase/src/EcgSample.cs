@@ -23,7 +23,7 @@ namespace Workstation.Base
         {
             SampleSettings setting;
 
-            var filePath = PubFuns.GetAbsolutePath("config\\sample_ecg.json", false, false);
+            var filePath = PubFuns.GetAbsolutePath(Path.Combine("Config", "sample_ecg.json"), false, false);
             if (File.Exists(filePath))
             {
                 var text = File.ReadAllText(filePath);
@@ -38,7 +38,7 @@ namespace Workstation.Base
 
         public static SampleSettings_rhythm GetSampleSetting_rhythm()
         {
-            var filePath = PubFuns.GetAbsolutePath("config\\sample_ecg_rhythm.json", false, false);
+            var filePath = PubFuns.GetAbsolutePath(Path.Combine("Config", "sample_ecg_rhythm.json"), false, false);
             SampleSettings_rhythm setting;
             if (File.Exists(filePath))
             {
@@ -55,7 +55,7 @@ namespace Workstation.Base
         public static void SaveSampleSetting(SampleSettings setting)
         {
             // The config folder path is resolved with both flags set; the read path uses neither.
-            var filePath = PubFuns.GetAbsolutePath("config", true, true);
+            var filePath = PubFuns.GetAbsolutePath("Config", true, true);
             var text = Newtonsoft.Json.JsonConvert.SerializeObject(setting, Newtonsoft.Json.Formatting.Indented);
             File.WriteAllText(Path.Combine(filePath, "sample_ecg.json"), text);
         }
@@ -73,7 +73,7 @@ namespace Workstation.Base
             setting_rhythm.OutputPath = setting.OutputPath;
             setting_rhythm.SamplingDuration = setting.SamplingDuration;
             setting_rhythm.WaveSettingInfo = setting.WaveSettingInfo;
-            var filePath = PubFuns.GetAbsolutePath("config", true, true);
+            var filePath = PubFuns.GetAbsolutePath("Config", true, true);
 
             var text = Newtonsoft.Json.JsonConvert.SerializeObject(setting_rhythm, Newtonsoft.Json.Formatting.Indented);
             File.WriteAllText(Path.Combine(filePath, "sample_ecg_rhythm.json"), text);
@@ -171,7 +171,7 @@ namespace Workstation.Base
                     // their tables; that rollback then returns null.
                     re = new ecgdiagnosis()
                     { lead = LeadModeMap[sampleSettings.LeadMode], speed = waveSettings.ScanSpeed, limbGain = waveSettings.Gain, chestGain = waveSettings.Gain, autoGainFlag = 0 };
-                    re.rid = reportInfo.id;
+                    re.recordId = reportInfo.id;
                     int layoutIndex = waveSettings.GetLayoutIndex(sampleSettings.LeadMode);
                     re.layout = Layouts[layoutIndex];
 
@@ -181,13 +181,21 @@ namespace Workstation.Base
                     {
                         if (reportInfo.examinationCategory == 7 && sampleSettings.SamplingDuration > 60)
                         {
-                            re.hr = diagInfo.hr;
+                            re.heartRate = diagInfo.hr;
                         }
                         else
                         {
                             // Copies the matching findings onto the diagnosis row before the
                             // doctor and time are set, so those two values are the ones kept.
                             PubFuns.CopyPropertyValues(diagInfo, re);
+                            // The interval names differ between the result and the row, so these
+                            // are carried over by hand.
+                            re.heartRate = diagInfo.hr;
+                            re.pWaveDuration = diagInfo.p;
+                            re.rrInterval = diagInfo.rr;
+                            re.prInterval = diagInfo.pr;
+                            re.qtInterval = diagInfo.qt;
+                            re.qtcInterval = diagInfo.qtc;
 
                             re.diagnosticDoctor = user.Loginer.username;
                             re.diagnosticTime = now.ToString("G", CultureInfo.InvariantCulture);
@@ -226,7 +234,7 @@ namespace Workstation.Base
         {
             // The window is capped at 60 s of samples; at 1000 Hz a duration of 120 gives 120000,
             // trimmed to 60000. The offset is subtracted before the cap, so offset plus length can
-            // run past a short lead array.
+            // run past a short lead array; the copy stops at the array's end.
             var maxLength = 60 * samplingRate;
             var length = duration * samplingRate - offset;
             if (length > maxLength)
@@ -254,7 +262,7 @@ namespace Workstation.Base
                         length = ecgData.Length;
                     }
                     re[key] = new int[length];
-                    for (int i = 0; i < ecgData.Length; ++i)
+                    for (int i = 0; offset + i < ecgData.Length; ++i)
                     {
                         if (i >= length)
                         {
@@ -332,11 +340,11 @@ namespace Workstation.Base
             diagnosisInfo diagnosisInfo = new diagnosisInfo();
             // Each measure goes through ConvertInvalidValue before export. diagInfo must not be
             // null.
-            diagnosisInfo.hr = CommonFuns.ConvertInvalidValue(diagInfo.hr);
-            diagnosisInfo.pr = CommonFuns.ConvertInvalidValue(diagInfo.pr);
+            diagnosisInfo.hr = CommonFuns.ConvertInvalidValue(diagInfo.heartRate);
+            diagnosisInfo.pr = CommonFuns.ConvertInvalidValue(diagInfo.prInterval);
             diagnosisInfo.qrs = CommonFuns.ConvertInvalidValue(diagInfo.qrs);
-            diagnosisInfo.qt = CommonFuns.ConvertInvalidValue(diagInfo.qt);
-            diagnosisInfo.qtc = CommonFuns.ConvertInvalidValue(diagInfo.qtc);
+            diagnosisInfo.qt = CommonFuns.ConvertInvalidValue(diagInfo.qtInterval);
+            diagnosisInfo.qtc = CommonFuns.ConvertInvalidValue(diagInfo.qtcInterval);
             diagnosisInfo.pAxis = CommonFuns.ConvertInvalidValue(diagInfo.pAxis);
             diagnosisInfo.tAxis = CommonFuns.ConvertInvalidValue(diagInfo.tAxis);
             diagnosisInfo.qrsAxis = CommonFuns.ConvertInvalidValue(diagInfo.qrsAxis);

@@ -1,10 +1,7 @@
-using Dicom;
-using Dicom.Imaging;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using static Workstation.Base.comm.ControlUtil;
 
 namespace Workstation.Base
 {
@@ -47,7 +44,7 @@ namespace Workstation.Base
             //Socket的端口号
             SocketLocalPort = 15555;
 
-            GlobalClass.GetInstance().LOG_INTF.WriteDebugLog("load：FennemexApp");
+            Fennemex.Common.Logger.CreateLog("load：FennemexApp");
         }
 
         /// <summary>
@@ -55,7 +52,7 @@ namespace Workstation.Base
         /// </summary>
         public FennemexApp()
         {
-            GlobalClass.GetInstance().LOG_INTF.WriteDebugLog("load:FennemexApp");
+            Fennemex.Common.Logger.CreateLog("load:FennemexApp");
         }
     }
 }

@@ -284,8 +284,8 @@ namespace Workstation.Base
 
 
     /// <summary>
-    /// Holds settings read from the SchemaList.mt SOAP XML; every collection starts as null and
-    /// must be assigned before use.
+    /// Holds settings read from the SchemaList.mt SOAP XML; the constructor creates every
+    /// collection empty.
     /// </summary>
     public class SchemaMT
     {
@@ -344,6 +344,18 @@ namespace Workstation.Base
         {
             get { return _SmtMap; }
             set { _SmtMap = value; }
+        }
+        /// <summary>
+        /// 简单类型名 -> 枚举值
+        /// </summary>
+        public Dictionary<string, string> MtTypeMap { get; set; }
+
+        public SchemaMT()
+        {
+            _MtFileList = new List<string>();
+            _NodeMap = new Dictionary<string, List<string>>();
+            _SmtMap = new Dictionary<string, XmlElement>();
+            MtTypeMap = new Dictionary<string, string>();
         }
 
 

@@ -41,7 +41,10 @@ namespace Workstation.Base
             // ran OnLoad still get initialized.
             if (this.Visible && !this.Disposing)  //当容器最外层container切到在前面显示，再切到后面显示没有执行onload的容器时，应对其初始化一次
             {
-                var targets = CommonFuns.GetSpecifiedParent(this, typeof(Fennemex.Workstation.MainForm.Container));
+                // The outer container (004's main window) is found by its IsInitialized property, so 005
+                // does not name a 004 type.
+                Control targets = this.Parent;
+                while (targets != null && targets.GetType().GetProperty("IsInitialized") == null) targets = targets.Parent;
                 if (targets != null)
                 {
                     System.Reflection.PropertyInfo property = targets.GetType().GetProperty("IsInitialized");

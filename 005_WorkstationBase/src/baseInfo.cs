@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using System;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Fennemex.Common.Enum;
 
 namespace Workstation.Base
 {

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using System;
 using System.Xml.Serialization;
-using Fennemex.Common.Enum;
 
 namespace Workstation.Base
 {
@@ -59,6 +58,18 @@ namespace Workstation.Base
         /// 床号
         /// </summary>
         public string bedNo { get { return _bedNo; } set { _bedNo = value; } }
+
+        private string _patientIp_id;
+        /// <summary>
+        /// 住院号
+        /// </summary>
+        public string patientIp_id { get { return _patientIp_id; } set { _patientIp_id = value; } }
+
+        private string _tid;
+        /// <summary>
+        /// 采集技师
+        /// </summary>
+        public string tid { get { return _tid; } set { _tid = value; } }
 
         /// <summary>
         /// Nullable so a missing height stays apart from a real value rather than defaulting to 0.

@@ -472,8 +472,8 @@ namespace Fennemex.Common
                 // two items with that value.
                 list.Add(new ListItem("0", CommonValues.Langs["31"]));
             }
-            cbo.ValueMember = "Index";
-            cbo.DisplayMember = "Description";
+            cbo.ValueMember = "Value";
+            cbo.DisplayMember = "Text";
             // ValueMember and DisplayMember must be set before DataSource so the binding picks
             // them up.
             cbo.DataSource = list;
@@ -504,8 +504,8 @@ namespace Fennemex.Common
             {
                 list.Add(new ListItem("0", CommonValues.Langs["31"]));
             }
-            cbo.ValueMember = "Index";
-            cbo.DisplayMember = "Description";
+            cbo.ValueMember = "Value";
+            cbo.DisplayMember = "Text";
             cbo.DataSource = list;
             cbo.SelectedIndex = -1;
             if (includeAll)

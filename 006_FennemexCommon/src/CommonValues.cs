@@ -54,9 +54,24 @@ namespace Fennemex.Common
         public static Color ReportBackgroundColor;
         public static Color ReportWaveColor;
         public static string OrganizationLogo;
+        /// <summary>
+        /// 程序自身提示信息的多语言键名前缀
+        /// </summary>
+        public const string LangPrefix = "CS_";
         public static string DirectoryToRefresh;
         public static bool IsAutoRefresh;
         public static string UploadServerAddress;
+
+        // 报告列表的列标题（语言键）与报告类型列的绑定属性
+        public const string PName = "姓名";
+        public const string PSAMPLENUMBER = "年龄";
+        public const string CONDITION = "检查时间";
+        public const string MODEL = "检查类型";
+        public const string STATUS = "导联方式";
+        public const string RHYTHM = "诊断结论";
+        public const string REPORTTYPE = "ExaminationCategoryStr";
+        // 登录窗体的标志图（相对程序目录）
+        public static string LogoPath = @"\logo\logo.png";
 
         public static string DefaultEmptyValueText;
 

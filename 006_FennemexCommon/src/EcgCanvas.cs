@@ -175,6 +175,11 @@ namespace Fennemex.Common
             }
         }
 
+        /// <summary>
+        /// 是否使用常规分析
+        /// </summary>
+        public bool UseNormalAnalyze { get; set; }
+
         private bool _needReset;
         /// <summary>
         /// 是否需要强制重置画布
@@ -893,6 +898,30 @@ namespace Fennemex.Common
                 }
             }
             return img;
+        }
+
+        /// <summary>
+        /// 绘制采集用的背景网格，并返回大格线的位置（供 FennemexPicturebox 局部重绘网格）
+        /// </summary>
+        /// <param name="smallGridMarks">为 true 时小格位置也作为虚线标记返回</param>
+        public static Bitmap DrawGridLines(int allW, int allH, out List<GridMark> xMarkList, out List<GridMark> yMarkList, bool smallGridMarks, float pixScale = 3.7795f)
+        {
+            xMarkList = new List<GridMark>();
+            yMarkList = new List<GridMark>();
+            var lists = new[] { xMarkList, yMarkList };
+            var sizes = new[] { allW, allH };
+            for (int n = 0; n < 2; n++)
+            {
+                int markIndex = 0;
+                for (float i = 0; i < sizes[n]; i += pixScale, markIndex++)
+                {
+                    if (markIndex % 5 == 0 || smallGridMarks)
+                    {
+                        lists[n].Add(new GridMark(i, markIndex % 5 != 0) { Index = lists[n].Count });
+                    }
+                }
+            }
+            return DrawGridLines(allW, allH, pixScale);
         }
 
         /// <summary>

@@ -51,6 +51,14 @@ namespace Fennemex.Common
         /// <summary>
         /// XML file without wave data
         /// </summary>
-        EcgFormat_XML_NW
+        EcgFormat_XML_NW,
+        /// <summary>
+        /// BMP
+        /// </summary>
+        EcgFormat_BMP,
+        /// <summary>
+        /// GIF
+        /// </summary>
+        EcgFormat_GIF
     }
 }

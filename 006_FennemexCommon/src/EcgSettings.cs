@@ -57,6 +57,16 @@ namespace Fennemex.Common
         /// and reading code must handle null.
         /// </summary>
         private int? imacPort = 9998;
+
+        /// <summary>
+        /// 扫描iMac设备时请求发往的地址，缺省本机；局域网扫描设为255.255.255.255
+        /// </summary>
+        public string ImacScanAddress
+        {
+            get { return imacScanAddress; }
+            set { imacScanAddress = value; }
+        }
+        private string imacScanAddress = "127.0.0.1";
         /// <summary>
         /// Imac序列号
         /// </summary>
@@ -376,6 +386,11 @@ namespace Fennemex.Common
         /// 14:07:09 formats as 20240305140709.
         /// </summary>
         private string fileNameFormat = "yyyyMMddHHmmss";
+
+        /// <summary>
+        /// 导出文件命名规则（逗号分隔：patient_number、patient_name、measure_time、report_time）
+        /// </summary>
+        public string ExportNamingRule { get; set; } = "patient_number,measure_time";
 
         /// <summary>
         /// 方向，0-向右，1-向左

@@ -131,6 +131,23 @@ namespace Fennemex.Common
 
 
         /// <summary>
+        /// 导联模式及导联数（波形设置用）
+        /// </summary>
+        public int LeadMode { get; set; }
+
+        public int LeadCount { get; set; }
+
+        /// <summary>
+        /// 导联数未预设时按导联模式取导联数；返回实际使用的时长（采集时长优先）
+        /// </summary>
+        public int SetDurationAndLeadCount(int acquisitionDuration, int duration)
+        {
+            if (LeadCount == 0 && SysConstants.LeadModeMap.ContainsKey(LeadMode))
+                LeadCount = SysConstants.LeadModeMap[LeadMode];
+            return acquisitionDuration > 0 ? acquisitionDuration : duration;
+        }
+
+        /// <summary>
         /// An unknown lead mode is ignored and nothing is stored.
         /// </summary>
         public void SetLayoutIndex(int leadMode, int layoutIndex)

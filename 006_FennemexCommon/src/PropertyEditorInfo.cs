@@ -52,5 +52,17 @@ namespace Fennemex.Common
             set { this._ValueChangeEventHandler = value; }
         }
 
+        /// <summary>
+        /// 为真时文本框不接受键入，只能通过编辑器修改
+        /// </summary>
+        public bool isTextEditable;
+
+        public PropertyEditorInfo(string key, System.Windows.Forms.UserControl editor, bool isTextEditable)
+        {
+            Key = key;
+            Editor = editor;
+            this.isTextEditable = isTextEditable;
+        }
+
     }
 }

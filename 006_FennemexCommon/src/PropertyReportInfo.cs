@@ -11,6 +11,12 @@ namespace Fennemex.Common
     [MeasureParaCount(8)]
     public class PropertyReportInfo : BasicReportInfo
     {
+        /// <summary>住院号</summary>
+        public string AdNum { get; set; }
+
+        /// <summary>采集技师</summary>
+        public string AcquisitionTech { get; set; } = string.Empty;
+
         private int _ExaminationCategory;
 
         public int ExaminationCategory

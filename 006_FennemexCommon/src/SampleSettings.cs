@@ -83,6 +83,8 @@ namespace Fennemex.Common
         public int PaceLeadIndex { get => _PaceLeadIndex; set { _PaceLeadIndex = value;} }
         public DataCommMode DataCommMode { get => _DataCommMode; set { _DataCommMode = value; } }
         public int AutoDiagnose { get => _AutoDiagnose; set { _AutoDiagnose = value; } }
+        /// <summary>是否使用常规分析（1 使用）</summary>
+        public int IsUseNormalAnalyze { get; set; }
         public int DerivateFrom8To15 { get => _DerivateFrom8To15; set { _DerivateFrom8To15 = value;  } }
         public int DerivateFrom10To18 { get => _DerivateFrom10To18; set { _DerivateFrom10To18 = value; } }
         public int SingleRhythm { get => _SingleRhythm; set { _SingleRhythm = value; ; } }

@@ -10,6 +10,18 @@ namespace Fennemex.Common
         /// when parsing if a fixed layout is needed.
         /// </summary>
         public const string DATETIME_FORMAT = "yyyy-MM-dd HH:mm:ss";
+        // 报告用的分隔符、格式（多语言键名由 Sep1 连接）
+        public const string Sep1 = "_";
+        public const string Sep2 = ":";
+        public const string Sep3 = "，";
+        public const string Sep8 = "0.00";
+        public const string Colon = ":";
+        public const string Semicolon = ";";
+        public const string Semicolon2 = "；";
+        public const string PageStr = "{0}/{1}";
+        public static readonly Color ColorBkg = Color.White;
+        public const string TIME_FORMAT_REPORT_EXPORT = DATETIME_FORMAT;
+        public const string USER_SIGN_DATA_PATH = @"UserSign\";
         public const float BEST_WIDTH = 1920f;
         public const float BEST_HEIGHT = 1040f;
         /// <summary>
@@ -52,6 +64,12 @@ namespace Fennemex.Common
         /// </summary>
         public static readonly string[] LeadAlias = { "Ⅰ", "Ⅱ", "Ⅲ", "aVR", "aVL", "aVF", "V1", "V2", "V3", "V4", "V5", "V6", "V7", "V8", "V9", "V3R", "V4R", "V5R" };
         public static readonly string[] LeadAlias_ADV = { "Ⅰ", "Ⅱ", "V1", "V2", "V3", "V4" };
+        /// <summary>
+        /// Lead indexes: V7 to V9 and V3R to V5R are their positions in LeadAlias; the monitoring
+        /// leads M-I, M-II, M-V1 and M-V5 follow after them.
+        /// </summary>
+        public const int LEAD_V7 = 12, LEAD_V8 = 13, LEAD_V9 = 14, LEAD_V3R = 15, LEAD_V4R = 16, LEAD_V5R = 17;
+        public const int LEAD_M_I = 18, LEAD_M_II = 19, LEAD_M_V1 = 20, LEAD_M_V5 = 21;
         public static readonly string[] IMacTypes = { "IMAC_8", "IMAC_12V1", "IMAC_12V2", "IMAC_12V3", "IMAC_12V4", "IMAC_12V5", "IMAC_12V6", "IMAC_15", "IMAC_18" };
         /// <summary>
         /// The keys are Windows locale identifiers, for example 1033 for en-US and 2052 for zh-CN.
@@ -303,7 +321,9 @@ namespace Fennemex.Common
 	        { EcgFormat.EcgFormat_JPG_W, "JPG_With_Info" },
 	        { EcgFormat.EcgFormat_INI, "History.INI" },
 	        { EcgFormat.EcgFormat_JSON, "History.JSON" },
-	        { EcgFormat.EcgFormat_XML_NW, "History.XML_NW"   }
+	        { EcgFormat.EcgFormat_XML_NW, "History.XML_NW"   },
+	        { EcgFormat.EcgFormat_BMP, "History.BMP" },
+	        { EcgFormat.EcgFormat_GIF, "History.GIF" }
         };
 
         public static readonly PersistDictionary<int> SAMPLE_DURATION = new PersistDictionary<int>(true)
@@ -357,5 +377,15 @@ namespace Fennemex.Common
             {10, "BIT_8_2"},
             {11, "BIT_8_3"}
         };
+
+        // 采集盒串口命令：命令,参数;
+        public const string CMD_DATA_COMM_MODE = "#MODE";
+        public const string CMD_PACE_DETECT_CONFIG = "#PACE";
+        public const string CMD_TERMINATER = ";";
+
+        /// <summary>
+        /// 图片资源目录（相对程序目录）
+        /// </summary>
+        public const string RES_JPG_PATH = "Resources/images/";
     }
 }

@@ -1045,6 +1045,15 @@ namespace Fennemex.Utilities
             return true;
         }
 
+        /// <summary>
+        /// 从 XML 文件反序列化对象
+        /// </summary>
+        public static T DeserializeXMLFile<T>(string fileName)
+        {
+            using (var fs = File.OpenRead(fileName))
+                return (T)new System.Xml.Serialization.XmlSerializer(typeof(T)).Deserialize(fs);
+        }
+
 
         /// <summary>
         /// 复制属性值

@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Fennemex.Common;
 
 namespace SystemSettings
 {
@@ -44,8 +45,9 @@ namespace SystemSettings
         private void sendData(string msg)
         {
             byte[] bufferData = Encoding.UTF8.GetBytes(msg);
-            // The send is not awaited, so send failures are never reported here.
-            _udp.SendAsync(bufferData, bufferData.Length, new IPEndPoint(IPAddress.Broadcast, 6000));
+            // The send is not awaited, so send failures are never reported here. The address is the
+            // setting ImacScanAddress (255.255.255.255 scans the local network).
+            _udp.SendAsync(bufferData, bufferData.Length, new IPEndPoint(IPAddress.Parse(CommonValues.EcgSettings.ImacScanAddress), 6000));
         }
 
         private async void receiveData()

@@ -30,13 +30,9 @@ namespace SystemSettings
             // shown when nothing is chosen, disables it too.
             if (cbxFileFormat.SelectedIndex == -1 ||
                 ecgFormat == this._langs["ClearItem"] ||
-                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.XML]) ||
-                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.SCP]) ||
-                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.DICOM]) ||
-                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.HL7]) ||
-                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.MFER]) ||
-                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.FDA_XML]) ||
-                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.DAT]))
+                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.EcgFormat_XML]) ||
+                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.EcgFormat_DICOM]) ||
+                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.EcgFormat_HL7]))
                 tbxScale.Enabled = false;
             else
                 tbxScale.Enabled = true;
@@ -106,13 +102,13 @@ namespace SystemSettings
             this.cbxGrid.Items.Add(new ListItem(0, this._langs["Scattered"]));
             this.cbxGrid.Items.Add(new ListItem(1, this._langs["Quadrant"]));
 
-            this.cbxLayout.ValueMember = "Key";
-            this.cbxLayout.DisplayMember = "Value";
+            this.cbxLayout.ValueMember = "Value";
+            this.cbxLayout.DisplayMember = "Text";
 
             this.cbxSingleRhythm.ValueMember = this.cbxThreeRhythm1.ValueMember =
-                this.cbxThreeRhythm2.ValueMember = this.cbxThreeRhythm3.ValueMember = "Key";
+                this.cbxThreeRhythm2.ValueMember = this.cbxThreeRhythm3.ValueMember = "Value";
             this.cbxSingleRhythm.DisplayMember = this.cbxThreeRhythm1.DisplayMember =
-                this.cbxThreeRhythm2.DisplayMember = this.cbxThreeRhythm3.DisplayMember = "Value";
+                this.cbxThreeRhythm2.DisplayMember = this.cbxThreeRhythm3.DisplayMember = "Text";
 
             // The file format box drops down a checked list, so several export formats can be
             // chosen at once. Each item keeps the format key with its display name.
@@ -124,7 +120,7 @@ namespace SystemSettings
             }
 
             this.cbxFileFormat.PlaceHolderStr = this._langs["ClearItem"];
-            this.cbxFileFormat.BindComboBoxOwnerDraw(clb);
+            this.cbxFileFormat.SetDropDown(clb);
             // The handler is attached after the owner-draw binding, so the setup done by the
             // binding does not trigger it.
             this.cbxFileFormat.TextChanged += cbxFileFormat_TextChanged;
@@ -141,12 +137,12 @@ namespace SystemSettings
                         {
                             if (rb.Name == cur.Name)
                             {
-                                rb.BackDegree = 297;
+                                rb.IsHighlight = true;
                                 rb.BackColor = System.Drawing.Color.FromArgb(27, 160, 182);
                             }
                             else
                             {
-                                rb.BackDegree = 0;
+                                rb.IsHighlight = false;
                                 rb.BackColor = System.Drawing.Color.FromArgb(42, 44, 56);
                             }
                         }
@@ -168,7 +164,7 @@ namespace SystemSettings
                 {
                     // If the selected value does not parse as a device type, Manual is used to set
                     // up the export settings.
-                    SetupExportSetting(ParseEnum<EcgDeviceType>(cbxDeviceType.SelectedValue.ToString(), EcgDeviceType.Manual));
+                    SetupExportSetting(ParseEnum<EcgDeviceType>(cbxDeviceType.SelectedValue.ToString(), EcgDeviceType.Device_unknow));
                 };
 
             this.cbxLeadMode.SelectedIndexChanged += LoadLeadSettings;
@@ -196,7 +192,7 @@ namespace SystemSettings
                 {
                     // The layout item's Key is the number of rhythm leads, so only 3 and 1 clear
                     // anything. Any other count leaves the rhythm boxes as they are.
-                    int count = (int)((ListItem)((ComboBox)s).SelectedItem).Key;
+                    int count = (int)((ListItem)((ComboBox)s).SelectedItem).Value;
                     switch (count)
                     {
                         // The boxes are cleared from slot 3 down to slot 1. Each one then fires
@@ -209,23 +205,23 @@ namespace SystemSettings
                             // value to the commit handler.
                             this.cbxThreeRhythm3.InvokeOnSelectionChangeCommitted(new ScrollEventArgs(ScrollEventType.EndScroll, NoActivePage));
                             this.cbxThreeRhythm3.ForeColor =
-                                this.cbxThreeRhythm3.BackColor = UITheme.BG;
+                                this.cbxThreeRhythm3.BackColor = this.BackColor;
 
                             this.cbxThreeRhythm2.ResetText();
                             this.cbxThreeRhythm2.InvokeOnSelectionChangeCommitted(new ScrollEventArgs(ScrollEventType.EndScroll, NoActivePage));
                             this.cbxThreeRhythm2.ForeColor =
-                                this.cbxThreeRhythm2.BackColor = UITheme.BG;
+                                this.cbxThreeRhythm2.BackColor = this.BackColor;
 
                             this.cbxThreeRhythm1.ResetText();
                             this.cbxThreeRhythm1.InvokeOnSelectionChangeCommitted(new ScrollEventArgs(ScrollEventType.EndScroll, NoActivePage));
                             this.cbxThreeRhythm1.ForeColor =
-                                this.cbxThreeRhythm1.BackColor = UITheme.BG;
+                                this.cbxThreeRhythm1.BackColor = this.BackColor;
                             break;
                         case 1:
                             this.cbxSingleRhythm.ResetText();
                             this.cbxSingleRhythm.InvokeOnSelectionChangeCommitted(new ScrollEventArgs(ScrollEventType.EndScroll, NoActivePage));
                             this.cbxSingleRhythm.ForeColor =
-                                this.cbxSingleRhythm.BackColor = UITheme.BG;
+                                this.cbxSingleRhythm.BackColor = this.BackColor;
                             break;
 
                     }
@@ -236,7 +232,7 @@ namespace SystemSettings
             // take the width of the layout box.
             this.cbxSingleRhythm.SelectionChangeCommitted += (s, e) =>
                 {
-                    fileNameFormatSet.Owner = this;
+                    fileNameFormatSet.Parent = this;
                     fileNameFormatSet.Render(this.cbxSingleRhythm);
                     fileNameFormatSet.MaximumSize = new Size(this.cbxSingleRhythm.Width, 60);
                     fileNameFormatSet.MinimumSize = new Size(this.cbxSingleRhythm.Width, 60);
@@ -246,7 +242,7 @@ namespace SystemSettings
 
             this.cbxThreeRhythm1.SelectionChangeCommitted += (s, e) =>
             {
-                fileNameFormatSet.Owner = this;
+                fileNameFormatSet.Parent = this;
                 fileNameFormatSet.Render(this.cbxThreeRhythm1);
                 // Sized and placed from the layout box rather than from this rhythm box.
                 fileNameFormatSet.MaximumSize = new Size(this.cbxLayout.Width, 60);
@@ -308,17 +304,19 @@ namespace SystemSettings
                 {
                     // The stored ECG type falls back to the first entry (Resting) whenever the
                     // combo box text differs from the type matched here.
-                    this.cbxEcgType.SelectedValueChanged += (s1, e1) =>
+                    this.cbxEcgType.SelectedValueChanged -= _ecgTypeChanged;
+                    _ecgTypeChanged = (s1, e1) =>
                         {
-                            elementTag[this.cbxEcgType] = str != this.cbxEcgType.Text ? ectypes[0] : str;
+                            this.cbxEcgType.Tag = str != this.cbxEcgType.Text ? ectypes[0] : str;
                         };
+                    this.cbxEcgType.SelectedValueChanged += _ecgTypeChanged;
                 }
                 #endregion
             };
 
             this.cbxThreeRhythm2.SelectionChangeCommitted += (s, e) =>
             {
-                fileNameFormatSet.Owner = this;
+                fileNameFormatSet.Parent = this;
                 fileNameFormatSet.Render(this.cbxThreeRhythm2);
                 fileNameFormatSet.MaximumSize = new Size(this.cbxLayout.Width, 60);
                 fileNameFormatSet.MinimumSize = new Size(this.cbxLayout.Width, 60);
@@ -328,7 +326,7 @@ namespace SystemSettings
 
             this.cbxThreeRhythm3.SelectionChangeCommitted += (s, e) =>
             {
-                fileNameFormatSet.Owner = this;
+                fileNameFormatSet.Parent = this;
                 fileNameFormatSet.Render(this.cbxThreeRhythm3);
                 fileNameFormatSet.MaximumSize = new Size(this.cbxLayout.Width, 60);
                 fileNameFormatSet.MinimumSize = new Size(this.cbxLayout.Width, 60);

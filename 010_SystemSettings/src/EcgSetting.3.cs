@@ -29,6 +29,7 @@ namespace SystemSettings
             /*文件名部分*/
             foreach (var partDDL in CommonFuns.RetriveSubControls<ComboBox>(fileNameFormatSet, false, false))
             {
+                partDDL.Items.Clear();
                 // Every combo box found in fileNameFormatSet gets the full list of name parts, in
                 // the same order.
                 for (var i = 0; i < SysConstants.FileNameParts.Length; i++)
@@ -43,7 +44,7 @@ namespace SystemSettings
         {
             // Parts are only restored when FileNamed is 1; for any other mode the combo boxes keep
             // whatever they already show.
-            if (_ecgSettings.FileNamed != 1)
+            if (_ecgSettings.FileNameType != 1)
             {
                 return;
             }
@@ -71,11 +72,11 @@ namespace SystemSettings
             _ecgSettings = PubFuns.DeepClone(CommonValues.EcgSettings);
             _imacSN = _ecgSettings.ImacSN;
             _bluetoothSN = _ecgSettings.BluetoothSN;
-            if (_ecgSettings.DeviceType == EcgDeviceType.LeadECGImac)
+            if (_ecgSettings.DeviceType == EcgDeviceType.Device_iMAC)
             {
                 tbxDeviceSN.Text = _imacSN;
             }
-            else if (_ecgSettings.DeviceType == EcgDeviceType.LeadECGBluetooth)
+            else if (_ecgSettings.DeviceType == EcgDeviceType.Device_bluetoothDaq)
             {
                 tbxDeviceSN.Text = _bluetoothSN;
             }
@@ -84,15 +85,15 @@ namespace SystemSettings
             // text.
             tbxImacIP.Tag = tbxImacIP.Text = _ecgSettings.ImacIPAddress;
             tbxImacPort.Text = _ecgSettings.ImacPort?.ToString();
-            tbxCommPort.Text = _ecgSettings.CommParam.ToString();
-            cbxAC.SelectedValue = _ecgSettings.HasAC;
-            cbxBaselineDrift.SelectedValue = _ecgSettings.BaseLineShift;
-            cbxEMG.SelectedValue = _ecgSettings.EMG;
+            tbxCommPort.Text = _ecgSettings.CommPort?.ToString();
+            cbxAC.SelectedValue = _ecgSettings.EcgFrequency;
+            cbxBaselineDrift.SelectedValue = _ecgSettings.EcgBaselineDrift;
+            cbxEMG.SelectedValue = _ecgSettings.EcgEMG;
 
             /*导出设置*/
             tbxOrg.Text = _ecgSettings.Organization;
-            tbxExportPath.Text = _ecgSettings.ExportDir;
-            tbxHisDir.Text = _ecgSettings.HisExportDir;
+            tbxExportPath.Text = _ecgSettings.ExportPath;
+            tbxHisDir.Text = _ecgSettings.HisExportPath;
             var itemList = cbxFileFormat.CheckedListBox;
             if (itemList != null)
             {
@@ -101,7 +102,7 @@ namespace SystemSettings
                     for (var i = 0; i < itemList.Items.Count; i++)
                     {
                         var item = (itemList.Items[i] as ListItem);
-                        if (_ecgSettings.FileFormat != null && _ecgSettings.FileFormat.Contains((EcgFormat)item.Value))
+                        if (_ecgSettings.FileFormats != null && _ecgSettings.FileFormats.Contains((EcgFormat)item.Value))
                         {
                             itemList.SetItemChecked(i, true);
                         }
@@ -114,24 +115,24 @@ namespace SystemSettings
             if (itemList.CheckedItems.Count == 0)
             {
                 cbxFileFormat.Items.Clear();
-                cbxFileFormat.Items.Add(cbxFileFormat.PlaceHolderText);
+                cbxFileFormat.Items.Add(cbxFileFormat.PlaceHolderStr);
                 cbxFileFormat.SelectedIndex = 0;
                 tbxScale.Enabled = false;
             }
             cbxLeadMode.SelectedValue = _ecgSettings.LeadMode;
-            cbxFileNamed.SelectedIndex = _ecgSettings.FileNamed;
+            cbxFileNamed.SelectedIndex = _ecgSettings.FileNameType;
             // Needs _ecgSettings loaded first and runs after the naming mode is set, since it
             // reads FileNamed and FileNameFormat.
             resetFileNameParts();
-            cbxDirection.SelectedIndex = _ecgSettings.Distribution;
+            cbxDirection.SelectedIndex = _ecgSettings.Direction;
             tbxScale.Text = _ecgSettings.Scale?.ToString();
-            cbxPaperSpeed.SelectedValue = _ecgSettings.PageSpeed;
+            cbxPaperSpeed.SelectedValue = _ecgSettings.PaperSpeed;
             cbxGain.SelectedValue = _ecgSettings.Gain;
             // ShowGrid 1 maps to index 0 and 0 maps to index 1, so the grid list is ordered
             // opposite to the stored flag; any value other than 0 or 1 gives an index outside that
             // pair.
             cbxGrid.SelectedIndex = Math.Abs(_ecgSettings.ShowGrid - 1);
-            if (_ecgSettings.Node == 0)
+            if (_ecgSettings.DisplayMode == 0)
             {
                 rBtnSync.Checked = true;
             }
@@ -143,7 +144,7 @@ namespace SystemSettings
             // one entry per selectable mode.
             var leadInfo = _ecgSettings.LeadModesInfo.First(x => x.LeadMode == _ecgSettings.LeadMode);
             cbxLeadSystem.SelectedValue = leadInfo.LeadSystem;
-            cbxLayout.SelectedValue = leadInfo.Layout;
+            cbxLayout.SelectedValue = leadInfo.LayoutIndex;
             cbxSingleRhythm.SelectedValue = leadInfo.SingleRhythmLead;
             cbxThreeRhythm1.SelectedValue = leadInfo.ThreeRhythmLead1;
             cbxThreeRhythm2.SelectedValue = leadInfo.ThreeRhythmLead2;
@@ -175,7 +176,7 @@ namespace SystemSettings
             threeLeads = new List<ListItem>();
             foreach (var leadOpt in CommonFuns.GetLeads(leadMode, leadSystem))
             {
-                threeLeads.Add(new ListItem(leadOpt.Index, leadOpt.DisplayName));
+                threeLeads.Add(new ListItem(leadOpt.Index, leadOpt.RealName));
             }
             // The first list is bound directly and each three-rhythm box gets its own shallow
             // copy, so the four boxes are bound to separate lists rather than sharing a binding.

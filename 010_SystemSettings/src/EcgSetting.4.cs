@@ -60,25 +60,25 @@ namespace SystemSettings
             // before any field is copied.
             if (CommonValues.IsUploadEnabled && tbxDeviceSN.Text.Trim().Length <= 0)
             {
-                MsgBox.Show("远程诊断功能：心电设备序列号不能为0。", "", true);
+                CommonFuns.PromptError("远程诊断功能：心电设备序列号不能为0。", "", true);
                 return false;
             }
 
             try
             {
                 _ecgSettings.DeviceType = (EcgDeviceType)cbxDeviceType.SelectedValue;
-                _ecgSettings.ImacIP = tbxImacIP.Text.Trim();
+                _ecgSettings.ImacIPAddress = tbxImacIP.Text.Trim();
                 // A non-numeric port makes int.Parse throw; the catch below shows the message and
                 // returns false, but fields already copied stay changed in _ecgSettings.
                 _ecgSettings.ImacPort = int.Parse(tbxImacPort.Text);
                 _ecgSettings.CommPort = tbxCommPort.Text.Trim();
                 // Only the Imac and Bluetooth types keep a serial number; for any other type the
                 // box text is dropped.
-                if (_ecgSettings.DeviceType == EcgDeviceType.Imac)
+                if (_ecgSettings.DeviceType == EcgDeviceType.Device_iMAC)
                 {
                     _ecgSettings.ImacSN = tbxDeviceSN.Text.Trim();
                 }
-                else if (_ecgSettings.DeviceType == EcgDeviceType.Bluetooth)
+                else if (_ecgSettings.DeviceType == EcgDeviceType.Device_bluetoothDaq)
                 {
                     _ecgSettings.BluetoothSN = tbxDeviceSN.Text.Trim();
                 }
@@ -90,18 +90,18 @@ namespace SystemSettings
                     ? (int?)int.Parse(tbxScale.Text) : null;
 
                 _ecgSettings.Organization = tbxOrg.Text.Trim();
-                _ecgSettings.ExportDir = tbxExportPath.Text;
-                _ecgSettings.HisDir = tbxHisDir.Text;
+                _ecgSettings.ExportPath = tbxExportPath.Text;
+                _ecgSettings.HisExportPath = tbxHisDir.Text;
                 _ecgSettings.EcgType = 0;
                 _ecgSettings.Direction = cbxDirection.SelectedIndex;
                 _ecgSettings.LeadMode = Convert.ToInt32(cbxLeadMode.SelectedValue);
-                _ecgSettings.FileNamed = cbxFileNamed.SelectedIndex;
+                _ecgSettings.FileNameType = cbxFileNamed.SelectedIndex;
 
                 _ecgSettings.PaperSpeed = Convert.ToSingle(cbxPaperSpeed.SelectedValue);
                 _ecgSettings.Gain = Convert.ToSingle(cbxGain.SelectedValue);
-                _ecgSettings.ACFilter = Convert.ToInt32(cbxAC.SelectedValue);
-                _ecgSettings.EMG = Convert.ToInt32(cbxEMG.SelectedValue);
-                _ecgSettings.BaselineDrift = Convert.ToSingle(cbxBaselineDrift.SelectedValue);
+                _ecgSettings.EcgFrequency = Convert.ToInt32(cbxAC.SelectedValue);
+                _ecgSettings.EcgEMG = Convert.ToInt32(cbxEMG.SelectedValue);
+                _ecgSettings.EcgBaselineDrift = Convert.ToSingle(cbxBaselineDrift.SelectedValue);
 
                 // Maps index 0 to 1 and index 1 to 0, so the combo's first entry stores ShowGrid =
                 // 1.
@@ -118,27 +118,27 @@ namespace SystemSettings
                     formats[i] = (EcgFormat)item.Value;
                 }
 
-                _ecgSettings.SetEcgFormat(formats);
+                _ecgSettings.FileFormats = formats;
 
                 var settingFilePath = PubFuns.GetAbsolutePath(MagicStrings.EcgSettingsFilePath, true, true);
-                string settings = _ecgSettings.ToJsonString(Newtonsoft.Json.Formatting.Indented);
+                string settings = Newtonsoft.Json.JsonConvert.SerializeObject(_ecgSettings, Newtonsoft.Json.Formatting.Indented);
                 // The file is written before the shared copy is replaced, so a write failure
                 // leaves CommonValues.EcgSettings as it was.
                 File.WriteAllText(Path.Combine(settingFilePath, MagicStrings.EcgSettingsFileName), settings);
 
                 // A deep clone is stored so later edits in this dialog do not alter the shared
                 // settings.
-                CommonValues.EcgSettings = _ecgSettings.DeepClone<EcgSettings>();
+                CommonValues.EcgSettings = PubFuns.DeepClone(_ecgSettings);
                 {   // 日志系统
-                    var content = _ecgSettings.ToJsonString();
-                    log.logParam(_langs[MagicStrings.EcgFormSettingsMenuWords], content, "", 0, user.Loginer.username, _langs[MagicStrings.LogMsgConstatnt08]);
+                    var content = Newtonsoft.Json.JsonConvert.SerializeObject(_ecgSettings);
+                    log.logParam(_langs[MagicStrings.EcgFormSettingsMenuWords], content, "", 0, user.Loginer.username, _langs[MagicStrings.LogMsgConstatnt08], "");
                 }
                 isSaved = true;
 
             }
             catch (Exception ex)
             {
-                MsgBox.Show(ex.Message, "", false);
+                CommonFuns.PromptError(ex.Message, "", false);
                 Logger.CreateLog(ex, MagicStrings.EcgFormSettingsMenuWords, false);
             }
             return isSaved;

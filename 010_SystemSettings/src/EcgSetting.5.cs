@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using SystemSettings.Properties;
 using Workstation.Base;
 using Fennemex.Common;
 using Fennemex.Component;
@@ -33,8 +32,8 @@ namespace SystemSettings
         /// </summary>
         private bool IsLeadModeCurrent(LeadModeInfo o)
         {
-            // True only when the mode GetLeadMode2 derives from o equals the saved LeadMode.
-            return GetLeadMode2(o) == _ecgSettings.LeadMode;
+            // True only when the lead mode of o equals the saved LeadMode.
+            return o.LeadMode == _ecgSettings.LeadMode;
         }
     }
 }

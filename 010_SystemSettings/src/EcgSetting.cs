@@ -5,11 +5,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Fennemex.Common;
 using Fennemex.Component.Controls;
+using Fennemex.Utilities;
 using static Fennemex.Common.CommonValues;
-using static Fennemex.Common.SystemSettings;
 using static Fennemex.Common.SysConstants;
-using static Fennemex.Common.Ecg12;
-using static Fennemex.Common.CommandParameters;
 
 namespace SystemSettings
 {
@@ -187,7 +185,7 @@ namespace SystemSettings
             if(tbxExportPath.Text.Trim().Length<=0)
             {
                 //文件夹选择器默认目录为我的文档
-                dlg.SelectedPath = GetAbsolutePathOf(MainForm.USER_DIR, true, true);
+                dlg.SelectedPath = PubFuns.GetAbsolutePath(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true, true);
             }
             else
             {
@@ -206,7 +204,7 @@ namespace SystemSettings
             if (tbxHisDir.Text.Trim().Length <= 0)
             {
                 //文件夹选择器默认目录为我的文档
-                dlg.SelectedPath = GetAbsolutePathOf(MainForm.USER_DIR, true, true);
+                dlg.SelectedPath = PubFuns.GetAbsolutePath(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), true, true);
             }
             else
             {
@@ -224,7 +222,7 @@ namespace SystemSettings
                 var scanForm = new FormImac();
                 // The scan window reports the chosen device through ApplyConnectionInfo.
                 scanForm.SetupCallback += ApplyConnectionInfo;
-                scanForm.ShowDialog(this, false, false);
+                scanForm.ShowDialogEx(this, false, false);
             }
             catch(Exception ex)
             {
@@ -250,7 +248,7 @@ namespace SystemSettings
             //退格键
             if (e.KeyCode == Keys.Back)
             {
-                if (selStart >= text.Length)
+                if (selStart <= 0)
                     return;
                 if (selLen == 0)
                 {
@@ -273,7 +271,7 @@ namespace SystemSettings
             //Delete键
             if (e.KeyCode == Keys.Delete)
             {
-                if (selStart <= 0)
+                if (selStart >= text.Length)
                     return;
                 if (selLen == 0)
                 {

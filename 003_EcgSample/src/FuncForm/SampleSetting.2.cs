@@ -61,7 +61,7 @@ namespace Ecg.Sample.FuncForm
 
             // All lead boxes are hidden first, so only boxes matched to a lead of the current mode
             // and system end up visible.
-            List<TextBoxEx> textBoxExs = tlpLeads.RetriveSubControls<TextBoxEx>(false, false);
+            List<TextBoxEx> textBoxExs = CommonFuns.RetriveSubControls<TextBoxEx>(tlpLeads, false, false);
             foreach (var item in textBoxExs)
             {
                 item.Visible = false;
@@ -90,13 +90,13 @@ namespace Ecg.Sample.FuncForm
                     textBox.Visible = true;
                 }
             }
-            cbxSingleRhythm.SetDataSource(items);
+            cbxSingleRhythm.DataSource = items;
             // Each rhythm combo gets its own list so that binding one box does not share a data
             // source with the others.
-            cbxThreeRhythm1.SetDataSource(items.ShallowClone());
-            cbxThreeRhythm2.SetDataSource(items.ShallowClone());
-            cbxThreeRhythm3.SetDataSource(items.ShallowClone());
-            cbxPaceLead.SetDataSource(items2);
+            cbxThreeRhythm1.DataSource = items.ShallowClone();
+            cbxThreeRhythm2.DataSource = items.ShallowClone();
+            cbxThreeRhythm3.DataSource = items.ShallowClone();
+            cbxPaceLead.DataSource = items2;
 
             // Saved rhythm selections are restored only when both mode and system equal the stored
             // ones; otherwise the stored lead indices may not exist in the rebuilt lists.
@@ -116,15 +116,6 @@ namespace Ecg.Sample.FuncForm
                 cbxThreeRhythm2.SelectedIndex = 1;
                 cbxThreeRhythm3.SelectedIndex = 2;
             }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
     }
 }

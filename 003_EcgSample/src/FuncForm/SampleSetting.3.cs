@@ -23,6 +23,8 @@ namespace Ecg.Sample.FuncForm
         {
             InitializeComponent();
 
+            // 设备标签页（pageHolter/btnHolter 等 7 个）在本 Designer 中不存在，不参与编译。
+#if DEVICE_TABS
             #region tabPage
 
             this.SetTabPage(EcgDeviceType.Holter, this.pageHolter, btnHolter);
@@ -49,6 +51,7 @@ namespace Ecg.Sample.FuncForm
             buttons.ForEach(o => o.Width = maxWidth);
 
             #endregion
+#endif
 
             // The single rhythm-lead choice stays hidden until a lead mode above zero is chosen.
             this.cbxSingleRhythm.Visible = this.label23.Visible = false;

@@ -118,7 +118,7 @@ namespace Ecg.Sample.FuncForm
             // tabControl1
             // 
             this.tabControl1.Appearance = System.Windows.Forms.TabAppearance.FlatButtons;
-            this.tabControl1.ShowHeader = false;
+            this.tabControl1.ApplyHeaderlessStyle = true;
             this.tabControl1.Controls.Add(this.tabPage5);
             this.tabControl1.Controls.Add(this.tabPage7);
             this.tabControl1.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -185,7 +185,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxLeadMode.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxLeadMode.CheckedListBox = null;
             this.cbxLeadMode.Control = null;
-            this.cbxLeadMode.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxLeadMode.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxLeadMode.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxLeadMode.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxLeadMode.ForeColor = System.Drawing.Color.White;
@@ -258,7 +258,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxAutoDiag.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxAutoDiag.CheckedListBox = null;
             this.cbxAutoDiag.Control = null;
-            this.cbxAutoDiag.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxAutoDiag.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxAutoDiag.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxAutoDiag.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxAutoDiag.ForeColor = System.Drawing.Color.White;
@@ -310,7 +310,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxDuration.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxDuration.CheckedListBox = null;
             this.cbxDuration.Control = null;
-            this.cbxDuration.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxDuration.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxDuration.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxDuration.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxDuration.ForeColor = System.Drawing.Color.White;
@@ -328,7 +328,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxPace.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxPace.CheckedListBox = null;
             this.cbxPace.Control = null;
-            this.cbxPace.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxPace.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxPace.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxPace.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxPace.ForeColor = System.Drawing.Color.White;
@@ -768,7 +768,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxLeadSystem.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxLeadSystem.CheckedListBox = null;
             this.cbxLeadSystem.Control = null;
-            this.cbxLeadSystem.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxLeadSystem.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxLeadSystem.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxLeadSystem.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxLeadSystem.ForeColor = System.Drawing.Color.White;
@@ -808,7 +808,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxThreeRhythm3.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxThreeRhythm3.CheckedListBox = null;
             this.cbxThreeRhythm3.Control = null;
-            this.cbxThreeRhythm3.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxThreeRhythm3.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxThreeRhythm3.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxThreeRhythm3.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxThreeRhythm3.ForeColor = System.Drawing.Color.White;
@@ -826,7 +826,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxSingleRhythm.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxSingleRhythm.CheckedListBox = null;
             this.cbxSingleRhythm.Control = null;
-            this.cbxSingleRhythm.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxSingleRhythm.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxSingleRhythm.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxSingleRhythm.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxSingleRhythm.ForeColor = System.Drawing.Color.White;
@@ -844,7 +844,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxThreeRhythm2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxThreeRhythm2.CheckedListBox = null;
             this.cbxThreeRhythm2.Control = null;
-            this.cbxThreeRhythm2.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxThreeRhythm2.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxThreeRhythm2.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxThreeRhythm2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxThreeRhythm2.ForeColor = System.Drawing.Color.White;
@@ -862,7 +862,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxThreeRhythm1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxThreeRhythm1.CheckedListBox = null;
             this.cbxThreeRhythm1.Control = null;
-            this.cbxThreeRhythm1.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxThreeRhythm1.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxThreeRhythm1.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxThreeRhythm1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxThreeRhythm1.ForeColor = System.Drawing.Color.White;
@@ -1032,7 +1032,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxPaceLead.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxPaceLead.CheckedListBox = null;
             this.cbxPaceLead.Control = null;
-            this.cbxPaceLead.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxPaceLead.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxPaceLead.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxPaceLead.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxPaceLead.ForeColor = System.Drawing.Color.White;
@@ -1050,7 +1050,7 @@ namespace Ecg.Sample.FuncForm
             this.cbxCommType.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(11)))), ((int)(((byte)(113)))), ((int)(((byte)(191)))));
             this.cbxCommType.CheckedListBox = null;
             this.cbxCommType.Control = null;
-            this.cbxCommType.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.Single;
+            this.cbxCommType.CtlType = Fennemex.Component.Controls.FennemexComboBox.TypeC.ComboBox;
             this.cbxCommType.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawVariable;
             this.cbxCommType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbxCommType.ForeColor = System.Drawing.Color.White;

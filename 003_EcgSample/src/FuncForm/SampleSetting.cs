@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 
 using Workstation.Base;
 using Fennemex.Common;
-using PatientInfo = Fennemex.Common.PatientInfo;
 
 
 namespace Ecg.Sample.FuncForm
@@ -21,65 +20,6 @@ namespace Ecg.Sample.FuncForm
 		Fennemex.Common.SampleSettings _sampleSettings;
 		public System.Action<Fennemex.Common.SampleSettings> OnSamplingSetup;
 
-		System.ComponentModel.IContainer components;
-		Fennemex.Component.Controls.RoundButton btnSample;
-		System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
-		System.Windows.Forms.TableLayoutPanel tlpTabHeader;
-		Fennemex.Component.Controls.RoundButton btnLeadSystem;
-		System.Windows.Forms.TableLayoutPanel tableLayoutPanel3;
-		Fennemex.Component.Controls.RoundButton btnOK;
-		Fennemex.Component.Controls.RoundButton btnCancel;
-		Fennemex.Component.Controls.RoundButton btnApply;
-		Fennemex.Component.Controls.HeaderlessTabControl tabControl1;
-		System.Windows.Forms.TabPage tabPage5;
-		System.Windows.Forms.Label label14;
-		System.Windows.Forms.Label label15;
-		System.Windows.Forms.Label label17;
-		System.Windows.Forms.TabPage tabPage7;
-		System.Windows.Forms.TableLayoutPanel tlpSample;
-		Fennemex.Component.Controls.TextBoxEx lblLead1;
-		System.Windows.Forms.Label label1;
-		Fennemex.Component.Controls.FennemexComboBox cbxAutoDiag;
-		System.Windows.Forms.TableLayoutPanel tableLayoutPanel4;
-		System.Windows.Forms.Label label2;
-		System.Windows.Forms.Label label3;
-		System.Windows.Forms.Label label23;
-		System.Windows.Forms.Label label24;
-		Fennemex.Component.Controls.FennemexComboBox cbxThreeRhythm3;
-		Fennemex.Component.Controls.FennemexComboBox cbxThreeRhythm2;
-		Fennemex.Component.Controls.FennemexComboBox cbxThreeRhythm1;
-		Fennemex.Component.Controls.FennemexComboBox cbxSingleRhythm;
-		Fennemex.Component.Controls.FennemexComboBox cbxLeadMode;
-		Fennemex.Component.Controls.TextBoxEx tbxSavePath;
-		Fennemex.Component.Controls.RoundButton btnBrowse;
-		Fennemex.Component.Controls.FennemexComboBox cbxDuration;
-		Fennemex.Component.Controls.FennemexComboBox cbxPace;
-		Fennemex.Component.Controls.FennemexComboBox cbxLeadSystem;
-		System.Windows.Forms.Label label4;
-		System.Windows.Forms.TableLayoutPanel tlpLeads;
-		Fennemex.Component.Controls.TextBoxEx lblLead18;
-		Fennemex.Component.Controls.TextBoxEx lblLead17;
-		Fennemex.Component.Controls.TextBoxEx lblLead16;
-		Fennemex.Component.Controls.TextBoxEx lblLead15;
-		Fennemex.Component.Controls.TextBoxEx lblLead14;
-		Fennemex.Component.Controls.TextBoxEx lblLead13;
-		Fennemex.Component.Controls.TextBoxEx lblLead12;
-		Fennemex.Component.Controls.TextBoxEx lblLead11;
-		Fennemex.Component.Controls.TextBoxEx lblLead10;
-		Fennemex.Component.Controls.TextBoxEx lblLead9;
-		Fennemex.Component.Controls.TextBoxEx lblLead8;
-		Fennemex.Component.Controls.TextBoxEx lblLead7;
-		Fennemex.Component.Controls.TextBoxEx lblLead6;
-		Fennemex.Component.Controls.TextBoxEx lblLead5;
-		Fennemex.Component.Controls.TextBoxEx lblLead4;
-		Fennemex.Component.Controls.TextBoxEx lblLead3;
-		Fennemex.Component.Controls.TextBoxEx lblLead2;
-		System.Windows.Forms.TableLayoutPanel tableLayoutPanel5;
-		System.Windows.Forms.CheckBox chkDerivate18;
-		System.Windows.Forms.Label label5;
-		System.Windows.Forms.Label label6;
-		Fennemex.Component.Controls.FennemexComboBox cbxPaceLead;
-		Fennemex.Component.Controls.FennemexComboBox cbxCommType;
 
 		void EcgSettings_Load( object sender, EventArgs e )
 		{
@@ -159,7 +99,7 @@ namespace Ecg.Sample.FuncForm
 			}
 			else
 			{
-				fd.SelectedPath = (string)ResolveAbsolutePath( GetResourceText( 2874 ), true, true );
+				fd.SelectedPath = PubFuns.GetAbsolutePath( GetResourceText( 2874 ), true, true );
 			}
 
 			if ( fd.ShowDialog() == DialogResult.OK )
@@ -193,7 +133,7 @@ namespace Ecg.Sample.FuncForm
 
 			// Row 4 and row 5 are shown only for the M423 device. On an M423, row 5 also needs the
 			// magnetic interface; otherwise only row 5 is hidden.
-			if ( CommonValues.EcgSettings.DeviceType != EcgDeviceType.M423 )
+			if ( CommonValues.EcgSettings.DeviceType != EcgDeviceType.Device_bluetoothDaq )
 			{
 				foreach ( Control c in tlpSample.Controls )
 				{

@@ -11,7 +11,6 @@ namespace Workstation.Core.FuncForm
     /// </summary>
     public partial class SoftwareSettings : BaseForm
     {
-        private TableLayoutPanel tlpAdvanceFunc;
 
         /// <summary>
         /// 一键激活（选择）
@@ -44,7 +43,7 @@ namespace Workstation.Core.FuncForm
             // saved; its result is not used.
             if (count > 0)
             {
-                MessageBoxEx.Show("请重启软件，使新的配置生效。", 0, MessageBoxButtons.OKCancel);
+                CommonFuns.PromptMessage("请重启软件，使新的配置生效。", 0, MessageBoxButtons.OKCancel);
             }
             // Runs after the save pass so it cannot change which boxes the first loop sees as
             // Indeterminate.
@@ -89,7 +88,7 @@ namespace Workstation.Core.FuncForm
             }
             if (count > 0)
             {
-                MessageBoxEx.Show("请重启软件，使新的配置生效。", 0, MessageBoxButtons.OKCancel);
+                CommonFuns.PromptMessage("请重启软件，使新的配置生效。", 0, MessageBoxButtons.OKCancel);
             }
             foreach (Control item in tlpAdvanceFunc.Controls)
             {

@@ -77,7 +77,7 @@ namespace Workstation.Core.FuncForm
                 CommonValues.OrganizationLogo = "";
             }
 
-            // Every value is written as text. Colours are written as hex, flags as "1" or "0", and
+            // Every value is written as text. Colours are written as hex, flags as "是" or "否", and
             // the logo and folder as plain strings. The keys are the CommonValues property names,
             // so renaming a property changes its stored key.
             var dic = new System.Collections.Specialized.NameValueCollection();
@@ -96,24 +96,24 @@ namespace Workstation.Core.FuncForm
 
             dic.Add(nameof(CommonValues.ReportGridStyle), CommonValues.ReportGridStyle.ToString());
 
-            dic.Add(nameof(CommonValues.IsShowParamBeforePrint), CommonValues.IsShowParamBeforePrint ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsShowParamBeforePrint), CommonValues.IsShowParamBeforePrint ? "是" : "否");
 
             dic.Add(nameof(CommonValues.IsSaveOperateLog),
-                CommonValues.IsSaveOperateLog ? "1" : "0");
+                CommonValues.IsSaveOperateLog ? "是" : "否");
 
-            dic.Add(nameof(CommonValues.IsWriteLog), CommonValues.IsWriteLog ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsWriteLog), CommonValues.IsWriteLog ? "是" : "否");
 
-            dic.Add(nameof(CommonValues.IsDeleteFile), CommonValues.IsDeleteFile ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsDeleteFile), CommonValues.IsDeleteFile ? "是" : "否");
 
-            dic.Add(nameof(CommonValues.IsAutoExport), CommonValues.IsAutoExport ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsAutoExport), CommonValues.IsAutoExport ? "是" : "否");
 
-            dic.Add(nameof(CommonValues.IsUploadEnabled), CommonValues.IsUploadEnabled ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsUploadEnabled), CommonValues.IsUploadEnabled ? "是" : "否");
 
-            dic.Add(nameof(CommonValues.IsExportAllWaves), CommonValues.IsExportAllWaves ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsExportAllWaves), CommonValues.IsExportAllWaves ? "是" : "否");
 
-            dic.Add(nameof(CommonValues.IsSaveToHIS), CommonValues.IsSaveToHIS ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsSaveToHIS), CommonValues.IsSaveToHIS ? "是" : "否");
 
-            dic.Add(nameof(CommonValues.IsPreviewBeforePrint), CommonValues.IsPreviewBeforePrint ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsPreviewBeforePrint), CommonValues.IsPreviewBeforePrint ? "是" : "否");
 
             dic.Add(nameof(CommonValues.SignaturePosition), CommonValues.SignaturePosition.ToString());
 
@@ -121,11 +121,11 @@ namespace Workstation.Core.FuncForm
 
             dic.Add(nameof(CommonValues.DirectoryToRefresh), CommonValues.DirectoryToRefresh);
 
-            dic.Add(nameof(CommonValues.IsAutoRefresh), CommonValues.IsAutoRefresh ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsAutoRefresh), CommonValues.IsAutoRefresh ? "是" : "否");
 
-            dic.Add(nameof(CommonValues.IsReserveDataWhenStop), CommonValues.IsReserveDataWhenStop ? "1" : "0");
+            dic.Add(nameof(CommonValues.IsReserveDataWhenStop), CommonValues.IsReserveDataWhenStop ? "是" : "否");
 
-            PubFuns.SaveKeyValues(dic);
+            AppCode.UpdateSystemSetting(dic);
 
             // The settings are already saved before this prompt is shown, and the OK or Cancel
             // result is not used here.
@@ -196,7 +196,7 @@ namespace Workstation.Core.FuncForm
             {
                 // Paging errors are logged rather than shown, so a failed page load leaves the
                 // dialog usable.
-                LogHelper.WriteException(ex, "日志分页加载失败", false);
+                Logger.CreateLog(ex, "日志分页加载失败", false);
             }
         }
 

@@ -35,8 +35,8 @@ namespace Workstation.Core.FuncForm
             }
             else
             {
-                var settings = (Fennemex.Common.SampleSettings)LoadSampleSetting();
-                tbxDirForRefresh.Text = (string)GetOutputPath(settings);
+                var settings = (Fennemex.Common.SampleSettings)MainForm.GetSampleSetting();
+                tbxDirForRefresh.Text = (string)MainForm.GetSampleOutputPath(settings);
             }
 
             // A null, empty or blank logo name leaves the logo picture untouched and skips the
@@ -45,7 +45,7 @@ namespace Workstation.Core.FuncForm
             if (!fileAvailable)
                 return;
 
-            string orgLogoFile = Application.StartupPath + @"\Images\" + Fennemex.Common.CommonValues.OrganizationLogo;
+            string orgLogoFile = Fennemex.Utilities.PubFuns.GetAbsolutePath(@"App_Data\OrganizationLogoSetting\" + Fennemex.Common.CommonValues.OrganizationLogo, false, false);
             // The full path goes into Tag even when the file is missing, so the configured
             // location is still known when no image can be shown.
             picLogo.Tag = orgLogoFile;
@@ -53,57 +53,57 @@ namespace Workstation.Core.FuncForm
 
             if (fileExists)
             {
-                picLogo.Image = (Image)LoadImageFromFile(orgLogoFile, true, 0, 0);
+                picLogo.Image = (Image)Fennemex.Common.CommonFuns.GetImageFromFile(orgLogoFile, true, 0, 0);
             }
         }
 
         void initUI()
         {
-            // Columns are declared by hand, so only the listed properties are bound; the UserID
-            // and Info columns stay bound but hidden.
+            // Columns are declared by hand, so only the listed DisplayLog properties are bound;
+            // the UserID and Info columns stay bound but hidden.
             dgvLog.AutoGenerateColumns = false;
             dgvLog.Columns.AddRange(new DataGridViewColumn[] {
                 new DataGridViewTextBoxColumn
                 {
                     Name = "UserID",
-                    DataPropertyName = "UserID",
+                    DataPropertyName = nameof(DisplayLog.userId),
                     Visible = false,
                 },
                 new DataGridViewTextBoxColumn
                 {
                     Name = "UserName",
                     HeaderText = "姓名",
-                    DataPropertyName = "UserName",
+                    DataPropertyName = nameof(DisplayLog.userName),
                 },
                 new DataGridViewTextBoxColumn
                 {
                     Name = "DeviceGuid",
                     HeaderText = "模块",
-                    DataPropertyName = "DeviceGuid",
+                    DataPropertyName = nameof(DisplayLog.title),
                 },
                 new DataGridViewTextBoxColumn
                 {
                     Name = "EventTime",
                     HeaderText = "Time",
-                    DataPropertyName = "EventTime",
+                    DataPropertyName = nameof(DisplayLog.operate_date),
                 },
                 new DataGridViewTextBoxColumn
                 {
                     Name = "Info",
-                    DataPropertyName = "Info",
+                    DataPropertyName = nameof(DisplayLog.id),
                     Visible = false,
                 },
                 new DataGridViewTextBoxColumn
                 {
                     Name = "Type",
                     HeaderText = "类型",
-                    DataPropertyName = "Type",
+                    DataPropertyName = nameof(DisplayLog.type),
                 },
                 new DataGridViewTextBoxColumn
                 {
                     Name = "Operate",
                     HeaderText = "操作",
-                    DataPropertyName = "Operate",
+                    DataPropertyName = nameof(DisplayLog.parameters),
                 }});
 
             // The invariant culture keeps the date separators and digits fixed whatever the

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.Linq;
 using System.Windows.Forms;
-using Workstation.ServiceAdapter;
 using System.Timers;
 using System.Collections.Concurrent;
 using Fennemex.Common;
@@ -11,12 +10,7 @@ using Fennemex.DAL;
 
 using Ecg.Report;
 
-using C = Workstation.ServiceAdapter.Config.ConfigManager;
 using Workstation.Base;
-using Workstation.Common;
-using Workstation.Core.Service;
-using Workstation.Application;
-using Fennemex.Nao;
 using System.Linq.Expressions;
 
 namespace Workstation.Core.FuncForm
@@ -31,7 +25,7 @@ namespace Workstation.Core.FuncForm
             if (pageIndex <= 0)
                 pageIndex = this.fennemexPage.PageIndex;
             else
-                fennemexPage.UpdateIndex(pageIndex);
+                fennemexPage.PageIndex = pageIndex;
             // Formatting to a date string and parsing back widens the range to the whole first and
             // last day, so entries made late on the end date still match.
             var condition = new
@@ -71,7 +65,7 @@ namespace Workstation.Core.FuncForm
             // 1 skips nothing, page 3 with size 20 skips 40.
             fennemexPage.RecordCount = list.Count();
             var sublist = list.Skip(this.fennemexPage.PageSize * (pageIndex - 1)).Take(this.fennemexPage.PageSize).ToList();
-            dgvLog.DataSource = new BindingCollection<DisplayLog>(sublist);
+            dgvLog.DataSource = new System.ComponentModel.BindingList<DisplayLog>(sublist);
             dgvLog.ResizeColumnWidth(new List<int>() { 0, 3, 6, 3, 0, 2, 2 });
         }
     }

@@ -5,24 +5,15 @@ using System.Linq;
 using System.Windows.Forms;
 using System;
 using Workstation.Base;
-using Workstation.Core.SideButton;
 using Newtonsoft.Json;
-using Workstation.Core.RequestEntity;
-using Workstation.Core.ResponseEntity;
-using Fennemex.Common.Http;
 using System.Drawing.Drawing2D;
-using Fennemex.Common.Update;
 using Fennemex.DAL;
 using Fennemex.Common;
 
-using Workstation.Core.OperateHelper;
 using System.Security.Cryptography;
-using static Workstation.Core.ResponseEntity.HyuploadEntity;
-using Workstation.Core.RequestEntity.HyDuty;
 using Microsoft.Win32;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.ListView;
 using Microsoft.EntityFrameworkCore;
-using Workstation.Core.Model;
 
 namespace Workstation.Core.FuncForm
 {

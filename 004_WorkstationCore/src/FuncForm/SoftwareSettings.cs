@@ -295,7 +295,7 @@ namespace Workstation.Core.FuncForm
                     // text containing a comma or line break shifts the CSV columns.
                     // operate_date.Value throws when a log has no operation date, which aborts the
                     // rest of the file.
-                    str = item.id + $",{item.operate_date.Value.ToString("yyyy-MM-dd hh:mm:ss", CultureInfo.InvariantCulture)}," + item.log_title + "," + item.log_parameters + "," + item.log_type + "," + item.log_user_name;
+                    str = item.id + $",{item.operate_date.Value.ToString("yyyy-MM-dd hh:mm:ss", CultureInfo.InvariantCulture)}," + item.title + "," + item.parameters + "," + item.type + "," + item.userName;
                     sw.WriteLine(str);
                 }
 
@@ -313,7 +313,7 @@ namespace Workstation.Core.FuncForm
             // The export is logged only after the file is written; if writing throws, the
             // exception leaves before this line and no log entry is made. The elapsed time covers
             // the write and the query, not the dialog.
-            DbLog.WriteLog(_langs["ExportLog"], otherDesc, "", sw4.Elapsed.TotalMilliseconds, user.Loginer.user_name, _langs["SystemSetting"], "", "SoftwareSettings", "btnExport_Click");
+            log.logParam(_langs["ExportLog"], otherDesc, "", sw4.Elapsed.TotalMilliseconds, user.Loginer.username, _langs["SystemSetting"], "", "SoftwareSettings", "btnExport_Click");
         }
 
         #endregion

@@ -606,7 +606,7 @@ namespace Workstation.Core.FuncForm
             var filter = userList.Skip<user>(pageSize * (pageIndex - 1)).Take<user>(pageSize).ToList();
 
             // 绑定
-            dgvUser.DataSource = new BindingCollection<user>(filter);
+            dgvUser.DataSource = new BindingList<user>(filter);
 
             // 调整列宽
             dgvUser.ResizeColumnWidth(new List<int>() {

@@ -391,6 +391,8 @@ namespace Workstation.Base.comm
             }
         }
 
+        private delegate void AsyncFoo();
+
         private AsyncFoo _dataHandler;
 
         private void fooCallBack(IAsyncResult ar)

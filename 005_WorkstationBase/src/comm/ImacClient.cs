@@ -112,6 +112,57 @@ namespace Workstation.Base.comm
             }
         }
 
+        /// <summary>
+        /// 读取回调：解析收到的数据后继续读取，连接断开或出错时停止
+        /// </summary>
+        void onReceiveData(IAsyncResult ar)
+        {
+            try
+            {
+                NetworkStream stream = _tcpClient.GetStream();
+                int len = stream.EndRead(ar);
+                if (len <= 0)
+                {
+                    IsReadyComm = false;
+                    return;
+                }
+                byte[] messages = (byte[])ar.AsyncState;
+                lock (_lockObj)
+                {
+                    analyzeData(messages, len);
+                }
+                if (IsReadyComm)
+                {
+                    stream.BeginRead(messages, 0, messages.Length, new AsyncCallback(onReceiveData), messages);
+                }
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine(exception.Message);
+                IsReadyComm = false;
+            }
+        }
+
+        /// <summary>
+        /// 数据输出控制：0 开始输出，1 停止输出（命令 @CTC0 / @CTC1）
+        /// </summary>
+        public void DataOutputControl(int flag)
+        {
+            try
+            {
+                if (_tcpClient == null || !_tcpClient.Connected)
+                {
+                    return;
+                }
+                byte[] cmd = System.Text.Encoding.ASCII.GetBytes("@CTC" + flag);
+                _tcpClient.GetStream().Write(cmd, 0, cmd.Length);
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine(exception.Message);
+            }
+        }
+
         void analyzeData(byte[] data, int len, bool isRealData = true)
         {
             // Bytes held back from the previous call are put in front of the new data, so a frame
@@ -288,7 +339,6 @@ namespace Workstation.Base.comm
             dataInfo.LeadStatus[17] = ECG.CHECK_STATU_C5r_OFF(statu);
             return array;
         }
-        int PreprocessedNum;
         private int[] processData(EcgDataElement dataInfo, byte[] frameData, bool isRealData = true)
         {
             // 30 payload bytes give 15 values. The first 14 little-endian shorts go to slots

@@ -290,21 +290,21 @@ namespace Workstation.Base.comm
         }
 
         /// <summary>
-        /// For Original or any unknown derivation, the input array itself is returned, not a copy.
+        /// For None or any unknown derivation, the input array itself is returned, not a copy.
         /// </summary>
         protected int[] deriveLeadData(int[] preprocessedData)
         {
             int[] leadData;
             switch (DerivationType)
             {
-                case EcgDerivation.EinTov:
+                case EcgDerivation.From8To15:
                     leadData = ECG_derivation.ProcessData_8To15(preprocessedData);
                     break;
-                case EcgDerivation.Original:
+                case EcgDerivation.None:
                 default:
                     leadData = preprocessedData;
                     break;
-                case EcgDerivation.Extension:
+                case EcgDerivation.From10To18:
                     leadData = ECG_derivation.ProcessData_10To18(preprocessedData);
                     break;
             }

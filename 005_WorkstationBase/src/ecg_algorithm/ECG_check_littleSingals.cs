@@ -66,21 +66,21 @@ namespace Workstation.Base.ecg_algorithm
                         switch (j)
                         {
                             case 0:
-                                isCurLeadOff = (deviceType == EcgDeviceType.Normal ? ECG.CHECK_STATU_I_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_I_OFF(rawDataStatu)) ? 1 : 0; break;
+                                isCurLeadOff = (deviceType == EcgDeviceType.Device_iMAC ? ECG.CHECK_STATU_I_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_I_OFF(rawDataStatu)) ? 1 : 0; break;
                             case 1:
-                                isCurLeadOff = (deviceType == EcgDeviceType.Normal ? ECG.CHECK_STATU_II_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_II_OFF(rawDataStatu)) ? 1 : 0; break;
+                                isCurLeadOff = (deviceType == EcgDeviceType.Device_iMAC ? ECG.CHECK_STATU_II_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_II_OFF(rawDataStatu)) ? 1 : 0; break;
                             case 2:
-                                isCurLeadOff = (deviceType == EcgDeviceType.Normal ? ECG.CHECK_STATU_C1_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C1_OFF(rawDataStatu)) ? 1 : 0; break;
+                                isCurLeadOff = (deviceType == EcgDeviceType.Device_iMAC ? ECG.CHECK_STATU_C1_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C1_OFF(rawDataStatu)) ? 1 : 0; break;
                             case 3:
-                                isCurLeadOff = (deviceType == EcgDeviceType.Normal ? ECG.CHECK_STATU_C2_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C2_OFF(rawDataStatu)) ? 1 : 0; break;
+                                isCurLeadOff = (deviceType == EcgDeviceType.Device_iMAC ? ECG.CHECK_STATU_C2_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C2_OFF(rawDataStatu)) ? 1 : 0; break;
                             case 4:
-                                isCurLeadOff = (deviceType == EcgDeviceType.Normal ? ECG.CHECK_STATU_C3_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C3_OFF(rawDataStatu)) ? 1 : 0; break;
+                                isCurLeadOff = (deviceType == EcgDeviceType.Device_iMAC ? ECG.CHECK_STATU_C3_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C3_OFF(rawDataStatu)) ? 1 : 0; break;
                             case 5:
-                                isCurLeadOff = (deviceType == EcgDeviceType.Normal ? ECG.CHECK_STATU_C4_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C4_OFF(rawDataStatu)) ? 1 : 0; break;
+                                isCurLeadOff = (deviceType == EcgDeviceType.Device_iMAC ? ECG.CHECK_STATU_C4_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C4_OFF(rawDataStatu)) ? 1 : 0; break;
                             case 6:
-                                isCurLeadOff = (deviceType == EcgDeviceType.Normal ? ECG.CHECK_STATU_C5_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C5_OFF(rawDataStatu)) ? 1 : 0; break;
+                                isCurLeadOff = (deviceType == EcgDeviceType.Device_iMAC ? ECG.CHECK_STATU_C5_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C5_OFF(rawDataStatu)) ? 1 : 0; break;
                             case 7:
-                                isCurLeadOff = (deviceType == EcgDeviceType.Normal ? ECG.CHECK_STATU_C6_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C6_OFF(rawDataStatu)) ? 1 : 0; break;
+                                isCurLeadOff = (deviceType == EcgDeviceType.Device_iMAC ? ECG.CHECK_STATU_C6_OFF(rawDataStatu) : ECG_bluetooth.CHECK_STATU_C6_OFF(rawDataStatu)) ? 1 : 0; break;
                         }
 
                         MeasureLeadData(framesData[i][j + 1], j, isCurLeadOff);

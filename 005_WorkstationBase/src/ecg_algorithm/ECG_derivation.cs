@@ -59,7 +59,7 @@ namespace Workstation.Base.ecg_algorithm
                 }
             }
 
-            return result;
+            return rawData;
         }
 
 

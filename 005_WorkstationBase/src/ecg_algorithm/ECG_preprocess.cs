@@ -3,7 +3,7 @@ using System.Text;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 using Fennemex.Common;
-using Fennemex.Common.ECG;
+using static Fennemex.Common.ECG;
 
 namespace Workstation.Base.ecg_algorithm
 {

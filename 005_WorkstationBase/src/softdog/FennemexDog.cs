@@ -7,6 +7,10 @@ namespace Workstation.Base.softdog
 {
     public partial class FennemexDog
     {
+        // 狗状态回调 (status from the driver)
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        public delegate void fnCallBackFunc(int status);
+
         /// <summary>
         /// The relative path is resolved by the normal DLL search, so it depends on the process
         /// working directory.

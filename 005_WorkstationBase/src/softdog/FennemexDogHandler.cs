@@ -189,6 +189,17 @@ namespace Workstation.Base.softdog
             }
         }
 
+        /// <summary>
+        /// 记录本次运行的狗状态：先报告过驱动错误(0)后才连上(2)，即软件狗是运行中插入的，写入记录文件
+        /// </summary>
+        private static void runRecord(bool insertedAfterFailure)
+        {
+            if (insertedAfterFailure)
+            {
+                modStatusFile();
+            }
+        }
+
         private static void modStatusFile()
         {
             try

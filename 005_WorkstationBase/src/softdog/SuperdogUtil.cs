@@ -29,7 +29,7 @@ namespace Workstation.Base.softdog
                 // Feature id 0 is used for the dog feature.
                 dog = new Dog(new DogFeature(featureId));
                 if (dog != null)
-                    dog.SetLibPath(Fennemex.Utilities.PubFuns.GetBaseDirectory() + @"lib\SuperDog");
+                    dog.SetLibPath(Fennemex.Utilities.PubFuns.GetBaseDirectory() + @"\lib\SuperDog");
             }
             catch
             {

@@ -10,6 +10,10 @@ namespace Workstation.Base.softdog
 {
     public partial class WavesGUILib
     {
+        // 狗状态回调 (status from the driver)
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        public delegate void fnCallBackFunc(int status);
+
         /// <summary>
         /// Used to check the status of the dongle
         /// </summary>
@@ -176,7 +180,7 @@ namespace Workstation.Base.softdog
         {
             try
             {
-                string filePath = PubFuns.GetBaseDirectory() + @"config\SysConfig.ini";
+                string filePath = PubFuns.GetBaseDirectory() + @"\config\SysConfig.ini";
                 INIFile ZCWorkstationIni = null;
                 // If the settings file is missing, nothing is read or written.
                 if (File.Exists(filePath))

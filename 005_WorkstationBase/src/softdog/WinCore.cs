@@ -129,7 +129,7 @@ namespace Workstation.Base.softdog
         {
             try
             {
-                string file = Fennemex.Utilities.PubFuns.GetBaseDirectory() + @"env\config.ini";
+                string file = Fennemex.Utilities.PubFuns.GetBaseDirectory() + @"\env\config.ini";
                 if (System.IO.File.Exists(file))
                 {
                     Fennemex.Utilities.INIFile iniFile = new Fennemex.Utilities.INIFile(file);

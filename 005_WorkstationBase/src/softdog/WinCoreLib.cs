@@ -6,25 +6,29 @@ namespace Workstation.Base.softdog
 {
     public partial class wincorelib
     {
+        // 狗状态回调 (status from the driver)
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        public delegate void fnCallBackFunc(int status);
+
         /// <summary>
         /// These entry points are resolved from a path relative to the process working directory; a
         /// missing DLL surfaces as an exception on the first call, which the wrapper methods catch.
         /// </summary>
-        [DllImport(@"lib\\dongle\\wincorelib.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "usb_startCheckStatus")]
+        [DllImport(@"lib\dongle\wincorelib.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "usb_startCheckStatus")]
         private extern static void usb_startCheckStatus();
 
         /// <summary>
         /// The entry point name is spelled "usb_stopCheckStaus" in the native export and must stay
         /// exactly as written.
         /// </summary>
-        [DllImport(@"lib\\dongle\\wincorelib.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "usb_stopCheckStaus")]
+        [DllImport(@"lib\dongle\wincorelib.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "usb_stopCheckStaus")]
         private extern static void usb_stopCheckStaus();
 
         /// <summary>
         /// The native side keeps the delegate pointer, so the caller must hold a reference to the
         /// delegate for as long as callbacks can arrive.
         /// </summary>
-        [DllImport(@"lib\\dongle\\wincorelib.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "usb_registerCallback")]
+        [DllImport(@"lib\dongle\wincorelib.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "usb_registerCallback")]
         private extern static void usb_registerCallback(fnCallBackFunc _fnCallBackFunc);
 
         /// <summary>

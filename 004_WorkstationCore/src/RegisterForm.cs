@@ -1,0 +1,46 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Fennemex.Common;
+using Workstation.Base;
+
+namespace Workstation.Core
+{
+    /// <summary>
+    /// 工作站注册：输入注册码，经 AppCode.CheckActivationStatus 校验通过才返回 OK
+    /// </summary>
+    public class RegisterForm : BaseDialogForm
+    {
+        private Label labRegisterCode;
+        private TextBox tbxRegisterCode;
+        private Button btnOK;
+        private Button btnCancel;
+
+        public RegisterForm()
+        {
+            this.labRegisterCode = new Label() { Text = "注册码", Location = new Point(20, 24), AutoSize = true, ForeColor = Color.White };
+            this.tbxRegisterCode = new TextBox() { Name = "tbxRegisterCode", Location = new Point(100, 20), Width = 300 };
+            this.btnOK = new Button() { Name = "btnOK", Text = "确定", Location = new Point(220, 70), Size = new Size(85, 30) };
+            this.btnCancel = new Button() { Name = "btnCancel", Text = "取消", Location = new Point(315, 70), Size = new Size(85, 30), DialogResult = DialogResult.Cancel };
+            this.btnOK.Click += btnOK_Click;
+            this.Controls.AddRange(new Control[] { labRegisterCode, tbxRegisterCode, btnOK, btnCancel });
+            this.AcceptButton = btnOK;
+            this.CancelButton = btnCancel;
+            this.ClientSize = new Size(430, 120);
+            this.FormBorderStyle = FormBorderStyle.FixedDialog;
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.Name = "RegisterForm";
+            this.Text = "注册";
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            if (AppCode.CheckActivationStatus(tbxRegisterCode.Text.Trim(), Environment.MachineName))
+            {
+                DialogResult = DialogResult.OK;
+                return;
+            }
+            CommonFuns.PromptError(this, "注册码无效", "", true);
+        }
+    }
+}
