@@ -96,10 +96,10 @@ namespace Workstation.Base
                 else if (t1 == "measure_time")
                 {
                     DateTime tempDt;
-                    // The ID is stripped of '-', '.' and '_' before parsing. If that text is not a
-                    // date DateTime.TryParse accepts, the stripped ID itself is used instead, so
-                    // this token never adds nothing.
-                    if (DateTime.TryParse(rptContent.baseInfo.checkTime.Replace("-", "").Replace(".", "").Replace("_", ""), out tempDt))
+                    // The check time is parsed as it stands. If it is not a date DateTime.TryParse
+                    // accepts, the time stripped of '-', '.' and '_' is used instead, so this token
+                    // never adds nothing.
+                    if (DateTime.TryParse(rptContent.baseInfo.checkTime, out tempDt))
                     {
                         fileName += tempDt.ToString("yyyyMMddHHmmss");
                     }
