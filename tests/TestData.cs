@@ -3,6 +3,8 @@ using System.IO;
 using Fennemex.Common;
 using Fennemex.DAL;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Workstation.Tests
 {
     /// <summary>

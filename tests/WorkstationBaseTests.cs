@@ -70,7 +70,10 @@ namespace Workstation.Tests
 
             string hl7 = Path.Combine(folder, "r.xml");
             AppCode.ExportToHL7(hl7, content, path);
-            Assert.Equal("AnnotatedECG", LoadXml(hl7).DocumentElement.Name);
+            XmlDocument aecg = LoadXml(hl7);
+            Assert.Equal("AnnotatedECG", aecg.DocumentElement.Name);
+            Assert.Equal("王五", aecg.SelectSingleNode("//patientRole/patient/name").InnerText);
+            Assert.Matches("^[0-9]{14}$", aecg.SelectSingleNode("/AnnotatedECG/effectiveTime/low/@value").Value);
 
             string ini = Path.Combine(folder, "r.ini");
             AppCode.ExportToIni(ini, content);
@@ -106,7 +109,7 @@ namespace Workstation.Tests
             string folder = TestData.NewFolder();
             string path = TestData.WriteRecording(folder, "P20240004", "赵六", seconds: 1);
             string store = Path.Combine(folder, "uploads");
-            string script = Path.Combine(TestData.BaseDir, "..", "..", "stubs", "upload", "upload_server.py");
+            string script = Path.Combine(TestData.BaseDir, "..", "..", "..", "stubs", "upload", "upload_server.py");
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;

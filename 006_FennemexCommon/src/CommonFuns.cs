@@ -240,6 +240,7 @@ namespace Fennemex.Common
             AttributeCollection attrs;
 
             designType = typeof(DesignerSerializationVisibilityAttribute);
+            if (TypeDescriptor.GetProperties(reportInfo)[(string)propertyName] == null) return;
 
             // Reads the attribute collection that the property grid uses for this property.
             attrs = (AttributeCollection)(((MemberDescriptor)TypeDescriptor.GetProperties(reportInfo)[(string)propertyName]).Attributes);

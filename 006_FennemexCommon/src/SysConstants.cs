@@ -231,21 +231,25 @@ namespace Fennemex.Common
 	        { 40f, "AMPLITUDE_4" }
         };
 
+        /// <summary>
+        /// Lead layouts as rows x columns + rhythm strips (CommonFuns.GetLayoutTuple); CommonFuns.GetLayouts
+        /// offers 0-5 for twelve leads, 6-9 for eighteen, 10-11 for fifteen and 12 for six.
+        /// </summary>
         public static readonly Dictionary<int, string> Layouts = new Dictionary<int, string>()
         {
-	        {0, "LT_STANDBY"},
-	        {1, "LT_I_GRAPHIC"},
-	        {2, "LT_II_GRAPHIC"},
-	        {3, "LT_III_GRAPHIC"},
-	        {4, "LT_AVR_GRAPHIC"},
-	        {5, "LT_AVL_GRAPHIC"},
-	        {6, "LT_AVF_GRAPHIC"},
-	        {7, "LT_V1_GRAPHIC"},
-	        {8, "LT_V2_GRAPHIC"},
-	        {9, "LT_V3_GRAPHIC"},
-	        {10, "LT_V4_GRAPHIC"},
-	        {11, "LT_V5_GRAPHIC"},
-	        {12, "LT_V6_GRAPHIC" }
+	        {0, "3x4"},
+	        {1, "3x4+1"},
+	        {2, "3x4+3"},
+	        {3, "6x2"},
+	        {4, "6x2+1"},
+	        {5, "12x1"},
+	        {6, "6x3"},
+	        {7, "6x3+1"},
+	        {8, "9x2"},
+	        {9, "18x1"},
+	        {10, "5x3"},
+	        {11, "15x1"},
+	        {12, "6x1" }
         };
 
         public static readonly Dictionary<int, string> ECG_LT_STANDARD = new Dictionary<int, string>()

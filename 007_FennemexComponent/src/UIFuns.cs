@@ -96,7 +96,7 @@ namespace Fennemex.Component
                 {
                     foreach (ToolStripItem tsi in ((ToolStrip)ct).Items)
                     {
-                        if (((Dictionary<string, string>)CommonValues.Langs).ContainsKey(tsi.Text))
+                        if (((Dictionary<string, string>)CommonValues.Langs).ContainsKey(tsi.Text ?? ""))
                         {
                             if (uniformFont != null)
                                 tsi.Font = new Font(uniformFont, tsi.Font.Style);
