@@ -221,10 +221,11 @@ namespace Workstation.Base
                     var flagInt = string.Empty;
                     if (theMain.Name == @"element")
                     {
-                        // A top-level element node only records its type as RootType. Its children
-                        // are not read.
+                        // A top-level element node records its type as RootType; the node itself,
+                        // with its children, is the message template GeneralHL7 fills.
                         schemaMT.RootType = theMain.Attributes?["type"].Value;
                         schemaMT.RootName = theMain.Attributes?["name"].Value;
+                        schemaMT.SmtMap[schemaMT.RootType] = (XmlElement)theMain;
                     }
                     else if (theMain.Name == @"complexType")
                     {

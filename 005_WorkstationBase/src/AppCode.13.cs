@@ -153,9 +153,9 @@ namespace Workstation.Base
                     // which node.NextSibling no longer leads through the template.
                     XmlNode next = node.NextSibling;
                     GeneralHL7Node(node, ref element, mt, dtVoc, doc);
-                    // GeneralHL7Node signals a replacement by changing element's name; the
-                    // vocabulary lookup applies only while it is still "attributeValue".
-                    if (element.Name != "attributeValue")
+                    // GeneralHL7Node names element "TS" when no expansion happened; only then
+                    // is the vocabulary looked up.
+                    if (element.Name != "TS")
                     {
                         root.ReplaceChild(node.OwnerDocument.ImportNode(element, true), node);
                     }
