@@ -71,6 +71,29 @@ namespace Workstation.Tests
         }
 
         [Fact]
+        public void PreprocessGivesEighteenLeadsAndAHeartRateThatFollowsRR()
+        {
+            ECG_preprocess.Init(new EcgSettings());
+            try
+            {
+                int[] leads = null;
+                for (int i = 0; i < 5000; i++)
+                {
+                    int[] frame = new int[15];
+                    for (int k = 1; k < 15; k++)
+                        frame[k] = i % 600 < 30 ? 1200 : 0;
+                    leads = ECG_preprocess.processRawData(frame, 1);
+                }
+                Assert.Equal(19, leads.Length);
+                Assert.Equal(100, ECG_preprocess.getCurHeartRate());
+            }
+            finally
+            {
+                ECG_preprocess.Deinit();
+            }
+        }
+
+        [Fact]
         public void UsbDogCheckRefusesWithoutADongle()
         {
             FennemexDogHandler.Init(Path.Combine(TestData.NewFolder(), "fennemex.dll"), true, true);
