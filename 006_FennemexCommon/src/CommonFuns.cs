@@ -1587,8 +1587,9 @@ namespace Fennemex.Common
 
             // Sets the non-public "isReadOnly" field of the ReadOnlyAttribute through reflection;
             // this changes the attribute for the type's property, so every instance shown in a
-            // property grid is affected.
-            attrType.GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.CreateInstance).SetValue(attrs[attrType], readOnly);
+            // property grid is affected. (Mono names the field <IsReadOnly>k__BackingField.)
+            (attrType.GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.CreateInstance)
+                ?? attrType.GetField("<IsReadOnly>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance)).SetValue(attrs[attrType], readOnly);
         }
 
         /// <summary>Executes the methods in specified action collection.

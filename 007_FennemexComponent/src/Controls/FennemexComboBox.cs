@@ -206,6 +206,14 @@ namespace Fennemex.Component.Controls
 
 
 
+        /// <summary>
+        /// 引发SelectionChangeCommitted事件，供代码清空选择后通知订阅者
+        /// </summary>
+        public void InvokeOnSelectionChangeCommitted(EventArgs e)
+        {
+            OnSelectionChangeCommitted(e);
+        }
+
         public FennemexComboBox() : base()
 
         {

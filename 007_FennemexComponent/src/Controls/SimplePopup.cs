@@ -43,6 +43,32 @@ namespace Fennemex.Component.Controls
 
         #endregion
 
+        /// <summary>
+        /// 位置约束：弹出框须留在所属窗体内
+        /// </summary>
+        public CtrlSize SizeSet
+        {
+            get { return _sizeSet; }
+            set
+            {
+                _sizeSet = value;
+                _sizeSet?.Apply();
+            }
+        }
+        private CtrlSize _sizeSet;
+
+        /// <summary>
+        /// 在目标控件正下方显示，置于最上层
+        /// </summary>
+        public void Render(Control target)
+        {
+            if (this.Parent != null)
+            {
+                this.Location = this.Parent.PointToClient(target.PointToScreen(new Point(0, target.Height)));
+            }
+            this.BringToFront();
+        }
+
         #region 构造函数
 
         public SimplePopup()
@@ -198,5 +224,36 @@ namespace Fennemex.Component.Controls
         private System.ComponentModel.IContainer components;
         #endregion
 
+    }
+
+    /// <summary>
+    /// 控件位置约束：ctrl距其父控件右边、下边至少留出marginX、marginY（refCtrl为参照控件）
+    /// </summary>
+    public class CtrlSize
+    {
+        private readonly Control _ctrl;
+        private readonly Control _refCtrl;
+        private readonly int _marginX;
+        private readonly int _marginY;
+
+        public CtrlSize(Control ctrl, Control refCtrl, int marginX, int marginY)
+        {
+            _ctrl = ctrl;
+            _refCtrl = refCtrl;
+            _marginX = marginX;
+            _marginY = marginY;
+        }
+
+        public void Apply()
+        {
+            var parent = _ctrl.Parent;
+            if (parent == null)
+            {
+                return;
+            }
+            int x = Math.Min(_ctrl.Left, parent.ClientSize.Width - _ctrl.Width - _marginX);
+            int y = Math.Min(_ctrl.Top, parent.ClientSize.Height - _ctrl.Height - _marginY);
+            _ctrl.Location = new Point(Math.Max(0, x), Math.Max(0, y));
+        }
     }
 }

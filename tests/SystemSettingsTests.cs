@@ -1,0 +1,135 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Fennemex.Common;
+using Fennemex.DAL;
+using SystemSettings;
+using Workstation.Base;
+using Xunit;
+
+namespace Workstation.Tests
+{
+    // Shares EcgSettings.json and CommonValues.EcgSettings with WorkstationBaseTests.
+    public class SystemSettingsTests
+    {
+        private static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        private static void LoadEcgSettings()
+        {
+            typeof(AppCode).GetMethod("LoadEcgSettings", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(null, null);
+        }
+
+        private static void WaitFor(Func<bool> done)
+        {
+            var sw = Stopwatch.StartNew();
+            while (!done() && sw.ElapsedMilliseconds < 5000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void DialogSavesWhatLoadEcgSettingsReadsBack()
+        {
+            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EcgSettings.json");
+            var original = File.Exists(path) ? File.ReadAllText(path) : null;
+            try
+            {
+                LoadEcgSettings();
+                user.Loginer = new user { username = "tester" };
+                var hisDir = Path.Combine(Path.GetTempPath(), "his");
+                var dlg = new EcgSetting();
+                dlg.Show();
+                Application.DoEvents();
+                Field<ComboBox>(dlg, "cbxDeviceType").SelectedValue = EcgDeviceType.Device_bluetoothDaq;
+                Field<TextBox>(dlg, "tbxDeviceSN").Text = "BT-7";
+                Field<TextBox>(dlg, "tbxImacIP").Text = "10.0.0.9";
+                Field<ComboBox>(dlg, "tbxCommPort").Text = "COM3";
+                Field<ComboBox>(dlg, "cbxAC").SelectedValue = 60;
+                Field<ComboBox>(dlg, "cbxBaselineDrift").SelectedValue = 0.6f;
+                Field<ComboBox>(dlg, "cbxEMG").SelectedValue = 150;
+                Field<TextBox>(dlg, "tbxHisDir").Text = hisDir;
+                Field<ComboBox>(dlg, "cbxFileNamed").SelectedIndex = 1;
+                Field<ComboBox>(dlg, "cbxDirection").SelectedIndex = 1;
+                Field<ComboBox>(dlg, "cbxPaperSpeed").SelectedValue = 50f;
+                Field<RadioButton>(dlg, "rBtnSequence").Checked = true;
+                var formats = Field<Fennemex.Component.Controls.FennemexComboBox>(dlg, "cbxFileFormat").CheckedListBox;
+                formats.SetItemChecked(formats.Items.Cast<ListItem>().ToList().FindIndex(i => (EcgFormat)i.Value == EcgFormat.EcgFormat_DICOM), true);
+                Field<Button>(dlg, "btnOK").PerformClick();
+                Assert.True(dlg.IsDisposed);
+
+                LoadEcgSettings();
+                var es = CommonValues.EcgSettings;
+                Assert.Equal(new object[] { EcgDeviceType.Device_bluetoothDaq, "BT-7", "10.0.0.9", "COM3", 60, 0.6f, 150, hisDir, 1, 1, 50f, 1 },
+                    new object[] { es.DeviceType, es.BluetoothSN, es.ImacIPAddress, es.CommPort, es.EcgFrequency, es.EcgBaselineDrift, es.EcgEMG, es.HisExportPath, es.FileNameType, es.Direction, es.PaperSpeed, es.DisplayMode });
+                Assert.Equal(new[] { EcgFormat.EcgFormat_DICOM }, es.FileFormats);
+            }
+            finally
+            {
+                if (original != null) File.WriteAllText(path, original); else File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void TabButtonsSwitchPages()
+        {
+            LoadEcgSettings();
+            using (var dlg = new EcgSetting())
+            {
+                dlg.Show();
+                Application.DoEvents();
+                var pages = Field<TabControl>(dlg, "tabControl1");
+                var shown = new[] { "btnSample", "btnFilter", "btnExport", "btnAbout" }
+                    .Select(b => { Field<Button>(dlg, b).PerformClick(); return pages.SelectedTab.Text; });
+                Assert.Equal(new[] { "采样", "滤波", "导出", "关于" }, shown.ToArray());
+            }
+        }
+
+        [Fact]
+        public void BackspaceThatLeavesNoIpIsRefused()
+        {
+            using (var dlg = new EcgSetting())
+            {
+                var ip = Field<TextBox>(dlg, "tbxImacIP");
+                ip.Text = "1.";
+                ip.SelectionStart = 2;
+                var key = new KeyEventArgs(Keys.Back);
+                typeof(EcgSetting).GetMethod("tbxImacIP_KeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dlg, new object[] { ip, key });
+                Assert.True(key.SuppressKeyPress);
+            }
+        }
+
+        [Fact]
+        public void ScanListsTheDeviceAndHandsBackItsAddress()
+        {
+            CommonValues.EcgSettings = new EcgSettings();
+            using (var device = Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "imac-device"), "20"))
+            using (var scan = new FormImac())
+            {
+                try
+                {
+                    string chosen = null;
+                    scan.SetupCallback = (sn, address) => chosen = sn + "@" + address;
+                    System.Threading.Thread.Sleep(300);
+                    scan.Show();
+                    var grid = Field<DataGridView>(scan, "dgvDevices");
+                    WaitFor(() => grid.Rows.Count > 0);
+                    grid.CurrentCell = grid.Rows[0].Cells[0];
+                    Field<Button>(scan, "btnOK").PerformClick();
+                    Assert.Equal("IMAC0001@127.0.0.1", chosen);
+                }
+                finally
+                {
+                    if (!device.HasExited) device.Kill();
+                }
+            }
+        }
+    }
+}
