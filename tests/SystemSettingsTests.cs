@@ -50,7 +50,7 @@ namespace Workstation.Tests
                 Application.DoEvents();
                 Field<ComboBox>(dlg, "cbxDeviceType").SelectedValue = EcgDeviceType.Device_bluetoothDaq;
                 Field<TextBox>(dlg, "tbxDeviceSN").Text = "BT-7";
-                Field<TextBox>(dlg, "tbxImacIP").Text = "10.0.0.9";
+                Field<TextBox>(dlg, "tbxImacIP").Text = "127.0.0.9";
                 Field<ComboBox>(dlg, "tbxCommPort").Text = "COM3";
                 Field<ComboBox>(dlg, "cbxAC").SelectedValue = 60;
                 Field<ComboBox>(dlg, "cbxBaselineDrift").SelectedValue = 0.6f;
@@ -67,7 +67,7 @@ namespace Workstation.Tests
 
                 LoadEcgSettings();
                 var es = CommonValues.EcgSettings;
-                Assert.Equal(new object[] { EcgDeviceType.Device_bluetoothDaq, "BT-7", "10.0.0.9", "COM3", 60, 0.6f, 150, hisDir, 1, 1, 50f, 1 },
+                Assert.Equal(new object[] { EcgDeviceType.Device_bluetoothDaq, "BT-7", "127.0.0.9", "COM3", 60, 0.6f, 150, hisDir, 1, 1, 50f, 1 },
                     new object[] { es.DeviceType, es.BluetoothSN, es.ImacIPAddress, es.CommPort, es.EcgFrequency, es.EcgBaselineDrift, es.EcgEMG, es.HisExportPath, es.FileNameType, es.Direction, es.PaperSpeed, es.DisplayMode });
                 Assert.Equal(new[] { EcgFormat.EcgFormat_DICOM }, es.FileFormats);
             }
@@ -110,14 +110,13 @@ namespace Workstation.Tests
         public void ScanListsTheDeviceAndHandsBackItsAddress()
         {
             CommonValues.EcgSettings = new EcgSettings();
-            using (var device = Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "imac-device"), "20"))
+            using (var device = TestData.StartDevice(20))
             using (var scan = new FormImac())
             {
                 try
                 {
                     string chosen = null;
                     scan.SetupCallback = (sn, address) => chosen = sn + "@" + address;
-                    System.Threading.Thread.Sleep(300);
                     scan.Show();
                     var grid = Field<DataGridView>(scan, "dgvDevices");
                     WaitFor(() => grid.Rows.Count > 0);

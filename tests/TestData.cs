@@ -25,6 +25,14 @@ namespace Workstation.Tests
             return dir;
         }
 
+        /// <summary>Starts the iMAC device stand-in and waits until it listens.</summary>
+        public static System.Diagnostics.Process StartDevice(int seconds)
+        {
+            var device = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Path.Combine(BaseDir, "imac-device"), seconds.ToString()) { UseShellExecute = false, RedirectStandardOutput = true });
+            device.StandardOutput.ReadLine();
+            return device;
+        }
+
         /// <summary>Opens a fresh copy of the seeded database once per test run.</summary>
         public static void EnsureDatabase()
         {

@@ -39,10 +39,9 @@ namespace Workstation.Tests
         [Fact]
         public void ImacClientDeliversDeviceFramesThroughThePreprocessor()
         {
-            var device = Process.Start(new ProcessStartInfo(Path.Combine(TestData.BaseDir, "imac-device"), "30") { UseShellExecute = false });
+            var device = TestData.StartDevice(30);
             try
             {
-                Thread.Sleep(300);
                 ECG_preprocess.Init(new EcgSettings());
                 Assert.True(ECG_preprocess.IsReady);
                 var imac = new ImacClient();

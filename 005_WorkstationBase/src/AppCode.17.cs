@@ -11,14 +11,6 @@ namespace Workstation.Base
     public partial class AppCode
     {
         /// <summary>
-        /// 配置文档按原样保留空白（LoadSystemSettings 以 PreserveWhitespace 读取）
-        /// </summary>
-        private static void SetupEncoding(XmlDocument doc, bool preserveWhitespace)
-        {
-            doc.PreserveWhitespace = preserveWhitespace;
-        }
-
-        /// <summary>
         /// 保存配置文档
         /// </summary>
         private static void SaveDocument(XmlDocument doc, string fullName)

@@ -43,7 +43,7 @@ namespace Workstation.Base
                 int deviceType = fileInfo.MachineType;
                 // Only device types 1 to 8 are looked up in IMacTypes. Any other value, including
                 // 0, is exported as "Unknown".
-                baseInfo.deviceId = deviceType > 0 && deviceType < 9 ? SysConstants.IMacTypes[deviceType - 1] : "Unknown";
+                baseInfo.deviceId = deviceType > 0 && deviceType < 9 ? SysConstants.IMacTypes[deviceType] : "Unknown";
             }
             else
             {

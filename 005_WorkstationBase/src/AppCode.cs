@@ -129,7 +129,7 @@ namespace Workstation.Base
             }
 
             XmlDocument doc = new XmlDocument();
-            SetupEncoding(doc, true);
+            CommonFuns.SetupEncoding(doc, true);
             doc.Load(fullName);
 
             foreach (XmlNode main in doc.SelectSingleNode("FennemexSetting/SettingItems").ChildNodes)
@@ -149,7 +149,7 @@ namespace Workstation.Base
         public static void UpdateSystemSetting(NameValueCollection paraValues)
         {
             XmlDocument doc = new XmlDocument();
-            SetupEncoding(doc, true);
+            CommonFuns.SetupEncoding(doc, true);
 
             string fullName = Path.Combine(PubFuns.GetBaseDirectory(), "Config", "ApplicationSettings.xml");
 

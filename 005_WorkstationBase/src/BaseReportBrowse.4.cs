@@ -115,7 +115,7 @@ namespace Workstation.Base
             else
             {
                 List<GridMark> grid1, grid2;
-                _backGridImage = EcgCanvas.DrawGridLines(picBoard.Width, picBoard.Height);
+                _backGridImage = EcgCanvas.DrawGridLines(picBoard.Width, picBoard.Height, out grid1, out grid2, true);
             }
             // The board shows the whole grid, and each canvas below gets its own slice of it.
             picBoard.BackgroundImage = _backGridImage;

@@ -9,8 +9,8 @@ namespace Workstation.Base
     /// </summary>
     public static class AppConstants
     {
-        //DES加密的密钥
-        public static readonly string Key = "YOUR_KEY";
+        //DES加密的密钥（占位：真实密钥不在此处，DES不接受该长度，校验总是失败）
+        public static readonly string Key = "YOUR_DES_KEY";
         //编码页（UTF-8）
         public static readonly int EnCodePage = 65001;
     }

@@ -811,6 +811,13 @@ namespace Fennemex.Common
         }
         #endregion
 
+        /// <summary>Keeps the white space of a configuration document as it stands.
+        /// </summary>
+        public static void SetupEncoding(System.Xml.XmlDocument doc, bool preserveWhitespace)
+        {
+            doc.PreserveWhitespace = preserveWhitespace;
+        }
+
         /// <summary>Gets the lead layouts in different led modes
         /// </summary>
         /// <param name="leadMode">The led mode.</param>

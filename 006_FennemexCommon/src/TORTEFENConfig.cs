@@ -125,10 +125,9 @@ namespace Fennemex.Common
               ECG_NO_C_HRV_ARPT = "0E02";
 
         /// <summary>
-        /// The array is built once, when the type initializes, from whatever the fields hold at
+        /// The array is built once, when the type initializes, from the values the fields hold at
         /// that moment. It copies those values, so assigning an ECG_NO_* field later does not
-        /// change EcgNos. Anything that relies on EcgNos must fill the array again after the keys
-        /// are assigned. The order matches the field declaration order, so code that reads the
+        /// change EcgNos. The order matches the field declaration order, so code that reads the
         /// array by position depends on it. For example, index 0 is ECG_NO_FILE and index 5 is
         /// ECG_NO_BASE. Inserting or removing a key shifts every later index, so add new keys at
         /// the end of their group only if all positional readers are updated too. The array field
