@@ -40,6 +40,7 @@ namespace Workstation.Base
             propInfo.ExaminationItemStr = SysConstants.LeadModes[rInfo.examinationItem.Value];
 
             propInfo.Age = rInfo.age;
+            propInfo.AgeUnit = rInfo.ageUnit;
             // The age is appended only when it is zero or more. A negative age leaves just the
             // unit.
             propInfo.AgeUnitStr = rInfo.ageUnit + (rInfo.age >= 0 ? rInfo.age.ToString() : string.Empty);
