@@ -95,6 +95,13 @@ namespace Ecg.Report
         }
 
         /// <summary>
+        /// 高级报告窗体自己画报告图，不画基类的标准导联波形
+        /// </summary>
+        protected override void drawWaveData(Dictionary<int, PointD[]> waveData)
+        {
+        }
+
+        /// <summary>
         /// 画出各导联当前绘制好的波形图
         /// </summary>
         protected void picBoard_Paint(object sender, PaintEventArgs e)

@@ -127,6 +127,8 @@ namespace Ecg.Report
         public MemoryStream CreateReportImageStream(ref int waveIndex, int layoutIndex, DateTime reportTime, bool drawWaveOnly)
         {
             Bitmap bmp;
+            // PDF 的标题、信息和页脚由 ReportPdfCreator 写出，图像只取波形区
+            Rectangle pdfRect = (drawWaveOnly || waveIndex > 0) ? WaveOnlyRect : GraphicsRect;
             if (_ecgType == 0)
             {
                 bmp = new Bitmap(_imgSize.Width, _imgSize.Height, PixelFormat.Format24bppRgb);
@@ -135,13 +137,16 @@ namespace Ecg.Report
                     g.SmoothingMode = SmoothingMode.HighQuality;
                     g.PixelOffsetMode = PixelOffsetMode.Half;
                     g.Clear(SysConstants.ColorBkg);
-                    using (Font boldFont = new Font(_infoFontName, SysConstants.TitleFontSize * _fontScale))
-                    using (Font font = new Font(_infoFontName, (SysConstants.ContentFontSize - 1.5f) * _fontScale))
+                    if (!IsExportAsPDF)
                     {
-                        DrawTop(g, boldFont, _langs[ReportParaKey.PrintDate] + _langs[ReportParaKey.LabPrinted] + reportTime.ToString("yyyy-MM-dd"), font);
+                        using (Font boldFont = new Font(_infoFontName, SysConstants.TitleFontSize * _fontScale))
+                        using (Font font = new Font(_infoFontName, (SysConstants.ContentFontSize - 1.5f) * _fontScale))
+                        {
+                            DrawTop(g, boldFont, _langs[ReportParaKey.PrintDate] + _langs[ReportParaKey.LabPrinted] + reportTime.ToString("yyyy-MM-dd"), font);
+                        }
                     }
                     drawStdImage(g, ExportInfo, _ecgData, layoutIndex, ref waveIndex, drawWaveOnly);
-                    if (ExportInfo != null)
+                    if (ExportInfo != null && !IsExportAsPDF)
                     {
                         using (Font fs = new Font(_infoFontName, SysConstants.ParaFontSize * _fontScale))
                         {
@@ -153,6 +158,12 @@ namespace Ecg.Report
             else
             {
                 bmp = CreateReportImage();
+            }
+            if (IsExportAsPDF && _ecgType == 0)
+            {
+                Bitmap page = bmp;
+                bmp = page.Clone(pdfRect, page.PixelFormat);
+                page.Dispose();
             }
             MemoryStream ms = new MemoryStream();
             using (bmp)

@@ -41,7 +41,7 @@ namespace Ecg.Sample
         public VCG_Sample()
         {
             InitializeComponent();
-            this.Text = this._langs[ModuleName.VCG_Sample];
+            this.Text = CommonValues.Langs[ModuleName.VCG_Sample];
         }
 
         #region Form Events

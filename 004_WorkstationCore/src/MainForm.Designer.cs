@@ -142,6 +142,10 @@ namespace Workstation.Core
             this.btnSearch.Dock = DockStyle.Fill;
             this.btnSearch.Name = "btnSearch";
             this.btnSearch.Text = "查询";
+            this.btnSearch.BackColor = Color.FromArgb(11, 113, 191);
+            this.btnSearch.BaseColor = Color.FromArgb(30, 60, 90);
+            this.btnSearch.ForeColor = Color.White;
+            this.btnSearch.IsHighlight = true;
             this.btnSearch.Click += new EventHandler(this.btnSearch_Click);
             // 
             // dgvReport
@@ -247,6 +251,7 @@ namespace Workstation.Core
         {
             item.Name = name;
             item.Text = text;
+            item.DisplayStyle = ToolStripItemDisplayStyle.Text;
             if (click != null)
                 item.Click += click;
         }

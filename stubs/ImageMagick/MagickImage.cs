@@ -20,7 +20,9 @@ namespace ImageMagick
     public enum MagickFormat
     {
         Jpeg,
-        Png
+        Png,
+        Bmp,
+        Gif
     }
 
     public sealed class MagickImage : IDisposable
@@ -50,7 +52,7 @@ namespace ImageMagick
 
         public void Write(string fileName, MagickFormat format)
         {
-            _image.Save(fileName, format == MagickFormat.Png ? ImageFormat.Png : ImageFormat.Jpeg);
+            _image.Save(fileName, format == MagickFormat.Png ? ImageFormat.Png : format == MagickFormat.Bmp ? ImageFormat.Bmp : format == MagickFormat.Gif ? ImageFormat.Gif : ImageFormat.Jpeg);
         }
 
         public void Dispose()

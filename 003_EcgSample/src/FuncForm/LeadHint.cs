@@ -21,7 +21,7 @@ namespace Ecg.Sample.FuncForm
             string fileName = ECG.GetLeadHintImage(leadMode, leadSystem);
             if (!string.IsNullOrEmpty(fileName))
             {
-                FileInfo fi = new FileInfo(PubFuns.GetAbsolutePath(fileName, false, false));
+                FileInfo fi = new FileInfo(PubFuns.GetAbsolutePath(fileName.Replace('\\', Path.DirectorySeparatorChar), false, false));
                 if (fi.Exists)
                 {
                     picHint.Image = CommonFuns.GetImageFromFile(fi.FullName, true);

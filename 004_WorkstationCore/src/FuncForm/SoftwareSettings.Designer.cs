@@ -258,6 +258,10 @@ namespace Workstation.Core.FuncForm
             button.Name = name;
             button.Text = text;
             button.Size = new Size(140, 40);
+            button.BackColor = Color.FromArgb(11, 113, 191);
+            button.BaseColor = Color.FromArgb(30, 60, 90);
+            button.ForeColor = Color.White;
+            button.IsHighlight = true;
             button.Anchor = AnchorStyles.None;
             if (click != null)
                 button.Click += click;
@@ -268,7 +272,6 @@ namespace Workstation.Core.FuncForm
             checkBox.Name = name;
             checkBox.Text = text;
             checkBox.AutoSize = true;
-            checkBox.ForeColor = Color.White;
             panel.Controls.Add(checkBox);
         }
 

@@ -1,0 +1,79 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Ecg.Report;
+using Ecg.Sample;
+using Fennemex.Common;
+using Fennemex.DAL;
+using Workstation.Base;
+using Workstation.Base.ecg_algorithm;
+using Xunit;
+
+namespace Workstation.Tests
+{
+    public class SampleTests
+    {
+        /// <summary>Runs the acquisition window on a UI thread, as the main window opens it, until it closes.</summary>
+        private static void RunAcquisition(int seconds)
+        {
+            Exception failure = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    var form = new FormAcquisition();
+                    // The saved recording opens its report as a dialog; close it when it shows.
+                    var closer = new System.Windows.Forms.Timer { Interval = 200 };
+                    closer.Tick += (s, e) => Application.OpenForms.OfType<browse_std>().ToList().ForEach(f => f.Close());
+                    closer.Start();
+                    form.Show();
+                    var sw = Stopwatch.StartNew();
+                    while (sw.Elapsed.TotalSeconds < 2) { Application.DoEvents(); Thread.Sleep(10); }
+                    // A toolbar click reaches the form through ToolStrip.ItemClicked (mono's PerformClick does not raise it).
+                    typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(form.toolStrip1, new object[] { new ToolStripItemClickedEventArgs(form.btnAcquisition) });
+                    while (!form.IsDisposed && FennemexApp.LastSamplingRecord?.fileName == null && sw.Elapsed.TotalSeconds < seconds)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(10);
+                    }
+                    if (!form.IsDisposed) form.Close();
+                    closer.Dispose();
+                }
+                catch (Exception ex) { failure = ex; }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            ui.Join();
+            Assert.Null(failure);
+        }
+
+        [Fact]
+        public void AcquisitionFromTheDeviceSavesARecording()
+        {
+            TestData.EnsureDatabase();
+            Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
+            CommonValues.EcgSettings = new EcgSettings { DeviceType = EcgDeviceType.Device_iMAC, ImacIPAddress = "127.0.0.1" };
+            ECG_preprocess.Init(CommonValues.EcgSettings);
+            string output = TestData.NewFolder();
+            EcgSample.SaveSampleSetting(new SampleSettings { LeadMode = 3, SamplingDuration = 10, OutputPath = output });
+
+            using (Process device = TestData.StartDevice(60))
+            {
+                RunAcquisition(50);
+                device.Kill();
+            }
+
+            string pid = FennemexApp.LastSamplingRecord.pid;
+            ecgreport row = FennemexEntities.Instance.EcgReport.Single(r => r.pid == pid && r.examinationCategory == 0);
+            byte[] bytes = File.ReadAllBytes(Path.Combine(row.filePath, row.fileName));
+            Assert.Equal(pid, TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_ID, bytes));
+            Assert.Equal(10, TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_SECOND, bytes));
+            Assert.NotNull(TORTEFENParseUtils.GetOpt(TORTEFENConfig.ECG_NO_WAVEFORM_DATA, bytes));
+        }
+    }
+}
