@@ -18,8 +18,9 @@ namespace Workstation.Tests
     public class SampleTests
     {
         /// <summary>Runs the acquisition window on a UI thread, as the main window opens it, until it closes.</summary>
-        private static void RunAcquisition(int seconds)
+        internal static bool RunAcquisition(int seconds, string patientName)
         {
+            bool browsed = false;
             Exception failure = null;
             var ui = new Thread(() =>
             {
@@ -28,14 +29,24 @@ namespace Workstation.Tests
                     var form = new FormAcquisition();
                     // The saved recording opens its report as a dialog; close it when it shows.
                     var closer = new System.Windows.Forms.Timer { Interval = 200 };
-                    closer.Tick += (s, e) => Application.OpenForms.OfType<browse_std>().ToList().ForEach(f => f.Close());
+                    closer.Tick += (s, e) =>
+                    {
+                        Application.OpenForms.OfType<browse_std>().ToList().ForEach(f => { browsed = true; f.Close(); });
+                        // The patient registered before the start: name typed, OK pressed.
+                        foreach (var reg in Application.OpenForms.OfType<Ecg.Sample.FuncForm.PatientRegister>().ToList())
+                        {
+                            ((TextBox)typeof(Ecg.Sample.FuncForm.PatientRegister).GetField("tbxName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reg)).Text = patientName;
+                            ((Button)reg.AcceptButton).PerformClick();
+                        }
+                    };
                     closer.Start();
                     form.Show();
                     var sw = Stopwatch.StartNew();
                     while (sw.Elapsed.TotalSeconds < 2) { Application.DoEvents(); Thread.Sleep(10); }
                     // A toolbar click reaches the form through ToolStrip.ItemClicked (mono's PerformClick does not raise it).
-                    typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(form.toolStrip1, new object[] { new ToolStripItemClickedEventArgs(form.btnAcquisition) });
+                    var click = typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance);
+                    click.Invoke(form.toolStrip1, new object[] { new ToolStripItemClickedEventArgs(form.btnPatient) });
+                    click.Invoke(form.toolStrip1, new object[] { new ToolStripItemClickedEventArgs(form.btnAcquisition) });
                     while (!form.IsDisposed && FennemexApp.LastSamplingRecord?.fileName == null && sw.Elapsed.TotalSeconds < seconds)
                     {
                         Application.DoEvents();
@@ -50,6 +61,7 @@ namespace Workstation.Tests
             ui.Start();
             ui.Join();
             Assert.Null(failure);
+            return browsed;
         }
 
         [Fact]
@@ -64,13 +76,15 @@ namespace Workstation.Tests
 
             using (Process device = TestData.StartDevice(60))
             {
-                RunAcquisition(50);
+                Assert.True(RunAcquisition(50, "李四"));
                 device.Kill();
             }
 
             string pid = FennemexApp.LastSamplingRecord.pid;
             ecgreport row = FennemexEntities.Instance.EcgReport.Single(r => r.pid == pid && r.examinationCategory == 0);
             byte[] bytes = File.ReadAllBytes(Path.Combine(row.filePath, row.fileName));
+            Assert.Equal(new[] { "李四", "Year" }, new[] { row.name, row.ageUnit });
+            Assert.True(FennemexEntities.Instance.EcgDiagnosis.Any(d => d.recordId == row.id));
             Assert.Equal(pid, TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_ID, bytes));
             Assert.Equal(10, TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_SECOND, bytes));
             Assert.NotNull(TORTEFENParseUtils.GetOpt(TORTEFENConfig.ECG_NO_WAVEFORM_DATA, bytes));

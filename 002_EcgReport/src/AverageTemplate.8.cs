@@ -97,11 +97,11 @@ namespace Ecg.Report
             tableLayoutPanel2.Controls.Add(txtResult, 0, 3);
             tableLayoutPanel2.Controls.Add(tableLayoutPanel3, 0, 4);
             labelECGInfo.Dock = DockStyle.Fill;
-            labelECGInfo.Text = _langs["ECGInfo"];
+            labelECGInfo.Text = CommonValues.Langs["ECGInfo"];
             propertyGrid.Dock = DockStyle.Fill;
             propertyGrid.ToolbarVisible = false;
             labResult.Dock = DockStyle.Fill;
-            labResult.Text = _langs["DiagnosticResult"];
+            labResult.Text = CommonValues.Langs["DiagnosticResult"];
             txtResult.Dock = DockStyle.Fill;
             txtResult.Multiline = true;
             txtResult.ReadOnly = true;
@@ -115,16 +115,16 @@ namespace Ecg.Report
             tableLayoutPanel3.Controls.Add(btnSave, 0, 0);
             tableLayoutPanel3.Controls.Add(btnExit, 1, 0);
             btnSave.Dock = DockStyle.Fill;
-            btnSave.Text = _langs["Save"];
+            btnSave.Text = CommonValues.Langs["Save"];
             btnSave.Click += btnSave_Click;
             btnExit.Dock = DockStyle.Fill;
-            btnExit.Text = _langs["Exit"];
+            btnExit.Text = CommonValues.Langs["Exit"];
             btnExit.Click += btnExit_Click;
 
             ClientSize = new Size(1200, 700);
             Controls.Add(tableLayoutPanel1);
             Name = nameof(AverageTemplate);
-            Text = _langs[nameof(AverageTemplate)];
+            Text = CommonValues.Langs[nameof(AverageTemplate)];
             Load += AverageTemplate_Load;
             FormClosing += AverageTemplate_FormClosing;
             ResumeLayout(false);

@@ -99,8 +99,11 @@ namespace Ecg.Report
             // PrintableArea is given in hundredths of an inch and is not rotated for landscape, so
             // width and height are swapped below.
             var area = e.PageSettings.PrintableArea;
+            // Mono never fills PrintableArea (it stays empty); the paper stands in for it there.
+            if (area.IsEmpty) area = new RectangleF(0, 0, e.PageSettings.PaperSize.Width, e.PageSettings.PaperSize.Height);
+            // Mono's printer Graphics draws in points, not hundredths of an inch: scale the page to match.
+            if (Type.GetType("Mono.Runtime") != null) e.Graphics.ScaleTransform(72f / 100f, 72f / 100f);
             float width = area.Right - e.PageSettings.PrintableArea.Left;
-            area = e.PageSettings.PrintableArea;
             float height = area.Bottom - e.PageSettings.PrintableArea.Top;
             if (e.PageSettings.Landscape)
             {

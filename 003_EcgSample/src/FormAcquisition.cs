@@ -306,6 +306,7 @@ namespace Ecg.Sample
                             reportInfo.ExaminationItem = _patientInfo.examinationItem.Value;
                             reportInfo.LeadSystem = SysConstants.LeadSystems[_sampleSettings.LeadSystem];
                             reportInfo.AcquisitionDurationVal = duration;
+                            reportInfo.FilePath = Path.Combine(_patientInfo.filePath, _patientInfo.fileName);
                             // A setting of zero shows a fixed language text instead of a frequency
                             // in Hz; the two lines below follow the same rule.
                             reportInfo.Frequency = CommonValues.EcgSettings.EcgFrequency == 0 ? this._langs["readOnlySampleFrequency_1"] : CommonValues.EcgSettings.EcgFrequency + " " + this._langs["Hz"];
@@ -319,6 +320,10 @@ namespace Ecg.Sample
 
                             browse_std browse = new browse_std(reportInfo, diagnosis.diagnosticResult, waveData, _sampleSettings);
                             browse.ExportInfo = Workstation.Base.EcgSample.GetExportReport(reportInfo, diagnosis, _patientInfo.examinationTime, duration);
+                            if (CommonValues.IsAutoExport)
+                            {
+                                DoAutoExport(reportInfo, browse.ExportInfo, waveData);
+                            }
 
                             string logContent = JsonConvert.SerializeObject(new
                             {

@@ -49,6 +49,7 @@ namespace Workstation.Core
 
                                 var cfn = Path.Combine(folder, fn);
                                 var report = AppCode.GetEcgReport(bytes, cfn);
+                                report.filePath = folder;
                                 if (_MyEntities.EcgReport.AsNoTracking().Any(x => x.pid == report.pid && x.examinationTime == report.examinationTime && (x.isDeleted == 0 || x.isDeleted == null))) //Exists.
                                 {
                                     sb.AppendLine(fn);

@@ -299,6 +299,7 @@ namespace Workstation.Core
                     ?? new Fennemex.DAL.ecgdiagnosis();
                 var info = AppCode.GetPropertyInfo(r, d);
                 info.PId = r.pid;
+                info.FilePath = System.IO.Path.Combine(r.filePath ?? string.Empty, r.fileName ?? string.Empty);
                 info.AgeAndUnit = r.age > 0 ? r.age + " " + r.ageUnit : string.Empty;
                 info.ExaminationTimeStr = r.examinationTime;
                 info.DiagnosticResult = d.diagnosticResult;

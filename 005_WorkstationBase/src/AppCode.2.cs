@@ -28,6 +28,7 @@ namespace Workstation.Base
 
             PropertyReportInfo propInfo = new PropertyReportInfo();
             propInfo.Id = rInfo.id;
+            propInfo.PId = rInfo.pid;
             propInfo.Name = rInfo.name;
             propInfo.Gender = rInfo.gender;
             propInfo.GenderStr = SysConstants.Genders[rInfo.gender];

@@ -40,7 +40,7 @@ namespace Workstation.Base
             ecgReport.examinationCategory = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_TYPE, bytes);
             ecgReport.pid = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_ID, bytes);
             ecgReport.examinationDoctor = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_DEPARTMENTS, bytes);
-            ecgReport.examinationTime = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_BASE_TIME, bytes);
+            ecgReport.examinationTime = TORTEFENParseUtils.GetDate(TORTEFENConfig.ECG_NO_BASE_TIME, bytes);
             ecgReport.birthdate = TORTEFENParseUtils.GetDate(TORTEFENConfig.ECG_NO_PATIENT_BIRTHDAY, bytes);
             ecgReport.weight = TORTEFENParseUtils.GetFloat(TORTEFENConfig.ECG_NO_PATIENT_WEIGHT, bytes);
             ecgReport.height = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_PATIENT_HEIGHT, bytes);

@@ -50,6 +50,7 @@ namespace Workstation.Base
             this.btnRuler,
             this.btnProperty,
             this.btnPrint,
+            new Fennemex.Component.CustomToolStripButton() { Name = "tsmiExportPdf", Text = "导出PDF" },
             this.btnExit,
             this.btnSendToHis});
             this.toolStrip1.Name = "toolStrip1";
@@ -63,13 +64,13 @@ namespace Workstation.Base
             // 网格开关：名称为 toolStrip1_ItemClicked 所判断的名称
             this.btnGrid.Name = "tsmiPropartyGrid";
             this.btnGrid.Text = "网格";
-            this.btnRuler.Name = "btnRuler";
+            this.btnRuler.Name = "btnMeasure";
             this.btnRuler.Text = "标尺";
             // 属性面板开关
             this.btnProperty.Name = "tsmiAddSv1Height";
             this.btnProperty.Text = "属性";
-            this.btnPrint.Name = "tsmiExportPdf";
-            this.btnPrint.Text = "导出PDF";
+            this.btnPrint.Name = "btnPrint";
+            this.btnPrint.Text = "打印";
             this.btnExit.Name = "btnExit";
             this.btnExit.Text = "退出";
             this.btnSendToHis.Name = "btnSendToHis";

@@ -266,7 +266,7 @@ namespace Fennemex.Common
         /// </summary>
         public static readonly Dictionary<Tissues, string> ECG_LT_SYSTEM = new Dictionary<Tissues, string>()
         {
-  	        { Tissues.STANDARD, "Ⅰ, Ⅱ, Ⅲ" },
+  	        { Tissues.STANDARD, "Ⅰ, Ⅱ, Ⅲ, aVR, aVL, aVF, V1, V2, V3, V4, V5, V6" },
 	        { Tissues.PARIES_POSTERIOR, "Ⅹ, Y, Z" },
 	        { Tissues.RIGHT_THORAX, "Ⅰ, Ⅱ, Ⅲ, V1, V2, V3" },
 	        { Tissues.LEFT_THORAX, "V3, V4, V5, V6" },

@@ -40,8 +40,6 @@ namespace Ecg.Sample.FuncForm
             cbxAgeUnit = new ComboBox() { Dock = DockStyle.Fill, DropDownStyle = ComboBoxStyle.DropDownList };
             CommonFuns.InitCommboBoxItems<string>(cbxGender, SysConstants.Genders, false);
             CommonFuns.InitCommboBoxItems<string>(cbxAgeUnit, SysConstants.AgeUnits, false);
-            cbxGender.SelectedValue = "null";
-            cbxAgeUnit.SelectedValue = "Year";
 
             addRow(tlp, "病历号", tbxPid);
             addRow(tlp, "姓名", tbxName);
@@ -58,6 +56,8 @@ namespace Ecg.Sample.FuncForm
             tlp.Controls.Add(buttons, 0, 5);
             tlp.SetColumnSpan(buttons, 2);
             this.Controls.Add(tlp);
+            // 绑定在窗体加载后才生效，默认值在加载时设置
+            this.Load += delegate { cbxGender.SelectedValue = "null"; cbxAgeUnit.SelectedValue = "Year"; };
             this.AcceptButton = btnOK;
             this.CancelButton = btnCancel;
         }

@@ -52,7 +52,7 @@ namespace Workstation.Core.FuncForm
             // entries without a match are left out of the export.
             var joinLogAndUser =
                    from p in queryLog
-                   join u in _MyEntities.User on new { X = p.userId } equals new { X = u.username.ToString() }
+                   join u in _MyEntities.User on p.userId equals u.username
                    select new { p, u };
 
             // Sorted by operate_date descending so the newest entry comes first.

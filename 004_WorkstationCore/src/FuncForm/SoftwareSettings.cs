@@ -267,9 +267,8 @@ namespace Workstation.Core.FuncForm
                 fs = new FileStream(path, FileMode.Create);
                 StreamWriter sw = new StreamWriter(fs);
 
-                // "hh" is the 12-hour clock with no AM/PM marker, so 14:05 and 02:05 both print as
-                // 02:05; the same format is used for each row below.
-                sw.WriteLine($"{_langs["ExportDateTime"]}{_langs["Colon"]}{DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss", CultureInfo.InvariantCulture)}");
+                // "HH" is the 24-hour clock; the same format is used for each row below.
+                sw.WriteLine($"{_langs["ExportDateTime"]}{_langs["Colon"]}{DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}");
                 sw.WriteLine();
 
                 string headLine = string.Format(
@@ -295,7 +294,7 @@ namespace Workstation.Core.FuncForm
                     // text containing a comma or line break shifts the CSV columns.
                     // operate_date.Value throws when a log has no operation date, which aborts the
                     // rest of the file.
-                    str = item.id + $",{item.operate_date.Value.ToString("yyyy-MM-dd hh:mm:ss", CultureInfo.InvariantCulture)}," + item.title + "," + item.parameters + "," + item.type + "," + item.userName;
+                    str = item.id + $",{item.operate_date.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}," + item.title + "," + item.parameters + "," + item.type + "," + item.userName;
                     sw.WriteLine(str);
                 }
 

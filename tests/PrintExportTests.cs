@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using Ecg.Report;
+using Fennemex.Common;
+using Fennemex.DAL;
+using Workstation.Base;
+using Workstation.Core;
+using Xunit;
+
+namespace Workstation.Tests
+{
+    /// <summary>
+    /// Print preview, print, export and upload of the main window's reports, each through the handler its
+    /// button reaches, in a window opened behind the licence check (user.Login as doctor). Two reports are
+    /// made for them, the first with a diagnosis. Printing goes to the machine's default CUPS printer
+    /// (.ci/run sets up a PDF printer).
+    /// </summary>
+    public class PrintExportTests
+    {
+        private static readonly BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+
+        private static object Call(object form, string handler) =>
+            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { null, EventArgs.Empty });
+
+        private static T Field<T>(object form, string name) => (T)form.GetType().GetField(name, Any).GetValue(form);
+
+        /// <summary>Seeds two reports with recordings, opens the main window listing them, all rows selected.</summary>
+        private static MainForm Open(string pid, string folder, Action settings = null)
+        {
+            TestData.EnsureDatabase();
+            AppCode.InitializeSystemSettings(true);
+            settings?.Invoke();
+            CommonValues.IsSaveOperateLog = true;
+            CommonValues.IsShowParamBeforePrint = false;
+            var db = FennemexEntities.Instance;
+            for (int i = 0; i < 2; i++)
+            {
+                string file = TestData.WriteRecording(folder, pid + i, "打印" + i, seconds: 10);
+                var r = new ecgreport { pid = pid + i, name = "打印" + i, gender = "M", age = 40, ageUnit = "岁", examinationCategory = 0, examinationItem = 1,
+                    examinationTime = "2026-03-04 05:06:0" + i, isDeleted = 0, filePath = folder, fileName = Path.GetFileName(file) };
+                db.EcgReport.Add(r);
+                db.SaveChanges();
+                if (i == 0)
+                    db.EcgDiagnosis.Add(new ecgdiagnosis { recordId = r.id, heartRate = 75, diagnosticResult = "窦性心律" });
+            }
+            db.SaveChanges();
+            Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out string err));
+            var form = new MainForm();
+            form.Show();
+            Application.DoEvents();
+            Field<TextBox>(form, "txtSearchCondition").Text = pid;
+            Call(form, "btnSearch_Click");
+            Field<DataGridView>(form, "dgvReport").SelectAll();
+            return form;
+        }
+
+        /// <summary>Runs the action; each 200 ms the given window, once open, is handed to onOpen, and message boxes get OK.</summary>
+        private static List<string> While(Action action, Action<Form> onOpen = null, Type window = null)
+        {
+            var shown = new List<string>();
+            using (var timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (window != null && f.GetType() == window && f.Visible) { timer.Stop(); onOpen(f); f.Close(); timer.Start(); }
+                        else if (f.GetType().Namespace == "System.Windows.Forms") { shown.Add(f.Text); f.Controls.OfType<Button>().First().PerformClick(); }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return shown;
+        }
+
+        private static string Run(string exe, string args)
+        {
+            var p = Process.Start(new ProcessStartInfo(exe, args) { UseShellExecute = false, RedirectStandardOutput = true });
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output;
+        }
+
+        /// <summary>The PDF the CUPS PDF printer writes for the next job, waited for.</summary>
+        private static string PrintedPdf(Action print)
+        {
+            string dir = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            var before = Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
+            print();
+            for (int i = 0; i < 150; i++)
+            {
+                var added = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.pdf").Except(before).ToArray() : new string[0];
+                if (added.Length > 0) { System.Threading.Thread.Sleep(500); return added[0]; }
+                System.Threading.Thread.Sleep(200);
+            }
+            throw new Exception("nothing printed");
+        }
+
+        /// <summary>Whether the page holds drawing (dark pixels of leads or text).</summary>
+        private static bool Dark(Bitmap page)
+        {
+            using (page)
+                return Enumerable.Range(0, page.Width * page.Height).Count(i => page.GetPixel(i % page.Width, i / page.Width).GetBrightness() < 0.4f) > 100;
+        }
+
+        [Fact]
+        public void PreviewShowsTheReportPagesAndPrintsThem()
+        {
+            string folder = TestData.NewFolder();
+            var form = Open("V" + Guid.NewGuid().ToString("N").Substring(0, 8), folder);
+            var grid = Field<DataGridView>(form, "dgvReport");
+            grid.ClearSelection();
+            grid.Rows[1].Selected = true;
+            PreviewPageInfo[] pages = null;
+            string zoom = null;
+            string pdf = PrintedPdf(() => While(() => Call(form, "btnPrintPreview_Click"), preview =>
+            {
+                Call(preview, "btnZoomIn");
+                zoom = Field<Control>(preview, "cbxPercent").Text;
+                Call(preview, "btnPortrait");
+                var document = Field<PrintDocument>(preview, "printDocument");
+                var controller = new PreviewPrintController();
+                document.PrintController = controller;
+                document.Print();
+                pages = controller.GetPreviewPageInfo();
+                Call(preview, "btnPrint_Click");
+            }, typeof(PrintPreview)));
+
+            Assert.Equal("110%", zoom);
+            Assert.True(pages[0].Image.Height > pages[0].Image.Width);
+            Assert.True(Dark(new Bitmap(pages[0].Image)));
+            Assert.Contains("portrait", Run("pdfinfo", "\"" + pdf + "\""));
+            form.Dispose();
+        }
+
+        [Fact]
+        public void ViewerPrintsTheReportFromItsPreview()
+        {
+            string folder = TestData.NewFolder();
+            var form = Open("W" + Guid.NewGuid().ToString("N").Substring(0, 8), folder);
+            var grid = Field<DataGridView>(form, "dgvReport");
+            grid.ClearSelection();
+            grid.Rows[1].Selected = true;
+            CommonValues.IsPreviewBeforePrint = true;
+            bool previewed = false;
+
+            string pdf = PrintedPdf(() => While(() => Call(form, "btnBrowse_Click"), viewer =>
+                While(() => Call(viewer, "btnPrint_Click"), preview => { previewed = true; Call(preview, "btnPrint_Click"); }, typeof(PrintPreview)), typeof(browse_std)));
+
+            CommonValues.IsPreviewBeforePrint = false;
+            Assert.True(previewed);
+            Assert.Contains("Pages:", Run("pdfinfo", "\"" + pdf + "\""));
+            form.Dispose();
+        }
+
+        [Fact]
+        public void PrintSendsTheSelectedReportToThePrinter()
+        {
+            string folder = TestData.NewFolder();
+            var form = Open("P" + Guid.NewGuid().ToString("N").Substring(0, 8), folder);
+            var grid = Field<DataGridView>(form, "dgvReport");
+            grid.ClearSelection();
+            grid.Rows[0].Selected = true;
+
+            string pdf = PrintedPdf(() => While(() => Call(form, "btnPrint_Click")));
+
+            Run("pdftoppm", "-r 72 -png -f 1 -l 1 \"" + pdf + "\" \"" + Path.Combine(folder, "page") + "\"");
+            Assert.True(Dark(new Bitmap(Directory.GetFiles(folder, "page*.png").Single())));
+            form.Dispose();
+        }
+
+        [Fact]
+        public void ConvertExportsTheSelectedReportsInEachFormatAndLogsIt()
+        {
+            string folder = TestData.NewFolder(), pid = "E" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var form = Open(pid, folder);
+            EcgSettings settings = CommonValues.EcgSettings;
+            settings.ExportPath = Path.Combine(folder, "out") + Path.DirectorySeparatorChar;
+            settings.Scale = 20;
+            settings.FileFormats = ((EcgFormat[])Enum.GetValues(typeof(EcgFormat))).Where(f => f != EcgFormat.EcgFormat_TORTEFEN).ToArray();
+
+            var shown = While(() => Call(form, "btnConvert_Click"));
+
+            Assert.Single(shown);
+            string file = Path.ChangeExtension(Directory.GetFiles(settings.ExportPath, pid + "0*.pdf").Single(), null);
+            Assert.Contains("打印0", Run("pdftotext", "\"" + file + ".pdf\" -"));
+            foreach (var image in new[] { (".png", ImageFormat.Png), (".jpg", ImageFormat.Jpeg), (".bmp", ImageFormat.Bmp), (".gif", ImageFormat.Gif) })
+                using (Image i = Image.FromFile(file + image.Item1))
+                    Assert.Equal(image.Item2.Guid, i.RawFormat.Guid);
+            Assert.Contains(pid + "0", Run("dcmdump", "\"" + file + ".dcm\""));
+            foreach (string xml in Directory.GetFiles(settings.ExportPath, "*.xml"))
+                new XmlDocument().Load(xml);
+            Assert.Equal(2, Directory.GetFiles(settings.ExportPath, pid + "*.pdf").Length);
+            Assert.Contains(FennemexEntities.Instance.log.ToList(), l => l.parameters != null && l.parameters.Contains(pid + "1"));
+
+            settings.FileFormats = new EcgFormat[0];
+            While(() => Call(form, "btnConvert_Click"));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, pid + "1.tortefen")), File.ReadAllBytes(Directory.GetFiles(settings.ExportPath, pid + "1*.zfs").Single()));
+            form.Dispose();
+        }
+
+        [Fact]
+        public void AcquisitionExportsItsReportWhenAutoExportIsSet()
+        {
+            TestData.EnsureDatabase();
+            AppCode.InitializeSystemSettings(true);
+            Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
+            string folder = TestData.NewFolder();
+            CommonValues.IsAutoExport = true;
+            CommonValues.EcgSettings.DeviceType = EcgDeviceType.Device_iMAC;
+            CommonValues.EcgSettings.ImacIPAddress = "127.0.0.1";
+            CommonValues.EcgSettings.ExportPath = folder;
+            CommonValues.EcgSettings.FileFormats = new[] { EcgFormat.EcgFormat_PDF };
+            Workstation.Base.ecg_algorithm.ECG_preprocess.Init(CommonValues.EcgSettings);
+            Workstation.Base.EcgSample.SaveSampleSetting(new SampleSettings { LeadMode = 3, SamplingDuration = 10, OutputPath = folder });
+            try
+            {
+                using (Process device = TestData.StartDevice(60))
+                {
+                    Assert.True(SampleTests.RunAcquisition(50, "自动"));
+                    if (!device.HasExited) device.Kill();
+                }
+            }
+            finally
+            {
+                CommonValues.IsAutoExport = false;
+            }
+            string pdf = Directory.GetFiles(folder, FennemexApp.LastSamplingRecord.pid + "*.pdf").Single();
+            Assert.Contains("自动", Run("pdftotext", "\"" + pdf + "\" -"));
+        }
+
+        [Fact]
+        public void UploadGoesToTheServerTheUploadSettingsName()
+        {
+            string folder = TestData.NewFolder(), pid = "U" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var form = Open(pid, folder, () => CommonValues.IsUploadEnabled = true);
+            string store = Path.Combine(folder, "uploads"), saved = CommonValues.UploadServerAddress;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string script = Path.Combine(TestData.BaseDir, "..", "..", "..", "stubs", "upload", "upload_server.py");
+            using (var server = Process.Start(new ProcessStartInfo("python3", $"\"{script}\" {port} \"{store}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                server.StandardOutput.ReadLine();
+                try
+                {
+                    // The button's drop-down arrow (its right 16 pixels) opens the upload settings.
+                    var strip = Field<ToolStrip>(form, "toolStrip1");
+                    var bounds = Field<ToolStripItem>(form, "btnUpload").Bounds;
+                    Assert.True(bounds.Width > 0);
+                    Cursor.Position = strip.PointToScreen(new Point(bounds.Right - 8, bounds.Top + 8));
+                    While(() => Call(form, "btnUpload_Click"), settings =>
+                    {
+                        settings.Controls.Find("tbxServer", false)[0].Text = $"http://127.0.0.1:{port}/upload";
+                        ((Button)settings.Controls.Find("btnSave", false)[0]).PerformClick();
+                    }, typeof(Workstation.Core.FuncForm.EcgFileUploadSetting));
+                    Assert.Contains($":{port}/upload", File.ReadAllText(Path.Combine(TestData.BaseDir, "Config", "ApplicationSettings.xml")));
+                    Cursor.Position = Point.Empty;
+                    While(() => Call(form, "btnUpload_Click"));
+                }
+                finally
+                {
+                    server.Kill();
+                    AppCode.UpdateSystemSetting(nameof(CommonValues.UploadServerAddress), saved);
+                }
+            }
+            Assert.Equal(File.ReadAllBytes(Path.Combine(folder, pid + "0.tortefen")), File.ReadAllBytes(Path.Combine(store, pid + "0.tortefen")));
+            Assert.True(File.Exists(Path.Combine(store, pid + "1.tortefen")));
+            form.Dispose();
+        }
+    }
+}
