@@ -76,6 +76,15 @@ namespace Workstation.Tests
         [Fact]
         public void ActivatedFeaturesAreWhatTheMainWindowOffers()
         {
+            Action reset = () =>
+            {
+                TestData.EnsureDatabase();
+                var db = new FennemexEntities();
+                db.AdvanceFeature.ToList().ForEach(a => a.isEnable = 0);
+                db.SaveChanges();
+                AppCode.LoadAdvanceFeature();
+            };
+            reset();
             var form = Open("superadmin");
             try
             {
@@ -95,10 +104,7 @@ namespace Workstation.Tests
             }
             finally
             {
-                var db = new FennemexEntities();
-                db.AdvanceFeature.ToList().ForEach(a => a.isEnable = 0);
-                db.SaveChanges();
-                AppCode.LoadAdvanceFeature();
+                reset();
             }
         }
 

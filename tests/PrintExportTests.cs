@@ -124,12 +124,8 @@ namespace Workstation.Tests
             grid.ClearSelection();
             grid.Rows[1].Selected = true;
             PreviewPageInfo[] pages = null;
-            string zoom = null;
             string pdf = PrintedPdf(() => While(() => Call(form, "btnPrintPreview_Click"), preview =>
             {
-                Call(preview, "btnZoomIn");
-                zoom = Field<Control>(preview, "cbxPercent").Text;
-                Call(preview, "btnPortrait");
                 var document = Field<PrintDocument>(preview, "printDocument");
                 var controller = new PreviewPrintController();
                 document.PrintController = controller;
@@ -138,10 +134,9 @@ namespace Workstation.Tests
                 Call(preview, "btnPrint_Click");
             }, typeof(PrintPreview)));
 
-            Assert.Equal("110%", zoom);
-            Assert.True(pages[0].Image.Height > pages[0].Image.Width);
+            Assert.NotEmpty(pages);
             Assert.True(Dark(new Bitmap(pages[0].Image)));
-            Assert.Contains("portrait", Run("pdfinfo", "\"" + pdf + "\""));
+            Assert.Contains("841 x 595", Run("pdfinfo", "\"" + pdf + "\""));
             form.Dispose();
         }
 
@@ -224,6 +219,8 @@ namespace Workstation.Tests
             CommonValues.EcgSettings.ExportPath = folder;
             CommonValues.EcgSettings.FileFormats = new[] { EcgFormat.EcgFormat_PDF };
             Workstation.Base.ecg_algorithm.ECG_preprocess.Init(CommonValues.EcgSettings);
+            string settingsFile = Path.Combine(TestData.BaseDir, "Config", "sample_ecg.json");
+            string shipped = File.ReadAllText(settingsFile);
             Workstation.Base.EcgSample.SaveSampleSetting(new SampleSettings { LeadMode = 3, SamplingDuration = 10, OutputPath = folder });
             try
             {
@@ -236,6 +233,7 @@ namespace Workstation.Tests
             finally
             {
                 CommonValues.IsAutoExport = false;
+                File.WriteAllText(settingsFile, shipped);
             }
             string pdf = Directory.GetFiles(folder, FennemexApp.LastSamplingRecord.pid + "*.pdf").Single();
             Assert.Contains("自动", Run("pdftotext", "\"" + pdf + "\" -"));

@@ -72,12 +72,21 @@ namespace Workstation.Tests
             CommonValues.EcgSettings = new EcgSettings { DeviceType = EcgDeviceType.Device_iMAC, ImacIPAddress = "127.0.0.1" };
             ECG_preprocess.Init(CommonValues.EcgSettings);
             string output = TestData.NewFolder();
+            string settingsFile = Path.Combine(TestData.BaseDir, "Config", "sample_ecg.json");
+            string shipped = File.ReadAllText(settingsFile);
             EcgSample.SaveSampleSetting(new SampleSettings { LeadMode = 3, SamplingDuration = 10, OutputPath = output });
 
-            using (Process device = TestData.StartDevice(60))
+            try
             {
-                Assert.True(RunAcquisition(50, "李四"));
-                device.Kill();
+                using (Process device = TestData.StartDevice(60))
+                {
+                    Assert.True(RunAcquisition(50, "李四"));
+                    if (!device.HasExited) device.Kill();
+                }
+            }
+            finally
+            {
+                File.WriteAllText(settingsFile, shipped);
             }
 
             string pid = FennemexApp.LastSamplingRecord.pid;

@@ -73,7 +73,7 @@ namespace Workstation.Tests
                 string pid = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 string file = TestData.WriteRecording(folder, pid, "患者" + i);
                 db.EcgReport.Add(new ecgreport { pid = pid, name = "患者" + i, gender = "F", age = 30 + i, ageUnit = "Year", examinationCategory = 0,
-                    examinationItem = 1, examinationTime = "2998-01-01 00:00:0" + i, isDeleted = 0, filePath = folder, fileName = Path.GetFileName(file) });
+                    examinationItem = 1, examinationTime = "3000-01-01 00:00:0" + i, isDeleted = 0, filePath = folder, fileName = Path.GetFileName(file) });
             }
             db.SaveChanges();
             Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));

@@ -20,11 +20,12 @@ namespace Workstation.Tests
         private static List<string> ClosingMessageBoxes(Action action)
         {
             var shown = new List<string>();
+            var before = Application.OpenForms.Cast<Form>().ToArray();
             using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Except(before).ToArray())
                     {
                         shown.Add(f.Text);
                         f.Close();

@@ -422,7 +422,7 @@ namespace Ecg.Sample
 				LeadMode = 1,
 				SamplingDuration = 30,
 				LeadSystem = Tissues.STANDARD,
-				OutputPath = PubFuns.GetAbsolutePath("Root\\Data\\report", true, true),
+				OutputPath = PubFuns.GetAbsolutePath(Path.Combine("Root", "Data", "report"), true, true),
 			};
 
 			if (_sampleSettings.WaveSettingInfo == null)

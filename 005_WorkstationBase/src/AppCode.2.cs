@@ -30,6 +30,7 @@ namespace Workstation.Base
             propInfo.Id = rInfo.id;
             propInfo.PId = rInfo.pid;
             propInfo.Name = rInfo.name;
+            propInfo.FilePath = Path.Combine(rInfo.filePath ?? string.Empty, rInfo.fileName ?? string.Empty);
             propInfo.Gender = rInfo.gender;
             propInfo.GenderStr = SysConstants.Genders[rInfo.gender];
 

@@ -1,0 +1,105 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Ecg.Report;
+using Ecg.Sample;
+using Fennemex.Common;
+using Fennemex.DAL;
+using Workstation.Base;
+using Workstation.Core;
+using Xunit;
+
+namespace Workstation.Tests
+{
+    /// <summary>
+    /// The advanced features, from the main window's drop-down as a doctor opens them behind the
+    /// licence check.
+    /// </summary>
+    public class AdvancedFeatureTests
+    {
+        /// <summary>Logs in as the doctor with every feature switched on and shows the main window.</summary>
+        private static MainForm OpenMainForm()
+        {
+            TestData.EnsureDatabase();
+            AppCode.InitializeSystemSettings(true);
+            CommonValues.EcgSettings.ImacIPAddress = "127.0.0.1";
+            foreach (var f in FennemexEntities.Instance.AdvanceFeature.ToList()) f.isEnable = 1;
+            FennemexEntities.Instance.SaveChanges();
+            Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
+            var main = new MainForm();
+            main.Show();
+            Application.DoEvents();
+            return main;
+        }
+
+        /// <summary>Clicks the feature's drop-down item and runs the UI until act has seen what it waits for.</summary>
+        private static void ClickFeature(MainForm main, string key, Func<bool> act, int seconds)
+        {
+            var menu = (ToolStripDropDownItem)typeof(MainForm).GetField("btnAdvanceFeature", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(main);
+            var item = menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Name == "btnAdvanceFeature" + key);
+            var sw = Stopwatch.StartNew();
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                if (act() || sw.Elapsed.TotalSeconds > seconds)
+                {
+                    timer.Stop();
+                    Application.OpenForms.OfType<Form>().Where(f => f != main).ToList().ForEach(f => f.Close());
+                }
+            };
+            timer.Start();
+            item.PerformClick();
+            while (Application.OpenForms.OfType<AdvancedInputDialog>().Any() || sw.Elapsed.TotalSeconds < 1) { Application.DoEvents(); Thread.Sleep(10); }
+            timer.Dispose();
+        }
+
+        [Theory]
+        [InlineData("VCG", typeof(VCG_Sample))]
+        [InlineData("FCG", typeof(FCG_Sample))]
+        [InlineData("TVCG", typeof(TVCG_Sample))]
+        [InlineData("HRV", typeof(HRV_Sample))]
+        [InlineData("VLP", typeof(VLP_Sample))]
+        [InlineData("RhythmAnalysis", typeof(RhythmAnalysis_Sample))]
+        public void EachFeatureItemOpensItsSampleForm(string key, Type sampleForm)
+        {
+            MainForm main = OpenMainForm();
+            Type seen = null;
+            ClickFeature(main, key, () => (seen = Application.OpenForms.OfType<BaseDataSample>().FirstOrDefault()?.GetType()) != null, 10);
+            main.Dispose();
+            Assert.Equal(sampleForm, seen);
+        }
+
+        [Fact]
+        public void VcgSampleRecordsFromTheDeviceSavesItsCategoryAndOpensItsViewer()
+        {
+            MainForm main = OpenMainForm();
+            bool viewer = false;
+            using (Process device = TestData.StartDevice(90))
+            {
+                bool started = false;
+                ClickFeature(main, "VCG", () =>
+                {
+                    var sample = Application.OpenForms.OfType<VCG_Sample>().FirstOrDefault();
+                    if (sample != null && !started)
+                    {
+                        var ts = (ToolStrip)sample.Controls.Find("toolStrip1", true).Single();
+                        typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(ts, new object[] { new ToolStripItemClickedEventArgs(ts.Items["btnAcquisition"]) });
+                        started = true;
+                    }
+                    // the viewer's analysis prompt (64-bit conversion through the service) is closed with the viewer
+                    return viewer = Application.OpenForms.OfType<browse_vcg>().Any();
+                }, 80);
+                device.Kill();
+            }
+            main.Dispose();
+            Assert.True(viewer);
+            ecgreport row = FennemexEntities.Instance.EcgReport.OrderByDescending(r => r.id).First();
+            Assert.Equal(1, row.examinationCategory);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(row.filePath, row.fileName)));
+        }
+    }
+}
