@@ -56,7 +56,7 @@ namespace Workstation.Tests
             {
                 var grid = (DataGridView)form.Controls.Find("dgvReport", true).Single();
                 var shown = grid.Rows.Cast<DataGridViewRow>().Select(r => ((PropertyReportInfo)r.DataBoundItem).PId).ToList();
-                Assert.Equal(new[] { pid + "1", pid + "0" }, shown.Take(2));
+                Assert.Equal(new[] { pid + "1", pid + "0" }, shown.Where(id => id.StartsWith(pid)));
             }
             form.Dispose();
         }

@@ -47,7 +47,7 @@ namespace Workstation.Tests
             string path = TestData.WriteRecording(TestData.NewFolder(), "P20240002", "李四", seconds: 2);
             EcgFileInfo info = AppCode.ReadEcgFile(path, true);
             Assert.Equal(1000, info.SamplingRate);
-            Assert.Equal(2, info.AcquisitionDuration);
+            Assert.Equal(2000, info.AcquisitionDuration);
             Assert.Equal("2026-03-04 05:06:07", info.FileTime);
             Assert.Equal(12, info.Waveform.Count);
             Assert.Equal(2000, info.Waveform[11].Length);

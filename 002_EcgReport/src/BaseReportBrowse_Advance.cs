@@ -100,20 +100,5 @@ namespace Ecg.Report
         protected override void drawWaveData(Dictionary<int, PointD[]> waveData)
         {
         }
-
-        /// <summary>
-        /// 画出各导联当前绘制好的波形图
-        /// </summary>
-        protected void picBoard_Paint(object sender, PaintEventArgs e)
-        {
-            if (_graphicsInfo == null)
-                return;
-            foreach (GraphicsInfo item in _graphicsInfo.Values)
-            {
-                RenderUnitInfo info = item.CurrentRenderInfo;
-                if (info != null && info.PointImage != null)
-                    e.Graphics.DrawImage(info.PointImage, info.ClientRect.Location);
-            }
-        }
     }
 }

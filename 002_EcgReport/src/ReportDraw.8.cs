@@ -204,16 +204,17 @@ namespace Ecg.Report
             if (vlpInfo == null || vlpInfo.DataInfo == null)
                 return;
             VlpJson data = vlpInfo.DataInfo;
+            int samplingRate = vlpInfo.EcgFileInfo.SamplingRate;
             float pixScale = (_fontScale > 0) ? ReportHandler.GetPixScaleForExport() : 3.7795f;
             Rectangle[] cells = splitRect(rect, 2, 3);
             using (Font font = new Font(fontName, SysConstants.ParaFontSize * Math.Max(_sizeScale, 0.5f)))
             {
                 if (exportInfo == null)
                     ReportDraw_VLP.drawMeasureInfo(this, g, cells[0], vlpInfo, font);
-                ReportDraw_VLP.drawSingleBeatWave(g, "X", cells[1], _sizeScale, pixScale, font, WaveSets.ScanSpeed, WaveSets.Gain, SamplingRate, data.averageBeatX);
-                ReportDraw_VLP.drawSingleBeatWave(g, "Y", cells[2], _sizeScale, pixScale, font, WaveSets.ScanSpeed, WaveSets.Gain, SamplingRate, data.averageBeatY);
-                ReportDraw_VLP.drawSingleBeatWave(g, "Z", cells[3], _sizeScale, pixScale, font, WaveSets.ScanSpeed, WaveSets.Gain, SamplingRate, data.averageBeatZ);
-                ReportDraw_VLP.drawTimeDomain(g, cells[4], cells[4].Top + cells[4].Height * 3 / 4, _sizeScale, pixScale, font, WaveSets.ScanSpeed, WaveSets.Gain, SamplingRate, data.superimpose, data.sEnd);
+                ReportDraw_VLP.drawSingleBeatWave(g, "X", cells[1], _sizeScale, pixScale, font, WaveSets.ScanSpeed, WaveSets.Gain, samplingRate, data.averageBeatX);
+                ReportDraw_VLP.drawSingleBeatWave(g, "Y", cells[2], _sizeScale, pixScale, font, WaveSets.ScanSpeed, WaveSets.Gain, samplingRate, data.averageBeatY);
+                ReportDraw_VLP.drawSingleBeatWave(g, "Z", cells[3], _sizeScale, pixScale, font, WaveSets.ScanSpeed, WaveSets.Gain, samplingRate, data.averageBeatZ);
+                ReportDraw_VLP.drawTimeDomain(g, cells[4], cells[4].Top + cells[4].Height * 3 / 4, _sizeScale, pixScale, font, WaveSets.ScanSpeed, WaveSets.Gain, samplingRate, data.superimpose, data.sEnd);
                 ReportDraw_VLP.drawFreq3D(g, "X", cells[5], _sizeScale, font, data.vcgX, data.sEnd);
             }
         }
@@ -233,17 +234,30 @@ namespace Ecg.Report
         }
 
         /// <summary>
-        /// 节律报告：RR 直方图和 RR 趋势图
+        /// 节律报告：节律导联波形，有 RR 间期时再画 RR 直方图和 RR 趋势图
         /// </summary>
         public void DrawRhythmImage(Graphics g, ReportContent exportInfo, RhythmReportInfo rhythmInfo, PropertyReportInfo rptInfo)
         {
             Rectangle rect = drawAdvanceInfo(g, exportInfo);
-            if (rhythmInfo == null || rhythmInfo.RRList == null)
-                return;
-            Rectangle[] cells = splitRect(rect, 2, 1);
+            BasicReportInfo info = (BasicReportInfo)rptInfo ?? rhythmInfo;
+            bool hasRR = rhythmInfo != null && rhythmInfo.RRList != null && rhythmInfo.RRList.Count > 0;
+            Rectangle[] cells = splitRect(rect, hasRR ? 3 : 1, 1);
             Font font = _infoFont ?? SystemFonts.DefaultFont;
-            ReportDraw_Rhythm.DrawHistogram(g, _sizeScale, cells[0], font, rhythmInfo.RRList);
-            ReportDraw_Rhythm.DrawTrend(g, _sizeScale, cells[1], font, rhythmInfo.RRList);
+            Dictionary<int, PointD[]> waveform = _ecgData ?? info?.EcgFileInfo?.Waveform;
+            if (waveform != null && waveform.Count > 0 && WaveSets != null)
+            {
+                // 节律导联不在数据里时（长时记录只存一个导联）画数据中的那个导联
+                int index = (SingleLead != null && waveform.ContainsKey(SingleLead.Index % 100)) ? SingleLead.Index % 100 : waveform.Keys.First();
+                float pixScale = (_fontScale > 0) ? ReportHandler.GetPixScaleForExport() : 3.7795f;
+                int subtitleWidth = (int)(15 * pixScale);
+                Rectangle waveRect = new Rectangle(cells[0].X + subtitleWidth, cells[0].Y, cells[0].Width - subtitleWidth, cells[0].Height);
+                ReportHandler.DrawWaveform_OneLead(g, waveRect, new Lead(index, SysConstants.LeadAlias[index]), waveform[index], font,
+                    WaveSets.Gain, WaveSets.ScanSpeed, info?.EcgFileInfo?.SamplingRate ?? 1000, pixScale, _sizeScale);
+            }
+            if (!hasRR)
+                return;
+            ReportDraw_Rhythm.DrawHistogram(g, _sizeScale, cells[1], font, rhythmInfo.RRList);
+            ReportDraw_Rhythm.DrawTrend(g, _sizeScale, cells[2], font, rhythmInfo.RRList);
         }
 
         // 导出时画患者、诊断和签名信息，返回余下的绘图区

@@ -34,11 +34,12 @@ namespace Ecg.Report
 				PubFuns.CopyPropertyValues(_propertyReportInfo, _rhythmReportInfo);
 				// 节律导联和时长（秒）来自报告内容；SetReportInfo 返回 1 才显示，否则提示错误并关闭
 				int rhyIndex = (ExportInfo != null) ? ExportInfo.baseInfo.rhyIndex : _sampleSettings.SingleRhythm;
-				int second = _propertyReportInfo.EcgFileInfo.AcquisitionDuration / 1000;
+				int second = _propertyReportInfo.AcquisitionDurationVal;
 				if (ReportDraw_Rhythm.SetReportInfo(_rhythmReportInfo, _ecgData, rhyIndex, second) == 1)
 				{
 					propertyGrid.SelectedObject = _rhythmReportInfo.SyncLangs();
 					curReportInfo = _rhythmReportInfo;
+					_rhythmLead = new Lead(rhyIndex, SysConstants.LeadAlias[rhyIndex]);
 					picBoard.Image = generateFormImage(_rhythmReportInfo);
 					ReportContent = ExportInfo;
 				}
@@ -116,6 +117,8 @@ namespace Ecg.Report
 				var draw = new ReportDraw();
 				draw.IsShowGrid = CommonValues.EcgSettings.ShowGrid == 1;
 				draw.GraphicsRect = new Rectangle(0, 0, bmp.Width, bmp.Height);
+				draw.WaveSets = _waveSettings;
+				draw.SingleLead = _rhythmLead;
 				draw.DrawRhythmImage(g, null, rhythmInfo, _propertyReportInfo);
 			}
 			return bmp;
@@ -134,7 +137,8 @@ namespace Ecg.Report
 					WaveSets = _waveSettings,
 					IsShowGrid = CommonValues.EcgSettings.ShowGrid == 1,
 					ExportInfo = ExportInfo,
-					ReportInfo = _rhythmReportInfo
+					ReportInfo = _rhythmReportInfo,
+					SingleLead = _rhythmLead
 				};
 				reportImages.Add(draw.CreateReportImage());
 			}
@@ -152,6 +156,7 @@ namespace Ecg.Report
 
 		private PropertyReportInfo _propertyReportInfo;
 		private RhythmReportInfo _rhythmReportInfo;
+		private Lead _rhythmLead;
 		private IContainer components;
 		private Fennemex.Component.Controls.RoundButton btnPrint;
 

@@ -256,9 +256,8 @@ namespace Ecg.Report
         // 画出当前绘制好的波形图
         private void picBoard_Paint(object sender, PaintEventArgs e)
         {
-            RenderUnitInfo info = (_graphicsInfo != null) ? _graphicsInfo.CurrentRenderInfo : null;
-            if (info != null && info.PointImage != null)
-                e.Graphics.DrawImage(info.PointImage, info.ClientRect.Location);
+            if (_graphicsInfo != null && _graphicsInfo.CurrentRenderInfo != null)
+                _graphicsInfo.Canvas.PaintTo(e.Graphics, _graphicsInfo.Rect.Location);
         }
 
         private void drawWave()

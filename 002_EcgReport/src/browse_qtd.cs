@@ -128,6 +128,20 @@ namespace Ecg.Report
 		{
 		}
 
+		private void picBoard_Paint(object sender, PaintEventArgs e)
+		{
+			// The canvases render without drawing in memory, so the points are drawn here.
+			using (Pen pen = new Pen(CommonValues.ReportWaveColor, 1.5f))
+			{
+				foreach (GraphicsInfo info in _graphicsInfo)
+				{
+					RenderUnitInfo render = info.CurrentRenderInfo;
+					if (render != null && render.Points.Count > 1)
+						e.Graphics.DrawLines(pen, render.Points.Select(p => new PointF(p.X + info.Rect.X, p.Y + info.Rect.Y)).ToArray());
+				}
+			}
+		}
+
 		private void browse_qtd_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			CommonFuns.DeinitGraphicsInfo(_graphicsInfo);

@@ -149,6 +149,15 @@ namespace Ecg.Report
         {
         }
 
+        private void picBoard_Paint(object sender, PaintEventArgs e)
+        {
+            foreach (GraphicsInfoAdv info in _graphicsInfo)
+            {
+                if (info.Canvas != null && info.CurrentRenderInfo != null)
+                    info.Canvas.PaintTo(e.Graphics, info.Rect.Location);
+            }
+        }
+
         private void browse_tvcg_FormClosing(object sender, FormClosingEventArgs e)
         {
             CommonFuns.DeinitGraphicsInfo(this._graphicsInfo);

@@ -76,7 +76,7 @@ namespace Workstation.Base
 
                         result.DeviceTypeName = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_BASE_MACHINE_TYPE_NAME, bytes);
 
-                        result.AcquisitionDuration = recordSecond;
+                        result.AcquisitionDuration = recordSecond * 1000;
 
                         result.Frequency = TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_RECORD_FREQUENCY, bytes)??0;
                         

@@ -193,7 +193,7 @@ namespace Workstation.Base
             {
                 var ecgData = TORTEFENParseUtils.ConvertEcgDataToShort(_ecgData, true);
                 // The recording time sets both the window length and the analysed duration.
-                int needIntNum = _reportInfo.EcgFileInfo.AcquisitionDuration;
+                int needIntNum = _reportInfo.EcgFileInfo.AcquisitionDuration / 1000;
                 // The scroll window length is ten units per second of recording. For example, a 10
                 // s recording gives a window of 100.
                 int ScrollingLen = 10 * needIntNum;

@@ -272,7 +272,7 @@ namespace Fennemex.Common
 	        { Tissues.LEFT_THORAX, "V3, V4, V5, V6" },
 	        { Tissues.BETWEEN_RIB, "V1, V3, V5, V8, V2, V4, V6, V9" },
 	        { Tissues.NEXT_RIB, "V7, V3R, V4R, V5R" },
-	        { Tissues.FRANK, "Ⅹ, Y, Z, Ⅰ, Ⅱ, Ⅲ, aVR, aVL, aVF, V1~V6"},
+	        { Tissues.FRANK, "Ⅹ, Y, Z, Ⅰ, Ⅱ, Ⅲ, aVR, aVL, aVF, V1, V2, V3, V4, V5, V6"},
 	        { Tissues.CABRERA, "Ⅰ, Ⅲ, aVR, aVL, aVF, Ⅱ" }
         };
 
