@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -72,18 +73,26 @@ namespace Workstation.Tests
             Assert.Equal(sampleForm, seen);
         }
 
-        [Fact]
-        public void VcgSampleRecordsFromTheDeviceSavesItsCategoryAndOpensItsViewer()
+        [Theory]
+        // VCG's viewer converts through the 001 service, which cannot answer under Mono (README): it opens on the code's error
+        [InlineData("VCG", typeof(browse_vcg), 1, 40, 0)]
+        [InlineData("TVCG", typeof(browse_tvcg), 2, 40, 300)]
+        [InlineData("RhythmAnalysis", typeof(browse_Rhythm), 7, 70, 300)]
+        public void SampleFormRecordsFromTheDeviceSavesItsCategoryAndOpensItsViewer(string key, Type viewerType, int category, int seconds, int minTraced)
         {
             MainForm main = OpenMainForm();
-            bool viewer = false;
-            using (Process device = TestData.StartDevice(90))
+            int traced = -1;
+            using (Process device = TestData.StartDevice(seconds + 20))
             {
                 bool started = false;
-                ClickFeature(main, "VCG", () =>
+                var sw = Stopwatch.StartNew();
+                ClickFeature(main, key, () =>
                 {
-                    var sample = Application.OpenForms.OfType<VCG_Sample>().FirstOrDefault();
-                    if (sample != null && !started)
+                    var sample = Application.OpenForms.OfType<BaseDataSample>().FirstOrDefault();
+                    // the toolbar takes its images once the form is up
+                    if (sample == null)
+                        sw.Restart();
+                    else if (!started && sw.Elapsed.TotalSeconds > 2)
                     {
                         var ts = (ToolStrip)sample.Controls.Find("toolStrip1", true).Single();
                         typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -91,14 +100,26 @@ namespace Workstation.Tests
                         started = true;
                     }
                     // the viewer's analysis prompt (64-bit conversion through the service) is closed with the viewer
-                    return viewer = Application.OpenForms.OfType<browse_vcg>().Any();
-                }, 80);
+                    var viewer = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType() == viewerType);
+                    if (viewer == null || !viewer.Visible)
+                        return false;
+                    sw.Restart();
+                    while (sw.Elapsed.TotalSeconds < 2) { Application.DoEvents(); Thread.Sleep(10); }
+                    var board = viewer.Controls.Find("picBoard", true).Single();
+                    using (var image = new Bitmap(board.Width, board.Height))
+                    {
+                        board.DrawToBitmap(image, new Rectangle(Point.Empty, board.Size));
+                        // the traces are black or green; the grid is red and the paper white
+                        traced = Enumerable.Range(0, image.Width * image.Height).Count(i => image.GetPixel(i % image.Width, i / image.Width).R < 128);
+                    }
+                    return true;
+                }, seconds + 30);
                 device.Kill();
             }
             main.Dispose();
-            Assert.True(viewer);
+            Assert.True(traced >= minTraced, "traced pixels: " + traced);
             ecgreport row = FennemexEntities.Instance.EcgReport.OrderByDescending(r => r.id).First();
-            Assert.Equal(1, row.examinationCategory);
+            Assert.Equal(category, row.examinationCategory);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(row.filePath, row.fileName)));
         }
     }

@@ -42,6 +42,20 @@ namespace Workstation.Tests
         }
 
         [Fact]
+        public void AnalysisWrappersWriteTheJsonTheReportsRead()
+        {
+            // an R peak every 800 ms
+            string ecg = TestData.WriteRecording(TestData.NewFolder(), "P20240009", "x");
+            string json = Path.ChangeExtension(ecg, ".json");
+            Assert.Equal(1, Workstation.Base.ecg_algorithm.ECG_vcg.zq_vcg_file_to_json(ecg, json));
+            Assert.Equal(75, Newtonsoft.Json.JsonConvert.DeserializeObject<Ecg.Report.VcgJson>(File.ReadAllText(json)).hr);
+            Assert.Equal(1, Workstation.Base.ecg_algorithm.ECG_qtd.zq_qtd_file_to_json(ecg, json));
+            Assert.Equal(800, Newtonsoft.Json.JsonConvert.DeserializeObject<Ecg.Report.QtdJson>(File.ReadAllText(json)).RR);
+            Assert.Equal(1, Workstation.Base.ecg_algorithm.ECG_hrv.zq_hrv_file_to_json(ecg, json));
+            Assert.Equal(800, Newtonsoft.Json.JsonConvert.DeserializeObject<Ecg.Report.HrvJson>(File.ReadAllText(json)).ARR);
+        }
+
+        [Fact]
         public void RecordingIsRead()
         {
             string path = TestData.WriteRecording(TestData.NewFolder(), "P20240002", "李四", seconds: 2);
