@@ -244,7 +244,7 @@ namespace Ecg.Report
             Rectangle[] cells = splitRect(rect, hasRR ? 3 : 1, 1);
             Font font = _infoFont ?? SystemFonts.DefaultFont;
             Dictionary<int, PointD[]> waveform = _ecgData ?? info?.EcgFileInfo?.Waveform;
-            if (waveform != null && waveform.Count > 0 && WaveSets != null)
+            if (waveform != null && waveform.Count > 0)
             {
                 // 节律导联不在数据里时（长时记录只存一个导联）画数据中的那个导联
                 int index = (SingleLead != null && waveform.ContainsKey(SingleLead.Index % 100)) ? SingleLead.Index % 100 : waveform.Keys.First();
