@@ -76,16 +76,22 @@ namespace Workstation.Tests
         [Theory]
         // VCG's viewer converts through the 001 service, which cannot answer under Mono (README): it opens on the code's error
         [InlineData("VCG", typeof(browse_vcg), 1, 40, 0)]
+        [InlineData("FCG", typeof(browse_fcg), 4, 10, 0)]
+        [InlineData("VLP", typeof(browse_vlp), 3, 30, 0)]
+        // HRV records 300 s; stopped after 15 s it keeps what it has (IsReserveDataWhenStop)
+        [InlineData("HRV", typeof(browse_hrv), 6, 40, 0, 15)]
         [InlineData("TVCG", typeof(browse_tvcg), 2, 40, 300)]
         [InlineData("RhythmAnalysis", typeof(browse_Rhythm), 7, 70, 300)]
-        public void SampleFormRecordsFromTheDeviceSavesItsCategoryAndOpensItsViewer(string key, Type viewerType, int category, int seconds, int minTraced)
+        public void SampleFormRecordsFromTheDeviceSavesItsCategoryAndOpensItsViewer(string key, Type viewerType, int category, int seconds, int minTraced, int stopAfter = 0)
         {
             MainForm main = OpenMainForm();
+            CommonValues.IsReserveDataWhenStop = stopAfter > 0;
             int traced = -1;
             using (Process device = TestData.StartDevice(seconds + 20))
             {
-                bool started = false;
+                bool started = false, stopped = false;
                 var sw = Stopwatch.StartNew();
+                var recording = new Stopwatch();
                 ClickFeature(main, key, () =>
                 {
                     var sample = Application.OpenForms.OfType<BaseDataSample>().FirstOrDefault();
@@ -98,6 +104,14 @@ namespace Workstation.Tests
                         typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
                             .Invoke(ts, new object[] { new ToolStripItemClickedEventArgs(ts.Items["btnAcquisition"]) });
                         started = true;
+                        recording.Start();
+                    }
+                    else if (started && !stopped && stopAfter > 0 && recording.Elapsed.TotalSeconds > stopAfter)
+                    {
+                        var ts = (ToolStrip)sample.Controls.Find("toolStrip1", true).Single();
+                        typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(ts, new object[] { new ToolStripItemClickedEventArgs(ts.Items["btnStop"]) });
+                        stopped = true;
                     }
                     // the viewer's analysis prompt (64-bit conversion through the service) is closed with the viewer
                     var viewer = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType() == viewerType);
@@ -117,6 +131,7 @@ namespace Workstation.Tests
                 device.Kill();
             }
             main.Dispose();
+            CommonValues.IsReserveDataWhenStop = false;
             Assert.True(traced >= minTraced, "traced pixels: " + traced);
             ecgreport row = FennemexEntities.Instance.EcgReport.OrderByDescending(r => r.id).First();
             Assert.Equal(category, row.examinationCategory);

@@ -150,5 +150,124 @@ namespace Workstation.Tests
             Assert.Equal(new[] { "导出成功" }, sent);
             Assert.Single(Directory.GetFiles(his));
         }
+
+        /// <summary>
+        /// Lists a recording with one verified diagnosis and opens it in browse_std from the main list; step
+        /// drives the open windows (message boxes are closed and their texts kept) until it closes the viewer.
+        /// </summary>
+        private static long BrowseReportWithDiagnosis(Action<MainForm, browse_std> step, List<string> prompts)
+        {
+            TestData.EnsureDatabase();
+            AppCode.InitializeSystemSettings(true);
+            string folder = TestData.NewFolder(), pid = "A" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var db = FennemexEntities.Instance;
+            var report = new ecgreport { pid = pid, name = "平均", gender = "M", age = 50, ageUnit = "Year", examinationCategory = 0, examinationItem = 1,
+                examinationTime = "2999-12-31 00:00:00", isDeleted = 0, filePath = folder, fileName = Path.GetFileName(TestData.WriteRecording(folder, pid, "平均")) };
+            db.EcgReport.Add(report);
+            db.SaveChanges();
+            db.EcgDiagnosis.Add(new ecgdiagnosis { recordId = report.id, verify = 1, heartRate = 60, pWaveDuration = 100, prInterval = 150, qrs = 90, qtInterval = 360, qtcInterval = 400 });
+            db.SaveChanges();
+            Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
+            var main = new MainForm();
+            main.Show();
+            Application.DoEvents();
+            var grid = (DataGridView)Field(main, "dgvReport");
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().First(r => ((PropertyReportInfo)r.DataBoundItem).PId == pid).Selected = true;
+            var driver = new Timer { Interval = 300 };
+            driver.Tick += (s, e) =>
+            {
+                if (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Namespace == "System.Windows.Forms") is Form box)
+                {
+                    prompts.Add((string)Field(box, "msgbox_text"));
+                    box.Close();
+                }
+                else if (Application.OpenForms.OfType<browse_std>().FirstOrDefault() is browse_std browse)
+                    step(main, browse);
+            };
+            driver.Start();
+            Call(main, "btnBrowse_Click", null, EventArgs.Empty);
+            driver.Dispose();
+            main.Dispose();
+            return report.id;
+        }
+
+        private static List<ecgdiagnosis> Diagnoses(long rid) =>
+            new FennemexEntities().EcgDiagnosis.Where(d => d.recordId == rid).OrderBy(d => d.id).ToList();
+
+        [Fact]
+        public void MeasurementSavedInTheAverageTemplateBecomesTheVerifiedDiagnosis()
+        {
+            var prompts = new List<string>();
+            string shownPR = null;
+            bool saved = false;
+            long rid = BrowseReportWithDiagnosis((main, browse) =>
+            {
+                var template = Application.OpenForms.OfType<AverageTemplate>().FirstOrDefault();
+                if (template != null && !saved)
+                {
+                    // The four boxes beside the average beat are typed in, then saved.
+                    saved = true;
+                    foreach (var (box, value) in new[] { ("tbxPr", "160"), ("tbxQrs", "96"), ("tbxQt", "380"), ("tbxQtc", "410") })
+                        ((TextBox)Field(template, box)).Text = value;
+                    template.BeginInvoke((Action)(() => ((Button)Field(template, "btnSave")).PerformClick()));
+                }
+                else if (template != null)
+                    template.Close();
+                else if (!saved)
+                {
+                    var ruler = ((ToolStrip)Field(browse, "toolStrip1")).Items["btnMeasure"];
+                    browse.BeginInvoke((Action)(() => ruler.PerformClick()));
+                }
+                else
+                {
+                    shownPR = ((PropertyReportInfo)Field(browse, "curReportInfo")).PR;
+                    browse.Close();
+                }
+            }, prompts);
+
+            var rows = Diagnoses(rid);
+            Assert.Equal(new int?[] { 0, 1 }, rows.Select(d => d.verify));
+            Assert.Equal(new int?[] { 160, 96, 380, 410 }, new[] { rows[1].prInterval, rows[1].qrs, rows[1].qtInterval, rows[1].qtcInterval });
+            Assert.StartsWith("160", shownPR);
+            Assert.StartsWith("单个均值模板已更改", Assert.Single(prompts));
+        }
+
+        [Fact]
+        public void SaveKeepsTheReanalysedAndModifiedReportAndUpdatesTheList()
+        {
+            int stage = 0;
+            string listed = null;
+            long rid = BrowseReportWithDiagnosis((main, browse) =>
+            {
+                var cases = Application.OpenForms.OfType<CaseDictionary>().FirstOrDefault();
+                if (cases != null)
+                {
+                    var list = (ListBox)Field(cases, "lstCase");
+                    list.SelectedIndex = 0;
+                    Call(cases, "lstCase_DoubleClick", list, EventArgs.Empty);
+                    Call(cases, "btnOK_Click", null, EventArgs.Empty);
+                }
+                else if (stage < 3)
+                {
+                    // re-diagnosis, then a conclusion from the case dictionary, then save
+                    var button = (Button)Field(browse, new[] { "btnReDiagnosis", "btnModify", "btnSave" }[stage++]);
+                    browse.BeginInvoke((Action)(() => button.PerformClick()));
+                }
+                else
+                {
+                    var grid = (DataGridView)Field(main, "dgvReport");
+                    listed = grid.Rows.Cast<DataGridViewRow>().Select(r => (PropertyReportInfo)r.DataBoundItem).Single(r => r.Id == ((PropertyReportInfo)Field(browse, "_reportInfo")).Id).DiagnosticResult;
+                    browse.Close();
+                }
+            }, new List<string>());
+
+            var rows = Diagnoses(rid);
+            Assert.Equal(new int?[] { 0, 1 }, rows.Select(d => d.verify));
+            Assert.Equal("窦性心律", rows[1].diagnosticResult);
+            // measured again from the recording (an R peak every 800 ms), not the 60 it was saved with
+            Assert.Equal(75, rows[1].heartRate);
+            Assert.Equal("窦性心律", listed);
+        }
     }
 }

@@ -33,6 +33,10 @@ namespace Ecg.Report
                 }
             }
 
+            // A category row (selected by btnSave_Click) has no property and no edit box.
+            if (selectedItem.PropertyDescriptor == null)
+                return;
+
             foreach (Control cd in propGridView.Controls)
             {
                 if (cd.GetType().ToString().Contains("PropertyGridView") && cd is TextBox)
@@ -210,7 +214,7 @@ namespace Ecg.Report
                     picbox.Dock = DockStyle.Fill;
                     // One background bitmap is shared by every lead tab and by picboxAll instead
                     // of being drawn once per lead.
-                    picbox.Image = gd;
+                    picbox.BackgroundImage = gd;
                     picbox.MouseMove += new MouseEventHandler(picbox_MouseMove);
                     picbox.MouseDown += new MouseEventHandler(picbox_MouseDown);
                     picbox.MouseUp += new MouseEventHandler(picbox_MouseUp);
@@ -226,7 +230,7 @@ namespace Ecg.Report
                 enumerator.Dispose();
             }
 
-            this.picboxAll.Image = gd;
+            this.picboxAll.BackgroundImage = gd;
             #endregion
         }
     }

@@ -370,7 +370,7 @@ namespace Workstation.Base
                 return;
 
             rptContent.patientInfo.age = this._reportInfo.Age;
-            rptContent.patientInfo.name = ((string)this._reportInfo.PId).Replace(DictionaryTypes.PAT_ID, "");
+            rptContent.patientInfo.pid = ((string)this._reportInfo.PId).Replace(DictionaryTypes.PAT_ID, "");
             rptContent.patientInfo.bedNo = this._reportInfo.BedNo;
             rptContent.patientInfo.department = (string)this._reportInfo.Department;
             rptContent.patientInfo.patientIp_id = this._reportInfo.AdNum;

@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Fennemex.Common;
 using Fennemex.DAL;
@@ -28,6 +30,39 @@ namespace Workstation.Base
                 reportContent.diagnosisInfo.diagnosis = diagResult.diagnosticResult;
             }
             return diagResult.diagnosticResult;
+        }
+
+        /// <summary>
+        /// 保存修改或重新分析的结论和测量值：与平均模板相同，旧诊断记录改为未审核，新记录为已审核，并通知报告列表
+        /// </summary>
+        private void btnSave_Click(object sender, EventArgs e)
+        {
+            var rid = _reportInfo.Id;
+            var oldModel = _MyEntities.EcgDiagnosis.FirstOrDefault(x => x.recordId == rid && x.verify == 1);
+            if (oldModel == null)
+                return;
+            oldModel.verify = 0;
+            var newModel = PubFuns.CloneObject<ecgdiagnosis>(oldModel);
+            newModel.id = 0L;
+            newModel.verify = 1;
+            if (_stdDiagInfo != null)
+            {
+                PubFuns.CopyPropertyValues(_stdDiagInfo, newModel);
+                newModel.heartRate = _stdDiagInfo.hr;
+                newModel.pWaveDuration = _stdDiagInfo.p;
+                newModel.rrInterval = _stdDiagInfo.rr;
+                newModel.prInterval = _stdDiagInfo.pr;
+                newModel.qtInterval = _stdDiagInfo.qt;
+                newModel.qtcInterval = _stdDiagInfo.qtc;
+            }
+            newModel.diagnosticResult = txtResult.Text;
+            _MyEntities.EcgDiagnosis.Add(newModel);
+            _MyEntities.SaveChanges();
+
+            updateReportContent(reportContent, newModel);
+            _reportInfo = PubFuns.CloneObject<PropertyReportInfo>(curReportInfo);
+            _diagnoseResult = txtResult.Text;
+            OnReportModified?.Invoke(_reportInfo, _diagnoseResult, newModel);
         }
 
         /// <summary>

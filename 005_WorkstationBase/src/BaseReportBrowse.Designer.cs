@@ -187,6 +187,7 @@ namespace Workstation.Base
             this.btnSave.Dock = System.Windows.Forms.DockStyle.Fill;
             this.btnSave.Name = "btnSave";
             this.btnSave.Text = "保存";
+            this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
             // 
             // BaseReportBrowse
             // 
