@@ -18,7 +18,7 @@ namespace Workstation.Tests
     public class SampleTests
     {
         /// <summary>Runs the acquisition window on a UI thread, as the main window opens it, until it closes.</summary>
-        internal static bool RunAcquisition(int seconds, string patientName)
+        internal static bool RunAcquisition(int seconds, string patientName, int stopAfter = 0)
         {
             bool browsed = false;
             Exception failure = null;
@@ -47,8 +47,11 @@ namespace Workstation.Tests
                     var click = typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance);
                     click.Invoke(form.toolStrip1, new object[] { new ToolStripItemClickedEventArgs(form.btnPatient) });
                     click.Invoke(form.toolStrip1, new object[] { new ToolStripItemClickedEventArgs(form.btnAcquisition) });
+                    sw.Restart();
                     while (!form.IsDisposed && FennemexApp.LastSamplingRecord?.fileName == null && sw.Elapsed.TotalSeconds < seconds)
                     {
+                        if (stopAfter > 0 && sw.Elapsed.TotalSeconds > stopAfter && form.toolStrip1.Items["btnStop"] is ToolStripItem stop && !form.toolStrip1.DisabledItems.Contains("btnStop"))
+                            click.Invoke(form.toolStrip1, new object[] { new ToolStripItemClickedEventArgs(stop) });
                         Application.DoEvents();
                         Thread.Sleep(10);
                     }
@@ -64,29 +67,34 @@ namespace Workstation.Tests
             return browsed;
         }
 
-        [Fact]
-        public void AcquisitionFromTheDeviceSavesARecording()
+        [Theory]
+        [InlineData(10, 0)]
+        // stopped after 13 s of 30, with IsReserveDataWhenStop the whole seconds recorded so far are kept
+        [InlineData(30, 13)]
+        public void AcquisitionFromTheDeviceSavesARecording(int duration, int stopAfter)
         {
             TestData.EnsureDatabase();
+            CommonValues.IsReserveDataWhenStop = stopAfter > 0;
             Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
             CommonValues.EcgSettings = new EcgSettings { DeviceType = EcgDeviceType.Device_iMAC, ImacIPAddress = "127.0.0.1" };
             ECG_preprocess.Init(CommonValues.EcgSettings);
             string output = TestData.NewFolder();
             string settingsFile = Path.Combine(TestData.BaseDir, "Config", "sample_ecg.json");
             string shipped = File.ReadAllText(settingsFile);
-            EcgSample.SaveSampleSetting(new SampleSettings { LeadMode = 3, SamplingDuration = 10, OutputPath = output });
+            EcgSample.SaveSampleSetting(new SampleSettings { LeadMode = 3, SamplingDuration = duration, OutputPath = output });
 
             try
             {
                 using (Process device = TestData.StartDevice(60))
                 {
-                    Assert.True(RunAcquisition(50, "李四"));
+                    Assert.True(RunAcquisition(50, "李四", stopAfter));
                     if (!device.HasExited) device.Kill();
                 }
             }
             finally
             {
                 File.WriteAllText(settingsFile, shipped);
+                CommonValues.IsReserveDataWhenStop = false;
             }
 
             string pid = FennemexApp.LastSamplingRecord.pid;
@@ -95,7 +103,7 @@ namespace Workstation.Tests
             Assert.Equal(new[] { "李四", "Year" }, new[] { row.name, row.ageUnit });
             Assert.True(FennemexEntities.Instance.EcgDiagnosis.Any(d => d.recordId == row.id));
             Assert.Equal(pid, TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_PATIENT_ID, bytes));
-            Assert.Equal(10, TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_SECOND, bytes));
+            Assert.InRange(TORTEFENParseUtils.GetInt(TORTEFENConfig.ECG_NO_BASE_SECOND, bytes) ?? 0, stopAfter > 0 ? 10 : duration, stopAfter > 0 ? stopAfter : duration);
             Assert.NotNull(TORTEFENParseUtils.GetOpt(TORTEFENConfig.ECG_NO_WAVEFORM_DATA, bytes));
         }
     }

@@ -237,9 +237,12 @@ namespace Workstation.Tests
         public void SaveKeepsTheReanalysedAndModifiedReportAndUpdatesTheList()
         {
             int stage = 0;
-            string listed = null;
+            string listed = null, exports = TestData.NewFolder();
             long rid = BrowseReportWithDiagnosis((main, browse) =>
             {
+                CommonValues.IsAutoExport = true;
+                CommonValues.EcgSettings.ExportPath = exports;
+                CommonValues.EcgSettings.FileFormats = new[] { EcgFormat.EcgFormat_PDF };
                 var cases = Application.OpenForms.OfType<CaseDictionary>().FirstOrDefault();
                 if (cases != null)
                 {
@@ -254,13 +257,14 @@ namespace Workstation.Tests
                     var button = (Button)Field(browse, new[] { "btnReDiagnosis", "btnModify", "btnSave" }[stage++]);
                     browse.BeginInvoke((Action)(() => button.PerformClick()));
                 }
-                else
+                else if (Directory.GetFiles(exports).Length > 0 || ++stage > 40)
                 {
                     var grid = (DataGridView)Field(main, "dgvReport");
                     listed = grid.Rows.Cast<DataGridViewRow>().Select(r => (PropertyReportInfo)r.DataBoundItem).Single(r => r.Id == ((PropertyReportInfo)Field(browse, "_reportInfo")).Id).DiagnosticResult;
                     browse.Close();
                 }
             }, new List<string>());
+            CommonValues.IsAutoExport = false;
 
             var rows = Diagnoses(rid);
             Assert.Equal(new int?[] { 0, 1 }, rows.Select(d => d.verify));
@@ -268,6 +272,8 @@ namespace Workstation.Tests
             // measured again from the recording (an R peak every 800 ms), not the 60 it was saved with
             Assert.Equal(75, rows[1].heartRate);
             Assert.Equal("窦性心律", listed);
+            // auto export writes the saved report again
+            Assert.Single(Directory.GetFiles(exports, "*.pdf"));
         }
     }
 }

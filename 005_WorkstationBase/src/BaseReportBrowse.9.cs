@@ -33,7 +33,7 @@ namespace Workstation.Base
         }
 
         /// <summary>
-        /// 保存修改或重新分析的结论和测量值：与平均模板相同，旧诊断记录改为未审核，新记录为已审核，并通知报告列表
+        /// 保存修改或重新分析的结论和测量值：与平均模板相同，旧诊断记录改为未审核，新记录为已审核，并通知报告列表和自动导出
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)
         {
@@ -63,6 +63,8 @@ namespace Workstation.Base
             _reportInfo = PubFuns.CloneObject<PropertyReportInfo>(curReportInfo);
             _diagnoseResult = txtResult.Text;
             OnReportModified?.Invoke(_reportInfo, _diagnoseResult, newModel);
+            // The saved report is exported again when the settings ask for auto export.
+            AutoExport?.Invoke(newModel);
         }
 
         /// <summary>
