@@ -137,5 +137,40 @@ namespace Workstation.Tests
             Assert.Equal(category, row.examinationCategory);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(row.filePath, row.fileName)));
         }
+
+        [Theory]
+        [InlineData(1, typeof(browse_vcg))]
+        [InlineData(2, typeof(browse_tvcg))]
+        [InlineData(3, typeof(browse_vlp))]
+        [InlineData(4, typeof(browse_fcg))]
+        [InlineData(5, typeof(browse_qtd))]
+        [InlineData(6, typeof(browse_hrv))]
+        [InlineData(7, typeof(browse_Rhythm))]
+        public void ListOpensTheViewerOfTheReportType(int category, Type viewerType)
+        {
+            MainForm main = OpenMainForm();
+            string folder = TestData.NewFolder(), pid = "V" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var report = new ecgreport { pid = pid, name = "类型", gender = "F", age = 30, ageUnit = "Year", examinationCategory = category, examinationItem = 1,
+                examinationTime = "2999-12-30 00:00:00", isDeleted = 0, filePath = folder, fileName = System.IO.Path.GetFileName(TestData.WriteRecording(folder, pid, "类型")) };
+            FennemexEntities.Instance.EcgReport.Add(report);
+            FennemexEntities.Instance.SaveChanges();
+            typeof(MainForm).GetMethod("refreshReportList", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { 1 });
+            var grid = (DataGridView)main.Controls.Find("dgvReport", true).Single();
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().First(r => ((PropertyReportInfo)r.DataBoundItem).PId == pid).Selected = true;
+            Type seen = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                seen = seen ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.StartsWith("browse_"))?.GetType();
+                // the viewer and the prompts it raises (conversion through the service, README) are closed
+                Application.OpenForms.Cast<Form>().Where(f => f != main).ToList().ForEach(f => f.Close());
+            };
+            timer.Start();
+            typeof(MainForm).GetMethod("btnBrowse_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty });
+            timer.Dispose();
+            main.Dispose();
+            Assert.Equal(viewerType, seen);
+        }
     }
 }
