@@ -31,6 +31,19 @@ namespace Workstation.Tests
         private static void Call(object o, string handler, params object[] args) =>
             o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
+        /// <summary>Shows the main window as the doctor sees it, with the report of pid selected in the list.</summary>
+        private static MainForm ListSelecting(string pid)
+        {
+            Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
+            var main = new MainForm();
+            main.Show();
+            Application.DoEvents();
+            var grid = (DataGridView)Field(main, "dgvReport");
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().First(r => ((PropertyReportInfo)r.DataBoundItem).PId == pid).Selected = true;
+            return main;
+        }
+
         [Fact]
         public void UnreachableDeviceGivesTheConnectMessageAndClosesTheAcquisition()
         {
@@ -67,22 +80,17 @@ namespace Workstation.Tests
             AppCode.InitializeSystemSettings(true);
             string folder = TestData.NewFolder();
             var db = FennemexEntities.Instance;
-            // Two patients, two recordings; the newer one comes first in the list.
+            // Two patients, two recordings; the newer one is opened.
+            string pid = null;
             for (int i = 0; i < 2; i++)
             {
-                string pid = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                pid = "S" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 string file = TestData.WriteRecording(folder, pid, "患者" + i);
                 db.EcgReport.Add(new ecgreport { pid = pid, name = "患者" + i, gender = "F", age = 30 + i, ageUnit = "Year", examinationCategory = 0,
                     examinationItem = 1, examinationTime = "3000-01-01 00:00:0" + i, isDeleted = 0, filePath = folder, fileName = Path.GetFileName(file) });
             }
             db.SaveChanges();
-            Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
-            var main = new MainForm();
-            main.Show();
-            Application.DoEvents();
-            var grid = (DataGridView)Field(main, "dgvReport");
-            grid.ClearSelection();
-            grid.Rows[0].Selected = true;
+            var main = ListSelecting(pid);
 
             int leadsShown = -1;
             string popupLead = null, result = null;
@@ -167,13 +175,7 @@ namespace Workstation.Tests
             db.SaveChanges();
             db.EcgDiagnosis.Add(new ecgdiagnosis { recordId = report.id, verify = 1, heartRate = 60, pWaveDuration = 100, prInterval = 150, qrs = 90, qtInterval = 360, qtcInterval = 400 });
             db.SaveChanges();
-            Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
-            var main = new MainForm();
-            main.Show();
-            Application.DoEvents();
-            var grid = (DataGridView)Field(main, "dgvReport");
-            grid.ClearSelection();
-            grid.Rows.Cast<DataGridViewRow>().First(r => ((PropertyReportInfo)r.DataBoundItem).PId == pid).Selected = true;
+            var main = ListSelecting(pid);
             var driver = new Timer { Interval = 300 };
             driver.Tick += (s, e) =>
             {
