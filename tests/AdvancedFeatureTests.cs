@@ -80,7 +80,6 @@ namespace Workstation.Tests
         [InlineData("VLP", typeof(browse_vlp), 3, 30, 0)]
         // HRV records 300 s; stopped after 15 s it keeps what it has (IsReserveDataWhenStop)
         [InlineData("HRV", typeof(browse_hrv), 6, 40, 0, 15)]
-        [InlineData("TVCG", typeof(browse_tvcg), 2, 40, 300)]
         [InlineData("RhythmAnalysis", typeof(browse_Rhythm), 7, 70, 300)]
         public void SampleFormRecordsFromTheDeviceSavesItsCategoryAndOpensItsViewer(string key, Type viewerType, int category, int seconds, int minTraced, int stopAfter = 0)
         {

@@ -95,11 +95,11 @@ namespace Ecg.Sample
             try
             {
                 string name = e.ClickedItem.Name;
-                if (name == this.btnStop.Name)
+                if (name == GetLangString(308))
                 {
                     this.stopAcquisition(false);
                 }
-                else if (name == this.btnPatient.Name)
+                else if (name == GetLangString(206))
                 {
                     PatientRegister patientRegister = new PatientRegister();
                     if (patientRegister.ShowDialogEx((IWin32Window)this, false, false) != DialogResult.OK)
@@ -109,11 +109,11 @@ namespace Ecg.Sample
 
                     this.showPatientInfo(this._patientInfo_setup);
                 }
-                else if (name == this.btnAcquisition.Name)
+                else if (name == GetLangString(276))
                 {
                     this.startAcquisition();
                 }
-                else if (name == this.btnExit.Name)
+                else if (name == GetLangString(326))
                 {
                     this.Close();
                 }
@@ -609,7 +609,7 @@ namespace Ecg.Sample
             this.toolStrip1.DisabledItems.Clear();
             foreach (ToolStripItem ts1Item in this.toolStrip1.Items)
             {
-                if (!ts1Item.Name.Equals(this.btnStop.Name))
+                if (!ts1Item.Name.Equals(GetLangString(308)))
                     this.toolStrip1.DisabledItems.Add(ts1Item.Name);
             }
             if (this._patientInfo_setup != null)
@@ -643,7 +643,7 @@ namespace Ecg.Sample
             CommonFuns.InvokeIfRequired((Control)this, (MethodInvoker)(() =>
             {
                 this.toolStrip1.DisabledItems.Clear();
-                this.toolStrip1.DisabledItems.Add(this.btnStop.Name);
+                this.toolStrip1.DisabledItems.Add(GetLangString(308));
                 this.lblPID.Visible = false;
                 this.lblDuration.Visible = false;
             }));
