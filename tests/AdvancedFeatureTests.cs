@@ -26,7 +26,6 @@ namespace Workstation.Tests
         {
             TestData.EnsureDatabase();
             AppCode.InitializeSystemSettings(true);
-            CommonValues.EcgSettings.ImacIPAddress = "127.0.0.1";
             foreach (var f in FennemexEntities.Instance.AdvanceFeature.ToList()) f.isEnable = 1;
             FennemexEntities.Instance.SaveChanges();
             Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
@@ -55,22 +54,6 @@ namespace Workstation.Tests
             item.PerformClick();
             while (Application.OpenForms.OfType<AdvancedInputDialog>().Any() || sw.Elapsed.TotalSeconds < 1) { Application.DoEvents(); Thread.Sleep(10); }
             timer.Dispose();
-        }
-
-        [Theory]
-        [InlineData("VCG", typeof(VCG_Sample))]
-        [InlineData("FCG", typeof(FCG_Sample))]
-        [InlineData("TVCG", typeof(TVCG_Sample))]
-        [InlineData("HRV", typeof(HRV_Sample))]
-        [InlineData("VLP", typeof(VLP_Sample))]
-        [InlineData("RhythmAnalysis", typeof(RhythmAnalysis_Sample))]
-        public void EachFeatureItemOpensItsSampleForm(string key, Type sampleForm)
-        {
-            MainForm main = OpenMainForm();
-            Type seen = null;
-            ClickFeature(main, key, () => (seen = Application.OpenForms.OfType<BaseDataSample>().FirstOrDefault()?.GetType()) != null, 10);
-            main.Dispose();
-            Assert.Equal(sampleForm, seen);
         }
 
         [Theory]

@@ -191,12 +191,27 @@ namespace Workstation.Tests
             Assert.Single(shown);
             string file = Path.ChangeExtension(Directory.GetFiles(settings.ExportPath, pid + "0*.pdf").Single(), null);
             Assert.Contains("打印0", Run("pdftotext", "\"" + file + ".pdf\" -"));
+            Run("pdftoppm", "-r 20 -png -f 1 -l 1 \"" + file + ".pdf\" \"" + file + "\"");
+            Assert.True(File.Exists(file + "-1.png"));
+            // each image is the page fitted into the scaled export size, keeping its aspect ratio (one pixel of rounding)
+            Size size = new Size(SysConstants.EXPORT_SIZE.Width * 20 / 100, SysConstants.EXPORT_SIZE.Height * 20 / 100);
             foreach (var image in new[] { (".png", ImageFormat.Png), (".jpg", ImageFormat.Jpeg), (".bmp", ImageFormat.Bmp), (".gif", ImageFormat.Gif) })
                 using (Image i = Image.FromFile(file + image.Item1))
+                {
                     Assert.Equal(image.Item2.Guid, i.RawFormat.Guid);
-            Assert.Contains(pid + "0", Run("dcmdump", "\"" + file + ".dcm\""));
-            foreach (string xml in Directory.GetFiles(settings.ExportPath, "*.xml"))
-                new XmlDocument().Load(xml);
+                    Assert.InRange(i.Width, size.Width - 1, size.Width);
+                    Assert.InRange(i.Height, size.Height - 1, size.Height);
+                }
+            string dump = Run("dcmdump", "\"" + file + ".dcm\"");
+            Assert.Contains(pid + "0", dump);
+            Assert.Contains("(003a,0005) US 12", dump);
+            Assert.Contains("Number=" + pid + "0", File.ReadAllText(file + ".ini"));
+            Assert.Contains("\"pid\": \"" + pid + "0\"", File.ReadAllText(file + ".json"));
+            var aecg = new XmlDocument();
+            aecg.Load(file + ".xml");
+            Assert.Equal("AnnotatedECG", aecg.DocumentElement.Name);
+            Assert.Equal("打印0", aecg.SelectSingleNode("//patientRole/patient/name").InnerText);
+            Assert.Matches("^[0-9]{14}$", aecg.SelectSingleNode("/AnnotatedECG/effectiveTime/low/@value").Value);
             Assert.Equal(2, Directory.GetFiles(settings.ExportPath, pid + "*.pdf").Length);
             Assert.Contains(FennemexEntities.Instance.log.ToList(), l => l.parameters != null && l.parameters.Contains(pid + "1"));
 
@@ -215,7 +230,6 @@ namespace Workstation.Tests
             string folder = TestData.NewFolder();
             CommonValues.IsAutoExport = true;
             CommonValues.EcgSettings.DeviceType = EcgDeviceType.Device_iMAC;
-            CommonValues.EcgSettings.ImacIPAddress = "127.0.0.1";
             CommonValues.EcgSettings.ExportPath = folder;
             CommonValues.EcgSettings.FileFormats = new[] { EcgFormat.EcgFormat_PDF };
             Workstation.Base.ecg_algorithm.ECG_preprocess.Init(CommonValues.EcgSettings);
@@ -262,7 +276,7 @@ namespace Workstation.Tests
                     Cursor.Position = strip.PointToScreen(new Point(bounds.Right - 8, bounds.Top + 8));
                     While(() => Call(form, "btnUpload_Click"), settings =>
                     {
-                        settings.Controls.Find("tbxServer", false)[0].Text = $"http://127.0.0.1:{port}/upload";
+                        settings.Controls.Find("tbxServer", false)[0].Text = new UriBuilder(saved) { Port = port }.Uri.ToString();
                         ((Button)settings.Controls.Find("btnSave", false)[0]).PerformClick();
                     }, typeof(Workstation.Core.FuncForm.EcgFileUploadSetting));
                     Assert.Contains($":{port}/upload", File.ReadAllText(Path.Combine(TestData.BaseDir, "Config", "ApplicationSettings.xml")));

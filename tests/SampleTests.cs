@@ -74,9 +74,10 @@ namespace Workstation.Tests
         public void AcquisitionFromTheDeviceSavesARecording(int duration, int stopAfter)
         {
             TestData.EnsureDatabase();
+            AppCode.InitializeSystemSettings(true);
             CommonValues.IsReserveDataWhenStop = stopAfter > 0;
             Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
-            CommonValues.EcgSettings = new EcgSettings { DeviceType = EcgDeviceType.Device_iMAC, ImacIPAddress = "127.0.0.1" };
+            CommonValues.EcgSettings.DeviceType = EcgDeviceType.Device_iMAC;
             ECG_preprocess.Init(CommonValues.EcgSettings);
             string output = TestData.NewFolder();
             string settingsFile = Path.Combine(TestData.BaseDir, "Config", "sample_ecg.json");

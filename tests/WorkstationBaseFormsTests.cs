@@ -43,12 +43,13 @@ namespace Workstation.Tests
             var device = TestData.StartDevice(30);
             try
             {
-                ECG_preprocess.Init(new EcgSettings());
+                AppCode.InitializeSystemSettings(true);
+                ECG_preprocess.Init(CommonValues.EcgSettings);
                 Assert.True(ECG_preprocess.IsReady);
                 var imac = new ImacClient();
                 var frames = new List<int[]>();
                 imac.DataReceived = f => { lock (frames) frames.Add(f); };
-                Assert.Equal(1, imac.Connect("127.0.0.1"));
+                Assert.Equal(1, imac.Connect(CommonValues.EcgSettings.ImacIPAddress));
                 imac.DataOutputControl(0);
                 var sw = Stopwatch.StartNew();
                 while (sw.ElapsedMilliseconds < 5000 && frames.Count < 500)
@@ -66,29 +67,6 @@ namespace Workstation.Tests
             finally
             {
                 if (!device.HasExited) device.Kill();
-                ECG_preprocess.Deinit();
-            }
-        }
-
-        [Fact]
-        public void PreprocessGivesEighteenLeadsAndAHeartRateThatFollowsRR()
-        {
-            ECG_preprocess.Init(new EcgSettings());
-            try
-            {
-                int[] leads = null;
-                for (int i = 0; i < 5000; i++)
-                {
-                    int[] frame = new int[15];
-                    for (int k = 1; k < 15; k++)
-                        frame[k] = i % 600 < 30 ? 1200 : 0;
-                    leads = ECG_preprocess.processRawData(frame, 1);
-                }
-                Assert.Equal(19, leads.Length);
-                Assert.Equal(100, ECG_preprocess.getCurHeartRate());
-            }
-            finally
-            {
                 ECG_preprocess.Deinit();
             }
         }

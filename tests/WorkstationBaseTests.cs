@@ -1,9 +1,4 @@
-using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Xml;
 using Fennemex.Common;
 using Workstation.Base;
 using Xunit;
@@ -11,7 +6,7 @@ using Xunit;
 namespace Workstation.Tests
 {
     /// <summary>
-    /// 005's services: the shipped settings, reading a recording, and the report exports.
+    /// 005's services: the shipped settings, the analysis wrappers, reading a recording, and the export file name.
     /// </summary>
     public class WorkstationBaseTests
     {
@@ -70,41 +65,6 @@ namespace Workstation.Tests
         }
 
         [Fact]
-        public void ReportIsExportedInEveryFormat()
-        {
-            TestData.EnsureDatabase();
-            string folder = TestData.NewFolder();
-            string path = TestData.WriteRecording(folder, "P20240003", "王五", seconds: 2);
-            PropertyReportInfo report = new PropertyReportInfo
-            {
-                PId = "P20240003", Name = "王五", Gender = "M", AgeUnit = "Year", Age = 40,
-                ExaminationItem = 1, FilePath = path, EcgFileInfo = AppCode.ReadEcgFile(path, true)
-            };
-            ReportContent content = AppCode.GetExportContent(report);
-
-            string hl7 = Path.Combine(folder, "r.xml");
-            AppCode.ExportToHL7(hl7, content, path);
-            XmlDocument aecg = LoadXml(hl7);
-            Assert.Equal("AnnotatedECG", aecg.DocumentElement.Name);
-            Assert.Equal("王五", aecg.SelectSingleNode("//patientRole/patient/name").InnerText);
-            Assert.Matches("^[0-9]{14}$", aecg.SelectSingleNode("/AnnotatedECG/effectiveTime/low/@value").Value);
-
-            string ini = Path.Combine(folder, "r.ini");
-            AppCode.ExportToIni(ini, content);
-            Assert.Contains("Number=P20240003", File.ReadAllText(ini));
-
-            string json = Path.Combine(folder, "r.json");
-            AppCode.ExportToJson(json, new jsonFennemex { fennemex = content });
-            Assert.Contains("\"pid\": \"P20240003\"", File.ReadAllText(json));
-
-            string dcm = Path.Combine(folder, "r.dcm");
-            AppCode.ExportToDicom(dcm, content, path);
-            string dump = Run("dcmdump", dcm);
-            Assert.Contains("P20240003", dump);
-            Assert.Contains("(003a,0005) US 12", dump);
-        }
-
-        [Fact]
         public void ExportFileNameFollowsTheNamingRule()
         {
             if (CommonValues.EcgSettings == null)
@@ -115,52 +75,6 @@ namespace Workstation.Tests
                 patientInfo = new patientInfo { pid = "P-01", name = "王五" }
             };
             Assert.Equal("P0120260304050607", AppCode.GetExportFileName(content));
-        }
-
-        [Fact]
-        public void RecordingIsUploaded()
-        {
-            string folder = TestData.NewFolder();
-            string path = TestData.WriteRecording(folder, "P20240004", "赵六", seconds: 1);
-            string store = Path.Combine(folder, "uploads");
-            string script = Path.Combine(TestData.BaseDir, "..", "..", "..", "stubs", "upload", "upload_server.py");
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            ProcessStartInfo psi = new ProcessStartInfo("python3", $"\"{script}\" {port} \"{store}\"") { UseShellExecute = false, RedirectStandardOutput = true };
-            using (Process server = Process.Start(psi))
-            {
-                try
-                {
-                    server.StandardOutput.ReadLine();
-                    PropertyReportInfo report = new PropertyReportInfo { Id = 7, FilePath = path };
-                    Assert.Equal(1, AppCode.UploadTortefen($"http://127.0.0.1:{port}/upload", report, out string message));
-                    Assert.True(File.Exists(Path.Combine(store, "P20240004.tortefen")));
-                }
-                finally
-                {
-                    server.Kill();
-                }
-            }
-        }
-
-        private static XmlDocument LoadXml(string file)
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.Load(file);
-            return doc;
-        }
-
-        private static string Run(string exe, string args)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo(exe, args) { RedirectStandardOutput = true, UseShellExecute = false };
-            using (Process p = Process.Start(psi))
-            {
-                string output = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return output;
-            }
         }
     }
 }
