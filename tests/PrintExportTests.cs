@@ -115,6 +115,26 @@ namespace Workstation.Tests
                 return Enumerable.Range(0, page.Width * page.Height).Count(i => page.GetPixel(i % page.Width, i / page.Width).GetBrightness() < 0.4f) > 100;
         }
 
+        /// <summary>Whether the page's header (its top quarter) shows the blue logo that Logo chose.</summary>
+        private static bool LogoInHeader(Bitmap page)
+        {
+            using (page)
+                return Enumerable.Range(0, page.Width * page.Height / 4).Count(i => page.GetPixel(i % page.Width, i / page.Width) is Color c && c.B > 200 && c.R < 60 && c.G < 60) > 20;
+        }
+
+        /// <summary>A blue logo chosen as the software settings choose one: copied under App_Data\OrganizationLogoSetting, its name kept.</summary>
+        private static void Logo()
+        {
+            string dir = Path.Combine(TestData.BaseDir, "App_Data", "OrganizationLogoSetting");
+            Directory.CreateDirectory(dir);
+            using (var bmp = new Bitmap(60, 30))
+            {
+                using (var g = Graphics.FromImage(bmp)) g.Clear(Color.Blue);
+                bmp.Save(Path.Combine(dir, "LOGO_test.png"), ImageFormat.Png);
+            }
+            CommonValues.OrganizationLogo = "LOGO_test.png";
+        }
+
         [Fact]
         public void PreviewShowsTheReportPagesAndPrintsThem()
         {
@@ -164,7 +184,7 @@ namespace Workstation.Tests
         public void PrintSendsTheSelectedReportToThePrinter()
         {
             string folder = TestData.NewFolder();
-            var form = Open("P" + Guid.NewGuid().ToString("N").Substring(0, 8), folder);
+            var form = Open("P" + Guid.NewGuid().ToString("N").Substring(0, 8), folder, Logo);
             var grid = Field<DataGridView>(form, "dgvReport");
             grid.ClearSelection();
             grid.Rows[0].Selected = true;
@@ -172,7 +192,9 @@ namespace Workstation.Tests
             string pdf = PrintedPdf(() => While(() => Call(form, "btnPrint_Click")));
 
             Run("pdftoppm", "-r 72 -png -f 1 -l 1 \"" + pdf + "\" \"" + Path.Combine(folder, "page") + "\"");
-            Assert.True(Dark(new Bitmap(Directory.GetFiles(folder, "page*.png").Single())));
+            string page = Directory.GetFiles(folder, "page*.png").Single();
+            Assert.True(Dark(new Bitmap(page)));
+            Assert.True(LogoInHeader(new Bitmap(page)));
             form.Dispose();
         }
 
@@ -180,7 +202,7 @@ namespace Workstation.Tests
         public void ConvertExportsTheSelectedReportsInEachFormatAndLogsIt()
         {
             string folder = TestData.NewFolder(), pid = "E" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            var form = Open(pid, folder);
+            var form = Open(pid, folder, Logo);
             EcgSettings settings = CommonValues.EcgSettings;
             settings.ExportPath = Path.Combine(folder, "out") + Path.DirectorySeparatorChar;
             settings.Scale = 20;
@@ -191,6 +213,8 @@ namespace Workstation.Tests
             Assert.Single(shown);
             string file = Path.ChangeExtension(Directory.GetFiles(settings.ExportPath, pid + "0*.pdf").Single(), null);
             Assert.Contains("打印0", Run("pdftotext", "\"" + file + ".pdf\" -"));
+            Run("pdftoppm", "-r 72 -png -singlefile \"" + file + ".pdf\" \"" + file + "-page\"");
+            Assert.True(LogoInHeader(new Bitmap(file + "-page.png")));
             foreach (var image in new[] { (".png", ImageFormat.Png), (".jpg", ImageFormat.Jpeg), (".bmp", ImageFormat.Bmp), (".gif", ImageFormat.Gif) })
                 using (Image i = Image.FromFile(file + image.Item1))
                     Assert.Equal(image.Item2.Guid, i.RawFormat.Guid);

@@ -16,7 +16,7 @@ namespace Ecg.Report {
             // The logo is drawn only when a file name is configured and the file exists; otherwise
             // the header shows text only.
             if (!string.IsNullOrEmpty(CommonValues.OrganizationLogo)) {
-                string logoPath = PubFuns.GetBaseDirectory() + @"\report\" + CommonValues.OrganizationLogo;
+                string logoPath = Path.Combine(PubFuns.GetBaseDirectory(), "App_Data", "OrganizationLogoSetting", CommonValues.OrganizationLogo);
                 if (File.Exists(logoPath)) {
                     Image img = CommonFuns.GetFittedImage(logoPath, 0, TitleRect.Height);
                     // The compressed image is disposed here because the drawing call does not take

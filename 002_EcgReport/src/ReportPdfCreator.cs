@@ -279,7 +279,7 @@ namespace Ecg.Report
 			cb.EndText();
 			if (!string.IsNullOrWhiteSpace(CommonValues.OrganizationLogo))
 			{
-				string logo = PubFuns.GetBaseDirectory() + @"\report\" + CommonValues.OrganizationLogo;
+				string logo = Path.Combine(PubFuns.GetBaseDirectory(), "App_Data", "OrganizationLogoSetting", CommonValues.OrganizationLogo);
 				if (File.Exists(logo))
 				{
 					// The logo is fitted to the drawer's title height in pixels. It is then scaled
