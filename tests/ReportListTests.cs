@@ -210,10 +210,9 @@ namespace Workstation.Tests
                 for (int i = 0; i < 10; i++) { Application.DoEvents(); Thread.Sleep(20); }
             Assert.Equal(2, Search(form, pid).Count);
 
-            // A folder of its own: a second refresh cannot unpack a file already unpacked (README).
-            CommonValues.DirectoryToRefresh = TestData.NewFolder();
-            WriteTransferFile(CommonValues.DirectoryToRefresh, pid + "3.json", pid + "3");
-            Call(form, "btnRefresh_Click", null, EventArgs.Empty);
+            // A second refresh of the folder, with a new archive added, saves that archive's report.
+            WriteTransferFile(folder, pid + "3.json", pid + "3");
+            Assert.Empty(Answering(null, () => Call(form, "btnRefresh_Click", null, EventArgs.Empty)));
             var reports = FennemexEntities.Instance.EcgReport.Where(r => r.pid.StartsWith(pid)).ToList();
             Assert.Contains(pid + "3", Search(form, pid));
             Assert.All(reports, r => Assert.Equal("窦性心律", FennemexEntities.Instance.EcgDiagnosis.First(d => d.recordId == r.id).diagnosticResult));

@@ -179,6 +179,8 @@ namespace Workstation.Core
                         // curfileName tracks the file being handled so it holds the last file
                         // touched when a step fails.
                         curfileName = f_info.FullName;
+                        // An archive unpacked by an earlier refresh is unpacked afresh in its place.
+                        if (Directory.Exists(outFolder)) Directory.Delete(outFolder, true);
                         System.IO.Compression.ZipFile.ExtractToDirectory(f_info.FullName, outFolder);
                         // Only the first file found in the unpacked folder is read as the sample
                         // data.
