@@ -218,7 +218,11 @@ namespace Workstation.Tests
             foreach (var image in new[] { (".png", ImageFormat.Png), (".jpg", ImageFormat.Jpeg), (".bmp", ImageFormat.Bmp), (".gif", ImageFormat.Gif) })
                 using (Image i = Image.FromFile(file + image.Item1))
                     Assert.Equal(image.Item2.Guid, i.RawFormat.Guid);
-            Assert.Contains(pid + "0", Run("dcmdump", "\"" + file + ".dcm\""));
+            string dicom = Run("dcmdump", "\"" + file + ".dcm\"");
+            Assert.Contains(pid + "0", dicom);
+            // 10 s at 1000 Hz: 10000 samples a channel, as the data holds them (12 channels of 2 bytes)
+            Assert.Matches(@"UL 10000 +# +4, 1 NumberOfWaveformSamples", dicom);
+            Assert.Contains("# 240000, 1 WaveformData", dicom);
             foreach (string xml in Directory.GetFiles(settings.ExportPath, "*.xml"))
                 new XmlDocument().Load(xml);
             Assert.Equal(2, Directory.GetFiles(settings.ExportPath, pid + "*.pdf").Length);

@@ -284,7 +284,7 @@ namespace Workstation.Base
 
             DicomDataset waveform = new DicomDataset();
             ushort channelCount = (ushort)fennemex.baseInfo.ecgLead;
-            uint sampleCount = (uint)(fennemex.baseInfo.sample * fennemex.baseInfo.second);
+            uint sampleCount = (uint)(fennemex.baseInfo.sample * fennemex.baseInfo.second / 1000);
             string samplingFrequency = fennemex.baseInfo.sample.ToString();
             // Samples are 16-bit signed ("SS"), so writeEcgOriginalData has to produce one ushort
             // per sample holding the two's-complement bit pattern. The padding value is zero.
