@@ -52,7 +52,10 @@ namespace Workstation.Tests
             Assert.Equal(1, Workstation.Base.ecg_algorithm.ECG_qtd.zq_qtd_file_to_json(ecg, json));
             Assert.Equal(800, Newtonsoft.Json.JsonConvert.DeserializeObject<Ecg.Report.QtdJson>(File.ReadAllText(json)).RR);
             Assert.Equal(1, Workstation.Base.ecg_algorithm.ECG_hrv.zq_hrv_file_to_json(ecg, json));
-            Assert.Equal(800, Newtonsoft.Json.JsonConvert.DeserializeObject<Ecg.Report.HrvJson>(File.ReadAllText(json)).ARR);
+            var hrv = Newtonsoft.Json.JsonConvert.DeserializeObject<Ecg.Report.HrvJson>(File.ReadAllText(json));
+            Assert.Equal(800, hrv.ARR);
+            // the 10 s recording's length in ms, as the HRV report divides it
+            Assert.Equal(10000, hrv.totalTime);
         }
 
         [Fact]

@@ -44,7 +44,7 @@ int zq_hrv_file_to_json(const char *ecg, const char *json)
         if (hz <= 0.04) vlf += arp[k]; else if (hz <= 0.15) lf += arp[k]; else hf += arp[k];
     }
     fprintf(f, "{\"totalTime\":%d,\"totalBeat\":%d,\"ARR\":%ld,\"SDANN\":%ld,\"SDNN\":%ld,\"rMSSD\":%ld,\"SDSD\":%ld,",
-            e.n / e.fs, e.nr, lround(mean), lround(sqrt(sdann)), lround(sqrt(sd)), n > 1 ? lround(sqrt(d2 / (n - 1))) : 0, lround(dsd));
+            (int)(e.n * 1000LL / e.fs), e.nr, lround(mean), lround(sqrt(sdann)), lround(sqrt(sd)), n > 1 ? lround(sqrt(d2 / (n - 1))) : 0, lround(dsd));
     fprintf(f, "\"pNN10\":%.3f,\"pNN20\":%.3f,\"pNN30\":%.3f,\"pNN40\":%.3f,\"pNN50\":%.3f,\"pNN60\":%.3f,\"pNN70\":%.3f,",
             pnn[0], pnn[1], pnn[2], pnn[3], pnn[4], pnn[5], pnn[6]);
     fprintf(f, "\"TP\":%.3f,\"VLF\":%.3f,\"LF\":%.3f,\"LFnorm\":%.3f,\"HF\":%.3f,\"HFnorm\":%.3f,\"RCount\":%d,",
