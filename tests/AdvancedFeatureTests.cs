@@ -135,7 +135,16 @@ namespace Workstation.Tests
             Assert.True(traced >= minTraced, "traced pixels: " + traced);
             ecgreport row = FennemexEntities.Instance.EcgReport.OrderByDescending(r => r.id).First();
             Assert.Equal(category, row.examinationCategory);
-            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(row.filePath, row.fileName)));
+            string file = System.IO.Path.Combine(row.filePath, row.fileName);
+            Assert.True(System.IO.File.Exists(file));
+            if (key == "HRV")
+            {
+                // the analysis reads the recording by its header: the whole length, and the device's 75 bpm (R-R 800 ms)
+                Assert.Equal(1, Workstation.Base.ecg_algorithm.ECG_hrv.zq_hrv_file_to_json(file, file + ".json"));
+                var hrv = Newtonsoft.Json.JsonConvert.DeserializeObject<HrvJson>(System.IO.File.ReadAllText(file + ".json"));
+                Assert.Equal(AppCode.ReadEcgFile(file, false).AcquisitionDuration, hrv.totalTime);
+                Assert.Equal(800, hrv.ARR);
+            }
         }
 
         [Theory]

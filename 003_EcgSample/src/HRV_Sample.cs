@@ -255,7 +255,7 @@ namespace Ecg.Sample
                         }
 
                         //存储zqecg档案
-                        tortefenSaved = AppCode.SaveToTortefen(_sampleSettings, _patientInfo, diagnosis, medians.ToArray(), duration);
+                        tortefenSaved = AppCode.SaveToTortefen(_sampleSettings, _patientInfo, diagnosis, bufferData, duration);
 
                         if (tortefenSaved == 0)
                         {
