@@ -164,7 +164,7 @@ namespace Ecg.Sample
                             // A registered patient is kept aside and only copied into _patientInfo
                             // when acquisition starts.
                             this._patientInfo_setup                             = infoSetup.PatientInfo;
-                            this._patientInfo_setup.examinationCategory         = 7;
+                            this._patientInfo_setup.examinationCategory         = (int)ExaminationCategory.RhythmAnalysis;
                             this.showPatientInfo(this._patientInfo_setup);
                         }
                         break;
@@ -418,7 +418,7 @@ namespace Ecg.Sample
                 gender = ("男"),
                 ageUnit = ("岁"),
                 race = ("汉"),
-                examinationCategory = 7
+                examinationCategory = (int)ExaminationCategory.RhythmAnalysis
             };
 
             CustomToolStripDropdownButton btnLayout = (CustomToolStripDropdownButton)this.createToolStripDropdownButton("btnLayout", this._langs["导联视图"], 3);
@@ -854,7 +854,7 @@ namespace Ecg.Sample
                     gender = ("男"),
                     ageUnit = ("岁"),
                     race = ("汉"),
-                    examinationCategory = 7
+                    examinationCategory = (int)ExaminationCategory.RhythmAnalysis
                 };
             }
             Workstation.Base.FennemexApp.LastSamplingRecord = _patientInfo;
