@@ -61,7 +61,10 @@ namespace Workstation.Tests
                 Field<ComboBox>(dlg, "cbxPaperSpeed").SelectedValue = 50f;
                 Field<RadioButton>(dlg, "rBtnSequence").Checked = true;
                 var formats = Field<Fennemex.Component.Controls.FennemexComboBox>(dlg, "cbxFileFormat").CheckedListBox;
-                formats.SetItemChecked(formats.Items.Cast<ListItem>().ToList().FindIndex(i => (EcgFormat)i.Value == EcgFormat.EcgFormat_DICOM), true);
+                formats.SetItemChecked(formats.Items.Cast<ListItem>().ToList().FindIndex(i => (EcgFormat)i.Value == EcgFormat.EcgFormat_XML_NW), true);
+                // SCP (XML without waves) takes no scale; Mono raises no TextChanged when the box shows the checked formats, so the handler is run as that event would run it
+                dlg.GetType().GetMethod("cbxFileFormat_TextChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dlg, new object[] { null, EventArgs.Empty });
+                Assert.False(Field<TextBox>(dlg, "tbxScale").Enabled);
                 Field<Button>(dlg, "btnOK").PerformClick();
                 Assert.True(dlg.IsDisposed);
 
@@ -69,7 +72,7 @@ namespace Workstation.Tests
                 var es = CommonValues.EcgSettings;
                 Assert.Equal(new object[] { EcgDeviceType.Device_bluetoothDaq, "BT-7", "127.0.0.9", "COM3", 60, 0.6f, 150, hisDir, 1, 1, 50f, 1 },
                     new object[] { es.DeviceType, es.BluetoothSN, es.ImacIPAddress, es.CommPort, es.EcgFrequency, es.EcgBaselineDrift, es.EcgEMG, es.HisExportPath, es.FileNameType, es.Direction, es.PaperSpeed, es.DisplayMode });
-                Assert.Equal(new[] { EcgFormat.EcgFormat_DICOM }, es.FileFormats);
+                Assert.Equal(new[] { EcgFormat.EcgFormat_XML_NW }, es.FileFormats);
             }
             finally
             {

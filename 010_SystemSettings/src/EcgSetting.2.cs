@@ -31,6 +31,7 @@ namespace SystemSettings
             if (cbxFileFormat.SelectedIndex == -1 ||
                 ecgFormat == this._langs["ClearItem"] ||
                 ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.EcgFormat_XML]) ||
+                ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.EcgFormat_XML_NW]) ||
                 ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.EcgFormat_DICOM]) ||
                 ecgFormat.Contains(SysConstants.ECG_FORMAT[EcgFormat.EcgFormat_HL7]))
                 tbxScale.Enabled = false;
