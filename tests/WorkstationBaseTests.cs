@@ -29,6 +29,7 @@ namespace Workstation.Tests
                 Assert.Equal("127.0.0.1", CommonValues.EcgSettings.ImacIPAddress);
                 Assert.Equal("男", CommonValues.Langs["GENDER_MALE"]);
                 Assert.Equal("NO_SUCH_KEY", CommonValues.Langs["NO_SUCH_KEY"]);
+                Assert.Equal("心率", CommonValues.Langs["ReportDraw_drawStdImage_9"]);
                 Assert.Equal(1, EcgSample.GetSampleSetting().LeadMode);
 
                 AppCode.UpdateSystemSetting("CommBaudRate", "9600");
