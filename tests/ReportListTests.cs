@@ -250,6 +250,10 @@ namespace Workstation.Tests
                 Field<ComboBox>(login, "cbxLanguage").SelectedValue = 1033;
                 Assert.Equal("Login", login.Text);
                 Assert.Equal("Prompt", CommonValues.Langs["24"]);
+                // The labels and buttons come from the en-US satellite, the list's texts from the English file.
+                Assert.Equal("User name", Field<Label>(login, "labUserName").Text);
+                Assert.Equal("Log in", Field<Control>(login, "btnLogin").Text);
+                Assert.Equal("Select a report", CommonValues.Langs["Err_NoSelection"]);
 
                 CommonValues.LanguageID = 2052;
                 AppCode.InitializeSystemSettings(true);
