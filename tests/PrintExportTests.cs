@@ -262,6 +262,8 @@ namespace Workstation.Tests
                     Cursor.Position = strip.PointToScreen(new Point(bounds.Right - 8, bounds.Top + 8));
                     While(() => Call(form, "btnUpload_Click"), settings =>
                     {
+                        // BaseForm's screen scaling shrinks the dialog; its controls stay within what is left.
+                        Assert.All(settings.Controls.Cast<Control>().Where(c => c.Visible), c => Assert.True(settings.ClientRectangle.Contains(c.Bounds), c.Name));
                         settings.Controls.Find("tbxServer", false)[0].Text = $"http://127.0.0.1:{port}/upload";
                         ((Button)settings.Controls.Find("btnSave", false)[0]).PerformClick();
                     }, typeof(Workstation.Core.FuncForm.EcgFileUploadSetting));

@@ -18,14 +18,16 @@ namespace Workstation.Core
 
         public RegisterForm()
         {
-            this.labRegisterCode = new Label() { Text = "注册码", Location = new Point(20, 24), AutoSize = true, ForeColor = Color.White };
-            this.tbxRegisterCode = new TextBox() { Name = "tbxRegisterCode", Location = new Point(100, 20), Width = 300 };
-            this.btnOK = new Button() { Name = "btnOK", Text = "确定", Location = new Point(220, 70), Size = new Size(85, 30) };
-            this.btnCancel = new Button() { Name = "btnCancel", Text = "取消", Location = new Point(315, 70), Size = new Size(85, 30), DialogResult = DialogResult.Cancel };
+            this.labRegisterCode = new Label() { Text = "注册码", Location = new Point(12, 20), AutoSize = true, ForeColor = Color.White };
+            this.tbxRegisterCode = new TextBox() { Name = "tbxRegisterCode", Location = new Point(80, 16), Width = 248 };
+            this.btnOK = new Button() { Name = "btnOK", Text = "确定", Location = new Point(160, 56), Size = new Size(85, 30) };
+            this.btnCancel = new Button() { Name = "btnCancel", Text = "取消", Location = new Point(260, 56), Size = new Size(85, 30), DialogResult = DialogResult.Cancel };
             this.btnOK.Click += btnOK_Click;
             this.Controls.AddRange(new Control[] { labRegisterCode, tbxRegisterCode, btnOK, btnCancel });
             this.AcceptButton = btnOK;
             this.CancelButton = btnCancel;
+            // BaseForm scales the form to 0.8 of this below 1536x832 (client 342x91 under Mono) but keeps the
+            // controls' places, so they sit within that area.
             this.ClientSize = new Size(430, 120);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.StartPosition = FormStartPosition.CenterParent;
