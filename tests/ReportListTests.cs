@@ -258,6 +258,35 @@ namespace Workstation.Tests
                 AppCode.InitializeSystemSettings(true);
                 Assert.Equal(1033, CommonValues.LanguageID);
                 login.Dispose();
+
+                // In English a form hides while it is relabelled (BaseForm); the viewer still opens and draws its report.
+                string folder = TestData.NewFolder(), pid = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                TestData.EnsureDatabase();
+                FennemexEntities.Instance.EcgReport.Add(new ecgreport { pid = pid, name = "English", gender = "M", age = 40, ageUnit = "Year", examinationCategory = 0,
+                    examinationItem = 1, examinationTime = "2990-07-01 08:00:00", isDeleted = 0, filePath = folder, fileName = Path.GetFileName(TestData.WriteRecording(folder, pid, "English")) });
+                FennemexEntities.Instance.SaveChanges();
+                var main = Open();
+                Search(main, pid);
+                Field<DataGridView>(main, "dgvReport").Rows[0].Selected = true;
+                int leads = -1;
+                using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Namespace == "System.Windows.Forms").ToArray())
+                            f.Close();
+                        var viewer = Application.OpenForms.OfType<Ecg.Report.browse_std>().FirstOrDefault();
+                        if (viewer != null && viewer.Visible)
+                        {
+                            leads = ((System.Collections.IDictionary)typeof(BaseReportBrowse).GetField("_graphicsInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer)).Count;
+                            viewer.Close();
+                        }
+                    };
+                    timer.Start();
+                    Call(main, "btnBrowse_Click", null, EventArgs.Empty);
+                }
+                main.Dispose();
+                Assert.Equal(12, leads);
             }
             finally
             {

@@ -58,11 +58,11 @@ namespace Workstation.Base
                 }
             }
 
-            // initControls may hide the form for non-2052 languages; it is made visible again here
-            // at the end of Load.
+            // initControls may hide the form for non-2052 languages; it is made visible again after
+            // the Load handlers, since Mono raises Shown at once when Visible is set here.
             if (this.Visible == false)
             {
-                this.Visible = true;
+                this.BeginInvoke((MethodInvoker)(() => this.Visible = true));
             }
         }
 
