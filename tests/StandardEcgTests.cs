@@ -49,8 +49,9 @@ namespace Workstation.Tests
         {
             TestData.EnsureDatabase();
             Assert.True(user.Login("doctor", ClientKey.GetMD5("123456"), out _));
-            // Nothing listens on this loopback address.
-            CommonValues.EcgSettings = new EcgSettings { DeviceType = EcgDeviceType.Device_iMAC, ImacIPAddress = "127.0.0.2" };
+            // No device stand-in is started, so nothing listens at the settings' address.
+            AppCode.InitializeSystemSettings(true);
+            CommonValues.EcgSettings.DeviceType = EcgDeviceType.Device_iMAC;
             FennemexApp.FennemexIMAC = null;
             var shown = new List<string>();
             var answer = new Timer { Interval = 100 };
