@@ -259,7 +259,7 @@ namespace Workstation.Tests
                 Assert.Equal(1033, CommonValues.LanguageID);
                 login.Dispose();
 
-                // In English a form hides while it is relabelled (BaseForm); the viewer still opens and draws its report.
+                // In English a form hides while it is relabelled (BaseForm); the viewer still opens, draws its report and shows its toolbar in English.
                 string folder = TestData.NewFolder(), pid = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 TestData.EnsureDatabase();
                 FennemexEntities.Instance.EcgReport.Add(new ecgreport { pid = pid, name = "English", gender = "M", age = 40, ageUnit = "Year", examinationCategory = 0,
@@ -269,6 +269,7 @@ namespace Workstation.Tests
                 Search(main, pid);
                 Field<DataGridView>(main, "dgvReport").Rows[0].Selected = true;
                 int leads = -1;
+                string paper = null;
                 using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
                 {
                     timer.Tick += (s, e) =>
@@ -279,6 +280,7 @@ namespace Workstation.Tests
                         if (viewer != null && viewer.Visible)
                         {
                             leads = ((System.Collections.IDictionary)typeof(BaseReportBrowse).GetField("_graphicsInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer)).Count;
+                            paper = ((ToolStripItem)typeof(BaseReportBrowse).GetField("btnPaper", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer)).Text;
                             viewer.Close();
                         }
                     };
@@ -287,6 +289,7 @@ namespace Workstation.Tests
                 }
                 main.Dispose();
                 Assert.Equal(12, leads);
+                Assert.Equal("Paper speed", paper);
             }
             finally
             {
