@@ -76,7 +76,7 @@ namespace Workstation.Tests
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                     {
                         if (window != null && f.GetType() == window && f.Visible) { timer.Stop(); onOpen(f); f.Close(); timer.Start(); }
-                        else if (f.GetType().Namespace == "System.Windows.Forms") { shown.Add(f.Text); f.Controls.OfType<Button>().First().PerformClick(); }
+                        else if (f.GetType().Namespace == "System.Windows.Forms" && f.Visible) { shown.Add(f.Text); f.Controls.OfType<Button>().First().PerformClick(); }
                     }
                 };
                 timer.Start();

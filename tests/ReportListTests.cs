@@ -63,7 +63,7 @@ namespace Workstation.Tests
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Namespace == "System.Windows.Forms").ToArray())
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Namespace == "System.Windows.Forms" && f.Visible).ToArray())
                     {
                         shown.Add(f.Text);
                         var buttons = All(f).OfType<Button>().ToList();
@@ -274,7 +274,7 @@ namespace Workstation.Tests
                 {
                     timer.Tick += (s, e) =>
                     {
-                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Namespace == "System.Windows.Forms").ToArray())
+                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Namespace == "System.Windows.Forms" && f.Visible).ToArray())
                             f.Close();
                         var viewer = Application.OpenForms.OfType<Ecg.Report.browse_std>().FirstOrDefault();
                         if (viewer != null && viewer.Visible)

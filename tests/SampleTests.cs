@@ -33,7 +33,7 @@ namespace Workstation.Tests
                     {
                         Application.OpenForms.OfType<browse_std>().ToList().ForEach(f => { browsed = true; f.Close(); });
                         // A message box (no data from the device) would hold the loop below: it is closed.
-                        Application.OpenForms.Cast<Form>().Where(f => f.GetType().Namespace == "System.Windows.Forms").ToList().ForEach(f => f.Close());
+                        Application.OpenForms.Cast<Form>().Where(f => f.GetType().Namespace == "System.Windows.Forms" && f.Visible).ToList().ForEach(f => f.Close());
                         // The patient registered before the start: name typed, OK pressed.
                         foreach (var reg in Application.OpenForms.OfType<Ecg.Sample.FuncForm.PatientRegister>().ToList())
                         {

@@ -57,7 +57,7 @@ namespace Workstation.Tests
             var answer = new Timer { Interval = 100 };
             answer.Tick += (s, e) =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Namespace == "System.Windows.Forms").ToList())
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Namespace == "System.Windows.Forms" && f.Visible).ToList())
                 {
                     shown.Add((string)Field(box, "msgbox_text"));
                     box.Close();
@@ -136,7 +136,7 @@ namespace Workstation.Tests
                     var toHis = ((ToolStrip)Field(browse, "toolStrip1")).Items["btnSendToHis"];
                     browse.BeginInvoke((Action)(() => toHis.PerformClick()));
                 }
-                else if (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Namespace == "System.Windows.Forms") is Form box)
+                else if (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Namespace == "System.Windows.Forms" && f.Visible) is Form box)
                 {
                     sent.Add((string)Field(box, "msgbox_text"));
                     box.Close();
@@ -180,7 +180,7 @@ namespace Workstation.Tests
             var driver = new Timer { Interval = 300 };
             driver.Tick += (s, e) =>
             {
-                if (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Namespace == "System.Windows.Forms") is Form box)
+                if (Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Namespace == "System.Windows.Forms" && f.Visible) is Form box)
                 {
                     prompts.Add((string)Field(box, "msgbox_text"));
                     box.Close();
