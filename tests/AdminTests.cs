@@ -53,7 +53,13 @@ namespace Workstation.Tests
                         var all = Tree(f).ToList();
                         var name = all.FirstOrDefault(c => c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown);
                         var ok = all.OfType<Button>().First(b => b.Text == "OK" || b.Text == "Save" || b.Text == "Open");
-                        if (name != null) name.Text = path; else boxes++;
+                        if (name != null)
+                        {
+                            // Personal first: the file dialog opens in the folder Mono remembered from an earlier run, and refuses while that folder is gone
+                            Click(all.First(c => c.Text == "Personal"));
+                            name.Text = path;
+                        }
+                        else boxes++;
                         ok.PerformClick();
                     }
                 };

@@ -69,7 +69,11 @@ namespace Workstation.Tests
                         var buttons = All(f).OfType<Button>().ToList();
                         var open = buttons.FirstOrDefault(b => b.Text == "Open");
                         if (open != null)
+                        {
+                            // Personal first: the file dialog opens in the folder Mono remembered from an earlier run, and refuses while that folder is gone
+                            Call(All(f).First(c => c.Text == "Personal"), "OnClick", EventArgs.Empty);
                             All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.Text == "").Text = files;
+                        }
                         (open ?? buttons.First(b => b.Text == "OK")).PerformClick();
                     }
                 };
