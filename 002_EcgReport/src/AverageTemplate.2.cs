@@ -105,7 +105,7 @@ namespace Ecg.Report
                 tbxQtc.Text = ((int)qtc).ToString();
                 _templateInfo.PR = tbxPr.Text.SetLanguagAware("MiniGECG", _langs["measure"]);
                 _templateInfo.QRS = tbxQrs.Text.SetLanguagAware("MiniGECG", _langs["measure"]);
-                _templateInfo.QtqtcRatio = string.Concat(tbxQt.Text, "ms (Qt)/", tbxQtc.Text, "MiniGECG", _langs["measure"]);
+                _templateInfo.QtqtcRatio = string.Concat(tbxQt.Text, "ms (Qt)/", tbxQtc.Text).SetLanguagAware("MiniGECG", _langs["measure"]);
             }
             else if (isMoves)
             {
@@ -155,7 +155,7 @@ namespace Ecg.Report
                 tbxQt.Text = ((int)qt).ToString();
                 var qtc = qt / Math.Sqrt(rr / 1000d);
                 tbxQtc.Text = ((int)qtc).ToString();
-                _templateInfo.QtqtcRatio = string.Concat(tbxQt.Text, "ms (Qt)/", tbxQtc.Text, "MiniGECG", _langs["measure"]);
+                _templateInfo.QtqtcRatio = string.Concat(tbxQt.Text, "ms (Qt)/", tbxQtc.Text).SetLanguagAware("MiniGECG", _langs["measure"]);
             }
             else
             {
