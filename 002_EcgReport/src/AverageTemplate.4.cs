@@ -105,6 +105,7 @@ namespace Ecg.Report
 
             //选中编辑属性时，属性对应的属性编辑框全选
             int focusTimes = 0;
+            TextBox focusTextBox = _PropertyGridTextBox;
             // The counter is captured once per selection change, so only the first focus after
             // selecting an item selects the whole text. Later clicks leave the caret where the
             // user puts it.
@@ -112,7 +113,7 @@ namespace Ecg.Report
                                                                     {
                                                                         if (focusTimes == 0)
                                                                         {
-                                                                            _PropertyGridTextBox.SelectAll();
+                                                                            focusTextBox.SelectAll();
                                                                             focusTimes += 1;
                                                                         }
                                                                     });
