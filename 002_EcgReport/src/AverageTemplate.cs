@@ -159,6 +159,12 @@ namespace Ecg.Report
                 {
                     // With no complete verified diagnosis, the boundaries come from the computed
                     // average beat at index 1, so avgBeats needs at least two entries here.
+                    if (avgBeats.Length < 2)
+                    {
+                        CommonFuns.PromptError(this, "加载平均模板波形失败！", "出错", true);
+                        base.Close();
+                        return;
+                    }
                     var zqavgBeat = avgBeats[1];
                     p1Index = zqavgBeat.p.onset;
                     p2Index = zqavgBeat.p.termination;
