@@ -63,14 +63,13 @@ namespace Ecg.Report
         private Font _pagerFont;
 
         //页眉、页脚字体的倍数，1表示是与正文字体等大
-        private float _fontScale;
+        private float _fontScale = 1f;
 
         #region override 的  方法
 
         public HeaderAndFooterEvent(PersistDictionary<string> langs)
         {
             _langs = langs;
-            _fontScale = 1f;
             string str = PubFuns.GetBaseDirectory() + Resource.fzskjt_gb;
             _baseFont = BaseFont.CreateFont(str, BaseFont.IDENTITY_H, false);
             _pagerFont = new Font(_baseFont, SysConstants.ParaFontSize * _fontScale);
