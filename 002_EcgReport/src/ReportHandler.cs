@@ -239,11 +239,11 @@ namespace Ecg.Report
             var majorMarkerNums = Math.Max(1, (int)((max - min) / interval));
             axis.MajorMarkerNum = majorMarkerNums;
 
-            // The remainder of the range that does not fill a whole interval is taken out of the
-            // axis pixel length before it is divided. Example: 0..10 with interval 3 gives 3
+            // The remainder of the range that does not fill a whole interval is taken, in pixels,
+            // out of the axis length before it is divided. Example: 0..10 with interval 3 gives 3
             // markers and a remainder of 1.
             var restedOffsetValue = (max - min) - interval * majorMarkerNums;
-            var majorGap = (axis.Length - restedOffsetValue) / majorMarkerNums;
+            var majorGap = (axis.Length - (max > min ? restedOffsetValue * axis.Length / (max - min) : restedOffsetValue)) / majorMarkerNums;
             axis.MajorGap = majorGap;
 
             // Five minor ticks per major interval, in line with the 5-small-square grid.
@@ -305,7 +305,7 @@ namespace Ecg.Report
             axis.MajorMarkerNum = majorMarkerNums;
 
             float restedOffsetValue = (max - min) - interval * majorMarkerNums;
-            float majorGap = (axis.Length - restedOffsetValue) / majorMarkerNums;
+            float majorGap = (axis.Length - (max > min ? restedOffsetValue * axis.Length / (max - min) : restedOffsetValue)) / majorMarkerNums;
             axis.MajorGap = majorGap;
 
             float minorGap = majorGap / 5;
