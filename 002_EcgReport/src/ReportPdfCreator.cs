@@ -411,11 +411,10 @@ namespace Ecg.Report
 			// The leading is 1.2 times the font size, with no fixed part.
 			ct.SetLeading(0f, 1.2f);
 			// 2 is ColumnText.NO_MORE_COLUMN, a value that HasMoreText reports as having more
-			// text, so the loop runs at least once. Each pass resets the same region. Text that
-			// does not fit is therefore never moved anywhere else, and the loop keeps going only
-			// while Go reports more text.
+			// text, so the block runs once. The text is laid out in the single diagnosis region,
+			// and text that does not fit there is not drawn.
 			int res = 2;
-			while (ColumnText.HasMoreText(res))
+			if (ColumnText.HasMoreText(res))
 			{
 				ct.SetSimpleColumn(DiagRect.Left, DiagRect.Bottom, DiagRect.Right, DiagRect.Top);
 				res = ct.Go();
