@@ -90,8 +90,9 @@ namespace Ecg.Report
             }
             else
             {
-                e.HasMorePages = true;
-                printPageIndex = 1;
+                e.HasMorePages = false;
+                printPageIndex = 0;
+                return;
             }
 
             SizeF pszie;
@@ -210,6 +211,7 @@ namespace Ecg.Report
             bool flag = false;
             try
             {
+                printPageIndex = 0;
                 printDoc.Print();
 
                 // The images are disposed and the list emptied after printing, so this instance
