@@ -99,8 +99,8 @@ namespace Ecg.Report
 
         private void browse_popup_FormClosed(object sender, FormClosedEventArgs e)
         {
-            // The canvas and the grid image are rebuilt on every resize, but only the last ones
-            // are disposed here.
+            // The canvas and the grid image are rebuilt on every resize, which disposes the
+            // earlier ones; the last ones are disposed here.
             _graphicsInfo.Canvas?.Dispose();
             _backGridImage?.Dispose();
         }
@@ -117,6 +117,10 @@ namespace Ecg.Report
         {
             // A resize replaces the grid image and the canvas, because both are built at the
             // picture box's current size.
+            if (this.picBoard.Width <= 0 || this.picBoard.Height <= 0)
+                return;
+            _graphicsInfo.Canvas?.Dispose();
+            _backGridImage?.Dispose();
             this.initGraphics();
             this.drawWave();
         }
@@ -142,7 +146,7 @@ namespace Ecg.Report
             // Snap the value up to a multiple of SmallChange
             int r = this.hScrollBar.Value % this.hScrollBar.SmallChange;
             if (r > 0)
-                this.hScrollBar.Value = (this.hScrollBar.Value / this.hScrollBar.SmallChange) * this.hScrollBar.SmallChange + this.hScrollBar.SmallChange;
+                this.hScrollBar.Value = Math.Min((this.hScrollBar.Value / this.hScrollBar.SmallChange) * this.hScrollBar.SmallChange + this.hScrollBar.SmallChange, this.hScrollBar.Maximum);
 
             // hScrollBar_Scroll redraws only while this flag is set and then clears it, so a
             // Scroll event that did not move the value draws nothing.

@@ -18,11 +18,11 @@ namespace Workstation.Base
         private void hScrollBar_ValueChanged(object sender, EventArgs e)
         {
             _scrollValueChanged = true;
-            // Snap the thumb up to the next multiple of SmallChange, e.g. with SmallChange 10 a
-            // value of 23 becomes 30; setting Value raises this handler again, which then finds no
-            // remainder and stops.
+            // Snap the thumb up to the next multiple of SmallChange, capped at Maximum, e.g. with
+            // SmallChange 10 a value of 23 becomes 30; setting Value raises this handler again,
+            // which then finds no remainder, or no change, and stops.
             if (this.hScrollBar.Value % this.hScrollBar.SmallChange > 0)
-                this.hScrollBar.Value = this.hScrollBar.Value / this.hScrollBar.SmallChange * this.hScrollBar.SmallChange + this.hScrollBar.SmallChange;
+                this.hScrollBar.Value = Math.Min(this.hScrollBar.Value / this.hScrollBar.SmallChange * this.hScrollBar.SmallChange + this.hScrollBar.SmallChange, this.hScrollBar.Maximum);
 
             int curValue = this.hScrollBar.Value;
             // Start time shown is the thumb's fraction of Maximum times the recording length, to one decimal:
