@@ -250,11 +250,11 @@ namespace Ecg.Report
 
 		private void btnNext_Click(object sender, EventArgs e)
 		{
-			// The check uses LargeChange but the step is SmallChange, so the value can still move
-			// past Maximum minus LargeChange by up to one SmallChange.
+			// The check uses LargeChange but the step is SmallChange, so the step is capped at
+			// Maximum.
 			if (hScrollBar.Visible && hScrollBar.Value + hScrollBar.LargeChange <= hScrollBar.Maximum)
 			{
-				hScrollBar.Value = hScrollBar.Value + hScrollBar.SmallChange;
+				hScrollBar.Value = Math.Min(hScrollBar.Value + hScrollBar.SmallChange, hScrollBar.Maximum);
 			}
 		}
 
