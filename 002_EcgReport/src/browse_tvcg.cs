@@ -304,7 +304,8 @@ namespace Ecg.Report
         {
             if (hScrollBar.Visible)
             {
-                if (hScrollBar.Value + hScrollBar.LargeChange <= hScrollBar.Maximum)
+                if (hScrollBar.Value + hScrollBar.LargeChange <= hScrollBar.Maximum &&
+                    hScrollBar.Value + hScrollBar.SmallChange <= hScrollBar.Maximum)
                 {
                     hScrollBar.Value += hScrollBar.SmallChange;
                 }
