@@ -406,10 +406,9 @@ namespace Ecg.Report
 						drawWaveform(g, rect2, Langs.V2, speed, gain, vlpData.vcgY, offset, out endPosY);
 						drawWaveform(g, rect3, Langs.V5, speed, gain, vlpData.vcgZ, offset, out endPosZ);
 
-						// offset counts samples, and dividing by 1000 treats it as milliseconds,
-						// so the time mark shows whole seconds only when the sampling rate is 1000
-						// Hz.
-						TimeSpan ts = new TimeSpan(0, 0, offset / 1000);
+						// offset counts samples, so dividing by the sampling rate gives the
+						// elapsed seconds for the time mark.
+						TimeSpan ts = new TimeSpan(0, 0, (int)(offset / (double)_propertyReportInfo.EcgFileInfo.SamplingRate));
 						g.DrawString(ts.ToString(@"hh\h\:mm\m\:ss\s"), font, Brushes.Black, pageMargin / 2, rect1.Top - rowMargin / 2);
 
 						//RR间距
