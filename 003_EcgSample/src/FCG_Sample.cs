@@ -621,6 +621,7 @@ namespace Ecg.Sample
                             // After a failed save a fresh time-based pid is assigned, so the next
                             // attempt is not stored under the same id.
                             _patientInfo.pid = DateTime.Now.ToString("yyMMddHHmmss", CultureInfo.InvariantCulture);
+                            _shouldAcquire = true;
                         }
                         else
                         {

@@ -348,6 +348,7 @@ namespace Ecg.Sample
                             // After a failed save a new time-based pid is assigned, so a retry
                             // does not reuse the failed one.
                             _patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+                            _shouldAcquire = true;
                         }
 
                         // Invoked after a save attempt whether or not it succeeded, but not when

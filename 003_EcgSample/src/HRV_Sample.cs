@@ -235,7 +235,7 @@ namespace Ecg.Sample
 
                         // The selected lead is stored as the single rhythm lead, so the diagnosis
                         // and the saved record refer to the lead that was shown highlighted.
-                        _sampleSettings.SingleRhythm = _curLead % 100;
+                        _sampleSettings.SingleRhythm = _sampleSettings.RelatedLeads[_curLead].Index % 100;
                         _patientInfo.id = 0;
 
                         ecg_algorithm.ECG_diagnose.DiagResultInfo diagResult = null;
@@ -247,11 +247,11 @@ namespace Ecg.Sample
 
                         // bufferData holds 19 values per frame, so stepping by 19 visits one frame
                         // at a time. Offset 1 plus the lead number picks the selected lead from
-                        // that frame. For example, with _curLead 2 the loop reads indices 3, 22,
+                        // that frame. For example, with lead 2 the loop reads indices 3, 22,
                         // 41 and so on. The number of medians is bufferLen / 19.
                         for (int index = 0; index < bufferData.Length; index += 19)
                         {
-                            medians.Add(bufferData[index + 1 + _curLead % 100]);
+                            medians.Add(bufferData[index + 1 + _sampleSettings.SingleRhythm]);
                         }
 
                         //存储zqecg档案
@@ -270,7 +270,7 @@ namespace Ecg.Sample
                             property.EcgFileInfo.Waveform = waveform;
 
                             // The report receives only the selected lead's waveform.
-                            var rData = new Dictionary<int, PointD[]> { { _curLead % 100, waveform[_curLead % 100] } };
+                            var rData = new Dictionary<int, PointD[]> { { _sampleSettings.SingleRhythm, waveform[_sampleSettings.SingleRhythm] } };
 
                             Ecg.Report.browse_hrv frm = new Report.browse_hrv(property, diagnosis.diagnosticResult, rData, _sampleSettings);
 
@@ -301,6 +301,7 @@ namespace Ecg.Sample
                             // A fresh pid is generated for the retry, so the next save attempt
                             // does not reuse the identifier that was just refused.
                             _patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmssffffff", CultureInfo.InvariantCulture);
+                            _shouldAcquire = true;
                         }
 
                         if (Callback != null)

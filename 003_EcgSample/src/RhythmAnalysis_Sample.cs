@@ -332,6 +332,7 @@ namespace Ecg.Sample
                             // The id format yyyyMMddHHmmss gives one id per second, so two ids
                             // made in the same second are equal.
                             _patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+                            _shouldAcquire = true;
                         }
                         else
                         {

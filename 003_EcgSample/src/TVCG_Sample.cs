@@ -283,6 +283,7 @@ namespace Ecg.Sample
                     // After a failed save, a fresh timestamp pid is assigned so the next attempt
                     // does not reuse the old one.
                     this._patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmssff", (IFormatProvider)CultureInfo.InvariantCulture);
+                    this._shouldAcquire = true;
                 }
                 this.Callback?.Invoke();
             }

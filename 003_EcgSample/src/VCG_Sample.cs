@@ -237,6 +237,7 @@ namespace Ecg.Sample
                         {
                             CommonFuns.PromptError(this, "Failed to save the ECG data.", this.Text, true);
                             this._patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+                            this._shouldAcquire = true;
                             this.Callback?.Invoke();
                             return;
                         }

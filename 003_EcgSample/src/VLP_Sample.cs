@@ -274,12 +274,13 @@ namespace Ecg.Sample
 						tortefenSaved = AppCode.SaveToTortefen(_sampleSettings, _patientInfo, diagnosis, waveData, duration);
 
 						// A nonzero result is a failed file save. A fresh time-based pid is issued
-						// and the form stays open, so the next recording does not reuse the old
-						// pid.
+						// and the form stays open, so the retry on the next tick does not reuse the
+						// old pid.
 						if (tortefenSaved != 0)
 						{
 							CommonFuns.PromptError(this, "保存心电数据失败！", this.Text, true);
 							_patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+							_shouldAcquire = true;
 						}
 						else
 						{
