@@ -709,7 +709,10 @@ namespace Ecg.Sample
         private void processWaveData(EcgDataElement dataInfo)
         {
             // Lead indices above 100 are folded by % 100 to match the keys used in the lead data.
-            int leadIndex = this._curLead.Index % 100;
+            Lead curLead = this._curLead;
+            if (curLead == null)
+                return;
+            int leadIndex = curLead.Index % 100;
             try
             {
                 CommonFuns.InvokeIfRequired(this, new MethodInvoker(()=>
