@@ -57,6 +57,7 @@ namespace Workstation.Core
                 {
                     Stopwatch sw = Stopwatch.StartNew();
                     List<patientInfo> patients = new List<patientInfo>();
+                    List<string> filesToDelete = new List<string>();
                     foreach (PropertyReportInfo report in reports)
                     {
                         var reportId = report.Id;
@@ -75,15 +76,15 @@ namespace Workstation.Core
                             List<ecgdiagnosis> ecgdias = _MyEntities.EcgDiagnosis.Where(s => s.recordId == reportId).ToList();
                             ecgdias.ForEach(d => d.verify = 0);
 
-                            // File removal happens inside the loop, before SaveChanges and Commit,
-                            // so it is not covered by the transaction.
+                            // Raw files are only collected here and removed after the commit
+                            // succeeds.
                             if (CommonValues.IsDeleteFile)
                             {
                                 //保存原始文件地址
                                 var path = report.FilePath;
 
                                 //删除原始文件
-                                if (File.Exists(path)) File.Delete(path);
+                                filesToDelete.Add(path);
                             }
 
                             // Only reports that reached this point are logged, so the log lists
@@ -98,6 +99,17 @@ namespace Workstation.Core
                     // The list is refreshed and the log written only after the commit succeeds, so
                     // a failed save leaves the grid unchanged.
                     transaction.Commit();
+                    foreach (string path in filesToDelete)
+                    {
+                        try
+                        {
+                            if (File.Exists(path)) File.Delete(path);
+                        }
+                        catch (Exception fileEx)
+                        {
+                            Fennemex.Common.Logger.CreateLog(fileEx, "诊断", false);
+                        }
+                    }
                     refreshReportList(1);
 
                     //记录日志
@@ -108,8 +120,8 @@ namespace Workstation.Core
                 }
                 catch (Exception ex)
                 {
-                    // Rollback undoes the isDeleted flags and verification resets, but raw files
-                    // already deleted in the loop stay deleted.
+                    // Rollback undoes the isDeleted flags and verification resets; raw files are
+                    // only deleted after a successful commit.
                     transaction.Rollback();
                     Fennemex.Common.Logger.CreateLog(ex, "诊断", false);
                     CommonFuns.PromptError(this, ex.Message, "", false);
