@@ -154,11 +154,11 @@ namespace Workstation.Base
                                         continue;
                                     if (attributeElement.HasAttribute("type"))
                                         child.SetAttribute("type", attributeElement.GetAttribute("type"));
-                                    // The key checked here is "documentforMT", but the element
-                                    // case stores "xsd:documentationforMT", so this copy only runs
-                                    // if some other source set that name.
-                                    if (attributeElement.HasAttribute("documentforMT"))
-                                        child.SetAttribute("documentforMT", attributeElement.GetAttribute("documentforMT"));
+                                    // The element case stores the documentation as
+                                    // "xsd:documentationforMT"; it is copied to the child as
+                                    // "documentforMT".
+                                    if (attributeElement.HasAttribute("xsd:documentationforMT"))
+                                        child.SetAttribute("documentforMT", attributeElement.GetAttribute("xsd:documentationforMT"));
                                     if (attributeElement.HasAttribute("nilflag"))
                                         child.SetAttribute("nilflag", attributeElement.GetAttribute("nilflag"));
                                     if (attributeElement.HasAttribute("datetype"))
@@ -171,11 +171,10 @@ namespace Workstation.Base
 
                             var parent = pElement.FirstChild;
                             var parentName = string.Empty;
-                            // This reassigns the local only. The original schema node is no longer
-                            // referenced, so every element appended below goes into a detached
-                            // element and not into the document. When the type name is not yet in
+                            // Elements are built under a separate element, and pElement keeps
+                            // referring to the schema node. When the type name is not yet in
                             // NodeMap, mt.RootType is used as the tag name instead.
-                            pElement = mt.NodeMap.ContainsKey(name) ? xmlDoc.CreateElement(name) : xmlDoc.CreateElement(mt.RootType);
+                            XmlElement built = mt.NodeMap.ContainsKey(name) ? xmlDoc.CreateElement(name) : xmlDoc.CreateElement(mt.RootType);
                             while (true)
                             {
                                 if (parent == null)
@@ -277,7 +276,7 @@ namespace Workstation.Base
                                             schemaElement = schemaElement.NextSibling;
                                         }
 
-                                        pElement.AppendChild(element);
+                                        built.AppendChild(element);
                                         // This inner loop runs at most once and acts as a guarded
                                         // block that skips the work when element is null.
                                         break;
