@@ -24,7 +24,8 @@ namespace Workstation.Base
             // The version must be read first because IsEncrypted is static and governs every read
             // below. Versions that compare below "3.2" are read as plain, all others as encrypted.
             String version = TORTEFENParseUtils.GetCutString(TORTEFENConfig.ECG_NO_BASE_VERSION, bytes).TrimStart('V', 'v');
-            if (String.Compare(version, "3.2") < 0)
+            Version parsedVersion;
+            if (Version.TryParse(version, out parsedVersion) ? parsedVersion < new Version(3, 2) : String.Compare(version, "3.2") < 0)
             {
                 TORTEFENParseUtils.IsEncrypted = false;
             }
