@@ -384,7 +384,7 @@ namespace Workstation.Base
             _isDataReady = _rdc.IsDataOutputReady;
             if (!_isDataReady)
             {
-                showDataErrorMessage();
+                CommonFuns.InvokeIfRequired(this, new MethodInvoker(showDataErrorMessage));
             }
         }
 
