@@ -101,6 +101,7 @@ namespace Ecg.Report
                 return;
             }
 
+            _PropertyGridTextBox.KeyPress -= new KeyPressEventHandler(propertyGridEditTextBox_KeyPress);
             _PropertyGridTextBox.KeyPress += new KeyPressEventHandler(propertyGridEditTextBox_KeyPress);
 
             //选中编辑属性时，属性对应的属性编辑框全选

@@ -32,11 +32,12 @@ namespace Workstation.Base {
                 }
             }
 
-            foreach (Control control in propGridView.Controls)
+            // The editor box is matched by its type name because that type is internal to Windows
+            // Forms and cannot be named in a cast: the view's GridViewEdit in .NET Framework, the
+            // PGTextBox inside the view's PropertyGridTextBox in Mono.
+            foreach (Control control in propGridView.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Prepend(c)))
             {
-                // The editor box is matched by the full type name because that type is internal to
-                // Windows Forms and cannot be named in a cast.
-                if (control.GetType().ToString() != "System.Windows.Forms.PropertyGridInternal.GridViewTextBox")
+                if (control.GetType().Name != "GridViewEdit" && control.GetType().Name != "PGTextBox")
                 {
                     continue;
                 }
@@ -92,6 +93,8 @@ namespace Workstation.Base {
 
             // Handlers are attached only when the item is text-editable and an editable box was
             // found; otherwise typing passes through unchecked.
+            _PropertyGridTextBox.TextChanged -= propertyGridEditTextBox_TextChanged;
+            _PropertyGridTextBox.KeyPress -= propertyGridEditTextBox_KeyPress;
             _PropertyGridTextBox.TextChanged += propertyGridEditTextBox_TextChanged;
             _PropertyGridTextBox.KeyPress += propertyGridEditTextBox_KeyPress;
         }
