@@ -41,6 +41,7 @@ namespace Workstation.Base
         private int _ReportPageCount = 0;
         private int _ReportPageCurrent = 0;
         private PropertyGrid propGridView;
+        private PropertyValueChangedEventHandler _gridValueChangedHandler;
         protected void InitializeStripItems_interpretation(ToolStrip _StatusStripIntepert)
         {
             _StatusStripIntepert.SuspendLayout();
@@ -121,16 +122,17 @@ namespace Workstation.Base
             // statement throws NullReferenceException.
             propGridView = grid as PropertyGrid;
             this.PropertyTrendGrigView = grid as PropertyGrid;
-            // Each anonymous delegate is a new instance, so this -= never matches the one added
-            // below; every call to this method adds one more handler.
-            propGridView.PropertyValueChanged -= delegate (object o, PropertyValueChangedEventArgs args)
+            // One handler instance is kept, so this -= removes the one added by an earlier call
+            // and the grid holds a single handler.
+            if (_gridValueChangedHandler == null)
             {
-                handleGridChanged(o, args);
-            };
-            propGridView.PropertyValueChanged += delegate (object o, PropertyValueChangedEventArgs args)
-            {
-                handleGridChanged(o, args);
-            };
+                _gridValueChangedHandler = delegate (object o, PropertyValueChangedEventArgs args)
+                {
+                    handleGridChanged(o, args);
+                };
+            }
+            propGridView.PropertyValueChanged -= _gridValueChangedHandler;
+            propGridView.PropertyValueChanged += _gridValueChangedHandler;
 
             if (_PropertyGridTextBox != null && isTextEditable)
             {
@@ -241,8 +243,8 @@ namespace Workstation.Base
             else
             {
                 // Matching is by substring, so propName "QT" also matches a key like "QTc"; the
-                // first match in dictionary order wins.
-                var keyDatas = _editableParas.Keys.Where(d => d.IndexOf(propName) >= 0).ToArray();
+                // shortest matching key, the closest match, wins.
+                var keyDatas = _editableParas.Keys.Where(d => d.IndexOf(propName) >= 0).OrderBy(d => d.Length).ToArray();
                 // Returns null when no key contains propName.
                 if (keyDatas.Length == 0) return null;
                 var findControl = _editableParas[keyDatas[0]].Editor;
