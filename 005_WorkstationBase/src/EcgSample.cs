@@ -216,6 +216,10 @@ namespace Workstation.Base
                 catch (Exception)
                 {
                     trans.Rollback();
+                    if (re != null)
+                    {
+                        dbContext.Entry(re).State = Microsoft.EntityFrameworkCore.EntityState.Detached;
+                    }
                     re = null;
                 }
                 finally
@@ -297,7 +301,10 @@ namespace Workstation.Base
                 }
                 re[key] = new int[length];
                 Array.Copy(waveData[18].ToArray(), offset, re[key], 0, re[key].Length);
-                re.Remove(18);
+                if (key != 18)
+                {
+                    re.Remove(18);
+                }
             }
 
             return re;
