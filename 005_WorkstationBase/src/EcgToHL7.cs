@@ -219,8 +219,8 @@ namespace Workstation.Base
             // The loop indexes both lists by lead number, so each must hold at least ecgLead
             // entries. The name list only adjusts for 6, 15 and 18 leads and otherwise gives 12
             // names. The data list is empty when the file is absent, unreadable or has no waveform
-            // block, or when the type is neither 0 nor 7; in those cases list[i] or list2[i]
-            // throws.
+            // block, or when the type is neither 0 nor 7; in those cases each missing data entry
+            // is written as the placeholder text, while a missing name in list[i] still throws.
             for (int i = 0; i < ecgLead; i++)
             {
                 XmlElement newChild = ownerDocument.CreateElement(GetString(11808));
@@ -238,7 +238,7 @@ namespace Workstation.Base
                 xmlElement4.SetAttribute(GetString(10666), GetString(8192));
                 xmlElement5.SetAttribute(GetString(3724), GetString(5318));
                 xmlElement5.SetAttribute(GetString(10666), GetString(8192));
-                XmlText text = ownerDocument.CreateTextNode(list2[i]);
+                XmlText text = ownerDocument.CreateTextNode(i < list2.Count ? list2[i] : GetString(13582));
                 xmlElement6.AppendChild(text);
                 xmlElement3.AppendChild(xmlElement4);
                 xmlElement3.AppendChild(xmlElement5);
@@ -410,7 +410,7 @@ namespace Workstation.Base
             updateHL7AverageTemplateDataHead(xmlElement);
             // As above, both lists must have at least ecgLead entries. The average data list only
             // gets placeholder entries and the skipped leads, so it can easily be shorter than the
-            // lead count and indexing into it will throw.
+            // lead count; each missing entry is written as the placeholder text.
             for (int i = 0; i < ecgLead; i++)
             {
                 XmlElement newChild2 = document.CreateElement(GetString(11808));
@@ -428,7 +428,7 @@ namespace Workstation.Base
                 xmlElement5.SetAttribute(GetString(10666), GetString(8192));
                 xmlElement6.SetAttribute(GetString(3724), GetString(5318));
                 xmlElement6.SetAttribute(GetString(10666), GetString(8192));
-                XmlText newChild = document.CreateTextNode(list[i]);
+                XmlText newChild = document.CreateTextNode(i < list.Count ? list[i] : GetString(13582));
                 xmlElement7.AppendChild(newChild);
                 xmlElement4.AppendChild(xmlElement5);
                 xmlElement4.AppendChild(xmlElement6);
