@@ -487,6 +487,8 @@ namespace Workstation.Base.comm
         {
             if (_fsSave != null)
             {
+                if (_swSave != null)
+                    _swSave.Flush();
                 _fsSave.Flush();
                 _fsSave.Dispose();
                 _fsSave = null;
