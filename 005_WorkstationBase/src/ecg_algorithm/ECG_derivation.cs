@@ -35,7 +35,7 @@ namespace Workstation.Base.ecg_algorithm
             IntPtr pSrc = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(float)) * src.Length);
             float[] dst = new float[3];
             IntPtr pDst = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(float)) * dst.Length);
-            int[] result = new int[16];
+            int[] result = rawData;
             try
             {
                 Marshal.Copy(src, 0, pSrc, src.Length);
@@ -59,7 +59,7 @@ namespace Workstation.Base.ecg_algorithm
                 }
             }
 
-            return rawData;
+            return result;
         }
 
 
