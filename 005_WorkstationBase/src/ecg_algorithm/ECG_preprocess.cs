@@ -12,6 +12,7 @@ namespace Workstation.Base.ecg_algorithm
         public static int HeartRate;
         public static int TotalDelayNum = 0;
         public static bool IsReady { get; private set; }
+        private static EcgPreprocessCallback callbacks;
         [HandleProcessCorruptedStateExceptions]
         public static void Init(EcgSettings settings)
         {
@@ -38,8 +39,8 @@ namespace Workstation.Base.ecg_algorithm
                 
                 EcgPreprocessCallback cb = new EcgPreprocessCallback();
                 // The callback delegates are stored in conf, which is passed to native code. The
-                // library may call them after Init returns, and nothing here keeps them referenced
-                // after that point.
+                // library may call them after Init returns, so they are also kept referenced in a
+                // static field after that point.
                 cb.f1 = delegate (string base_, string line, string emg)
                 {
                     return 0;
@@ -53,6 +54,7 @@ namespace Workstation.Base.ecg_algorithm
                 cb.f6 = o => 0;//质量变化
                 cb.f7 = (a, b) => 0;//状态改变
                 conf.cb = cb;
+                callbacks = cb;
 
                 // This is the program folder without its trailing backslash, with "\ecg_algorithm"
                 // appended.
