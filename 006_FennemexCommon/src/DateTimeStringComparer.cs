@@ -8,9 +8,9 @@ namespace Fennemex.Common
         public int Compare(string x, string y)
         {
             DateTime ox, oy;
-            // Empty x always ranks first, even against empty y. Unparsable text compares as
+            // Empty x ranks first unless y is also empty. Unparsable text compares as
             // DateTime.MinValue.
-            if (string.IsNullOrEmpty(x)) return -1;
+            if (string.IsNullOrEmpty(x)) return string.IsNullOrEmpty(y) ? 0 : -1;
             else DateTime.TryParse(x, out ox);
             if (string.IsNullOrEmpty(y)) return 1;
             else DateTime.TryParse(y, out oy);
