@@ -25,9 +25,9 @@ namespace Fennemex.Common
 
 
         /// <summary>
-        /// These flags and positions are fields, and the shown code only ever sets them to 1, never
-        /// back to 0. They therefore accumulate across calls on one instance, and the later checks
-        /// read whatever earlier calls left.
+        /// These flags and positions are fields. getPointsPosition clears them at its start, and the
+        /// other methods only ever set them to 1, so the later checks read what earlier steps of
+        /// the same pass left.
         /// </summary>
         int qR, Rs, QS, Qr, rS, RsR, qrs_begin, p_va_z, p_va_f, p_va_zf, t_va_z, t_va_f, t_va_zf;
 
@@ -42,9 +42,12 @@ namespace Fennemex.Common
         /// </summary>
         public Tuple<List<int>, int, int> get_r_r_pos_array(int[] oneLeadData)
         {
-            // If fewer than two R peaks are found, this is null and the next line throws
-            // NullReferenceException.
+            // If fewer than two R peaks are found, this is null and an empty result is returned.
             int[] r_pos_array = get_r_wave_position(oneLeadData, oneLeadData.Length);
+            if (r_pos_array == null)
+            {
+                return new Tuple<List<int>, int, int>(new List<int>(), 0, 0);
+            }
 
             List<int> rr_time_array = new List<int>();
             int temp = 0;
@@ -118,7 +121,14 @@ namespace Fennemex.Common
             // If no window qualified, seg_count is 0. The range 0..-1 then makes GetMax_2 return
             // 0, seg_max[0] is 0, and the check below returns null.
             max_value = seg_max[GetMax_2(seg_max, 0, seg_count - 1, seg_count)];
-            min_value = seg_max[GetMin_2(seg_max, 0, seg_count - 1, seg_count)];
+            min_value = max_value;
+            for (i = 0; i < seg_count; i++)
+            {
+                if (seg_max[i] < min_value)
+                {
+                    min_value = seg_max[i];
+                }
+            }
 
             float thred = 0;
             if (max_value < 9)
@@ -198,9 +208,9 @@ namespace Fennemex.Common
                     if (left_max != 0)
                     {
                         // The R peak must stand higher than the sample 30 later. Otherwise the
-                        // other side's maximum is taken. Both this check and the one below need
-                        // index + 30 to lie inside ecg_data.
-                        if (ecg_data[left_max] > ecg_data[left_max + 30])
+                        // other side's maximum is taken. When index + 30 lies past the data, in
+                        // this check and the one below, the maximum is kept as it is.
+                        if (left_max + 30 >= data_len || ecg_data[left_max] > ecg_data[left_max + 30])
                         {
                             r_pos_array[r_count++] = left_max;
                         }
@@ -212,7 +222,7 @@ namespace Fennemex.Common
                 }
                 else if (right_max != 0)
                 {
-                    if (ecg_data[right_max] > ecg_data[right_max + 30])
+                    if (right_max + 30 >= data_len || ecg_data[right_max] > ecg_data[right_max + 30])
                     {
                         r_pos_array[r_count++] = right_max;
                     }
@@ -230,6 +240,7 @@ namespace Fennemex.Common
                 return null;
             }
 
+            Array.Resize(ref r_pos_array, r_count);
             return r_pos_array;
         }
 
@@ -417,7 +428,7 @@ namespace Fennemex.Common
             {
                 p2 = GetMax_2(sysdata, min_para, qrs_begin + 80, 10000);
                 p1 = max_para;
-                for (k = p2; k < p1 + 20; k++)
+                for (k = p2; k < p2 + 20 && k < data_len; k++)
                 {
                     if (sysdata[k] < sysdata[p2])
                     {
@@ -1389,6 +1400,7 @@ namespace Fennemex.Common
             // All keys are written only after every step succeeds, so if any step throws, the
             // caller gets an empty dictionary rather than a partial one.
             Dictionary<string, int> cardBeat = new Dictionary<string, int>();
+            qR = Rs = QS = Qr = rS = RsR = qrs_begin = p_va_z = p_va_f = p_va_zf = t_va_z = t_va_f = t_va_zf = 0;
             try
             {
                 // This uses the second R peak (index 1), so the lead must yield at least two R
