@@ -608,7 +608,9 @@ namespace Fennemex.Common
 
                 if (drawInMemory)
                 {
+                    _graphic.CompositingMode = CompositingMode.SourceCopy;
                     _graphic.FillRectangle(Brushes.Transparent, info.ClientRect); //清空画布
+                    _graphic.CompositingMode = CompositingMode.SourceOver;
                     drawPointLines(_graphic, renderPoints, info.PacePositions, 0f, gain);
                 }
             }
