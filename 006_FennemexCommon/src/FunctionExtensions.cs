@@ -46,7 +46,7 @@ namespace Fennemex.Common
                     if (type == typeof(CategoryAttribute))
                     {
                         PropertyInfo pCategory = type.GetProperty("Category");
-                        FieldInfo category = type.BaseType.GetField("category", BindingFlags.Instance | BindingFlags.NonPublic);
+                        FieldInfo category = type.GetField("categoryValue", BindingFlags.Instance | BindingFlags.NonPublic);
                         var text = pCategory.GetValue(attr);
                         // The translated text is written straight into the attribute's non-public
                         // field, because the attribute offers no setter.
@@ -54,14 +54,13 @@ namespace Fennemex.Common
                     }
                     else if (type == typeof(DisplayNameAttribute))
                     {
-                        PropertyInfo p = type.GetProperty("DisplayNameValue");
-                        FieldInfo f = type.BaseType.BaseType.GetField("_displayName", BindingFlags.Instance | BindingFlags.NonPublic);
+                        PropertyInfo p = type.GetProperty("DisplayNameValue", BindingFlags.Instance | BindingFlags.NonPublic);
 
                         string category = p.GetValue(attr).ToString();
                         // Same tab rule as the Category override: the text after the last tab is
                         // translated and the tabs before it are kept.
                         int len = category.LastIndexOf('\t');
-                        f.SetValue(attr, new string('\t', len + 1) + CommonValues.Langs[category.Substring(len + 1)]);
+                        p.SetValue(attr, new string('\t', len + 1) + CommonValues.Langs[category.Substring(len + 1)]);
                     }
                 }
             }
