@@ -15,7 +15,7 @@ namespace Fennemex.Common
 			if (measureAndUnits.Length != 2) return;
 			string[] measures = measureAndUnits[0].Split('/');
 			txtMeasure1.Text = measures[0];
-			txtMeasure2.Text = measures[1];
+			if (measures.Length > 1) txtMeasure2.Text = measures[1];
 			labUnit.Text = measureAndUnits[1];
 		}
 		#endregion
