@@ -19,8 +19,8 @@ namespace Fennemex.Common
 
         /// <summary>
         /// Expects originVal as three slash-separated numbers, a space, then the unit, e.g.
-        /// "120/80/5 S". Input that does not split into exactly two space-separated parts leaves
-        /// the fields at their designer defaults.
+        /// "120/80/5 S". Input that does not split into exactly two space-separated parts, or
+        /// whose numbers are fewer than three, leaves the fields at their designer defaults.
         /// </summary>
         public MeasureEditor3(string originVal)
         {
@@ -29,6 +29,8 @@ namespace Fennemex.Common
             if (tmp.Length != 2)
                 return;
             string[] tmpVal = tmp[0].Split('/');
+            if (tmpVal.Length < 3)
+                return;
             this.txtMeasure1.Text = tmpVal[0];
             this.txtMeasure2.Text = tmpVal[1];
             this.txtMeasure3.Text = tmpVal[2];
