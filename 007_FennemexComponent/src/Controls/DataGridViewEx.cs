@@ -298,6 +298,7 @@ namespace Fennemex.Component.Controls
             {
                 foreach (SpanColInfo info in spanCols.Values)
                 {
+                    if (info.RowIndex >= this.Rows.Count) continue;
                     if (info.ColCellBoundFlags.Count > 0)
                     {
                         // After a horizontal scroll the span's left edge moves, so each visible
@@ -507,6 +508,7 @@ namespace Fennemex.Component.Controls
                     {
                         // ValueType is only set on columns that bound successfully. The
                         // generic-argument check also covers nullable DateTime.
+                        if (column.ValueType == null) continue;
                         if (column.ValueType.Equals(typeof(DateTime)))
                             column.DefaultCellStyle.Format = CustomDateTimeFormat;
                         else if (column.ValueType.GenericTypeArguments.Length != 0
@@ -996,7 +998,7 @@ namespace Fennemex.Component.Controls
                                     // directory. If the file is missing, 16 pixels is assumed.
                                     string imgPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, item.Value.ToString());
                                     if (File.Exists(imgPath))
-                                        image = System.Drawing.Image.FromFile(imgPath);
+                                        using (System.Drawing.Image fileImage = System.Drawing.Image.FromFile(imgPath)) imgWidth = fileImage.Width;
                                 }
                                 else if (item.Value is System.Drawing.Image)
                                 {
