@@ -397,6 +397,8 @@ namespace Fennemex.Component.Controls
 
         {
 
+            base.OnDropDown(e);
+
             switch (_CtlType)
 
             {
