@@ -131,7 +131,6 @@ namespace Fennemex.Component.Controls
                 if (_shouldPaintBackground)
                 {
                     base.OnPaintBackground(pevent);
-                    Application.DoEvents();
                     _shouldPaintBackground = false;
                 }
             }
