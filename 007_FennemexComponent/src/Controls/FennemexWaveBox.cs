@@ -102,7 +102,6 @@ namespace Fennemex.Component.Controls
                     return;
 
                 base.OnPaintBackground(pevent);
-                Application.DoEvents();
                 _shouldPaintBackground = false;
             }
             catch (Exception)
