@@ -75,9 +75,10 @@ namespace Fennemex.Component.Controls
                 // stay inside the visible bounds.
                 var tp = new Rectangle(0, 0, this.Width - 3, this.Height - 3);
                 var g = pevent.Graphics;
-                // FindForm returns null when the control is not yet on a form, and reading
-                // BackColor would then throw.
-                using (SolidBrush Bkbrush = new SolidBrush(this.FindForm().BackColor))
+                // FindForm returns null when the control is not yet on a form, so the control's
+                // own BackColor is used in that case.
+                Form form = this.FindForm();
+                using (SolidBrush Bkbrush = new SolidBrush(form != null ? form.BackColor : this.BackColor))
                 {
                     g.FillRectangle(Bkbrush, 0, 0, this.Size.Width, this.Size.Height);
                 }
