@@ -36,8 +36,11 @@ namespace Fennemex.Component.Controls
                     txtMeasure1.Text = value.Substring(0, iIndex);
                 }
                 // The second box gets everything after the split point, including any further '/'
-                // segments.
-                txtMeasure2.Text = value.Substring(iIndex + 1);
+                // segments, except a trailing "/unit" as produced by GetValue.
+                string strSecond = value.Substring(iIndex + 1);
+                if (strSecond.EndsWith("/" + labUnit.Text, StringComparison.Ordinal))
+                    strSecond = strSecond.Substring(0, strSecond.Length - labUnit.Text.Length - 1);
+                txtMeasure2.Text = strSecond;
             }
         }
 
