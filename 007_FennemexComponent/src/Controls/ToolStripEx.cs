@@ -63,6 +63,11 @@ namespace Fennemex.Component.Controls
 			}
 			if (item != null)
 			{
+				Image shown;
+				if (this.DisabledImages.TryGetValue(item.Name, out shown) && shown != null && shown == item.Image)
+				{
+					return;
+				}
 				this.OriginalImages[item.Name] = item.Image;
 				if (item.Image == null)
 				{
@@ -101,7 +106,8 @@ namespace Fennemex.Component.Controls
 				{
 					this.OriginalImages[toolStripItem.Name] = toolStripItem.Image;
 				}
-				if (toolStripItem.Image == null)
+				Image source = toolStripItem.ForeColor == Color.Silver ? this.OriginalImages[toolStripItem.Name] : toolStripItem.Image;
+				if (source == null)
 				{
 					Image disabledImage;
 					if (this.DisabledImages.TryGetValue(toolStripItem.Name, out disabledImage) && disabledImage != null)
@@ -112,10 +118,14 @@ namespace Fennemex.Component.Controls
 				}
 				else
 				{
-					Bitmap bitmap = new Bitmap(toolStripItem.Image);
+					Bitmap bitmap = new Bitmap(source);
 					this.DisabledImages[toolStripItem.Name] = PubFuns.GetGrayScaleImage0(bitmap);
 					bitmap.Dispose();
 					bitmap = null;
+				}
+				if (toolStripItem.ForeColor == Color.Silver)
+				{
+					toolStripItem.Image = this.DisabledImages[toolStripItem.Name];
 				}
 			}
 		}
