@@ -211,10 +211,12 @@ namespace Fennemex.Component
             int index = 0;
             foreach (GridDataAction action in actionModel.Actions)
             {
-                // The array slots are rebuilt on every paint, so hover font styles set by mouse
-                // handlers are lost here; the RegionFontStyle fallback below then always picks the
-                // cell style.
+                // The array slots are rebuilt on every paint; hover font styles set by mouse
+                // handlers are carried over while the slot still holds the same action.
+                RectangleData previousData = this.actionRectangle[index];
                 this.actionRectangle[index] = new RectangleData();
+                if (previousData != null && previousData.CellAction == action)
+                    this.actionRectangle[index].RegionFontStyle = previousData.RegionFontStyle;
                 this.actionRectangle[index].CellAction = action;
                 this.actionRectangle[index].ToolTipText = action.DisplayText;
                 index++;
