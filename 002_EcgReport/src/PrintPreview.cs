@@ -572,9 +572,15 @@ namespace Ecg.Report
                     txtPage.Text = "1";
                 }
 
-                // The KeyPress filter allows only digits and backspace, so the text parses. It is
-                // then clamped to 1..pageCnt before becoming a zero-based StartPage.
-                int page = int.Parse(txtPage.Text.Trim());
+                // The KeyPress filter allows only digits and backspace; text that still does not
+                // parse (too long, or pasted) shows the current page again. A number is clamped to
+                // 1..pageCnt before becoming a zero-based StartPage.
+                int page;
+                if (!int.TryParse(txtPage.Text.Trim(), out page))
+                {
+                    updatePageText();
+                    return;
+                }
 
                 if (page > pageCnt)
                 {

@@ -237,15 +237,18 @@ namespace Fennemex.Component
         {
             int skip;
             string skipPageIndex = tbxPageIndex.Text;
-            // An empty box gets its prompt text back, and the event below is still raised with the
-            // unchanged index.
+            // An empty box gets its prompt text back and text that is not a number the current
+            // page; the event below is still raised with the unchanged index.
             if (string.IsNullOrEmpty(skipPageIndex))
             {
                 tbxPageIndex.Text = "IDs_InputIndex";
             }
+            else if (!int.TryParse(skipPageIndex, out skip))
+            {
+                tbxPageIndex.Text = _PageIndex.ToString();
+            }
             else
             {
-                skip = Convert.ToInt32(skipPageIndex);
                 if (skip > _PageCount)
                 {
                     skip = _PageCount;

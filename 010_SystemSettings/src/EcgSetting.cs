@@ -401,10 +401,10 @@ namespace SystemSettings
 
             Size exportSize;
             // Empty text keeps the default of 100, so the label shows the full size while the box
-            // is being cleared.
-            if (tbxScale.Text.Length > 0)
+            // is being cleared. Text that is not an int (too long, or pasted) counts as above 100.
+            if (tbxScale.Text.Length > 0 && !int.TryParse(tbxScale.Text, out scale))
             {
-                scale = Convert.ToInt32(tbxScale.Text);
+                scale = int.MaxValue;
             }
             // Values above 100 are clamped. Writing "100" back raises TextChanged again, and that
             // second pass stays at 100.
