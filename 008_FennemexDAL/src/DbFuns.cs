@@ -53,7 +53,7 @@ namespace Fennemex.DAL
             {
                 int num;
                 string text;
-                DataTable dataTable = (DataTable)FennemexEntities.RawQuery(text = $"SELECT * FROM CASE_BASECODE WHERE LANGID='{SysConstants.Locales[lcid]}' AND PARENTID='{UserDefineCasePId}' ORDER BY BASECODE");
+                DataTable dataTable = (DataTable)FennemexEntities.RawQuery(text = $"SELECT * FROM CASE_BASECODE WHERE LANGID='{SysConstants.Locales[lcid]}' AND PARENTID='{UserDefineCasePId}' ORDER BY BASECODE DESC");
                 num = 1;
                 if (dataTable != null && dataTable.Rows.Count > 0)
                 {
@@ -98,7 +98,7 @@ namespace Fennemex.DAL
                 return false;
             try
             {
-                if (FennemexEntities.Instance.Database.ExecuteSqlCommand($"UPDATE CASE_BASECODE SET STATUS=0 WHERE LANGID='{SysConstants.Locales[lcid]}' AND ID='{id}'") > 0)
+                if (FennemexEntities.Instance.Database.ExecuteSqlCommand($"UPDATE CASE_BASECODE SET STATUS=0 WHERE LANGID={SysConstants.Locales[lcid]} AND ID={id}") > 0)
                 {
                     return true;
                 }
