@@ -71,8 +71,8 @@ namespace Fennemex.DAL
                     {
                         localeName = "zh-CN";
                     }
-                    // Only rows with typeMdt equal to 1 become value/text options.
-                    var dt = FennemexEntities.RawQuery("select caseId as value, title as text from level_1 where lcid = '" + localeName + "' and typeMdt=1");
+                    // Only rows with typeMdt equal to 1 become Key/Value options.
+                    var dt = FennemexEntities.RawQuery("select caseId as 'Key', title as 'Value' from level_1 where lcid = '" + localeName + "' and typeMdt=1");
 
                     if (!PubFuns.DTIsNullOrEmpty(dt))
                     {
