@@ -91,11 +91,11 @@ namespace Fennemex.Utilities
             }
             else if(Imag == 1)
             {
-                return "J";
+                return Real == 0 ? "J" : string.Format("{0}+J", Real);
             }
             else if (Imag == -1)
             {
-                return "-J";
+                return Real == 0 ? "-J" : string.Format("{0}-J", Real);
             }
             else if (Imag < 0 )
             {
@@ -103,7 +103,7 @@ namespace Fennemex.Utilities
             }
             else
             {
-                return string.Format("{0}-j{1}", Real, Imag);
+                return string.Format("{0}+j{1}", Real, Imag);
             }
         }
     }
