@@ -303,10 +303,10 @@ namespace Fennemex.Utilities
                     // file stays in the temp folder.
                     if (total > 0)
                     {
-                        // A path with no directory part gives an empty or null dir here, which the
-                        // directory calls below do not accept.
+                        // A path with no directory part gives an empty or null dir here, and then
+                        // no directory is created.
                         dir = Path.GetDirectoryName(destFilePath);
-                        if (!Directory.Exists(dir))
+                        if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                         {
                             Directory.CreateDirectory(dir);
                         }
@@ -335,9 +335,16 @@ namespace Fennemex.Utilities
                         if (!string.IsNullOrEmpty(str))
                         {
                             // The body of the failed reply is parsed as JSON, and the value under
-                            // "ret" becomes the return code. Parse errors here are not caught by
-                            // this handler.
-                            respCode = getResponseData(str, "ret", "状态码");
+                            // "ret" becomes the return code. Parse errors here leave the code
+                            // empty.
+                            try
+                            {
+                                respCode = getResponseData(str, "ret", "状态码");
+                            }
+                            catch (Exception)
+                            {
+                                respCode = "";
+                            }
                         }
                         reader.Close();
                         respStream.Close();
