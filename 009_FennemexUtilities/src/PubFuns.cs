@@ -454,14 +454,14 @@ namespace Fennemex.Utilities
             // query.
             if (pageIndex <= 1)
             {
-                sqlre = string.Format("select top {0} {1} {2} {3}",
+                sqlre = string.Format("select top {0} {1} {2} {3} {4}",
                                         pageSize, strFileds, strTable, strWhere, strOrderBy);
             }
             else
             {
                 sqlre = string.Format(" select top {0} {1} {2} {3} {4}  where id not in" +
                                                     "(select top {5} id from {2} {3} {4}) {4}",
-                                                    pageSize * pageIndex, strFileds, strTable, strWhere, strOrderBy,
+                                                    pageSize, strFileds, strTable, strWhere, strOrderBy,
                                     pageSize * (pageIndex - 1), strFileds, strTable, strWhere, strOrderBy);
             }
             return sqlre;
@@ -599,7 +599,7 @@ namespace Fennemex.Utilities
             switch (typeName)
             {
                 case "Byte":
-                    return OleDbType.Binary;
+                    return OleDbType.UnsignedTinyInt;
                 case "Int32":
                     return OleDbType.Integer;
                 case "Int16":
@@ -630,7 +630,7 @@ namespace Fennemex.Utilities
             switch (typeName)
             {
                 case "Byte":
-                    return SqlDbType.Binary;
+                    return SqlDbType.TinyInt;
                 case "Int32":
                     return SqlDbType.Int;
                 case "Int16":
@@ -1075,7 +1075,8 @@ namespace Fennemex.Utilities
                 }
 
                 // For reference types other than string, the existing destination object is filled
-                // recursively rather than replaced. Dictionaries are skipped.
+                // recursively rather than replaced. Dictionaries are skipped, and a null on either
+                // side is left as it is.
                 if (!destProp.PropertyType.IsValueType && destProp.PropertyType.FullName != typeof(String).FullName)
                 {
                     object srcValue = srcProp.GetValue(src, null);
@@ -1085,7 +1086,10 @@ namespace Fennemex.Utilities
                         continue;
                     }
 
-                    CopyPropertyValues(srcValue, destValue);
+                    if (srcValue != null && destValue != null)
+                    {
+                        CopyPropertyValues(srcValue, destValue);
+                    }
 
                     if (destProp.CanWrite)
                     {
