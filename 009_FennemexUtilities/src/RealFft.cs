@@ -4,7 +4,7 @@ namespace Fennemex.Utilities
 {
     /// <summary>
     /// In-place radix-2 FFT on separate real and imaginary arrays. Both must hold at least n
-    /// values, and n should be a power of two.
+    /// values, and n must be a power of two; otherwise the constructor throws.
     /// </summary>
     public class RealFft
     {
@@ -23,6 +23,7 @@ namespace Fennemex.Utilities
             if (n != 1 << m)
             {
                 Console.Out.WriteLine("FFT变换中作变换的数据点的数目应该是2的次幂!");
+                throw new ArgumentException("n must be a power of two.", nameof(n));
             }
 
             // Only half the twiddle factors are needed, cos and sin of -2πi/n for i below n/2.
