@@ -55,8 +55,13 @@ namespace Workstation.Tests
                 pager.PageIndexChanged += (s, e) => pages.Add(pager.PageIndex);
                 foreach (string button in new[] { "btnNext", "btnLast", "btnPrevious", "btnFirst" })
                     ((Button)typeof(FennemexPage).GetField(button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pager)).PerformClick();
+                // Enter on a page number too long for an int stays on the page.
+                var box = (TextBox)typeof(FennemexPage).GetField("tbxPageIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pager);
+                box.Text = "99999999999";
+                typeof(FennemexPage).GetMethod("tbxPageIndex_KeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pager, new object[] { box, new KeyEventArgs(Keys.Enter) });
+                Assert.Equal("1", box.Text);
             }
-            Assert.Equal(new[] { 2, 3, 2, 1 }, pages);
+            Assert.Equal(new[] { 2, 3, 2, 1, 1 }, pages);
         }
 
         [Fact]

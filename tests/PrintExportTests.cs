@@ -144,6 +144,7 @@ namespace Workstation.Tests
             grid.ClearSelection();
             grid.Rows[1].Selected = true;
             PreviewPageInfo[] pages = null;
+            string pageShown = null;
             string pdf = PrintedPdf(() => While(() => Call(form, "btnPrintPreview_Click"), preview =>
             {
                 var document = Field<PrintDocument>(preview, "printDocument");
@@ -151,10 +152,20 @@ namespace Workstation.Tests
                 document.PrintController = controller;
                 document.Print();
                 pages = controller.GetPreviewPageInfo();
+                // Enter on a page number too long for an int shows the current page again.
+                var page = Field<ToolStripTextBox>(preview, "txtPage");
+                page.Text = "99999999999";
+                try
+                {
+                    preview.GetType().GetMethod("txtPage_KeyDown", Any).Invoke(preview, new object[] { page, new KeyEventArgs(Keys.Return) });
+                    pageShown = page.Text;
+                }
+                catch (Exception e) { pageShown = e.Message; }
                 Call(preview, "btnPrint_Click");
             }, typeof(PrintPreview)));
 
             Assert.NotEmpty(pages);
+            Assert.Equal("1", pageShown);
             Assert.True(Dark(new Bitmap(pages[0].Image)));
             Assert.Contains("841 x 595", Run("pdfinfo", "\"" + pdf + "\""));
             form.Dispose();

@@ -202,13 +202,25 @@ namespace Workstation.Tests
         public void MeasurementSavedInTheAverageTemplateBecomesTheVerifiedDiagnosis()
         {
             var prompts = new List<string>();
-            string shownPR = null;
+            string shownPR = null, dragged = null;
             bool saved = false;
             long rid = BrowseReportWithDiagnosis((main, browse) =>
             {
                 var template = Application.OpenForms.OfType<AverageTemplate>().FirstOrDefault();
                 if (template != null && !saved)
                 {
+                    // Dragging the T end marker of the first lead's beat measures QT and QTc into the template's QT/QTc text.
+                    var tabs = (TabControl)Field(template, "tabControl");
+                    tabs.SelectedIndex = 1;
+                    var board = (PictureBox)tabs.SelectedTab.Controls[0];
+                    board.Refresh();
+                    var t2 = (System.Drawing.Rectangle)Field(template, "rectT2");
+                    var down = new MouseEventArgs(MouseButtons.Left, 1, (int)Field(template, "t2X"), t2.Top + t2.Height / 2, 0);
+                    Call(template, "picbox_MouseDown", null, down);
+                    Call(template, "picbox_MouseMove", board, new MouseEventArgs(MouseButtons.Left, 0, down.X - 5, down.Y, 0));
+                    object info = Field(template, "_templateInfo");
+                    dragged = (string)info.GetType().GetProperty("QtqtcRatio").GetValue(info);
+                    Call(template, "picbox_MouseUp", null, down);
                     // The four boxes beside the average beat are typed in, then saved.
                     saved = true;
                     foreach (var (box, value) in new[] { ("tbxPr", "160"), ("tbxQrs", "96"), ("tbxQt", "380"), ("tbxQtc", "410") })
@@ -233,6 +245,8 @@ namespace Workstation.Tests
             Assert.Equal(new int?[] { 0, 1 }, rows.Select(d => d.verify));
             Assert.Equal(new int?[] { 160, 96, 380, 410 }, new[] { rows[1].prInterval, rows[1].qrs, rows[1].qtInterval, rows[1].qtcInterval });
             Assert.StartsWith("160", shownPR);
+            Assert.Contains("ms (Qt)/", dragged);
+            Assert.DoesNotContain("MiniGECG", dragged);
             Assert.StartsWith("单个均值模板已更改", Assert.Single(prompts));
         }
 
@@ -240,6 +254,7 @@ namespace Workstation.Tests
         public void SaveKeepsTheReanalysedAndModifiedReportAndUpdatesTheList()
         {
             int stage = 0;
+            int? nameLimit = -1;
             string listed = null, exports = TestData.NewFolder();
             long rid = BrowseReportWithDiagnosis((main, browse) =>
             {
@@ -253,6 +268,15 @@ namespace Workstation.Tests
                     list.SelectedIndex = 0;
                     Call(cases, "lstCase_DoubleClick", list, EventArgs.Empty);
                     Call(cases, "btnOK_Click", null, EventArgs.Empty);
+                }
+                else if (nameLimit == -1)
+                {
+                    // The grid's edit box of the patient's name takes the language's length limit (32 in Chinese).
+                    var grid = (PropertyGrid)Field(browse, "propertyGrid");
+                    GridItem root = grid.SelectedGridItem;
+                    while (root.Parent != null) root = root.Parent;
+                    grid.SelectedGridItem = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).First(i => i.PropertyDescriptor?.Name == "Name");
+                    nameLimit = ((TextBox)Field(browse, "_PropertyGridTextBox"))?.MaxLength;
                 }
                 else if (stage < 3)
                 {
@@ -275,6 +299,7 @@ namespace Workstation.Tests
             // measured again from the recording (an R peak every 800 ms), not the 60 it was saved with
             Assert.Equal(75, rows[1].heartRate);
             Assert.Equal("窦性心律", listed);
+            Assert.Equal(32, nameLimit);
             // auto export writes the saved report again
             Assert.Single(Directory.GetFiles(exports, "*.pdf"));
         }

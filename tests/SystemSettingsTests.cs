@@ -60,6 +60,9 @@ namespace Workstation.Tests
                 Field<ComboBox>(dlg, "cbxDirection").SelectedIndex = 1;
                 Field<ComboBox>(dlg, "cbxPaperSpeed").SelectedValue = 50f;
                 Field<RadioButton>(dlg, "rBtnSequence").Checked = true;
+                // A scale too long for an int counts as above 100.
+                Field<TextBox>(dlg, "tbxScale").Text = "99999999999";
+                Assert.Equal("100", Field<TextBox>(dlg, "tbxScale").Text);
                 var formats = Field<Fennemex.Component.Controls.FennemexComboBox>(dlg, "cbxFileFormat").CheckedListBox;
                 formats.SetItemChecked(formats.Items.Cast<ListItem>().ToList().FindIndex(i => (EcgFormat)i.Value == EcgFormat.EcgFormat_XML_NW), true);
                 // SCP (XML without waves) takes no scale; Mono raises no TextChanged when the box shows the checked formats, so the handler is run as that event would run it
