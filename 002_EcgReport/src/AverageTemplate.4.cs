@@ -101,10 +101,12 @@ namespace Ecg.Report
                 return;
             }
 
+            _PropertyGridTextBox.KeyPress -= new KeyPressEventHandler(propertyGridEditTextBox_KeyPress);
             _PropertyGridTextBox.KeyPress += new KeyPressEventHandler(propertyGridEditTextBox_KeyPress);
 
             //选中编辑属性时，属性对应的属性编辑框全选
             int focusTimes = 0;
+            TextBox focusTextBox = _PropertyGridTextBox;
             // The counter is captured once per selection change, so only the first focus after
             // selecting an item selects the whole text. Later clicks leave the caret where the
             // user puts it.
@@ -112,7 +114,7 @@ namespace Ecg.Report
                                                                     {
                                                                         if (focusTimes == 0)
                                                                         {
-                                                                            _PropertyGridTextBox.SelectAll();
+                                                                            focusTextBox.SelectAll();
                                                                             focusTimes += 1;
                                                                         }
                                                                     });
