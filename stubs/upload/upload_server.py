@@ -1,5 +1,5 @@
 #!/usr/bin/python3
-"""Stand-in for the ECG upload server that AppCode.UploadTortefen (005 AppCode.7.cs) sends
+"""Stand-in for the ECG upload server that AppCode.UploadTortefen (005 AppCode.Upload.cs) sends
 recordings to through HttpService.UploadFiles (009). The real server cannot be had here.
 
     python3 stubs/upload/upload_server.py PORT [FOLDER]     (FOLDER defaults to ./uploads)
