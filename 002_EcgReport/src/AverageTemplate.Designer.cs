@@ -133,67 +133,67 @@ namespace Ecg.Report
         #region 编号查找的代理
 
         // 错误提示
-        private static void xCZLgjCIQivHub1OVj7(IWin32Window owner, string msgText, string caption, bool isWarning)
+        private static void PromptError(IWin32Window owner, string msgText, string caption, bool isWarning)
         {
             CommonFuns.PromptError(owner, msgText, caption, isWarning);
         }
 
         // 关闭窗体
-        private static void UF5dmbW0aOmKQdRUP7R(Form form)
+        private static void CloseForm(Form form)
         {
             form.Close();
         }
 
         // 平均心搏的画线颜色
-        private static Color QaKxsOCUjyFUsrgdpXb()
+        private static Color GetWaveColor()
         {
             return CommonValues.ReportWaveColor;
         }
 
         // 报告的心电文件信息
-        private static EcgFileInfo Ef2HsLCBom9tBAgqKcB(PropertyReportInfo reportInfo)
+        private static EcgFileInfo GetEcgFileInfo(PropertyReportInfo reportInfo)
         {
             return reportInfo.EcgFileInfo;
         }
 
         // 采样率
-        private static int nV7KAkWbHB8RExqRcJk(EcgFileInfo ecgFileInfo)
+        private static int GetSamplingRate(EcgFileInfo ecgFileInfo)
         {
             return ecgFileInfo.SamplingRate;
         }
 
         // 起搏标志
-        private static int QbOULLCnGXpsF0xFjN4(SampleSettings sampleSettings)
+        private static int GetPaceOn(SampleSettings sampleSettings)
         {
             return sampleSettings.PaceOn;
         }
 
         // 写日志
-        private static void bVeZVhCvM1OYGs6w9eb(Exception ex, string module, bool checkInnerException)
+        private static void CreateLog(Exception ex, string module, bool checkInnerException)
         {
             Logger.CreateLog(ex, module, checkInnerException);
         }
 
         // 设置背景色
-        private static void SiTFcFCkFoG0Sx958Yf(Control control, Color color)
+        private static void SetBackColor(Control control, Color color)
         {
             control.BackColor = color;
         }
 
         // 输入框背景色
-        private static Color vOmGAlCKiWYfNxtbG0Z()
+        private static Color GetInputBackColor()
         {
             return Color.White;
         }
 
         // 窗体的控件集合
-        private static Control.ControlCollection YKnYKTCJd5JgTkU8RMu(Control control)
+        private static Control.ControlCollection GetControls(Control control)
         {
             return control.Controls;
         }
 
         // 调整控件的层次
-        private static void UECULLC9eRwoLYNaDZt(Control.ControlCollection controls, Control child, int index)
+        private static void SetChildIndex(Control.ControlCollection controls, Control child, int index)
         {
             controls.SetChildIndex(child, index);
         }
