@@ -95,7 +95,7 @@ namespace Workstation.Base
             {
                 // Rhythm analysis runs only for category 7 recordings longer than 60 s.
                 // SaveSampleInfoToDB repeats this test, so the two must stay in step.
-                if (reportInfo.examinationCategory == 7 && sampleSettings.SamplingDuration > 60)
+                if (reportInfo.examinationCategory == (int)ExaminationCategory.RhythmAnalysis && sampleSettings.SamplingDuration > 60)
                 {
                     var dataForDiagnosis = Workstation.Base.EcgSample.GetDataForDiagnosis(
                             TORTEFENParseUtils.ConvertEcgDataToShort(ecgData, false),
@@ -179,7 +179,7 @@ namespace Workstation.Base
                     // stays 1.
                     if (diagInfo != null)
                     {
-                        if (reportInfo.examinationCategory == 7 && sampleSettings.SamplingDuration > 60)
+                        if (reportInfo.examinationCategory == (int)ExaminationCategory.RhythmAnalysis && sampleSettings.SamplingDuration > 60)
                         {
                             re.heartRate = diagInfo.hr;
                         }
