@@ -15,8 +15,8 @@ namespace Ecg.Report
 
     public partial class AverageTemplate : BaseDialogForm
     {
-        private Fennemex.Common.SampleSettings bk;
-        private int bl;
+        private Fennemex.Common.SampleSettings _sampleSettings;
+        private int _waveOffset;
         private PropertyReportInfo _reportInfo;
         private PropertyAverageTemplate _templateInfo;
         private string _diagnoseResult;
@@ -95,11 +95,11 @@ namespace Ecg.Report
         {
             get
             {
-                return bk;
+                return _sampleSettings;
             }
             set
             {
-                bk = value;
+                _sampleSettings = value;
             }
         }
 
@@ -110,11 +110,11 @@ namespace Ecg.Report
         {
             get
             {
-                return bl;
+                return _waveOffset;
             }
             set
             {
-                bl = value;
+                _waveOffset = value;
             }
         }
 
@@ -184,24 +184,24 @@ namespace Ecg.Report
             AddParaInfoLabels();
             tbxPr.Text = StripUnit(_reportInfo.PR);
             tbxQrs.Text = StripUnit(_reportInfo.QRS);
-            int num = 0;
+            int separatorIndex = 0;
             // A leading "/" is skipped so the split finds the separator between QT and QTc. For
-            // "380/410ms" num is 3, QT is "380" and QTc is "410" once the unit is stripped. If
-            // there is no later "/", num is -1 and Substring throws.
+            // "380/410ms" separatorIndex is 3, QT is "380" and QTc is "410" once the unit is
+            // stripped. If there is no later "/", separatorIndex is -1 and Substring throws.
             if (_reportInfo.QtqtcRatio.StartsWith("/"))
             {
-                num = _reportInfo.QtqtcRatio.IndexOf("/", 1);
+                separatorIndex = _reportInfo.QtqtcRatio.IndexOf("/", 1);
             }
             else
             {
-                num = _reportInfo.QtqtcRatio.IndexOf("/");
+                separatorIndex = _reportInfo.QtqtcRatio.IndexOf("/");
             }
-            tbxQt.Text = _reportInfo.QtqtcRatio.Substring(0, num);
-            tbxQtc.Text = StripUnit(_reportInfo.QtqtcRatio.Substring(num + 1));
-            int num2;
+            tbxQt.Text = _reportInfo.QtqtcRatio.Substring(0, separatorIndex);
+            tbxQtc.Text = StripUnit(_reportInfo.QtqtcRatio.Substring(separatorIndex + 1));
+            int parsedRr;
             // An RR that fails to parse after the unit is stripped leaves rr at 0.
-            int.TryParse(StripUnit(_reportInfo.RR), out num2);
-            rr = num2;
+            int.TryParse(StripUnit(_reportInfo.RR), out parsedRr);
+            rr = parsedRr;
         }
 
         // 去掉测量值中的单位

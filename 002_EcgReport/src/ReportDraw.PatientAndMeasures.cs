@@ -15,48 +15,48 @@ namespace Ecg.Report
 		/// </summary>
 		public void DrawPatientInfo(Graphics graphics, patientInfo patInfo)
 		{
-			string text = this._langs["PatName"];
-			string text2 = this._langs["PatId"];
-			string text3 = this._langs["PatGender"];
-			string text4 = this._langs["PatTitle"];
-			string text5 = this._langs["RefPhysician"];
-			string value = this._langs["Room"];
-			string[] array5 = new string[6]
+			string nameLabel = this._langs["PatName"];
+			string idLabel = this._langs["PatId"];
+			string genderLabel = this._langs["PatGender"];
+			string titleLabel = this._langs["PatTitle"];
+			string physicianLabel = this._langs["RefPhysician"];
+			string roomLabel = this._langs["Room"];
+			string[] labels = new string[6]
 			{
-				text,
-				text2,
-				text3,
-				text4,
-				text5,
-				value
+				nameLabel,
+				idLabel,
+				genderLabel,
+				titleLabel,
+				physicianLabel,
+				roomLabel
 			};
-			float maxWidth = ReportHandler.GetMaxWidth(array5, graphics, this._infoFont);
+			float maxWidth = ReportHandler.GetMaxWidth(labels, graphics, this._infoFont);
 			// The label column is capped at half the rectangle, so the value column always keeps
 			// at least half the width.
-			float maxWidth2 = Math.Min(maxWidth, (float)(PatientRect.Width / 2));
-			float num = PatientRect.Height / 6;
-			using (StringFormat stringFormat = new StringFormat())
+			float labelWidth = Math.Min(maxWidth, (float)(PatientRect.Width / 2));
+			float rowHeight = PatientRect.Height / 6;
+			using (StringFormat labelFormat = new StringFormat())
 			{
 				// Values use NoWrap so each one stays on its own row.
-				using (StringFormat stringFormat2 = new StringFormat(StringFormatFlags.NoWrap))
+				using (StringFormat valueFormat = new StringFormat(StringFormatFlags.NoWrap))
 				{
-					stringFormat.LineAlignment = StringAlignment.Center;
-					stringFormat.Alignment = StringAlignment.Near;
-					stringFormat2.LineAlignment = StringAlignment.Center;
-					stringFormat2.Alignment = StringAlignment.Near;
-					stringFormat2.Trimming = StringTrimming.None;
-					using (Brush brush = new SolidBrush(Color.Black))
+					labelFormat.LineAlignment = StringAlignment.Center;
+					labelFormat.Alignment = StringAlignment.Near;
+					valueFormat.LineAlignment = StringAlignment.Center;
+					valueFormat.Alignment = StringAlignment.Near;
+					valueFormat.Trimming = StringTrimming.None;
+					using (Brush labelBrush = new SolidBrush(Color.Black))
 					{
-						for (int i = 0; i < array5.Length; i++)
+						for (int i = 0; i < labels.Length; i++)
 						{
-							RectangleF layoutRectangle = new RectangleF((float)PatientRect.X, (float)PatientRect.Y + num * (float)i, maxWidth2, num);
-							graphics.DrawString(array5[i], this._infoFont, brush, layoutRectangle, stringFormat);
+							RectangleF labelRect = new RectangleF((float)PatientRect.X, (float)PatientRect.Y + rowHeight * (float)i, labelWidth, rowHeight);
+							graphics.DrawString(labels[i], this._infoFont, labelBrush, labelRect, labelFormat);
 						}
 					}
 					string pid = this._langs["PatId"] + SysConstants.Colon + patInfo.pid;
-					string s4 = this._langs["PatId"] + SysConstants.Colon + patInfo.name;
-					string s2 = this._langs["PatId"] + SysConstants.Colon + SysConstants.Genders[patInfo.gender];
-					string text7;
+					string nameValue = this._langs["PatId"] + SysConstants.Colon + patInfo.name;
+					string genderValue = this._langs["PatId"] + SysConstants.Colon + SysConstants.Genders[patInfo.gender];
+					string ageText;
 					// An age of zero or less leaves the age text empty, with no unit.
 					if (patInfo.age > 0)
 					{
@@ -64,37 +64,37 @@ namespace Ecg.Report
 						// languages look the unit up by ageUnit alone.
 						if (CommonValues.LanguageID == 1049)
 						{
-							text7 = patInfo.age + CommonFuns.GetAgeUnits(patInfo.ageUnit, patInfo.age.ToString());
+							ageText = patInfo.age + CommonFuns.GetAgeUnits(patInfo.ageUnit, patInfo.age.ToString());
 						}
 						else
 						{
-							text7 = patInfo.age + SysConstants.AgeUnits[patInfo.ageUnit];
+							ageText = patInfo.age + SysConstants.AgeUnits[patInfo.ageUnit];
 						}
 					}
 					else
 					{
-						text7 = string.Empty;
+						ageText = string.Empty;
 					}
-					string s = this._langs["PatId"] + SysConstants.Colon + text7;
-					string s5 = this._langs["PatId"] + SysConstants.Colon + patInfo.department;
-					string s6 = this._langs["PatId"] + SysConstants.Colon + patInfo.bedNo;
-					string[] array6 = new string[6]
+					string ageValue = this._langs["PatId"] + SysConstants.Colon + ageText;
+					string departmentValue = this._langs["PatId"] + SysConstants.Colon + patInfo.department;
+					string bedNoValue = this._langs["PatId"] + SysConstants.Colon + patInfo.bedNo;
+					string[] values = new string[6]
 					{
 						pid,
-						s4,
-						s2,
-						s,
-						s5,
-						s6
+						nameValue,
+						genderValue,
+						ageValue,
+						departmentValue,
+						bedNoValue
 					};
-					using (Brush brush2 = new SolidBrush(Color.Black))
+					using (Brush valueBrush = new SolidBrush(Color.Black))
 					{
-						for (int j = 0; j < array6.Length; j++)
+						for (int j = 0; j < values.Length; j++)
 						{
 							// The value column starts where the label column ends and takes the
 							// remaining width.
-							RectangleF layoutRectangle2 = new RectangleF((float)PatientRect.X + maxWidth2, (float)PatientRect.Y + num * (float)j, (float)PatientRect.Width - maxWidth2, num);
-							graphics.DrawString(array6[j], this._infoFont, brush2, layoutRectangle2, stringFormat2);
+							RectangleF valueRect = new RectangleF((float)PatientRect.X + labelWidth, (float)PatientRect.Y + rowHeight * (float)j, (float)PatientRect.Width - labelWidth, rowHeight);
+							graphics.DrawString(values[j], this._infoFont, valueBrush, valueRect, valueFormat);
 						}
 					}
 				}
@@ -106,12 +106,12 @@ namespace Ecg.Report
 		/// </summary>
 		public void DrawMeasureList(Graphics graphics, Rectangle rect, List<Tuple<string, string>> measureList, Font infoFont)
 		{
-			string[] array = new string[measureList.Count];
-			string[] array2 = new string[measureList.Count];
+			string[] names = new string[measureList.Count];
+			string[] values = new string[measureList.Count];
 			for (int i = 0; i < measureList.Count; i++)
 			{
-				array[i] = measureList[i].Item1;
-				array2[i] = this._langs["PatId"] + SysConstants.Colon + measureList[i].Item2;
+				names[i] = measureList[i].Item1;
+				values[i] = this._langs["PatId"] + SysConstants.Colon + measureList[i].Item2;
 			}
 			using (StringFormat stringFormat = StringFormat.GenericTypographic)
 			{
@@ -120,27 +120,27 @@ namespace Ecg.Report
 				stringFormat.Trimming = StringTrimming.Word;
 				// Names are measured within 75% of the width, so with a width of 400 the name
 				// column is at most 300 and the values get the rest.
-				int maxWidthOfRectangle = ReportHandler.GetMaxWidthOfRectangle(array, graphics, infoFont, new Rectangle(rect.X, rect.Y, (int)((float)rect.Width * 0.75f), rect.Height), stringFormat);
-				int width = rect.Width - maxWidthOfRectangle;
+				int nameWidth = ReportHandler.GetMaxWidthOfRectangle(names, graphics, infoFont, new Rectangle(rect.X, rect.Y, (int)((float)rect.Width * 0.75f), rect.Height), stringFormat);
+				int valueWidth = rect.Width - nameWidth;
 				// Integer division means 100 / 3 gives rows of 33, leaving 1 pixel unused at the
 				// bottom.
-				int num = rect.Height / measureList.Count;
+				int rowHeight = rect.Height / measureList.Count;
 				using (Brush brush = new SolidBrush(Color.Black))
 				{
 					for (int j = 0; j < measureList.Count; j++)
 					{
-						Rectangle rect2 = new Rectangle(rect.X, rect.Y + num * j, maxWidthOfRectangle, num);
+						Rectangle nameRect = new Rectangle(rect.X, rect.Y + rowHeight * j, nameWidth, rowHeight);
 						// These flags are set again on every row because drawing the value below
 						// changes them on the same format.
 						stringFormat.FormatFlags = StringFormatFlags.NoWrap;
 						stringFormat.Trimming = StringTrimming.Word;
-						ReportHandler.DrawTextInTwoLines(graphics, array[j], infoFont, brush, rect2, 0.75f, stringFormat);
-						Rectangle layoutRectangle = new Rectangle(rect2.Right, rect.Y + num * j, width, num);
+						ReportHandler.DrawTextInTwoLines(graphics, names[j], infoFont, brush, nameRect, 0.75f, stringFormat);
+						Rectangle valueRect = new Rectangle(nameRect.Right, rect.Y + rowHeight * j, valueWidth, rowHeight);
 						// NoClip lets a long value run past its rectangle instead of being cut
 						// off.
 						stringFormat.FormatFlags = (StringFormatFlags.NoWrap | StringFormatFlags.NoClip);
 						stringFormat.Trimming = StringTrimming.None;
-						graphics.DrawString(array2[j], infoFont, brush, layoutRectangle, stringFormat);
+						graphics.DrawString(values[j], infoFont, brush, valueRect, stringFormat);
 					}
 				}
 			}

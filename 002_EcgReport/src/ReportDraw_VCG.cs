@@ -642,36 +642,36 @@ namespace Ecg.Report
         private static void drawMeasureInfo(object g, object infoFont, float pixScale, Rectangle measureRect,
             List<Tuple<string, string>> measureList)
         {
-            var para = CommonValues.Langs;
+            var langs = CommonValues.Langs;
 
             // Row height is a sixth of the rect: one header row and up to five data rows.
             int lineHeight = measureRect.Height / 6;
-            var num = pixScale * 5;
+            var columnGap = pixScale * 5;
 
-            var n = measureList.Count / 2;
+            var rowCount = measureList.Count / 2;
 
-            string[] arr1 = new string[n];
-            string[] arr2 = new string[n];
-            string[] arr3 = new string[n];
-            string[] arr4 = new string[n];
+            string[] leftNames = new string[rowCount];
+            string[] leftValues = new string[rowCount];
+            string[] rightNames = new string[rowCount];
+            string[] rightValues = new string[rowCount];
             for (int i = 0; i < measureList.Count; i++)
             {
-                if (i < n)
+                if (i < rowCount)
                 {
-                    arr1[i] = measureList[i].Item1;
-                    arr2[i] = measureList[i].Item2;
+                    leftNames[i] = measureList[i].Item1;
+                    leftValues[i] = measureList[i].Item2;
                     continue;
                 }
 
-                arr3[i - n] = measureList[i].Item1;
-                arr4[i - n] = measureList[i].Item2;
+                rightNames[i - rowCount] = measureList[i].Item1;
+                rightValues[i - rowCount] = measureList[i].Item2;
             }
 
             // The left label column is capped at width/3.5, and labels longer than that wrap onto
             // two lines inside a box two rows high.
-            var maxWid1 = Math.Min(ReportHandler.GetMaxWidth(arr1, (Graphics)g, (Font)infoFont) + 1, measureRect.Width / 3.5f);
-            var maxWid2 = ReportHandler.GetMaxWidth(arr3, (Graphics)g, (Font)infoFont);
-            var maxWid3 = ReportHandler.GetMaxWidth(arr2, (Graphics)g, (Font)infoFont);
+            var leftNameWidth = Math.Min(ReportHandler.GetMaxWidth(leftNames, (Graphics)g, (Font)infoFont) + 1, measureRect.Width / 3.5f);
+            var rightNameWidth = ReportHandler.GetMaxWidth(rightNames, (Graphics)g, (Font)infoFont);
+            var leftValueWidth = ReportHandler.GetMaxWidth(leftValues, (Graphics)g, (Font)infoFont);
 
             using (Brush brush = new SolidBrush(Color.Black))
             {
@@ -683,29 +683,29 @@ namespace Ecg.Report
 
                     var pointStart = new Point(measureRect.X, measureRect.Y);
 
-                    ((Graphics)g).DrawString("[" + para["测量值"] + "]", (Font)infoFont, brush,
+                    ((Graphics)g).DrawString("[" + langs["测量值"] + "]", (Font)infoFont, brush,
                         pointStart);
-                    for (int i = 0; i < arr1.Length; i++)
+                    for (int i = 0; i < leftNames.Length; i++)
                     {
                         var leftLabelStart = new Point(measureRect.X, pointStart.Y + lineHeight * (i + 1));
-                        var drawRect = new Rectangle(measureRect.X, leftLabelStart.Y, (int)maxWid1, lineHeight * 2);
-                        ReportHandler.DrawTextInTwoLines((Graphics)g, arr1[i], (Font)infoFont, brush, drawRect, 0.75f,
+                        var drawRect = new Rectangle(measureRect.X, leftLabelStart.Y, (int)leftNameWidth, lineHeight * 2);
+                        ReportHandler.DrawTextInTwoLines((Graphics)g, leftNames[i], (Font)infoFont, brush, drawRect, 0.75f,
                             stringFormat);
 
-                        var rightLabelStart = new Point(leftLabelStart.X + (int)maxWid1, leftLabelStart.Y);
-                        ((Graphics)g).DrawString(arr2[i], (Font)infoFont, brush, rightLabelStart);
+                        var rightLabelStart = new Point(leftLabelStart.X + (int)leftNameWidth, leftLabelStart.Y);
+                        ((Graphics)g).DrawString(leftValues[i], (Font)infoFont, brush, rightLabelStart);
                     }
 
-                    for (int i = 0; i < arr3.Length; i++)
+                    for (int i = 0; i < rightNames.Length; i++)
                     {
                         // The right-hand columns start after the left label and value widths plus
                         // a gap of pixScale*5.
-                        var leftLabelStart = new Point((int)(measureRect.X + maxWid1 + maxWid3 + num),
+                        var leftLabelStart = new Point((int)(measureRect.X + leftNameWidth + leftValueWidth + columnGap),
                             pointStart.Y + lineHeight * (i + 1));
-                        ((Graphics)g).DrawString(arr3[i], (Font)infoFont, brush, leftLabelStart);
+                        ((Graphics)g).DrawString(rightNames[i], (Font)infoFont, brush, leftLabelStart);
 
-                        var rightLabelStart = new Point(leftLabelStart.X + (int)maxWid2, leftLabelStart.Y);
-                        ((Graphics)g).DrawString(arr4[i], (Font)infoFont, brush, rightLabelStart);
+                        var rightLabelStart = new Point(leftLabelStart.X + (int)rightNameWidth, leftLabelStart.Y);
+                        ((Graphics)g).DrawString(rightValues[i], (Font)infoFont, brush, rightLabelStart);
                     }
                 }
             }
@@ -808,7 +808,7 @@ namespace Ecg.Report
         /// </summary>
         private static List<Tuple<string, string, string>> getRightMeasuresPart1(object vcgInfo)
         {
-            var list = new List<Tuple<string, string, string>>();
+            var rows = new List<Tuple<string, string, string>>();
 
             var qBegin = ((VcgReportInfo)vcgInfo).DataInfo.q_begin;
             var sEnd = ((VcgReportInfo)vcgInfo).DataInfo.s_end;
@@ -828,7 +828,7 @@ namespace Ecg.Report
             var QRSTDataZ = getAreaPercent(ZTheta, ZArea, qBegin, sEnd);
             var QRSTDataX = getAreaPercent(XTheta, XArea, qBegin, sEnd);
 
-            var item = new Tuple<string, string, string>(QRSTDataY, QRSTDataZ, QRSTDataX);
+            var areaPercents = new Tuple<string, string, string>(QRSTDataY, QRSTDataZ, QRSTDataX);
             var QRSTLoopAngleY = getQrstAngel(YR, YTheta, qBegin, sEnd, tEnd);
             var QRSTLoopAngleZ = getQrstAngel(ZR, ZTheta, qBegin, sEnd, tEnd);
             var QRSTLoopAngleX = getQrstAngel(XR, XTheta, qBegin, sEnd, tEnd);
@@ -837,15 +837,15 @@ namespace Ecg.Report
 
             // The end vector reads the sample at sEnd itself, so sEnd must be a valid index into
             // every plane.
-            var item2 = new Tuple<string, string, string>(Math.Round(YR[sEnd] / 1000d, 3, MidpointRounding.AwayFromZero) +
-                                                          "°" + YTheta[sEnd],
+            var endVectors = new Tuple<string, string, string>(Math.Round(YR[sEnd] / 1000d, 3, MidpointRounding.AwayFromZero) +
+                                                                "°" + YTheta[sEnd],
                 Math.Round(ZR[sEnd] / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + ZTheta[sEnd],
                 Math.Round(XR[sEnd] / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + XTheta[sEnd]);
 
-            list.Add(item);
-            list.Add(QRSTLoopAngleInfo);
-            list.Add(item2);
-            return list;
+            rows.Add(areaPercents);
+            rows.Add(QRSTLoopAngleInfo);
+            rows.Add(endVectors);
+            return rows;
         }
 
         /// <summary>
@@ -864,7 +864,7 @@ namespace Ecg.Report
             var ZTheta = getPlanDataTheta(vcgInfo, 1);
             var XR = getPlanDataR(vcgInfo, 2);
             var XTheta = getPlanDataTheta(vcgInfo, 2);
-            var list = new List<Tuple<string, string, string>>();
+            var vectors = new List<Tuple<string, string, string>>();
             if (type == 0)
             {
                 for (int i = 1; i <= 4; i++)
@@ -875,7 +875,7 @@ namespace Ecg.Report
                     var Yv = Math.Round(YR[index] / 1000d, 3, MidpointRounding.AwayFromZero);
                     var Zv = Math.Round(ZR[index] / 1000d, 3, MidpointRounding.AwayFromZero);
                     var Xv = Math.Round(XR[index] / 1000d, 3, MidpointRounding.AwayFromZero);
-                    list.Add(new Tuple<string, string, string>(Yv + "°" + YTheta[index],
+                    vectors.Add(new Tuple<string, string, string>(Yv + "°" + YTheta[index],
                         Zv + "°" + ZTheta[index],
                         Xv + "°" + XTheta[index]));
                 }
@@ -888,13 +888,13 @@ namespace Ecg.Report
                     var Yv = Math.Round(YR[index] / 1000d, 3, MidpointRounding.AwayFromZero);
                     var Zv = Math.Round(ZR[index] / 1000d, 3, MidpointRounding.AwayFromZero);
                     var Xv = Math.Round(XR[index] / 1000d, 3, MidpointRounding.AwayFromZero);
-                    list.Add(new Tuple<string, string, string>(Yv + "°" + YTheta[index],
+                    vectors.Add(new Tuple<string, string, string>(Yv + "°" + YTheta[index],
                         Zv + "°" + ZTheta[index],
                         Xv + "°" + XTheta[index]));
                 }
             }
 
-            return list;
+            return vectors;
         }
 
         /// <summary>
@@ -903,7 +903,7 @@ namespace Ecg.Report
         /// </summary>
         private static List<Tuple<string, string>> getBottomMeasures(object vcgInfo)
         {
-            var list = new List<Tuple<string, string>>();
+            var measures = new List<Tuple<string, string>>();
             var ppBegin = ((VcgReportInfo)vcgInfo).DataInfo.p_begin;
             var ppEnd = ((VcgReportInfo)vcgInfo).DataInfo.p_end;
             var qBegin = ((VcgReportInfo)vcgInfo).DataInfo.q_begin;
@@ -929,69 +929,69 @@ namespace Ecg.Report
 
             var QrsLoopIndexesX = ((VcgReportInfo)vcgInfo).DataInfo.crosses.ZY;
 
-            string str = string.Empty;
-            var str1 = getDirection(QrsLoopIndexesY, YArea, ppBegin, ppEnd);
-            var tuplePY = getMaxVector(YR, YTheta, ppBegin, ppEnd);
-            str = Math.Round(tuplePY.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + tuplePY.Item2;
-            var t1 = new Tuple<string, string>(str1, str);
-            list.Add(t1);
+            string pMaxVectorY = string.Empty;
+            var pDirectionY = getDirection(QrsLoopIndexesY, YArea, ppBegin, ppEnd);
+            var pMaxY = getMaxVector(YR, YTheta, ppBegin, ppEnd);
+            pMaxVectorY = Math.Round(pMaxY.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + pMaxY.Item2;
+            var pMeasureY = new Tuple<string, string>(pDirectionY, pMaxVectorY);
+            measures.Add(pMeasureY);
 
-            string str2 = string.Empty;
-            var str3 = getDirection(QrsLoopIndexesY, YArea, qBegin, sEnd);
-            var tupleQy = getMaxVector(YR, YTheta, qBegin, sEnd);
-            str2 = Math.Round(tupleQy.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + tupleQy.Item2;
-            var t2 = new Tuple<string, string>(str3, str2);
-            list.Add(t2);
+            string qrsMaxVectorY = string.Empty;
+            var qrsDirectionY = getDirection(QrsLoopIndexesY, YArea, qBegin, sEnd);
+            var qrsMaxY = getMaxVector(YR, YTheta, qBegin, sEnd);
+            qrsMaxVectorY = Math.Round(qrsMaxY.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + qrsMaxY.Item2;
+            var qrsMeasureY = new Tuple<string, string>(qrsDirectionY, qrsMaxVectorY);
+            measures.Add(qrsMeasureY);
 
-            string str4 = string.Empty;
-            var str5 = getDirection(QrsLoopIndexesY, YArea, sEnd, tEnd);
-            var tupleSy = getMaxVector(YR, YTheta, sEnd, tEnd);
-            str4 = Math.Round(tupleSy.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + tupleSy.Item2;
-            var t3 = new Tuple<string, string>(str5, str4);
-            list.Add(t3);
+            string sttMaxVectorY = string.Empty;
+            var sttDirectionY = getDirection(QrsLoopIndexesY, YArea, sEnd, tEnd);
+            var sttMaxY = getMaxVector(YR, YTheta, sEnd, tEnd);
+            sttMaxVectorY = Math.Round(sttMaxY.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + sttMaxY.Item2;
+            var sttMeasureY = new Tuple<string, string>(sttDirectionY, sttMaxVectorY);
+            measures.Add(sttMeasureY);
 
-            string str6 = string.Empty;
-            var str7 = getDirection(QrsLoopIndexesZ, ZArea, ppBegin, ppEnd);
-            var tuplePZ = getMaxVector(ZR, ZTheta, ppBegin, ppEnd);
-            str6 = Math.Round(tuplePZ.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + tuplePZ.Item2;
-            var t12 = new Tuple<string, string>(str7, str6);
-            list.Add(t12);
+            string pMaxVectorZ = string.Empty;
+            var pDirectionZ = getDirection(QrsLoopIndexesZ, ZArea, ppBegin, ppEnd);
+            var pMaxZ = getMaxVector(ZR, ZTheta, ppBegin, ppEnd);
+            pMaxVectorZ = Math.Round(pMaxZ.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + pMaxZ.Item2;
+            var pMeasureZ = new Tuple<string, string>(pDirectionZ, pMaxVectorZ);
+            measures.Add(pMeasureZ);
 
-            string str8 = string.Empty;
-            var str9 = getDirection(QrsLoopIndexesZ, ZArea, qBegin, sEnd);
-            var tupleQz = getMaxVector(ZR, ZTheta, qBegin, sEnd);
-            str8 = Math.Round(tupleQz.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + tupleQz.Item2;
-            var t22 = new Tuple<string, string>(str9, str8);
-            list.Add(t22);
+            string qrsMaxVectorZ = string.Empty;
+            var qrsDirectionZ = getDirection(QrsLoopIndexesZ, ZArea, qBegin, sEnd);
+            var qrsMaxZ = getMaxVector(ZR, ZTheta, qBegin, sEnd);
+            qrsMaxVectorZ = Math.Round(qrsMaxZ.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + qrsMaxZ.Item2;
+            var qrsMeasureZ = new Tuple<string, string>(qrsDirectionZ, qrsMaxVectorZ);
+            measures.Add(qrsMeasureZ);
 
-            string str10 = string.Empty;
-            var str11 = getDirection(QrsLoopIndexesZ, ZArea, sEnd, tEnd);
-            var tupleSz = getMaxVector(ZR, ZTheta, sEnd, tEnd);
-            str10 = Math.Round(tupleSz.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + tupleSz.Item2;
-            var t32 = new Tuple<string, string>(str11, str10);
-            list.Add(t32);
+            string sttMaxVectorZ = string.Empty;
+            var sttDirectionZ = getDirection(QrsLoopIndexesZ, ZArea, sEnd, tEnd);
+            var sttMaxZ = getMaxVector(ZR, ZTheta, sEnd, tEnd);
+            sttMaxVectorZ = Math.Round(sttMaxZ.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + sttMaxZ.Item2;
+            var sttMeasureZ = new Tuple<string, string>(sttDirectionZ, sttMaxVectorZ);
+            measures.Add(sttMeasureZ);
 
-            string str12 = string.Empty;
-            var str13 = getDirection(QrsLoopIndexesX, XArea, ppBegin, ppEnd);
-            var tupleYx = getMaxVector(XR, XTheta, ppBegin, ppEnd);
-            str12 = Math.Round(tupleYx.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + tupleYx.Item2;
-            var t13 = new Tuple<string, string>(str13, str12);
-            list.Add(t13);
+            string pMaxVectorX = string.Empty;
+            var pDirectionX = getDirection(QrsLoopIndexesX, XArea, ppBegin, ppEnd);
+            var pMaxX = getMaxVector(XR, XTheta, ppBegin, ppEnd);
+            pMaxVectorX = Math.Round(pMaxX.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + pMaxX.Item2;
+            var pMeasureX = new Tuple<string, string>(pDirectionX, pMaxVectorX);
+            measures.Add(pMeasureX);
 
-            string str14 = string.Empty;
-            var str15 = getDirection(QrsLoopIndexesX, XArea, qBegin, sEnd);
-            var tupleYy = getMaxVector(XR, XTheta, qBegin, sEnd);
-            str14 = Math.Round(tupleYy.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + tupleYy.Item2;
-            var t25 = new Tuple<string, string>(str15, str14);
-            list.Add(t25);
+            string qrsMaxVectorX = string.Empty;
+            var qrsDirectionX = getDirection(QrsLoopIndexesX, XArea, qBegin, sEnd);
+            var qrsMaxX = getMaxVector(XR, XTheta, qBegin, sEnd);
+            qrsMaxVectorX = Math.Round(qrsMaxX.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + qrsMaxX.Item2;
+            var qrsMeasureX = new Tuple<string, string>(qrsDirectionX, qrsMaxVectorX);
+            measures.Add(qrsMeasureX);
 
-            string str16 = string.Empty;
-            var str17 = getDirection(QrsLoopIndexesX, XArea, sEnd, tEnd);
-            var tupleYz = getMaxVector(XR, XTheta, sEnd, tEnd);
-            str16 = Math.Round(tupleYz.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + tupleYz.Item2;
-            var t33 = new Tuple<string, string>(str17, str16);
-            list.Add(t33);
-            return list;
+            string sttMaxVectorX = string.Empty;
+            var sttDirectionX = getDirection(QrsLoopIndexesX, XArea, sEnd, tEnd);
+            var sttMaxX = getMaxVector(XR, XTheta, sEnd, tEnd);
+            sttMaxVectorX = Math.Round(sttMaxX.Item1 / 1000d, 3, MidpointRounding.AwayFromZero) + "°" + sttMaxX.Item2;
+            var sttMeasureX = new Tuple<string, string>(sttDirectionX, sttMaxVectorX);
+            measures.Add(sttMeasureX);
+            return measures;
         }
 
         /// <summary>
@@ -1004,19 +1004,19 @@ namespace Ecg.Report
         /// <returns></returns>
         private static string getDirection(List<int> crossData, object planDataArea, int minVal, int maxVal)
         {
-            var lag = CommonValues.Langs;
+            var langs = CommonValues.Langs;
 
-            string rlt;
+            string direction;
             if (crossData.Max() <= maxVal && crossData.Min() >= minVal)
             {
-                rlt = lag[Strings.figureEight];
+                direction = langs[Strings.figureEight];
             }
             else
             {
-                rlt = ((float[])planDataArea).Skip(minVal).Take(maxVal - minVal).Sum() > 0 ? lag[Strings.cw] : lag[Strings.ccw];
+                direction = ((float[])planDataArea).Skip(minVal).Take(maxVal - minVal).Sum() > 0 ? langs[Strings.cw] : langs[Strings.ccw];
             }
 
-            return rlt;
+            return direction;
         }
 
         /// <summary>
@@ -1032,7 +1032,7 @@ namespace Ecg.Report
             float area3 = 0;
             float area4 = 0;
             double totalArea = 0;
-            string strX = string.Empty;
+            string separator = string.Empty;
 
             for (int i = qBegin; i < sEnd; i++)
             {
@@ -1073,14 +1073,14 @@ namespace Ecg.Report
             // A comma separator is placed between values only when the culture uses a decimal
             // comma; otherwise the four numbers run together with no separator.
             if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ",")
-                strX = ",";
+                separator = ",";
             else
-                strX = "";
+                separator = "";
 
             // If every area is zero, the division gives NaN for all four shares.
-            return Math.Round((area1 / totalArea) * 100, 2, MidpointRounding.AwayFromZero) + strX +
-                   Math.Round((area2 / totalArea) * 100, 2, MidpointRounding.AwayFromZero) + strX +
-                   Math.Round((area3 / totalArea) * 100, 2, MidpointRounding.AwayFromZero) + strX +
+            return Math.Round((area1 / totalArea) * 100, 2, MidpointRounding.AwayFromZero) + separator +
+                   Math.Round((area2 / totalArea) * 100, 2, MidpointRounding.AwayFromZero) + separator +
+                   Math.Round((area3 / totalArea) * 100, 2, MidpointRounding.AwayFromZero) + separator +
                    Math.Round((area4 / totalArea) * 100, 2, MidpointRounding.AwayFromZero);
         }
 
@@ -1090,11 +1090,11 @@ namespace Ecg.Report
         /// </summary>
         private static string getQrstAngel(object planDataR, object planDataTheta, int qBegin, int sEnd, int tEnd)
         {
-            var qg = getMaxVector(planDataR, planDataTheta, qBegin, sEnd);
-            var st = getMaxVector(planDataR, planDataTheta, sEnd, tEnd);
-            int num1 = (qg.Item2 + 360 - st.Item2) % 360;
-            if (num1 > 180) num1 = num1 - 360;
-            return num1.ToString();
+            var qrsMax = getMaxVector(planDataR, planDataTheta, qBegin, sEnd);
+            var sttMax = getMaxVector(planDataR, planDataTheta, sEnd, tEnd);
+            int angle = (qrsMax.Item2 + 360 - sttMax.Item2) % 360;
+            if (angle > 180) angle = angle - 360;
+            return angle.ToString();
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace Ecg.Report
                 return;
             }
 
-            SizeF pszie;
+            SizeF pageSize;
 
             // PrintableArea is given in hundredths of an inch and is not rotated for landscape, so
             // width and height are swapped below.
@@ -108,7 +108,7 @@ namespace Ecg.Report
             float height = area.Bottom - e.PageSettings.PrintableArea.Top;
             if (e.PageSettings.Landscape)
             {
-                pszie = new SizeF(height, width);
+                pageSize = new SizeF(height, width);
 
                 // 打印第一个A5图像
                 Image img = dicImgs[printPageIndex - 1][0];
@@ -119,11 +119,11 @@ namespace Ecg.Report
                 }
                 // The source rectangle is EXPORT_SIZE in pixels, so only that part of the image is
                 // scaled onto the page.
-                e.Graphics.DrawImage(img, new RectangleF(new PointF(0, 0), pszie), new Rectangle(new Point(0, 0), SysConstants.EXPORT_SIZE), GraphicsUnit.Pixel);
+                e.Graphics.DrawImage(img, new RectangleF(new PointF(0, 0), pageSize), new Rectangle(new Point(0, 0), SysConstants.EXPORT_SIZE), GraphicsUnit.Pixel);
             }
             else
             {
-                pszie = new SizeF(width, height);
+                pageSize = new SizeF(width, height);
 
                 // 打印第二个A5图像
                 Image img = dicImgs[printPageIndex - 1][1];
@@ -132,13 +132,13 @@ namespace Ecg.Report
                     return;
                 }
                 // The portrait image is read with EXPORT_SIZE turned on its side.
-                e.Graphics.DrawImage(img, new RectangleF(new PointF(0, 0), pszie), new Rectangle(new Point(0, 0), new Size(SysConstants.EXPORT_SIZE.Height, SysConstants.EXPORT_SIZE.Width)), GraphicsUnit.Pixel);
+                e.Graphics.DrawImage(img, new RectangleF(new PointF(0, 0), pageSize), new Rectangle(new Point(0, 0), new Size(SysConstants.EXPORT_SIZE.Height, SysConstants.EXPORT_SIZE.Width)), GraphicsUnit.Pixel);
             }
         }
 
         public bool PreparePrint(IWin32Window owner = null)
         {
-            bool flag = false;
+            bool canPrint = false;
             try
             {
                 if (!Fennemex.Common.CommonValues.IsShowParamBeforePrint)
@@ -180,11 +180,11 @@ namespace Ecg.Report
                 if (CheckPrinterIsOffline(printDoc.PrinterSettings.PrinterName))
                 {
                     CommonFuns.PromptError(Fennemex.Common.CommonValues.Langs["GLOB_NOUSABLEPRINTER"], "", false);
-                    flag = false;
+                    canPrint = false;
                 }
                 else
                 {
-                    flag = true;
+                    canPrint = true;
                 }
             }
             catch (Exception exc)
@@ -193,7 +193,7 @@ namespace Ecg.Report
                 // error is logged and rethrown.
                 if (exc.HResult == 0x64CE073E || exc.HResult == -2147467259)
                 {
-                    flag = false;
+                    canPrint = false;
                 }
                 else
                 {
@@ -202,13 +202,13 @@ namespace Ecg.Report
                 }
             }
 
-            return flag;
+            return canPrint;
         }
 
         public bool Print(IWin32Window owner = null)
         {
             Stopwatch sw = Stopwatch.StartNew();
-            bool flag = false;
+            bool printed = false;
             try
             {
                 printPageIndex = 0;
@@ -261,13 +261,13 @@ namespace Ecg.Report
                     "Print",
                     "Operation");
 
-                flag = true;
+                printed = true;
             }
             catch (Exception exp)
             {
                 if (exp.HResult == 0x64CE073E || exp.HResult == -2147467259)
                 {
-                    flag = false;
+                    printed = false;
                 }
                 else
                 {
@@ -280,7 +280,7 @@ namespace Ecg.Report
                 // The export size goes back to A4 whether printing worked, failed or threw.
                 SysConstants.EXPORT_SIZE = SysConstants.EXPORT_SIZE_A4;
             }
-            return flag;
+            return printed;
         }
         
         /// <summary>
@@ -289,7 +289,7 @@ namespace Ecg.Report
         /// </summary>
         private bool CheckPrinterIsOffline(string printerName)
         {
-            bool flag = false;
+            bool isOffline = false;
             try
             {
                 ManagementScope scope = new ManagementScope(@"\root\CIMV2");
@@ -311,7 +311,7 @@ namespace Ecg.Report
                                 PrintQueue pq = printServer.GetPrintQueue(printerName);
                                 if ((pq.QueueStatus & PrintQueueStatus.Offline) == PrintQueueStatus.Offline)
                                 {
-                                    flag = true;
+                                    isOffline = true;
                                     break;
                                 }
                             }
@@ -320,7 +320,7 @@ namespace Ecg.Report
                             // stops the search.
                             if (mo["Status"].ToString().ToLower().Equals("unknown"))
                             {
-                                flag = true;
+                                isOffline = true;
                                 break;
                             }
                         }
@@ -330,7 +330,7 @@ namespace Ecg.Report
             catch
             {
             }
-            return flag;
+            return isOffline;
         }
     }
 }

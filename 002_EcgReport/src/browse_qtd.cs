@@ -22,7 +22,7 @@ namespace Ecg.Report
 
 		private QtdReportInfo _qtdReportInfo;
 
-		private ReportContent cp;
+		private ReportContent _exportInfo;
 
 		private float lWaveOffset = 94.4875f;
 
@@ -60,11 +60,11 @@ namespace Ecg.Report
 		{
 			get
 			{
-				return cp;
+				return _exportInfo;
 			}
 			set
 			{
-				cp = value;
+				_exportInfo = value;
 			}
 		}
 
@@ -88,33 +88,33 @@ namespace Ecg.Report
 			_graphicsInfo = new List<GraphicsInfo>();
 			_qtdReportInfo = new QtdReportInfo();
 			PubFuns.CopyPropertyValues(_propertyReportInfo, _qtdReportInfo);
-			string str = _propertyReportInfo.FilePath;
-			string text = string.Empty;
+			string filePath = _propertyReportInfo.FilePath;
+			string errMsg = string.Empty;
 			try
 			{
-				if (ReportHandler.SetQTReportInfo(_qtdReportInfo, str) == 1)
+				if (ReportHandler.SetQTReportInfo(_qtdReportInfo, filePath) == 1)
 				{
 					propertyGrid.SelectedObject = FunctionExtensions.SyncLangs(_qtdReportInfo);
 					curReportInfo = _qtdReportInfo;
 				}
 				else
 				{
-					text = _langs["Error"];
+					errMsg = _langs["Error"];
 					return;
 				}
 			}
 			catch (Exception ex)
 			{
-				text = _langs["Error"];
+				errMsg = _langs["Error"];
 				Logger.CreateLog(ex.ToString(), "browse_qtd");
 			}
 			finally
 			{
 				// On failure the error is shown and the form closes; on the non-1 path the early
 				// return also skips the drawing setup below.
-				if (!string.IsNullOrEmpty(text))
+				if (!string.IsNullOrEmpty(errMsg))
 				{
-					CommonFuns.PromptError(text, "", true);
+					CommonFuns.PromptError(errMsg, "", true);
 					Close();
 				}
 			}
@@ -162,28 +162,28 @@ namespace Ecg.Report
 			{
 				// The wave data is keyed by the lead index modulo 100, but the graphics list is
 				// indexed by the full lead index, so both lookups must keep following this rule.
-				int num = relatedLead.Index % 100;
-				if (!_waveData.ContainsKey(num))
+				int waveKey = relatedLead.Index % 100;
+				if (!_waveData.ContainsKey(waveKey))
 				{
 					continue;
 				}
-				short[] array = _waveData[num];
+				short[] leadSamples = _waveData[waveKey];
 				GraphicsInfo graphicsInfo = _graphicsInfo[relatedLead.Index];
 				EcgCanvas canvas = graphicsInfo.Canvas;
-				if (array.Length == 0)
+				if (leadSamples.Length == 0)
 				{
 					continue;
 				}
 				// Start time = index / sample count * duration. Example: index 2500 of 5000
 				// samples in a 10 s recording gives "5.00".
-				labBegin.Text = Math.Round((double)index / (double)array.Length * (double)_propertyReportInfo.AcquisitionDurationVal, 2, MidpointRounding.AwayFromZero).ToString("f2");
+				labBegin.Text = Math.Round((double)index / (double)leadSamples.Length * (double)_propertyReportInfo.AcquisitionDurationVal, 2, MidpointRounding.AwayFromZero).ToString("f2");
 				// Only the samples from the current position to the end are rendered; if the index
 				// passes the array length, this size turns negative and the allocation throws.
-				short[] array2 = new short[array.Length - index];
-				Array.Copy(array, index, array2, 0, array2.Length);
+				short[] visibleSamples = new short[leadSamples.Length - index];
+				Array.Copy(leadSamples, index, visibleSamples, 0, visibleSamples.Length);
 				// 3.7795 is the pixels-per-millimetre factor for 96 DPI, the same one used when
 				// building the canvases.
-				graphicsInfo.CurrentRenderInfo = canvas.Render(array2, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
+				graphicsInfo.CurrentRenderInfo = canvas.Render(visibleSamples, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
 			}
 			picBoard.Refresh();
 			labBegin.Refresh();
@@ -195,19 +195,19 @@ namespace Ecg.Report
 
 		private void btnPrint_Click(object sender, EventArgs e)
 		{
-			List<Image> list = new List<Image>();
+			List<Image> imageList = new List<Image>();
 			try
 			{
 				string pid = _patientInfo.pid;
 				if (CommonValues.IsPreviewBeforePrint)
 				{
-					list = createReportImages();
+					imageList = createReportImages();
 					FileExport fileExporting = new FileExport(_sampleSettings, _waveSettings)
 					{
 						FontName = Font.Name,
 						StartPosition = _startPosition
 					};
-					new PrintPreview(list, pid, true)
+					new PrintPreview(imageList, pid, true)
 					{
 						FileExporting = fileExporting,
 						ReportInfo = _propertyReportInfo,
@@ -216,18 +216,18 @@ namespace Ecg.Report
 				}
 				else
 				{
-					ReportPrint printHandler = ReportHandler.GetPrintHandler(this, pid, list, null, true, true);
+					ReportPrint printHandler = ReportHandler.GetPrintHandler(this, pid, imageList, null, true, true);
 					if (printHandler == null)
 					{
 						return;
 					}
 					// The print handler receives the list first and may fill it; images are
 					// created only when it comes back empty.
-					if (list == null || list.Count <= 0)
+					if (imageList == null || imageList.Count <= 0)
 					{
-						list = createReportImages();
+						imageList = createReportImages();
 					}
-					printHandler.ImageList = list;
+					printHandler.ImageList = imageList;
 					printHandler.Print(this);
 				}
 			}
@@ -240,7 +240,7 @@ namespace Ecg.Report
 			{
 				// The images are disposed here on both paths, so the preview and the print handler
 				// must be finished with them when they return.
-				ToolExtensions.Dispose(list);
+				ToolExtensions.Dispose(imageList);
 			}
 		}
 
@@ -339,44 +339,44 @@ namespace Ecg.Report
 		{
 			CommonFuns.DeinitGraphicsInfo(_graphicsInfo);
 			Tuple<int, int, int> layoutTuple = CommonFuns.GetLayoutTuple(_waveSettings.GetLayoutIndex(_sampleSettings.LeadMode));
-			int item = layoutTuple.Item1;
-			int item2 = layoutTuple.Item2;
-			int item3 = layoutTuple.Item3;
-			// Row height divides the grid height among item plus item3 rows, and column width
-			// divides the inner width among item2 columns.
-			int num = _gridRect.Height / (item + item3);
-			int num2 = (int)(((float)_gridRect.Width - (lWaveOffset + rWaveOffset)) / (float)item2);
-			int num3 = 0;
-			int num4 = 0;
+			int rowCount = layoutTuple.Item1;
+			int columnCount = layoutTuple.Item2;
+			int rhythmCount = layoutTuple.Item3;
+			// Row height divides the grid height among rowCount plus rhythmCount rows, and column
+			// width divides the inner width among columnCount columns.
+			int rowHeight = _gridRect.Height / (rowCount + rhythmCount);
+			int columnWidth = (int)(((float)_gridRect.Width - (lWaveOffset + rWaveOffset)) / (float)columnCount);
+			int column = 0;
+			int row = 0;
 			foreach (Lead relatedLead in _sampleSettings.RelatedLeads)
 			{
-				// The first item rows are filled column by column; leads after that take a
+				// The first rowCount rows are filled column by column; leads after that take a
 				// full-width strip across the board, one per row.
-				bool flag = num4 < item;
+				bool inGrid = row < rowCount;
 				GraphicsInfo gI = new GraphicsInfo
 				{
 					LeadIndex = relatedLead.Index
 				};
-				gI.Rect = new Rectangle((int)(num3 * num2 + lWaveOffset), num4 * num, flag ? num2 : (int)(picBoard.Width - (lWaveOffset + rWaveOffset)), num);
+				gI.Rect = new Rectangle((int)(column * columnWidth + lWaveOffset), row * rowHeight, inGrid ? columnWidth : (int)(picBoard.Width - (lWaveOffset + rWaveOffset)), rowHeight);
 				_graphicsInfo.Add(gI);
-				if (!flag)
+				if (!inGrid)
 				{
-					num3 = 0;
-					num4++;
+					column = 0;
+					row++;
 				}
-				else if (num4 < item - 1)
+				else if (row < rowCount - 1)
 				{
-					num4++;
+					row++;
 				}
-				else if (num3 >= item2 - 1)
+				else if (column >= columnCount - 1)
 				{
-					num4++;
-					num3 = 0;
+					row++;
+					column = 0;
 				}
 				else
 				{
-					num3++;
-					num4 = 0;
+					column++;
+					row = 0;
 				}
 			}
 			setCanvas();
@@ -388,7 +388,7 @@ namespace Ecg.Report
 			{
 				// The canvas channel height in pixels is channel width in mm times gain times
 				// pixels per mm.
-				int num = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
+				int channelHeight = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
 				for (int i = 0; i < _graphicsInfo.Count; i++)
 				{
 					GraphicsInfo gInfo = _graphicsInfo[i];
@@ -396,7 +396,7 @@ namespace Ecg.Report
 					// First throws if no related lead matches; each GraphicsInfo comes from
 					// RelatedLeads, so a match exists.
 					Lead lead = _sampleSettings.RelatedLeads.First((Lead o) => o.Index == gInfo.LeadIndex);
-					EcgCanvas ecgCanvas = (gInfo.Canvas = new EcgCanvas(lead, rect.Width, rect.Height, num, rect.Location)
+					EcgCanvas ecgCanvas = (gInfo.Canvas = new EcgCanvas(lead, rect.Width, rect.Height, channelHeight, rect.Location)
 					{
 						BackColor = picBoard.BackColor,
 						DeviceType = CommonFuns.GetDeviceTypeFromTORTEFEN(_reportInfo.EcgFileInfo.MachineType)
@@ -407,7 +407,7 @@ namespace Ecg.Report
 
 		private void drawWaveData(Dictionary<int, short[]> waveData, bool arriveRight, bool isFirstLoad)
 		{
-			int num = 0;
+			int pointCount = 0;
 			if (waveData == null || waveData.Count <= 0)
 			{
 				return;
@@ -416,29 +416,29 @@ namespace Ecg.Report
 			bool isArriveRight = false;
 			foreach (Lead relatedLead in _sampleSettings.RelatedLeads)
 			{
-				int num2 = relatedLead.Index % 100;
-				if (!waveData.ContainsKey(num2))
+				int waveKey = relatedLead.Index % 100;
+				if (!waveData.ContainsKey(waveKey))
 				{
 					continue;
 				}
-				short[] array = waveData[num2];
+				short[] leadSamples = waveData[waveKey];
 				GraphicsInfo graphicsInfo = _graphicsInfo[relatedLead.Index];
 				EcgCanvas canvas = graphicsInfo.Canvas;
-				if (array.Length == 0)
+				if (leadSamples.Length == 0)
 				{
 					continue;
 				}
-				RenderUnitInfo renderUnitInfo = canvas.Render(array, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
-				// num holds the point count of the last lead rendered and sets the page size used
-				// for scrolling.
-				num = renderUnitInfo.Points.Count;
+				RenderUnitInfo renderUnitInfo = canvas.Render(leadSamples, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
+				// pointCount holds the point count of the last lead rendered and sets the page size
+				// used for scrolling.
+				pointCount = renderUnitInfo.Points.Count;
 				graphicsInfo.CurrentRenderInfo = renderUnitInfo;
 			}
 			if (arriveRight)
 			{
 				// The page is a quarter of the rendered points and a step is 1000 samples; the
 				// scroll handler then redraws from the current position.
-				hScrollBar.LargeChange = num / 4;
+				hScrollBar.LargeChange = pointCount / 4;
 				hScrollBar.SmallChange = 1000;
 				setDiagnosePosition();
 			}
@@ -451,13 +451,13 @@ namespace Ecg.Report
 		private List<Image> createReportImages()
 		{
 			float fontScale = 1f;
-			List<Image> list = new List<Image>();
+			List<Image> images = new List<Image>();
 			// One image is made at the export size and one with width and height swapped, giving
 			// both page orientations.
-			Size[] array = new Size[2] { SysConstants.EXPORT_SIZE, new Size(SysConstants.EXPORT_SIZE.Height, SysConstants.EXPORT_SIZE.Width) };
+			Size[] sizes = new Size[2] { SysConstants.EXPORT_SIZE, new Size(SysConstants.EXPORT_SIZE.Height, SysConstants.EXPORT_SIZE.Width) };
 			for (int i = 0; i < 2; i++)
 			{
-				Image item = new ReportDraw(array[i], CommonValues.Langs["browse_qtd_Text"], 5, _ecgData, Font.Name, fontScale, true)
+				Image image = new ReportDraw(sizes[i], CommonValues.Langs["browse_qtd_Text"], 5, _ecgData, Font.Name, fontScale, true)
 				{
 					ExportInfo = ReportContent,
 					ReportInfo = _qtdReportInfo,
@@ -465,9 +465,9 @@ namespace Ecg.Report
 					WaveSets = _waveSettings,
 					StartPosition = _startPosition
 				}.CreateReportImage();
-				list.Add(item);
+				images.Add(image);
 			}
-			return list;
+			return images;
 		}
 
 		/// <summary>
@@ -480,16 +480,16 @@ namespace Ecg.Report
 			bool isArriveRight = false;
 			foreach (Lead relatedLead in _sampleSettings.RelatedLeads)
 			{
-				int num = relatedLead.Index % 100;
-				if (!waveData.ContainsKey(num))
+				int waveKey = relatedLead.Index % 100;
+				if (!waveData.ContainsKey(waveKey))
 				{
 					continue;
 				}
-				short[] array = waveData[num];
+				short[] leadSamples = waveData[waveKey];
 				EcgCanvas canvas = _graphicsInfo[relatedLead.Index].Canvas;
-				if (array.Length != 0)
+				if (leadSamples.Length != 0)
 				{
-					canvas.Render(array, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
+					canvas.Render(leadSamples, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
 					if (isArriveRight)
 					{
 						return true;

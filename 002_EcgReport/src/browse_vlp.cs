@@ -51,12 +51,12 @@ namespace Ecg.Report
 		/// </summary>
 		private Image _beatImage;
 
-		private ReportContent cm;
+		private ReportContent _exportInfo;
 
 		public ReportContent ExportInfo
 		{
-			get { return cm; }
-			set { cm = value; }
+			get { return _exportInfo; }
+			set { _exportInfo = value; }
 		}
 
         /// <summary>
@@ -180,9 +180,9 @@ namespace Ecg.Report
 					{
 						_beatImage.Dispose();
 					}
-					bool flag;
+					bool isValid;
 					// Reopening this view redraws the page that was showing last, not page 0.
-					_beatImage = generateFormImage2(_vlpReportInfo, _curPageIndex, out flag);
+					_beatImage = generateFormImage2(_vlpReportInfo, _curPageIndex, out isValid);
 					picBoard.Image = _beatImage;
 					_switchFlag = 1;
 				}
@@ -266,8 +266,8 @@ namespace Ecg.Report
 				{
 					_beatImage.Dispose();
 				}
-				bool flag;
-				_beatImage = generateFormImage2(_vlpReportInfo, _curPageIndex, out flag);
+				bool isValid;
+				_beatImage = generateFormImage2(_vlpReportInfo, _curPageIndex, out isValid);
 				picBoard.Image = _beatImage;
 			}
 		}
@@ -286,12 +286,12 @@ namespace Ecg.Report
 				{
 					_beatImage.Dispose();
 				}
-				bool flag;
-				_beatImage = generateFormImage2(_vlpReportInfo, _curPageIndex, out flag);
+				bool isValid;
+				_beatImage = generateFormImage2(_vlpReportInfo, _curPageIndex, out isValid);
 
 				// Past the last page the previous image has already been disposed, but the picture
 				// box keeps it.
-				if (flag)
+				if (isValid)
 				{
 					picBoard.Image = _beatImage;
 				}
@@ -337,7 +337,7 @@ namespace Ecg.Report
 		private Image generateFormImage2(VlpReportInfo vlpInfo, int pageIndex, out bool isValid)
 		{
 			isValid = true;
-			VlpJson vlpData = (VlpJson)vlpInfo.DataInfo;
+			VlpJson vlpData = vlpInfo.DataInfo;
 			Bitmap bmp = new Bitmap(picBoard.Width - 3, picBoard.Height - 3);
 
 			int dataLength = vlpData.vcgX.Length;	//数据长度
@@ -392,13 +392,13 @@ namespace Ecg.Report
 				using (Font font = new Font(Font.Name, 9f))
 				{
 					//顺序绘制波形，每页3行
-					for (int rr = 0; rr < 3; rr++)	//当前行号，从0开始
+					for (int row = 0; row < 3; row++)	//当前行号，从0开始
 					{
 						int waveWidth = bmp.Width - pageMargin * 2;	//波形宽度
 						int leadHeight = waveHeight / 3;	//单导联高度
 
 						//当前行矩形参数
-						Rectangle rect1 = new Rectangle(pageMargin, (rowMargin + waveHeight) * rr + rowMargin, waveWidth, leadHeight);
+						Rectangle rect1 = new Rectangle(pageMargin, (rowMargin + waveHeight) * row + rowMargin, waveWidth, leadHeight);
 						Rectangle rect2 = new Rectangle(pageMargin, rect1.Bottom, waveWidth, leadHeight);
 						Rectangle rect3 = new Rectangle(pageMargin, rect2.Bottom, waveWidth, leadHeight);
 
@@ -523,13 +523,13 @@ namespace Ecg.Report
 		/// </summary>
 		private List<Image> createReportImages()
 		{
-            List<Image> list = new List<Image>();    //生成报告结果图像
+            List<Image> images = new List<Image>();    //生成报告结果图像
             // One portrait and one landscape image: the second size is the export size with width
             // and height swapped.
-            Size[] arr = new Size[] { SysConstants.EXPORT_SIZE, new Size(SysConstants.EXPORT_SIZE.Height, SysConstants.EXPORT_SIZE.Width) };
+            Size[] sizes = new Size[] { SysConstants.EXPORT_SIZE, new Size(SysConstants.EXPORT_SIZE.Height, SysConstants.EXPORT_SIZE.Width) };
             for (int i = 0; i < 2; i++)
             {
-                Image img = new ReportDraw(arr[i], CommonValues.Langs[Langs.FMT_ReportSubTitle], 3, null, Font.Name, 1, false)
+                Image img = new ReportDraw(sizes[i], CommonValues.Langs[Langs.FMT_ReportSubTitle], 3, null, Font.Name, 1, false)
                 {
                     IsShowGrid = CommonValues.EcgSettings.ShowGrid == 1,
                     ExportInfo = this.ExportInfo,
@@ -537,9 +537,9 @@ namespace Ecg.Report
                     SampleSets = _sampleSettings,
                     WaveSets = _waveSettings
                 }.CreateReportImage();
-                list.Add(img);
+                images.Add(img);
             }
-            return list;
+            return images;
 		}
 		#endregion
 		#endregion

@@ -102,7 +102,7 @@ namespace Ecg.Sample
                 else if (name == GetLangString(206))
                 {
                     PatientRegister patientRegister = new PatientRegister();
-                    if (patientRegister.ShowDialogEx((IWin32Window)this, false, false) != DialogResult.OK)
+                    if (patientRegister.ShowDialogEx(this, false, false) != DialogResult.OK)
                         return;
                     this._patientInfo_setup = patientRegister.PatientInfo;
                     this._patientInfo_setup.examinationCategory = new int?(2);
@@ -121,7 +121,7 @@ namespace Ecg.Sample
             catch (Exception ex)
             {
                 Logger.CreateLog(ex, GetLangString(190), false);
-                CommonFuns.PromptError((IWin32Window)this, ex.Message, "", false);
+                CommonFuns.PromptError(this, ex.Message, "", false);
             }
         }
 
@@ -154,7 +154,7 @@ namespace Ecg.Sample
                                   + Environment.NewLine + GetLangString(560) + this._langs[GetLangString(666)]
                                   + Environment.NewLine + GetLangString(606) + this._langs[GetLangString(688)];
                     }
-                    CommonFuns.PromptError((IWin32Window)this, message, this.Text, true);
+                    CommonFuns.PromptError(this, message, this.Text, true);
                     this.Close();
                 }
                 // The heart icon blinks once per tick only while a positive heart rate is shown.
@@ -187,7 +187,7 @@ namespace Ecg.Sample
                 if (this._rdc.IsDisconnected || this._receivesInInterval <= 0)
                     return;
                 int duration = 0;
-                int num = 0;
+                int valueCount = 0;
                 if (remaining == 0)
                 {
                     duration = this._sampleSettings.SamplingDuration;
@@ -195,8 +195,8 @@ namespace Ecg.Sample
                     // 19 values per millisecond, before it is cut. For the default 30 seconds that
                     // is 30 * 1000 * 19 = 570000 values. If fewer have arrived, the interval count
                     // is zeroed and the next tick checks again.
-                    num = duration * 1000 * 19;
-                    if (this._acquiredData.Count < num)
+                    valueCount = duration * 1000 * 19;
+                    if (this._acquiredData.Count < valueCount)
                     {
                         this._receivesInInterval = 0;
                         return;
@@ -205,21 +205,21 @@ namespace Ecg.Sample
                 else if (this._actualDuration > 0)
                 {
                     duration = this._actualDuration;
-                    num = duration * 1000 * 19;
+                    valueCount = duration * 1000 * 19;
                 }
                 if (duration <= 0)
                     return;
 
-                // Only the first num values are copied, so a buffer that overran the duration is
+                // Only the first valueCount values are copied, so a buffer that overran the duration is
                 // truncated to exactly duration seconds.
-                int[] buff = new int[num];
+                int[] buff = new int[valueCount];
                 this._acquiredData.CopyTo(0, buff, 0, buff.Length);
                 // Acquisition is stopped before the slow diagnosis and save. This keeps later
                 // ticks from entering this method again while _shouldAcquire would still be true.
                 this.stopAcquisition(true);
                 Lead[] leads = this._sampleSettings.RelatedRawLeads.ToArray();
-                short[] data = new short[num];
-                Dictionary<int, PointD[]> d = TORTEFENParseUtils.GetLeadWaveData(buff, data, leads, true);
+                short[] data = new short[valueCount];
+                Dictionary<int, PointD[]> waveData = TORTEFENParseUtils.GetLeadWaveData(buff, data, leads, true);
                 // The timer is paused for the save, and Change's return value is kept. The finally
                 // block restarts it only if it was paused here and the save did not return 0.
                 timerIsStopped = this._timer.Change(-1, 1000);
@@ -227,14 +227,14 @@ namespace Ecg.Sample
                 // rather than over a previous one.
                 this._patientInfo.id = 0L;
                 ECG_diagnose.DiagResultInfo pRet = null;
-                EcgSample.DoDiagnosis(this._patientInfo, this._sampleSettings, d, out pRet, duration);
-                ecgdiagnosis m = EcgSample.SaveSampleInfoToDB(this._patientInfo, this._sampleSettings, this._waveSettings, pRet);
-                tortefenSaved = AppCode.SaveToTortefen(this._sampleSettings, this._patientInfo, m, data, duration);
+                EcgSample.DoDiagnosis(this._patientInfo, this._sampleSettings, waveData, out pRet, duration);
+                ecgdiagnosis diagnosis = EcgSample.SaveSampleInfoToDB(this._patientInfo, this._sampleSettings, this._waveSettings, pRet);
+                tortefenSaved = AppCode.SaveToTortefen(this._sampleSettings, this._patientInfo, diagnosis, data, duration);
                 // Only a return value of 0 from SaveToTortefen opens the report. Any other value
                 // shows an error and keeps the form open.
                 if (tortefenSaved == 0)
                 {
-                    PropertyReportInfo propertyReportInfo = AppCode.GetPropertyInfo(this._patientInfo, m);
+                    PropertyReportInfo propertyReportInfo = AppCode.GetPropertyInfo(this._patientInfo, diagnosis);
                     propertyReportInfo.ExaminationCategory = 2;
                     propertyReportInfo.ExaminationCategoryStr = SysConstants.EcgTypes[propertyReportInfo.ExaminationCategory];
                     propertyReportInfo.ExaminationItem = this._patientInfo.examinationItem.Value;
@@ -243,10 +243,10 @@ namespace Ecg.Sample
                     propertyReportInfo.Frequency = CommonValues.EcgSettings.EcgFrequency == 0 ? this._langs["无滤波"] : CommonValues.EcgSettings.EcgFrequency + GetLangString(460) + this._langs["低频滤波"];
                     propertyReportInfo.BaseLine = CommonValues.EcgSettings.EcgBaselineDrift == 0f ? this._langs["无滤波"] : CommonValues.EcgSettings.EcgBaselineDrift + GetLangString(460) + this._langs["低频滤波"];
                     propertyReportInfo.Myoelect = CommonValues.EcgSettings.EcgEMG == 0 ? this._langs["无滤波"] : CommonValues.EcgSettings.EcgEMG + GetLangString(460) + this._langs["低频滤波"];
-                    ((BasicReportInfo)propertyReportInfo).EcgFileInfo.Waveform = d;
-                    string reportFilePath = m.diagnosticResult;
-                    browse_tvcg browseEcgReportForm = new browse_tvcg(propertyReportInfo, reportFilePath, d, this._sampleSettings);
-                    browseEcgReportForm.ExportInfo = EcgSample.GetExportReport(propertyReportInfo, m, this._patientInfo.examinationTime, duration);
+                    ((BasicReportInfo)propertyReportInfo).EcgFileInfo.Waveform = waveData;
+                    string reportFilePath = diagnosis.diagnosticResult;
+                    browse_tvcg browseEcgReportForm = new browse_tvcg(propertyReportInfo, reportFilePath, waveData, this._sampleSettings);
+                    browseEcgReportForm.ExportInfo = EcgSample.GetExportReport(propertyReportInfo, diagnosis, this._patientInfo.examinationTime, duration);
                     string param = Newtonsoft.Json.JsonConvert.SerializeObject((object)new
                     {
                         _1 = this._patientInfo.pid,
@@ -279,10 +279,10 @@ namespace Ecg.Sample
                 }
                 else
                 {
-                    CommonFuns.PromptError((IWin32Window)this, GetLangString(4262), this.Text, true);
+                    CommonFuns.PromptError(this, GetLangString(4262), this.Text, true);
                     // After a failed save, a fresh timestamp pid is assigned so the next attempt
                     // does not reuse the old one.
-                    this._patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmssff", (IFormatProvider)CultureInfo.InvariantCulture);
+                    this._patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmssff", CultureInfo.InvariantCulture);
                     this._shouldAcquire = true;
                 }
                 this.Callback?.Invoke();
@@ -304,7 +304,7 @@ namespace Ecg.Sample
         {
             this._graphicsInfo = new List<GraphicsInfoAdv>();
             this._patientInfo = new ecgreport();
-            this._patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmssff", (IFormatProvider)CultureInfo.InvariantCulture);
+            this._patientInfo.pid = DateTime.Now.ToString("yyyyMMddHHmmssff", CultureInfo.InvariantCulture);
             this._patientInfo.gender = string.Empty;
             this._patientInfo.ageUnit = string.Empty;
             this._patientInfo.race = string.Empty;
@@ -359,10 +359,10 @@ namespace Ecg.Sample
 
         private void OnSettingClicked(ToolStripDropDownItem btnSetting, ToolStripItemClickedEventArgs e)
         {
-            int num = Convert.ToInt32(e.ClickedItem.Tag);
+            int duration = Convert.ToInt32(e.ClickedItem.Tag);
             // The new duration is used from the next start on. The countdown already shown is not
             // changed here.
-            this._sampleSettings.SamplingDuration = num;
+            this._sampleSettings.SamplingDuration = duration;
             foreach (ToolStripItem dropDownItem in btnSetting.DropDownItems)
                 dropDownItem.Image = (Image)null;
             e.ClickedItem.Image = this._checkImage;
@@ -623,7 +623,7 @@ namespace Ecg.Sample
             {
                 this._patientInfo = new ecgreport();
                 DateTime now = DateTime.Now;
-                this._patientInfo.pid = now.ToString("yyyyMMddHHmmssff", (IFormatProvider)CultureInfo.InvariantCulture);
+                this._patientInfo.pid = now.ToString("yyyyMMddHHmmssff", CultureInfo.InvariantCulture);
                 this._patientInfo.gender = string.Empty;
                 this._patientInfo.ageUnit = string.Empty;
                 this._patientInfo.race = string.Empty;
@@ -652,8 +652,8 @@ namespace Ecg.Sample
                 return;
             // A stopped recording is kept only when at least 10 seconds (190000 values at 19 per
             // ms) were collected and keeping data on stop is turned on.
-            int num = 190000;
-            if (this._acquiredData.Count >= num && CommonValues.IsReserveDataWhenStop)
+            int minValueCount = 190000;
+            if (this._acquiredData.Count >= minValueCount && CommonValues.IsReserveDataWhenStop)
             {
                 // Kept length is whole seconds: 19000 values per second, rounded down. For
                 // example, 250000 values give 13 seconds.
@@ -667,11 +667,11 @@ namespace Ecg.Sample
         private void showPatientInfo(ecgreport patInfo)
         {
             int? age = patInfo.age;
-            string str = age.HasValue ? age.ToString() + CommonFuns.GetAgeUnits(patInfo.ageUnit, patInfo.age.ToString()) : "";
+            string ageText = age.HasValue ? age.ToString() + CommonFuns.GetAgeUnits(patInfo.ageUnit, patInfo.age.ToString()) : "";
             this.lblPID.Text = string.Join(GetLangString(460), new string[3]
             {
                 patInfo.pid,
-                str,
+                ageText,
                 patInfo.name
             });
             this.lblPID.Visible = true;

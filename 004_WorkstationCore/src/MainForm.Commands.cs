@@ -18,23 +18,21 @@ namespace Workstation.Core
     {
         private void btnUpload_Click(object sender, EventArgs e)
         {
-            var l = new UploadWorker();
+            var uploadWorker = new UploadWorker();
             Rectangle rect = this.btnUpload.Bounds;
             // The button's rightmost 16x16 pixels act as a drop-down arrow; a click there opens
             // the upload settings instead of uploading.
-            Rectangle rect1 = new Rectangle(rect.Right - 16, rect.Top, 16, 16);
+            Rectangle arrowRect = new Rectangle(rect.Right - 16, rect.Top, 16, 16);
             // Control.MousePosition is in screen coordinates, so it is converted to toolStrip1
             // client space to match the item's Bounds.
-            bool b = rect1.Contains(this.toolStrip1.PointToClient(Control.MousePosition));
-            if (b)
+            if (arrowRect.Contains(this.toolStrip1.PointToClient(Control.MousePosition)))
             {
                 var frm = new Workstation.Core.FuncForm.EcgFileUploadSetting();
                 frm.ShowDialogEx(this, false, false);
                 return;
             }
 
-            bool flag5 = string.IsNullOrEmpty(Fennemex.Common.CommonValues.UploadServerAddress);
-            if (flag5)
+            if (string.IsNullOrEmpty(Fennemex.Common.CommonValues.UploadServerAddress))
             {
                 CommonFuns.PromptError("请联系技术服务人员配置服务器！", "", true);
                 return;
@@ -47,7 +45,7 @@ namespace Workstation.Core
             }
 
             ///未上传
-            l.rptInfoList = new List<Fennemex.Common.PropertyReportInfo>();
+            uploadWorker.rptInfoList = new List<Fennemex.Common.PropertyReportInfo>();
             StringBuilder sbInvalidRow = new StringBuilder();
             foreach (DataGridViewRow row in this.dgvReport.Rows)
             {
@@ -62,13 +60,12 @@ namespace Workstation.Core
                 else
                 {
                     ///未上传
-                    l.rptInfoList.Add(reportInfo);
+                    uploadWorker.rptInfoList.Add(reportInfo);
                 }
             }
             // A single invalid row cancels the whole upload, and the message lists the patient IDs
             // of all invalid rows.
-            bool flag2 = sbInvalidRow.Length > 0;
-            if (flag2)
+            if (sbInvalidRow.Length > 0)
             {
                 CommonFuns.PromptError(string.Concat(_langs[ResourceStrings.Bootstrap.L3hoFlcqP6(2822)], ResourceStrings.Bootstrap.L3hoFlcqP6(2560), sbInvalidRow.ToString()), "", false);
                 return;
@@ -76,32 +73,30 @@ namespace Workstation.Core
 
             // Reached only if every row was valid, so this is normally false because the row count
             // was already checked to be above zero.
-            bool flag3 = l.rptInfoList.Count == 0;
-            if (flag3)
+            if (uploadWorker.rptInfoList.Count == 0)
             {
                 return;
             }
 
             // The counter and the failure list are reset before the worker runs, because the
             // result message reads both after the processing dialog returns.
-            l.uploadedNum = 0;
+            uploadWorker.uploadedNum = 0;
             var stopwatch = Stopwatch.StartNew();
-            l.sbUnupload = new StringBuilder();
+            uploadWorker.sbUnupload = new StringBuilder();
             // The code after this line reads the worker's results, so it depends on ShowProcessing
             // returning only after UploadReportsAsync has finished.
-            AppCode.ShowProcessing("", this, l.UploadReportsAsync, null);
-            var logmsg = string.Concat(ResourceStrings.Bootstrap.L3hoFlcqP6(3352), string.Join(",", l.rptInfoList.Select(r => r.PId)));
+            AppCode.ShowProcessing("", this, uploadWorker.UploadReportsAsync, null);
+            var logmsg = string.Concat(ResourceStrings.Bootstrap.L3hoFlcqP6(3352), string.Join(",", uploadWorker.rptInfoList.Select(r => r.PId)));
             // One or more successful uploads counts as success; files that failed are added to the
             // message from sbUnupload.
-            bool flag4 = l.uploadedNum > 0;
-            if (flag4)
+            if (uploadWorker.uploadedNum > 0)
             {
                 log.logParam(_langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3364)], logmsg, "", stopwatch.Elapsed.TotalMilliseconds, user.Loginer.username, _langs[ResourceStrings.Bootstrap.L3hoFlcqP6(2744)], "", ResourceStrings.Bootstrap.L3hoFlcqP6(2752), ResourceStrings.Bootstrap.L3hoFlcqP6(2764));
                 string resultMsg = _langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3380)];
-                bool hasUnuploaded = l.sbUnupload.Length > 0;
+                bool hasUnuploaded = uploadWorker.sbUnupload.Length > 0;
                 if (hasUnuploaded)
                 {
-                    resultMsg = string.Concat(resultMsg, ResourceStrings.Bootstrap.L3hoFlcqP6(3400), _langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3408)], ResourceStrings.Bootstrap.L3hoFlcqP6(3432), l.sbUnupload.ToString());
+                    resultMsg = string.Concat(resultMsg, ResourceStrings.Bootstrap.L3hoFlcqP6(3400), _langs[ResourceStrings.Bootstrap.L3hoFlcqP6(3408)], ResourceStrings.Bootstrap.L3hoFlcqP6(3432), uploadWorker.sbUnupload.ToString());
                 }
                 CommonFuns.PromptMessage(resultMsg, 0, MessageBoxButtons.OKCancel);
             }
@@ -170,16 +165,14 @@ namespace Workstation.Core
 
         private void toolStrip1_RenderItemBackground(object sender, ToolStripItemRenderEventArgs e)
         {
-            bool flag = e.Item.Name == "ExportCurrentPage";
-            if (flag)
+            if (e.Item.Name == "ExportCurrentPage")
             {
                 return;
             }
 
             // Draws a 16x16 drop-down arrow at the right edge of the ExportAll item, only while
             // that item is visible.
-            bool b = e.Item.Name == "ExportAll" && e.Item.Visible;
-            if (b)
+            if (e.Item.Name == "ExportAll" && e.Item.Visible)
             {
                 Rectangle rectangle = e.Item.Bounds;
                 Bitmap bitmap = (System.Drawing.Bitmap)Properties.Resources.ResourceManager.GetObject("cgs50_downlable_btn_down");
@@ -210,8 +203,7 @@ namespace Workstation.Core
         {
             // Acts only when the user is in the grid, so selections made in code do not move
             // focus.
-            bool flag = this.propertyGrid.ContainsFocus;
-            if (flag)
+            if (this.propertyGrid.ContainsFocus)
             {
                 // Attributes are read from the first row's item, so this throws when the list is
                 // empty, and it assumes all rows share the same property attributes.
@@ -222,8 +214,7 @@ namespace Workstation.Core
                 // field is not found, the property is treated as editable.
                 FieldInfo memberchecktype = typeof(ReadOnlyAttribute).GetField("isReadOnly", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.CreateInstance);
                 // Moving focus to txtResult keeps a read-only property from being edited.
-                bool flag2 = memberchecktype != null && Convert.ToBoolean(memberchecktype.GetValue(attributes[typeof(ReadOnlyAttribute)]));
-                if (flag2)
+                if (memberchecktype != null && Convert.ToBoolean(memberchecktype.GetValue(attributes[typeof(ReadOnlyAttribute)])))
                 {
                     ((Control)txtResult).Focus();
                 }
@@ -232,8 +223,7 @@ namespace Workstation.Core
 
         private void txtSearchCondition_KeyDown(object sender, KeyEventArgs e)
         {
-            bool b = e.KeyCode == Keys.Return;
-            if (b)
+            if (e.KeyCode == Keys.Return)
             {
                 this.btnSearch_Click(null, null);
             }

@@ -23,10 +23,9 @@ namespace Workstation.Core
             btnSetting.MouseMove += (o, args) =>
             {
 
-                var p = toolStrip1.PointToClient(Cursor.Position);
+                var cursorPoint = toolStrip1.PointToClient(Cursor.Position);
 
-                bool rontains = rectSetting.Contains(p);
-                if (rontains)
+                if (rectSetting.Contains(cursorPoint))
                 {
                     toolStrip1.Cursor = Cursors.Hand;
                     var color = PubFuns.GetColorPlus(toolStrip1.BackColor, 0, -30, -30, -30);
@@ -82,8 +81,7 @@ namespace Workstation.Core
                     owner.readECGFile(info, true);
                     var content = owner.getReportContent(info);
                     var handler = owner.getExportHandler(info, content, true);
-                    bool flag = handler.DoExport(info, content, info.EcgFileInfo.Waveform, false);
-                    if (!flag)
+                    if (!handler.DoExport(info, content, info.EcgFileInfo.Waveform, false))
                     {
                         dictFailed[info.PId] = owner._langs["导出失败"];
                         continue;

@@ -201,8 +201,8 @@ namespace Workstation.Base
         /// <param name="report">报告数据</param>
         public static void UpdateHL7WaveformsDataInfo(XmlElement element, ReportContent report, string filePath)
         {
-            List<string> list = new List<string>();
-            List<string> list2 = new List<string>();
+            List<string> leadNames = new List<string>();
+            List<string> waveformData = new List<string>();
             int ecgLead = report.baseInfo.ecgLead;
             int ecgTypeVal = report.baseInfo.ecgTypeVal;
             int rhyIndex = report.baseInfo.rhyIndex;
@@ -213,37 +213,38 @@ namespace Workstation.Base
             {
                 return;
             }
-            list = EcgLeadName(ecgLead);
-            list2 = EcgWaveFormsData(report, filePath);
+            leadNames = EcgLeadName(ecgLead);
+            waveformData = EcgWaveFormsData(report, filePath);
             XmlDocument ownerDocument = element.OwnerDocument;
             // The loop indexes both lists by lead number, so each must hold at least ecgLead
             // entries. The name list only adjusts for 6, 15 and 18 leads and otherwise gives 12
             // names. The data list is empty when the file is absent, unreadable or has no waveform
             // block, or when the type is neither 0 nor 7; in those cases each missing data entry
-            // is written as the placeholder text, while a missing name in list[i] still throws.
+            // is written as the placeholder text, while a missing name in leadNames[i] still
+            // throws.
             for (int i = 0; i < ecgLead; i++)
             {
                 XmlElement newChild = ownerDocument.CreateElement(GetString(11808));
                 XmlElement xmlElement = ownerDocument.CreateElement(GetString(11924));
-                XmlElement xmlElement2 = ownerDocument.CreateElement(GetString(10090));
+                XmlElement leadNameElement = ownerDocument.CreateElement(GetString(10090));
                 XmlElement xmlElement3 = ownerDocument.CreateElement(GetString(3724));
                 XmlElement xmlElement4 = ownerDocument.CreateElement(GetString(12072));
                 XmlElement xmlElement5 = ownerDocument.CreateElement(GetString(12088));
-                XmlElement xmlElement6 = ownerDocument.CreateElement(GetString(12102));
-                xmlElement2.SetAttribute(GetString(10090), list[i]);
-                xmlElement2.SetAttribute(GetString(10116), GetString(12118));
-                xmlElement2.SetAttribute(GetString(10188), GetString(12166));
+                XmlElement samplesElement = ownerDocument.CreateElement(GetString(12102));
+                leadNameElement.SetAttribute(GetString(10090), leadNames[i]);
+                leadNameElement.SetAttribute(GetString(10116), GetString(12118));
+                leadNameElement.SetAttribute(GetString(10188), GetString(12166));
                 xmlElement3.SetAttributeNode(GetNameSpaceAttribute(ownerDocument, GetString(12176), GetString(3992)));
                 xmlElement4.SetAttribute(GetString(3724), GetString(838));
                 xmlElement4.SetAttribute(GetString(10666), GetString(8192));
                 xmlElement5.SetAttribute(GetString(3724), GetString(5318));
                 xmlElement5.SetAttribute(GetString(10666), GetString(8192));
-                XmlText text = ownerDocument.CreateTextNode(i < list2.Count ? list2[i] : GetString(13582));
-                xmlElement6.AppendChild(text);
+                XmlText samplesText = ownerDocument.CreateTextNode(i < waveformData.Count ? waveformData[i] : GetString(13582));
+                samplesElement.AppendChild(samplesText);
                 xmlElement3.AppendChild(xmlElement4);
                 xmlElement3.AppendChild(xmlElement5);
-                xmlElement3.AppendChild(xmlElement6);
-                xmlElement.AppendChild(xmlElement2);
+                xmlElement3.AppendChild(samplesElement);
+                xmlElement.AppendChild(leadNameElement);
                 xmlElement.AppendChild(xmlElement3);
                 newChild.AppendChild(xmlElement);
                 element.AppendChild(newChild);
@@ -274,32 +275,32 @@ namespace Workstation.Base
         /// <param name="report">报告数据</param>
         public static void UpdateHL7SignsInfo(XmlElement element, ReportContent report)
         {
-            List<string> list = new List<string>();
-            List<string> list2 = new List<string>();
-            List<string> list3 = new List<string>();
+            List<string> signNames = new List<string>();
+            List<string> signValues = new List<string>();
+            List<string> signUnits = new List<string>();
             var xmlDoc = element.OwnerDocument;
-            EcgSigns(report, list, list2, list3);
-            int num = 0;
+            EcgSigns(report, signNames, signValues, signUnits);
+            int signIndex = 0;
             // The loop is bounded by the name list. The data and unit lists must be at least as
             // long; in the code shown, EcgSigns fills all three with ten entries in the same
             // order.
-            while (num < list.Count)
+            while (signIndex < signNames.Count)
             {
                 XmlElement xmlElement = xmlDoc.CreateElement(GetString(11808));
                 XmlElement xmlElement2 = xmlDoc.CreateElement(GetString(12254));
-                XmlElement xmlElement3 = xmlDoc.CreateElement(GetString(10090));
-                XmlElement xmlElement4 = xmlDoc.CreateElement(GetString(3724));
-                xmlElement3.SetAttribute(GetString(10090), list[num]);
-                xmlElement3.SetAttribute(GetString(10116), GetString(12118));
-                xmlElement3.SetAttribute(GetString(10188), GetString(12166));
-                xmlElement4.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12278), GetString(3992)));
-                xmlElement4.SetAttribute(GetString(3724), list2[num]);
-                xmlElement4.SetAttribute(GetString(10666), list3[num]);
-                xmlElement2.AppendChild(xmlElement3);
-                xmlElement2.AppendChild(xmlElement4);
+                XmlElement signNameElement = xmlDoc.CreateElement(GetString(10090));
+                XmlElement signValueElement = xmlDoc.CreateElement(GetString(3724));
+                signNameElement.SetAttribute(GetString(10090), signNames[signIndex]);
+                signNameElement.SetAttribute(GetString(10116), GetString(12118));
+                signNameElement.SetAttribute(GetString(10188), GetString(12166));
+                signValueElement.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12278), GetString(3992)));
+                signValueElement.SetAttribute(GetString(3724), signValues[signIndex]);
+                signValueElement.SetAttribute(GetString(10666), signUnits[signIndex]);
+                xmlElement2.AppendChild(signNameElement);
+                xmlElement2.AppendChild(signValueElement);
                 xmlElement.AppendChild(xmlElement2);
                 element.AppendChild(xmlElement);
-                num++;
+                signIndex++;
             }
         }
 
@@ -319,26 +320,26 @@ namespace Workstation.Base
             // The diagnosis is trimmed, one separator is replaced with another, and the text is
             // split on newlines. Each line becomes its own nested entry, and blank lines in the
             // middle produce empty entries.
-            string[] array = dognosis.Trim().Replace(GetString(6568), GetString(3886)).Split('\n');
+            string[] diagnosisLines = dognosis.Trim().Replace(GetString(6568), GetString(3886)).Split('\n');
             XmlElement xmlElement = xmlDoc.CreateElement(GetString(11808));
             XmlElement xmlElement2 = xmlDoc.CreateElement(GetString(12254));
             XmlElement xmlElement3 = xmlDoc.CreateElement(GetString(10090));
             xmlElement3.SetAttribute(GetString(10090), GetString(12286));
             xmlElement3.SetAttribute(GetString(10116), GetString(12118));
             xmlElement2.AppendChild(xmlElement3);
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < diagnosisLines.Length; i++)
             {
                 XmlElement xmlElement4 = xmlDoc.CreateElement(GetString(11808));
                 XmlElement xmlElement5 = xmlDoc.CreateElement(GetString(12254));
                 XmlElement xmlElement6 = xmlDoc.CreateElement(GetString(10090));
-                XmlElement xmlElement7 = xmlDoc.CreateElement(GetString(3724));
+                XmlElement lineElement = xmlDoc.CreateElement(GetString(3724));
                 xmlElement6.SetAttribute(GetString(10090), GetString(12334));
                 xmlElement6.SetAttribute(GetString(10116), GetString(12118));
-                xmlElement7.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12402), GetString(3992)));
-                XmlText newChild2 = xmlDoc.CreateTextNode(array[i]);
-                xmlElement7.AppendChild(newChild2);
+                lineElement.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12402), GetString(3992)));
+                XmlText lineText = xmlDoc.CreateTextNode(diagnosisLines[i]);
+                lineElement.AppendChild(lineText);
                 xmlElement5.AppendChild(xmlElement6);
-                xmlElement5.AppendChild(xmlElement7);
+                xmlElement5.AppendChild(lineElement);
                 xmlElement4.AppendChild(xmlElement5);
                 xmlElement2.AppendChild(xmlElement4);
             }
@@ -400,11 +401,11 @@ namespace Workstation.Base
         /// <param name="report">报告数据</param>
         public static void UpdateHL7AverageTemplateData(XmlElement element, ReportContent report, string filePath)
         {
-            List<string> list = new List<string>();
-            List<string> list2 = new List<string>();
+            List<string> averageData = new List<string>();
+            List<string> leadNames = new List<string>();
             int ecgLead = report.baseInfo.ecgLead;
-            list2 = EcgLeadName(ecgLead);
-            list = EcgAverageTemplateData(report, filePath);
+            leadNames = EcgLeadName(ecgLead);
+            averageData = EcgAverageTemplateData(report, filePath);
             var document = element.OwnerDocument;
             XmlElement xmlElement = document.CreateElement(GetString(11898));
             updateHL7AverageTemplateDataHead(xmlElement);
@@ -413,30 +414,30 @@ namespace Workstation.Base
             // lead count; each missing entry is written as the placeholder text.
             for (int i = 0; i < ecgLead; i++)
             {
-                XmlElement newChild2 = document.CreateElement(GetString(11808));
+                XmlElement newChild = document.CreateElement(GetString(11808));
                 XmlElement xmlElement2 = document.CreateElement(GetString(11924));
-                XmlElement xmlElement3 = document.CreateElement(GetString(10090));
+                XmlElement leadNameElement = document.CreateElement(GetString(10090));
                 XmlElement xmlElement4 = document.CreateElement(GetString(3724));
                 XmlElement xmlElement5 = document.CreateElement(GetString(12072));
                 XmlElement xmlElement6 = document.CreateElement(GetString(12088));
-                XmlElement xmlElement7 = document.CreateElement(GetString(12102));
-                xmlElement3.SetAttribute(GetString(10090), list2[i]);
-                xmlElement3.SetAttribute(GetString(10116), GetString(12118));
-                xmlElement3.SetAttribute(GetString(10188), GetString(12166));
+                XmlElement samplesElement = document.CreateElement(GetString(12102));
+                leadNameElement.SetAttribute(GetString(10090), leadNames[i]);
+                leadNameElement.SetAttribute(GetString(10116), GetString(12118));
+                leadNameElement.SetAttribute(GetString(10188), GetString(12166));
                 xmlElement4.SetAttributeNode(GetNameSpaceAttribute(document, GetString(12176), GetString(3992)));
                 xmlElement5.SetAttribute(GetString(3724), GetString(838));
                 xmlElement5.SetAttribute(GetString(10666), GetString(8192));
                 xmlElement6.SetAttribute(GetString(3724), GetString(5318));
                 xmlElement6.SetAttribute(GetString(10666), GetString(8192));
-                XmlText newChild = document.CreateTextNode(i < list.Count ? list[i] : GetString(13582));
-                xmlElement7.AppendChild(newChild);
+                XmlText samplesText = document.CreateTextNode(i < averageData.Count ? averageData[i] : GetString(13582));
+                samplesElement.AppendChild(samplesText);
                 xmlElement4.AppendChild(xmlElement5);
                 xmlElement4.AppendChild(xmlElement6);
-                xmlElement4.AppendChild(xmlElement7);
-                xmlElement2.AppendChild(xmlElement3);
+                xmlElement4.AppendChild(samplesElement);
+                xmlElement2.AppendChild(leadNameElement);
                 xmlElement2.AppendChild(xmlElement4);
-                newChild2.AppendChild(xmlElement2);
-                xmlElement.AppendChild(newChild2);
+                newChild.AppendChild(xmlElement2);
+                xmlElement.AppendChild(newChild);
             }
             element.AppendChild(xmlElement);
         }
@@ -477,24 +478,24 @@ namespace Workstation.Base
         /// <param name="element">HL7模板数据</param>
         public static void updateHL7PQRSTWaveInfo(XmlElement element)
         {
-            List<string> list = new List<string>();
-            List<string> list2 = new List<string>();
-            List<string> list3 = new List<string>();
-            list.Add(GetString(12700));
-            list.Add(GetString(12740));
-            list.Add(GetString(12784));
+            List<string> waveNames = new List<string>();
+            List<string> lowList = new List<string>();
+            List<string> highList = new List<string>();
+            waveNames.Add(GetString(12700));
+            waveNames.Add(GetString(12740));
+            waveNames.Add(GetString(12784));
             // The call that fills the low and high lists leaves them empty, so the fixed fallback
             // value is used for every wave.
-            ecgPQRSTWaveData(list2, list3);
+            ecgPQRSTWaveData(lowList, highList);
             var xmlDoc = element.OwnerDocument;
             XmlElement xmlElement = xmlDoc.CreateElement(GetString(12196));
-            int num = 0;
-            while (num < list.Count)
+            int waveIndex = 0;
+            while (waveIndex < waveNames.Count)
             {
                 XmlElement xmlElement2 = xmlDoc.CreateElement(GetString(11808));
                 XmlElement xmlElement3 = xmlDoc.CreateElement(GetString(12254));
                 XmlElement xmlElement4 = xmlDoc.CreateElement(GetString(10090));
-                XmlElement xmlElement5 = xmlDoc.CreateElement(GetString(3724));
+                XmlElement waveNameElement = xmlDoc.CreateElement(GetString(3724));
                 XmlElement xmlElement6 = xmlDoc.CreateElement(GetString(12824));
                 XmlElement xmlElement7 = xmlDoc.CreateElement(GetString(12842));
                 XmlElement xmlElement8 = xmlDoc.CreateElement(GetString(10090));
@@ -502,46 +503,46 @@ namespace Workstation.Base
                 XmlElement xmlElement10 = xmlDoc.CreateElement(GetString(12872));
                 XmlElement xmlElement11 = xmlDoc.CreateElement(GetString(10090));
                 XmlElement xmlElement12 = xmlDoc.CreateElement(GetString(3724));
-                XmlElement xmlElement13 = xmlDoc.CreateElement(GetString(11876));
-                XmlElement xmlElement14 = xmlDoc.CreateElement(GetString(11886));
+                XmlElement lowElement = xmlDoc.CreateElement(GetString(11876));
+                XmlElement highElement = xmlDoc.CreateElement(GetString(11886));
                 xmlElement4.SetAttribute(GetString(10090), GetString(12892));
                 xmlElement4.SetAttribute(GetString(10116), GetString(12118));
                 xmlElement4.SetAttribute(GetString(10188), GetString(12166));
-                xmlElement5.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12920), GetString(3992)));
-                xmlElement5.SetAttribute(GetString(10090), list[num]);
-                xmlElement5.SetAttribute(GetString(10116), GetString(12118));
+                waveNameElement.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12920), GetString(3992)));
+                waveNameElement.SetAttribute(GetString(10090), waveNames[waveIndex]);
+                waveNameElement.SetAttribute(GetString(10116), GetString(12118));
                 xmlElement8.SetAttribute(GetString(10090), GetString(12928));
                 xmlElement8.SetAttribute(GetString(10116), GetString(11708));
                 xmlElement11.SetAttribute(GetString(10090), GetString(12592));
                 xmlElement11.SetAttribute(GetString(10116), GetString(11708));
                 xmlElement12.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12942), GetString(3992)));
                 // The third wave gets no first timestamp; only the second one is written for it.
-                if (list[num] != GetString(12784))
+                if (waveNames[waveIndex] != GetString(12784))
                 {
-                    // (num+1) > Count means there is no value for this wave, so the fixed fallback
-                    // is written in its place.
-                    if ((num + 1) > list2.Count)
+                    // (waveIndex+1) > Count means there is no value for this wave, so the fixed
+                    // fallback is written in its place.
+                    if ((waveIndex + 1) > lowList.Count)
                     {
-                        xmlElement13.SetAttribute(GetString(3724), GetString(838));
+                        lowElement.SetAttribute(GetString(3724), GetString(838));
                     }
                     else
                     {
-                        xmlElement13.SetAttribute(GetString(3724), list2[num]);
+                        lowElement.SetAttribute(GetString(3724), lowList[waveIndex]);
                     }
-                    xmlElement13.SetAttribute(GetString(10666), GetString(1544));
-                    xmlElement12.AppendChild(xmlElement13);
+                    lowElement.SetAttribute(GetString(10666), GetString(1544));
+                    xmlElement12.AppendChild(lowElement);
                 }
                 // The bound check is the same as above, applied to the second timestamp list.
-                if ((num + 1) > list3.Count)
+                if ((waveIndex + 1) > highList.Count)
                 {
-                    xmlElement14.SetAttribute(GetString(3724), GetString(838));
+                    highElement.SetAttribute(GetString(3724), GetString(838));
                 }
                 else
                 {
-                    xmlElement14.SetAttribute(GetString(3724), list3[num]);
+                    highElement.SetAttribute(GetString(3724), highList[waveIndex]);
                 }
-                xmlElement14.SetAttribute(GetString(10666), GetString(1544));
-                xmlElement12.AppendChild(xmlElement14);
+                highElement.SetAttribute(GetString(10666), GetString(1544));
+                xmlElement12.AppendChild(highElement);
                 xmlElement10.AppendChild(xmlElement11);
                 xmlElement10.AppendChild(xmlElement12);
                 xmlElement9.AppendChild(xmlElement10);
@@ -549,11 +550,11 @@ namespace Workstation.Base
                 xmlElement7.AppendChild(xmlElement9);
                 xmlElement6.AppendChild(xmlElement7);
                 xmlElement3.AppendChild(xmlElement4);
-                xmlElement3.AppendChild(xmlElement5);
+                xmlElement3.AppendChild(waveNameElement);
                 xmlElement3.AppendChild(xmlElement6);
                 xmlElement2.AppendChild(xmlElement3);
                 xmlElement.AppendChild(xmlElement2);
-                num++;
+                waveIndex++;
             }
             element.AppendChild(xmlElement);
         }
@@ -567,46 +568,46 @@ namespace Workstation.Base
         /// <returns></returns>
         public static List<string> EcgLeadName(int lead)
         {
-            List<string> list = new List<string>();
-            list.Add(GetString(12958));
-            list.Add(GetString(12990));
-            list.Add(GetString(13024));
-            list.Add(GetString(13060));
-            list.Add(GetString(13096));
-            list.Add(GetString(13132));
-            list.Add(GetString(13168));
-            list.Add(GetString(13202));
-            list.Add(GetString(13236));
-            list.Add(GetString(13270));
-            list.Add(GetString(13304));
-            list.Add(GetString(13338));
+            List<string> leadNames = new List<string>();
+            leadNames.Add(GetString(12958));
+            leadNames.Add(GetString(12990));
+            leadNames.Add(GetString(13024));
+            leadNames.Add(GetString(13060));
+            leadNames.Add(GetString(13096));
+            leadNames.Add(GetString(13132));
+            leadNames.Add(GetString(13168));
+            leadNames.Add(GetString(13202));
+            leadNames.Add(GetString(13236));
+            leadNames.Add(GetString(13270));
+            leadNames.Add(GetString(13304));
+            leadNames.Add(GetString(13338));
             // The base list has 12 names. A count of 6 keeps the first six. A count of 15 appends
             // three names and 18 appends six. Any other count, including ones below 6, still
             // returns all 12.
             if (lead == 6)
             {
                 // RemoveRange(6, 6) drops entries 6 through 11, leaving the first six names.
-                list.RemoveRange(6, 6);
+                leadNames.RemoveRange(6, 6);
             }
             else if (lead == 15)
             {
-                list.Add(GetString(13372));
-                list.Add(GetString(13408));
-                list.Add(GetString(13444));
+                leadNames.Add(GetString(13372));
+                leadNames.Add(GetString(13408));
+                leadNames.Add(GetString(13444));
             }
             else if (lead == 18)
             {
-                list.Add(GetString(13480));
-                list.Add(GetString(13514));
-                list.Add(GetString(13548));
+                leadNames.Add(GetString(13480));
+                leadNames.Add(GetString(13514));
+                leadNames.Add(GetString(13548));
                 // The last three names added here are the same three that the 15-lead case
                 // appends, so an 18-lead list is a 15-lead list with three other names placed
                 // before them.
-                list.Add(GetString(13372));
-                list.Add(GetString(13408));
-                list.Add(GetString(13444));
+                leadNames.Add(GetString(13372));
+                leadNames.Add(GetString(13408));
+                leadNames.Add(GetString(13444));
             }
-            return list;
+            return leadNames;
         }
 
         /// <summary>
@@ -619,35 +620,35 @@ namespace Workstation.Base
             int ecgLead = report.baseInfo.ecgLead;
             int ecgTypeVal = report.baseInfo.ecgTypeVal;
             int rhyIndex = report.baseInfo.rhyIndex;
-            List<string> list = new List<string>();
+            List<string> leadWaveforms = new List<string>();
             if (!string.IsNullOrEmpty(filePath) && File.Exists(filePath))
             {
-                byte[] array;
+                byte[] fileBytes;
                 using (FileStream fileStream = new FileStream(filePath, FileMode.Open))
                 {
-                    array = new byte[fileStream.Length];
+                    fileBytes = new byte[fileStream.Length];
                     // A single Read is assumed to fill the whole buffer. The cast to int limits
                     // this to files smaller than 2 GB.
-                    fileStream.Read(array, 0, (int)fileStream.Length);
+                    fileStream.Read(fileBytes, 0, (int)fileStream.Length);
                     fileStream.Close();
                 }
-                if (array != null)
+                if (fileBytes != null)
                 {
-                    byte[] opt = TORTEFENParseUtils.GetOpt(TORTEFENConfig.ECG_NO_WAVEFORM_DATA, array);
+                    byte[] opt = TORTEFENParseUtils.GetOpt(TORTEFENConfig.ECG_NO_WAVEFORM_DATA, fileBytes);
                     if (opt != null)
                     {
-                        int num = opt.Length / 2;
+                        int shortCount = opt.Length / 2;
                         // For type 0 the sample pairs are split into frames of ecgLead+1 shorts,
                         // so 2600 shorts with 12 leads give 200 samples per lead; integer division
                         // drops a trailing partial frame. Every other type treats all shorts as
                         // one channel.
-                        int num2 = (ecgTypeVal == 0) ? (num / (ecgLead + 1)) : num;
+                        int samplesPerLead = (ecgTypeVal == 0) ? (shortCount / (ecgLead + 1)) : shortCount;
                         if (ecgTypeVal == 0)
                         {
                             for (int i = 0; i < ecgLead; i++)
                             {
                                 var stringBuilder = new System.Text.StringBuilder();
-                                for (int j = 0; j < num2; j++)
+                                for (int j = 0; j < samplesPerLead; j++)
                                 {
                                     // In the interleaved layout the sample for lead i at step j is
                                     // read at byte offset j*ecgLead*2 + (i+j)*2, which is
@@ -656,7 +657,7 @@ namespace Workstation.Base
                                     // starts at byte 26 and lead 1 step 1 at byte 28.
                                     stringBuilder.Append(string.Concat(ByteUtils.ByteToShort(opt, j * ecgLead * 2 + (i + j) * 2), GetString(1538)));
                                 }
-                                list.Add(stringBuilder.ToString());
+                                leadWaveforms.Add(stringBuilder.ToString());
                             }
                         }
                         else if (ecgTypeVal == 7)
@@ -673,20 +674,20 @@ namespace Workstation.Base
                                 }
                                 else
                                 {
-                                    for (int j = 0; j < num2; j++)
+                                    for (int j = 0; j < samplesPerLead; j++)
                                     {
                                         // For type 7 the single channel is read back to back, two
                                         // bytes per sample, starting at offset 0.
                                         stringBuilder2.Append(string.Concat(ByteUtils.ByteToShort(opt, j * 2), GetString(1538)));
                                     }
                                 }
-                                list.Add(stringBuilder2.ToString());
+                                leadWaveforms.Add(stringBuilder2.ToString());
                             }
                         }
                     }
                 }
             }
-            return list;
+            return leadWaveforms;
         }
 
         /// <summary>
@@ -698,7 +699,7 @@ namespace Workstation.Base
         /// <param name="unitList">单位</param>
         public static void EcgSigns(ReportContent report, List<string> nameList, List<string> dataList, List<string> unitList)
         {
-            string[] array = new string[]
+            string[] signNames = new string[]
             {
                 GetString(13616),
                 GetString(13656),
@@ -713,7 +714,7 @@ namespace Workstation.Base
             };
             // Units line up one-to-one with the names above: the first for heart rate, the next
             // four for intervals, three for axes and two for voltages.
-            string[] array2 = new string[]
+            string[] signUnits = new string[]
             {
                 GetString(1552),
                 GetString(1544),
@@ -726,10 +727,10 @@ namespace Workstation.Base
                 GetString(2320),
                 GetString(2320)
             };
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < signNames.Length; i++)
             {
-                nameList.Add(array[i]);
-                unitList.Add(array2[i]);
+                nameList.Add(signNames[i]);
+                unitList.Add(signUnits[i]);
             }
             // The order of values must match the name and unit order. The axis and voltage values
             // use the other formatting flag, and the voltages also pass a precision of 3.
@@ -755,40 +756,40 @@ namespace Workstation.Base
             int ecgLead = report.baseInfo.ecgLead;
             int ecgTypeVal = report.baseInfo.ecgTypeVal;
             int rhyIndex = report.baseInfo.rhyIndex;
-            List<string> list = new List<string>();
-            List<short> list2 = new List<short>();
+            List<string> averageData = new List<string>();
+            List<short> samples = new List<short>();
             if (!string.IsNullOrEmpty(filePath) && File.Exists(filePath))
             {
-                byte[] array;
+                byte[] fileBytes;
                 using (FileStream fileStream = new FileStream(filePath, FileMode.Open))
                 {
-                    array = new byte[fileStream.Length];
-                    fileStream.Read(array, 0, (int)fileStream.Length);
+                    fileBytes = new byte[fileStream.Length];
+                    fileStream.Read(fileBytes, 0, (int)fileStream.Length);
                     fileStream.Close();
                 }
-                if (array != null)
+                if (fileBytes != null)
                 {
-                    byte[] opt = TORTEFENParseUtils.GetOpt(TORTEFENConfig.ECG_NO_WAVEFORM_DATA, array);
+                    byte[] opt = TORTEFENParseUtils.GetOpt(TORTEFENConfig.ECG_NO_WAVEFORM_DATA, fileBytes);
                     if (opt != null)
                     {
-                        int num = opt.Length / 2;
-                        int num2 = (ecgTypeVal == 0) ? (num / (ecgLead + 1)) : num;
+                        int shortCount = opt.Length / 2;
+                        int samplesPerLead = (ecgTypeVal == 0) ? (shortCount / (ecgLead + 1)) : shortCount;
                         if (ecgTypeVal == 0)
                         {
                             for (int i = 0; i < ecgLead; i++)
                             {
-                                for (int j = 0; j < num2; j++)
+                                for (int j = 0; j < samplesPerLead; j++)
                                 {
                                     // The samples collected here are never turned into text, and
                                     // the list keeps growing across leads. Only a failed process
                                     // call adds an entry to the output list.
-                                    list2.Add(ByteUtils.ByteToShort(opt, j * ecgLead * 2 + (i + j) * 2));
+                                    samples.Add(ByteUtils.ByteToShort(opt, j * ecgLead * 2 + (i + j) * 2));
                                 }
                                 // The process call returns false, so every lead in the type 0
                                 // branch gets the placeholder text.
                                 if (!ecgAverageTemplateDataProcess())
                                 {
-                                    list.Add(GetString(13582));
+                                    averageData.Add(GetString(13582));
                                 }
                             }
                         }
@@ -799,7 +800,7 @@ namespace Workstation.Base
                             {
                                 if (rhyIndex != k)
                                 {
-                                    list.Add(GetString(13582));
+                                    averageData.Add(GetString(13582));
                                 }
                                 else
                                 {
@@ -814,7 +815,7 @@ namespace Workstation.Base
                     }
                 }
             }
-            return list;
+            return averageData;
         }
 
         /// <summary>
@@ -873,22 +874,22 @@ namespace Workstation.Base
                 string name = node.Name;
                 if (name == GetString(14144))
                 {
-                    XmlElement element2 = (XmlElement)node;
+                    XmlElement deviceIdElement = (XmlElement)node;
                     text = xmlDoc.CreateTextNode(report.baseInfo.deviceId);
-                    element2.AppendChild(text);
-                    element2.RemoveAttribute(GetString(14190));
-                    element2.RemoveAttribute(GetString(14216));
-                    element2.RemoveAttribute(GetString(14248));
+                    deviceIdElement.AppendChild(text);
+                    deviceIdElement.RemoveAttribute(GetString(14190));
+                    deviceIdElement.RemoveAttribute(GetString(14216));
+                    deviceIdElement.RemoveAttribute(GetString(14248));
                     node = node.NextSibling;
                 }
                 else if (name == GetString(14298))
                 {
-                    XmlElement element3 = (XmlElement)node;
+                    XmlElement versionElement = (XmlElement)node;
                     text = xmlDoc.CreateTextNode(report.baseInfo.version);
-                    element3.AppendChild(text);
-                    element3.RemoveAttribute(GetString(14190));
-                    element3.RemoveAttribute(GetString(14216));
-                    element3.RemoveAttribute(GetString(14248));
+                    versionElement.AppendChild(text);
+                    versionElement.RemoveAttribute(GetString(14190));
+                    versionElement.RemoveAttribute(GetString(14216));
+                    versionElement.RemoveAttribute(GetString(14248));
                     node = node.NextSibling;
                 }
                 else
@@ -986,7 +987,7 @@ namespace Workstation.Base
             }
             // The three values must follow the same order as the label arrays: index 0, then 1,
             // then 2.
-            string[] array5 = new string[3]
+            string[] filterValues = new string[3]
             {
                 report.filterInfo.myoelectricity.ToString(),
                 report.filterInfo.baseline.ToString(),
@@ -997,7 +998,7 @@ namespace Workstation.Base
             // 2 is built afterwards and replaces the element in place.
             for (int i = 0; i < array.Length - 1; i++)
             {
-                XmlElement xmlElement = xmlDoc.CreateElement(GetString(10774));
+                XmlElement entryElement = xmlDoc.CreateElement(GetString(10774));
                 XmlElement xmlElement2 = xmlDoc.CreateElement(GetString(10774));
                 // Each new block nests one level deeper than the third entry's, because it sits in
                 // an extra wrapper element.
@@ -1005,7 +1006,7 @@ namespace Workstation.Base
                 XmlElement xmlElement4 = xmlDoc.CreateElement(GetString(11808));
                 XmlElement xmlElement5 = xmlDoc.CreateElement(GetString(10774));
                 XmlElement xmlElement6 = xmlDoc.CreateElement(GetString(10090));
-                XmlElement xmlElement7 = xmlDoc.CreateElement(GetString(3724));
+                XmlElement valueElement = xmlDoc.CreateElement(GetString(3724));
                 xmlElement3.SetAttribute(GetString(10090), array[i]);
                 xmlElement3.SetAttribute(GetString(10116), GetString(12118));
                 xmlElement3.SetAttribute(GetString(10188), GetString(12166));
@@ -1014,24 +1015,24 @@ namespace Workstation.Base
                 xmlElement6.SetAttribute(GetString(10116), GetString(12118));
                 xmlElement6.SetAttribute(GetString(10188), GetString(12166));
                 xmlElement6.SetAttribute(GetString(10234), array4[i]);
-                xmlElement7.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12278), GetString(3992)));
-                xmlElement7.SetAttribute(GetString(3724), array5[i]);
-                xmlElement7.SetAttribute(GetString(10666), GetString(6592));
+                valueElement.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12278), GetString(3992)));
+                valueElement.SetAttribute(GetString(3724), filterValues[i]);
+                valueElement.SetAttribute(GetString(10666), GetString(6592));
                 xmlElement5.AppendChild(xmlElement6);
-                xmlElement5.AppendChild(xmlElement7);
+                xmlElement5.AppendChild(valueElement);
                 xmlElement4.AppendChild(xmlElement5);
                 xmlElement2.AppendChild(xmlElement3);
                 xmlElement2.AppendChild(xmlElement4);
-                xmlElement.AppendChild(xmlElement2);
+                entryElement.AppendChild(xmlElement2);
                 // InsertBefore with the same oldNode keeps the entries in array order, each one
                 // placed ahead of the original parent.
-                parentNode.InsertBefore(xmlElement, oldNode);
+                parentNode.InsertBefore(entryElement, oldNode);
             }
             XmlElement element2 = xmlDoc.CreateElement(GetString(10090));
             XmlElement xmlElement8 = xmlDoc.CreateElement(GetString(11808));
             XmlElement xmlElement9 = xmlDoc.CreateElement(GetString(10774));
             XmlElement xmlElement10 = xmlDoc.CreateElement(GetString(10090));
-            XmlElement element3 = xmlDoc.CreateElement(GetString(3724));
+            XmlElement lastValueElement = xmlDoc.CreateElement(GetString(3724));
             element2.SetAttribute(GetString(10090), array[2]);
             element2.SetAttribute(GetString(10116), GetString(12118));
             element2.SetAttribute(GetString(10188), GetString(12166));
@@ -1040,19 +1041,19 @@ namespace Workstation.Base
             xmlElement10.SetAttribute(GetString(10116), GetString(12118));
             xmlElement10.SetAttribute(GetString(10188), GetString(12166));
             xmlElement10.SetAttribute(GetString(10234), array4[2]);
-            element3.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12278), GetString(3992)));
-            element3.SetAttribute(GetString(3724), array5[2]);
-            element3.SetAttribute(GetString(10666), GetString(6592));
+            lastValueElement.SetAttributeNode(GetNameSpaceAttribute(xmlDoc, GetString(12278), GetString(3992)));
+            lastValueElement.SetAttribute(GetString(3724), filterValues[2]);
+            lastValueElement.SetAttribute(GetString(10666), GetString(6592));
             xmlElement9.AppendChild(xmlElement10);
-            xmlElement9.AppendChild(element3);
+            xmlElement9.AppendChild(lastValueElement);
             xmlElement8.AppendChild(xmlElement9);
-            XmlElement element5 = xmlDoc.CreateElement(GetString(10774));
-            element5.AppendChild(element2);
-            element5.AppendChild(xmlElement8);
+            XmlElement lastEntryElement = xmlDoc.CreateElement(GetString(10774));
+            lastEntryElement.AppendChild(element2);
+            lastEntryElement.AppendChild(xmlElement8);
             // The element is swapped for the last entry inside its own parent. After this call the
             // element is detached, so a caller walking the template must not rely on its siblings
             // anymore.
-            oldNode.ReplaceChild(element5, element);
+            oldNode.ReplaceChild(lastEntryElement, element);
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace Workstation.Base
 
         private bool shouldShowTip(ComboBox cbx)
         {
-            bool flag = false;
+            bool tooWide = false;
             using (Graphics g = cbx.CreateGraphics())
             {
                 g.PageUnit = GraphicsUnit.Pixel;
@@ -57,13 +57,13 @@ namespace Workstation.Base
                 // A drop-down style reserves room for the arrow button, so 16 pixels come off;
                 // Simple has no button and loses only 2. A 120-pixel drop-down fits text up to 104
                 // pixels wide.
-                int num = (cbx.DropDownStyle != ComboBoxStyle.Simple) ? (cbx.Width - 16) : (cbx.Width - 2);
-                if (size.Width > num)
+                int availableWidth = (cbx.DropDownStyle != ComboBoxStyle.Simple) ? (cbx.Width - 16) : (cbx.Width - 2);
+                if (size.Width > availableWidth)
                 {
-                    flag = true;
+                    tooWide = true;
                 }
             }
-            return flag;
+            return tooWide;
         }
     }
 }

@@ -24,16 +24,16 @@ namespace Fennemex.DAL
                 return false;
             try
             {
-                string text;
+                string sql;
                 if (id < 0)
                 {
-                    text = string.Format("SELECT * FROM CASE_BASECODE WHERE LANGID='{0}' AND PARENTID='{1}' AND EXPLAIN='{2}' AND (STATUS IS NULL OR STATUS<>0)", SysConstants.Locales[lcid], UserDefineCasePId, EscapeSqlValue(explain));
+                    sql = string.Format("SELECT * FROM CASE_BASECODE WHERE LANGID='{0}' AND PARENTID='{1}' AND EXPLAIN='{2}' AND (STATUS IS NULL OR STATUS<>0)", SysConstants.Locales[lcid], UserDefineCasePId, EscapeSqlValue(explain));
                 }
                 else
                 {
-                    text = $"SELECT * FROM CASE_BASECODE WHERE LANGID='{SysConstants.Locales[lcid]}' AND PARENTID='{UserDefineCasePId}' AND EXPLAIN='{EscapeSqlValue(explain)}' AND ID<>'{id}' AND (STATUS IS NULL OR STATUS<>0)";
+                    sql = $"SELECT * FROM CASE_BASECODE WHERE LANGID='{SysConstants.Locales[lcid]}' AND PARENTID='{UserDefineCasePId}' AND EXPLAIN='{EscapeSqlValue(explain)}' AND ID<>'{id}' AND (STATUS IS NULL OR STATUS<>0)";
                 }
-                DataTable dataTable = (DataTable)FennemexEntities.RawQuery(text);
+                DataTable dataTable = FennemexEntities.RawQuery(sql);
                 if (dataTable != null && dataTable.Rows.Count > 0)
                 {
                     return true;
@@ -51,16 +51,16 @@ namespace Fennemex.DAL
                 return false;
             try
             {
-                int num;
-                string text;
-                DataTable dataTable = (DataTable)FennemexEntities.RawQuery(text = $"SELECT * FROM CASE_BASECODE WHERE LANGID='{SysConstants.Locales[lcid]}' AND PARENTID='{UserDefineCasePId}' ORDER BY BASECODE DESC");
-                num = 1;
+                int baseCode;
+                string sql;
+                DataTable dataTable = FennemexEntities.RawQuery(sql = $"SELECT * FROM CASE_BASECODE WHERE LANGID='{SysConstants.Locales[lcid]}' AND PARENTID='{UserDefineCasePId}' ORDER BY BASECODE DESC");
+                baseCode = 1;
                 if (dataTable != null && dataTable.Rows.Count > 0)
                 {
-                    num = Convert.ToInt32(dataTable.Rows[0]["BASECODE"]) + 1;
+                    baseCode = Convert.ToInt32(dataTable.Rows[0]["BASECODE"]) + 1;
                 }
-                text = ((!string.IsNullOrEmpty(pinyin)) ? $"INSERT INTO CASE_BASECODE (LANGID, PARENTID, BASECODE, EXPLAIN, PINYIN) VALUES ('{SysConstants.Locales[lcid]}', '{UserDefineCasePId}', {num}, '{EscapeSqlValue(explain)}', '{EscapeSqlValue(pinyin)}')" : $"INSERT INTO CASE_BASECODE (LANGID, PARENTID, BASECODE, EXPLAIN) VALUES ('{SysConstants.Locales[lcid]}', '{UserDefineCasePId}', {num}, '{EscapeSqlValue(explain)}')");
-                if (FennemexEntities.Instance.Database.ExecuteSqlCommand(text) > 0)
+                sql = ((!string.IsNullOrEmpty(pinyin)) ? $"INSERT INTO CASE_BASECODE (LANGID, PARENTID, BASECODE, EXPLAIN, PINYIN) VALUES ('{SysConstants.Locales[lcid]}', '{UserDefineCasePId}', {baseCode}, '{EscapeSqlValue(explain)}', '{EscapeSqlValue(pinyin)}')" : $"INSERT INTO CASE_BASECODE (LANGID, PARENTID, BASECODE, EXPLAIN) VALUES ('{SysConstants.Locales[lcid]}', '{UserDefineCasePId}', {baseCode}, '{EscapeSqlValue(explain)}')");
+                if (FennemexEntities.Instance.Database.ExecuteSqlCommand(sql) > 0)
                 {
                     return true;
                 }
@@ -78,9 +78,9 @@ namespace Fennemex.DAL
                 return false;
             try
             {
-                string empty = string.Empty;
-                empty = ((!string.IsNullOrEmpty(pinyin)) ? $"UPDATE CASE_BASECODE SET EXPLAIN='{EscapeSqlValue(explain)}',PINYIN='{EscapeSqlValue(pinyin)}' WHERE LANGID='{SysConstants.Locales[lcid]}' AND ID='{id}'" : $"UPDATE CASE_BASECODE SET EXPLAIN='{EscapeSqlValue(explain)}' WHERE LANGID='{SysConstants.Locales[lcid]}' AND ID='{id}'");
-                if (FennemexEntities.Instance.Database.ExecuteSqlCommand(empty) > 0)
+                string sql = string.Empty;
+                sql = ((!string.IsNullOrEmpty(pinyin)) ? $"UPDATE CASE_BASECODE SET EXPLAIN='{EscapeSqlValue(explain)}',PINYIN='{EscapeSqlValue(pinyin)}' WHERE LANGID='{SysConstants.Locales[lcid]}' AND ID='{id}'" : $"UPDATE CASE_BASECODE SET EXPLAIN='{EscapeSqlValue(explain)}' WHERE LANGID='{SysConstants.Locales[lcid]}' AND ID='{id}'");
+                if (FennemexEntities.Instance.Database.ExecuteSqlCommand(sql) > 0)
                 {
                     return true;
                 }

@@ -310,9 +310,9 @@ namespace Fennemex.Utilities
         public static decimal? ConvertToDecimal(object obj)
         {
             decimal? ret = null;
-            decimal val;
-            if (obj != null && obj != DBNull.Value && Decimal.TryParse(obj.ToString(), out val))
-                ret = val;
+            decimal parsed;
+            if (obj != null && obj != DBNull.Value && Decimal.TryParse(obj.ToString(), out parsed))
+                ret = parsed;
 
             return ret;
         }
@@ -856,32 +856,32 @@ namespace Fennemex.Utilities
             MemoryStream imgMS = new MemoryStream();
             MemoryStream icoMS = new MemoryStream();
             img.Save(imgMS, System.Drawing.Imaging.ImageFormat.Png);
-            BinaryWriter ntt = new BinaryWriter(icoMS);
+            BinaryWriter writer = new BinaryWriter(icoMS);
             // ICONDIR header: reserved 0, type 1 for icon, and 1 image.
-            ntt.Write((short)0);
-            ntt.Write((short)1);
-            ntt.Write((short)1);
+            writer.Write((short)0);
+            writer.Write((short)1);
+            writer.Write((short)1);
             // ICONDIRENTRY fields: width byte and height byte. Then one short covers the colour
             // count and reserved bytes, followed by 1 plane... the planes short here is 0, and 32
             // bits per pixel.
-            ntt.Write((byte)img.Width);
-            ntt.Write((byte)img.Height);
-            ntt.Write((short)0);
-            ntt.Write((short)0);
-            ntt.Write((short)32);
+            writer.Write((byte)img.Width);
+            writer.Write((byte)img.Height);
+            writer.Write((short)0);
+            writer.Write((short)0);
+            writer.Write((short)32);
             // The data size is the PNG length. The offset is 22, which is the 6-byte header plus
             // one 16-byte entry. The PNG bytes follow directly.
-            ntt.Write((Int32)imgMS.Length);
-            ntt.Write(22);
-            ntt.Write(imgMS.ToArray());
-            ntt.Flush();
+            writer.Write((Int32)imgMS.Length);
+            writer.Write(22);
+            writer.Write(imgMS.ToArray());
+            writer.Flush();
             // The stream is rewound so that Icon reads the header from the start.
-            ntt.Seek(0, System.IO.SeekOrigin.Begin);
+            writer.Seek(0, System.IO.SeekOrigin.Begin);
             Stream fs = new FileStream(destination, FileMode.Create);
             Icon ico = new Icon(icoMS);
             ico.Save(fs);
             fs.Close();
-            ntt.Close();
+            writer.Close();
             icoMS.Close();
             imgMS.Close();
             ico.Dispose();
@@ -918,27 +918,27 @@ namespace Fennemex.Utilities
 
                 using (var ms = new MemoryStream())
                 {
-                    using (BinaryWriter ntt = new BinaryWriter(ms))
+                    using (BinaryWriter writer = new BinaryWriter(ms))
                     {
 
-                        ntt.Write((short)0);
-                        ntt.Write((short)1);
-                        ntt.Write((short)1);
-                        ntt.Write((byte)img.Width);
-                        ntt.Write((byte)img.Height);
-                        ntt.Write((short)0);
-                        ntt.Write((short)0);
-                        ntt.Write((short)32);
-                        ntt.Write((Int32)imgMS.Length);
-                        ntt.Write(22);
-                        ntt.Write(imgMS.ToArray());
-                        ntt.Flush();
-                        ntt.Seek(0, SeekOrigin.Begin);
+                        writer.Write((short)0);
+                        writer.Write((short)1);
+                        writer.Write((short)1);
+                        writer.Write((byte)img.Width);
+                        writer.Write((byte)img.Height);
+                        writer.Write((short)0);
+                        writer.Write((short)0);
+                        writer.Write((short)32);
+                        writer.Write((Int32)imgMS.Length);
+                        writer.Write(22);
+                        writer.Write(imgMS.ToArray());
+                        writer.Flush();
+                        writer.Seek(0, SeekOrigin.Begin);
 
                         // The Icon is created before the stream is disposed.
-                        var r = new Icon(ms);
+                        var icon = new Icon(ms);
                         img.Dispose();
-                        return r;
+                        return icon;
                     }
                 }
 
@@ -1172,7 +1172,7 @@ namespace Fennemex.Utilities
                 IList collection = Activator.CreateInstance(obj.GetType()) as IList;
                 foreach (object elem in (IEnumerable)obj)
                 {
-                    ((IList)collection).Add(DeepClone(elem));
+                    collection.Add(DeepClone(elem));
                 }
                 return (T)collection;
             }
@@ -1221,8 +1221,8 @@ namespace Fennemex.Utilities
                 reference = refProps[i];
                 // The property on obj must match the reference property in both name and type. If
                 // it does not, the objects differ even when compareValue is false.
-                PropertyInfo s = obj.GetType().GetProperty(reference.Name, reference.PropertyType);
-                if (s == null)
+                PropertyInfo objProp = obj.GetType().GetProperty(reference.Name, reference.PropertyType);
+                if (objProp == null)
                 {
                     return false;
                 }
@@ -1230,18 +1230,18 @@ namespace Fennemex.Utilities
                 {
                     // Value types and strings are compared with Object.Equals. Other reference
                     // types recurse over the properties of the declared reference type.
-                    if (s.PropertyType.IsValueType)
+                    if (objProp.PropertyType.IsValueType)
                     {
-                        if (!Object.Equals(s.GetValue(obj), reference.GetValue(referenceObj)))
+                        if (!Object.Equals(objProp.GetValue(obj), reference.GetValue(referenceObj)))
                         {
                             return false;
                         }
                     }
                     else
                     {
-                        if (s.PropertyType.FullName == typeof(String).FullName)
+                        if (objProp.PropertyType.FullName == typeof(String).FullName)
                         {
-                            if (!Object.Equals(s.GetValue(obj), reference.GetValue(referenceObj)))
+                            if (!Object.Equals(objProp.GetValue(obj), reference.GetValue(referenceObj)))
                             {
                                 return false;
                             }
@@ -1249,7 +1249,7 @@ namespace Fennemex.Utilities
                         }
                         else
                         {
-                            if (!HaveSameProperties(s.GetValue(obj), reference.GetValue(referenceObj), reference.PropertyType.GetProperties(), true))
+                            if (!HaveSameProperties(objProp.GetValue(obj), reference.GetValue(referenceObj), reference.PropertyType.GetProperties(), true))
                             {
                                 return false;
                             }
@@ -1544,11 +1544,11 @@ namespace Fennemex.Utilities
         /// <returns></returns>
         public static string GetBaseDiskFolder(string folderName, bool createIfNotExist = true)
         {
-            string temp = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+            string baseDirectory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 
             // Requires a base directory that contains a volume separator. For example, C:\app\bin
             // gives C:\folderName.
-            string diskVolumn = temp.Substring(0, temp.IndexOf(Path.VolumeSeparatorChar));
+            string diskVolumn = baseDirectory.Substring(0, baseDirectory.IndexOf(Path.VolumeSeparatorChar));
             string path = diskVolumn + Path.VolumeSeparatorChar + Path.DirectorySeparatorChar + folderName;
 
             DirectoryInfo dir = new DirectoryInfo(path);
@@ -1714,17 +1714,17 @@ namespace Fennemex.Utilities
                 if (strArray[1].Length <= 0)
                     return 0;
 
-                int num = strArray[1].Length - 1;
+                int lastDigitIndex = strArray[1].Length - 1;
                 // Trailing zeros are skipped. For example, "1.2500" gives 2 and "3.000" gives 0.
-                while (strArray[1][num] == '0')
+                while (strArray[1][lastDigitIndex] == '0')
                 {
-                    if (num-- > 0)
+                    if (lastDigitIndex-- > 0)
                         continue;
                     else
                         return 0;
                 }
 
-                return num + 1;
+                return lastDigitIndex + 1;
             }
 
             return 0;
@@ -1745,16 +1745,16 @@ namespace Fennemex.Utilities
                 if (strArray[1].Length <= 0)
                     return 0;
 
-                int num = strArray[1].Length - 1;
-                while (strArray[1][num] == '0')
+                int lastDigitIndex = strArray[1].Length - 1;
+                while (strArray[1][lastDigitIndex] == '0')
                 {
-                    if (num-- > 0)
+                    if (lastDigitIndex-- > 0)
                         continue;
                     else
                         return 0;
                 }
 
-                return num + 1;
+                return lastDigitIndex + 1;
             }
 
             return 0;
@@ -1780,10 +1780,10 @@ namespace Fennemex.Utilities
                 }
             }
 
-            int num;  //定义不能为空为int类型
-            if (int.TryParse(numberString, out num))
+            int parsed;  //定义不能为空为int类型
+            if (int.TryParse(numberString, out parsed))
             {
-                return num;
+                return parsed;
             }
             else
             {
@@ -1811,10 +1811,10 @@ namespace Fennemex.Utilities
                 }
             }
 
-            float num;
-            if (float.TryParse(numberString, out num))
+            float parsed;
+            if (float.TryParse(numberString, out parsed))
             {
-                return num;
+                return parsed;
             }
             else
             {

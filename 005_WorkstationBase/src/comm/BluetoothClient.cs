@@ -109,36 +109,36 @@ namespace Workstation.Base.comm
         /// <returns></returns>
         public bool Open()
         {
-            bool flag = false;
+            bool opened = false;
             if (_comm == null)
             {
-                return flag;
+                return opened;
             }
             if (!_comm.IsOpen)
             {
                 try
                 {
-                    flag = OpenSerialPort();
+                    opened = OpenSerialPort();
                 }
                 catch (ArgumentOutOfRangeException)
                 {
                     _comm.BaudRate = COM_BAUDRATE[1];
                     CommonValues.BluetoothBaudRates[_comm.PortName] = COM_BAUDRATE[1];
-                    flag = OpenSerialPort();
+                    opened = OpenSerialPort();
                 }
                 catch (Exception ex)
                 {
                     Fennemex.Common.Logger.CreateLog(ex.ToString(), "exception");
                 }
             }
-            return flag;
+            return opened;
         }
 
         private bool OpenSerialPort()
         {
             // The port name is taken from the settings, not from the name passed to the
             // constructor.
-            string portName = (string)CommonValues.EcgSettings.CommPort;
+            string portName = CommonValues.EcgSettings.CommPort;
             _comm.PortName = portName;
             _comm.Open();
             Console.WriteLine(portName + " 打开蓝牙串口 " + DateTime.Now.ToString(CultureInfo.InvariantCulture));
@@ -233,10 +233,10 @@ namespace Workstation.Base.comm
         /// <returns></returns>
         public override bool SendCommand(string cmdText)
         {
-            bool flag = false;
+            bool sent = false;
             if (_comm == null || !_comm.IsOpen)
             {
-                return flag;
+                return sent;
             }
             Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff") + " 发送指令 " + cmdText);
             // Any partly received packet still in the driver buffer is dropped when a command is
@@ -245,8 +245,8 @@ namespace Workstation.Base.comm
             _comm.DiscardOutBuffer();
             byte[] byteData = Encoding.ASCII.GetBytes(cmdText);
             _comm.Write(byteData, 0, byteData.Length);
-            flag = true;
-            return flag;
+            sent = true;
+            return sent;
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace Workstation.Base.comm
                 {
                     // The same buffer is cleared and reused for the next asynchronous read after
                     // its contents are copied out.
-                    byte[] state = (byte[])ar.AsyncState;
+                    byte[] readBuffer = (byte[])ar.AsyncState;
                     int length = _comm.BaseStream.EndRead(ar);
                     if (length <= 0)
                     {
@@ -290,13 +290,13 @@ namespace Workstation.Base.comm
                         return;
                     }
                     byte[] data = new byte[length];
-                    Buffer.BlockCopy(state, 0, data, 0, length);
+                    Buffer.BlockCopy(readBuffer, 0, data, 0, length);
                     // Only consecutive failures count, so a successful read resets the budget of
                     // 10.
                     _state.ExceptionTimes = 0;
                     analyzeData(data);
-                    Array.Clear(state, 0, state.Length);
-                    _comm.BaseStream.BeginRead(state, 0, state.Length, onReceiveData, state);
+                    Array.Clear(readBuffer, 0, readBuffer.Length);
+                    _comm.BaseStream.BeginRead(readBuffer, 0, readBuffer.Length, onReceiveData, readBuffer);
                 }
                 _state.CacheIsDiscarded = true;
             }
@@ -376,17 +376,17 @@ namespace Workstation.Base.comm
                 {
                     return;
                 }
-                var tmp = _lockObj;
+                var lockObject = _lockObj;
                 var gotLock = false;
                 try
                 {
-                    Monitor.Enter(tmp, ref gotLock);
+                    Monitor.Enter(lockObject, ref gotLock);
                     analyzeData(bytes);
                 }
                 finally
                 {
                     if (gotLock)
-                        Monitor.Exit(tmp);
+                        Monitor.Exit(lockObject);
                 }
             }
         }
@@ -637,9 +637,9 @@ namespace Workstation.Base.comm
                 // 实时处理
                 for (int i = 0; i < 18; i++)
                 {
-                    int val = frameData[0];
-                    bool pace = ECG.CHECK_STATU_PACE(val);
-                    _ecgDataInfo.LeadData.AddData(i, new PointD((short)frameData[i + 1], val, pace));
+                    int status = frameData[0];
+                    bool pace = ECG.CHECK_STATU_PACE(status);
+                    _ecgDataInfo.LeadData.AddData(i, new PointD((short)frameData[i + 1], status, pace));
                 }
                 if (ECG_preprocess.IsReady)
                 {
@@ -712,8 +712,8 @@ namespace Workstation.Base.comm
             if (_state.CacheIsDiscarded)
             {
                 outResult = ECG_preprocess.processRawData(adcAll, 1, true);
-                int mDelay = PreprocessedNum;
-                PreprocessedNum = mDelay + 1;
+                int preprocessedCount = PreprocessedNum;
+                PreprocessedNum = preprocessedCount + 1;
             }
             else
             {
@@ -854,18 +854,18 @@ namespace Workstation.Base.comm
         /// </summary>
         private void ig(object state)
         {
-            var tmp = _lockObj;
+            var lockObject = _lockObj;
             var gotLock = false;
             try
             {
-                Monitor.Enter(tmp, ref gotLock);
+                Monitor.Enter(lockObject, ref gotLock);
                 byte[] bytes = (byte[])state;
                 analyzeData(bytes);
             }
             finally
             {
                 if (gotLock)
-                    Monitor.Exit(tmp);
+                    Monitor.Exit(lockObject);
             }
         }
 

@@ -46,7 +46,7 @@ namespace Workstation.Base.comm
         /// </summary>
         public int Connect(string ip)
         {
-            int b8;
+            int result;
             // The shared app instance is disposed before this one is reset, so two instances never
             // read at once.
             if (FennemexApp.FennemexIMAC != null)
@@ -54,10 +54,10 @@ namespace Workstation.Base.comm
                 FennemexApp.FennemexIMAC.Dispose();
             }
             Init();
-            b8 = -1;
+            result = -1;
             if (string.IsNullOrEmpty(ip))
             {
-                return b8;
+                return result;
             }
             try
             {
@@ -71,7 +71,7 @@ namespace Workstation.Base.comm
                 Console.WriteLine("Connected " + DateTime.Now.ToString("HH:mm:ss:fff") + ", remote: " + _tcpClient.Client.RemoteEndPoint.ToString());
                 // The read buffer below is sized from this value, 8192 bytes.
                 _tcpClient.ReceiveBufferSize = 0x2000;
-                NetworkStream stream = (NetworkStream)_tcpClient.GetStream();
+                NetworkStream stream = _tcpClient.GetStream();
                 if (stream.CanRead)
                 {
                     IsReadyComm = true;
@@ -80,7 +80,7 @@ namespace Workstation.Base.comm
                     // The buffer is passed as state so the callback can reach the bytes it
                     // received.
                     stream.BeginRead(messages, 0, _tcpClient.ReceiveBufferSize, new AsyncCallback(onReceiveData), messages);
-                    b8 = 1;
+                    result = 1;
                     FennemexApp.LastImacHost = ((IPEndPoint)_tcpClient.Client.RemoteEndPoint).ToString();
                 }
             }
@@ -88,7 +88,7 @@ namespace Workstation.Base.comm
             {
                 Console.WriteLine(exception.ToString() + "\r\n" + exception.StackTrace);
             }
-            return b8;
+            return result;
         }
 
         public void Init()
@@ -197,8 +197,8 @@ namespace Workstation.Base.comm
                 _holdData = buffer;
                 return;
             }
-            int num = 0;
-            for (int num3 = 0; num3 < buffer.Length; num3++)
+            int frameState = 0;
+            for (int position = 0; position < buffer.Length; position++)
             {
                 if (!IsReadyComm)
                 {
@@ -206,38 +206,38 @@ namespace Workstation.Base.comm
                     break;
                 }
                 // Stops once fewer bytes remain than the rest of the current 32-byte frame needs.
-                // num3 - num points back at the 0xAA byte, so a partial frame is kept with its
-                // header. For example, a 40-byte buffer with one frame at offset 0 reaches num3 =
-                // 32 with num = 0 and keeps the last 8 bytes.
-                if ((buffer.Length - num3) < (0x20 - num))
+                // position - frameState points back at the 0xAA byte, so a partial frame is kept
+                // with its header. For example, a 40-byte buffer with one frame at offset 0 reaches
+                // position = 32 with frameState = 0 and keeps the last 8 bytes.
+                if ((buffer.Length - position) < (0x20 - frameState))
                 {
-                    _holdData = new byte[buffer.Length - (num3 - num)];
-                    Array.Copy(buffer, num3 - num, _holdData, 0, _holdData.Length);
+                    _holdData = new byte[buffer.Length - (position - frameState)];
+                    Array.Copy(buffer, position - frameState, _holdData, 0, _holdData.Length);
                     return;
                 }
-                if (num <= 0)
+                if (frameState <= 0)
                 {
-                    // A frame is 0xAA, 0xBB and then 30 payload bytes, 32 in all. num is 0 while
-                    // searching, 1 on the 0xBB byte, and 2 on the first payload byte.
-                    if ((buffer[num3] == 170) && ((num3 + 1) < buffer.Length) && (buffer[num3 + 1] == 0xbb))
+                    // A frame is 0xAA, 0xBB and then 30 payload bytes, 32 in all. frameState is 0
+                    // while searching, 1 on the 0xBB byte, and 2 on the first payload byte.
+                    if ((buffer[position] == 170) && ((position + 1) < buffer.Length) && (buffer[position + 1] == 0xbb))
                     {
-                        num = 1;
+                        frameState = 1;
                     }
                     continue;
                 }
-                if (num == 1)
+                if (frameState == 1)
                 {
-                    num = 2;
+                    frameState = 2;
                     continue;
                 }
-                if (num == 2)
+                if (frameState == 2)
                 {
-                    // Only 30 bytes are copied because num3 already sits past the two header
+                    // Only 30 bytes are copied because position already sits past the two header
                     // bytes. The check above guarantees that 30 bytes are available.
-                    byte[] destinationArray = new byte[30];
-                    Array.Copy(buffer, num3, destinationArray, 0, destinationArray.Length);
-                    saveData(destinationArray, 0x20, null, false);
-                    int[] result = processData(_ecgDataInfo, destinationArray, isRealData);
+                    byte[] payload = new byte[30];
+                    Array.Copy(buffer, position, payload, 0, payload.Length);
+                    saveData(payload, 0x20, null, false);
+                    int[] result = processData(_ecgDataInfo, payload, isRealData);
                     // When output is not wanted, the counters and the collected points are
                     // dropped, so a later batch never mixes in old frames.
                     if (IsDataOutputReady || CommonValues.IsReserveFilterLine)
@@ -268,8 +268,8 @@ namespace Workstation.Base.comm
                     }
                     // Skips the rest of the payload, so the loop's increment lands on the first
                     // byte after this frame.
-                    num3 += destinationArray.Length - 1;
-                    num = 0;
+                    position += payload.Length - 1;
+                    frameState = 0;
                 }
             }
             // Checked only after the whole buffer is parsed, so one batch can hold more than 40
@@ -284,41 +284,41 @@ namespace Workstation.Base.comm
 
         short[] processData0(EcgDataElement dataInfo, byte[] frameData)
         {
-            short[] array = new short[0x13];
-            short num4 = BitConverter.ToInt16(frameData, 0);
-            short num3 = BitConverter.ToInt16(frameData, 2);
-            array[0] = num4;
-            array[1] = num3;
+            short[] leadValues = new short[0x13];
+            short rawLeadI = BitConverter.ToInt16(frameData, 0);
+            short rawLeadII = BitConverter.ToInt16(frameData, 2);
+            leadValues[0] = rawLeadI;
+            leadValues[1] = rawLeadII;
             int offset = 4;
-            for (int i = 6; i < array.Length; i++)
+            for (int i = 6; i < leadValues.Length; i++)
             {
-                array[i] = BitConverter.ToInt16(frameData, offset);
+                leadValues[i] = BitConverter.ToInt16(frameData, offset);
                 offset += 2;
             }
             // The last of the 19 values is the status word holding the per-lead off flags.
-            short statu = array[18];
+            short statu = leadValues[18];
             if (ECG.CHECK_STATU_I_OFF(statu) || ECG.CHECK_STATU_II_OFF(statu))
             {
-                array.Initialize();
-                array[0] = num4;
-                array[1] = num3;
+                leadValues.Initialize();
+                leadValues[0] = rawLeadI;
+                leadValues[1] = rawLeadII;
             }
             for (int j = 0; j < 2; j++)
             {
-                array[j] = doFilter(array[j], j);
+                leadValues[j] = doFilter(leadValues[j], j);
             }
             // III = II - I. aVR = -(I + II) / 2. aVL = I - II / 2. aVF = II - I / 2. Integer
             // division truncates. With I = 100 and II = 300 this gives III = 200, aVR = -200, aVL
             // = -50 and aVF = 250.
-            array[2] = (short)(array[1] - array[0]);
-            array[3] = (short)((array[0] + array[1]) / -2);
-            array[4] = (short)(array[0] - (array[1] / 2));
-            array[5] = (short)(array[1] - (array[0] / 2));
+            leadValues[2] = (short)(leadValues[1] - leadValues[0]);
+            leadValues[3] = (short)((leadValues[0] + leadValues[1]) / -2);
+            leadValues[4] = (short)(leadValues[0] - (leadValues[1] / 2));
+            leadValues[5] = (short)(leadValues[1] - (leadValues[0] / 2));
             for (int index = 6; index < 18; index++)
             {
-                array[index] = doFilter(array[index], index - 4);
+                leadValues[index] = doFilter(leadValues[index], index - 4);
             }
-            dataInfo.HR = calculateHR(array[1]);
+            dataInfo.HR = calculateHR(leadValues[1]);
             dataInfo.LeadStatus[0] = ECG.CHECK_STATU_I_OFF(statu);
             dataInfo.LeadStatus[1] = ECG.CHECK_STATU_II_OFF(statu);
             dataInfo.LeadStatus[2] = ECG.CHECK_STATU_III_OFF(statu);
@@ -337,40 +337,40 @@ namespace Workstation.Base.comm
             dataInfo.LeadStatus[15] = ECG.CHECK_STATU_C3r_OFF(statu);
             dataInfo.LeadStatus[16] = ECG.CHECK_STATU_C4r_OFF(statu);
             dataInfo.LeadStatus[17] = ECG.CHECK_STATU_C5r_OFF(statu);
-            return array;
+            return leadValues;
         }
         private int[] processData(EcgDataElement dataInfo, byte[] frameData, bool isRealData = true)
         {
             // 30 payload bytes give 15 values. The first 14 little-endian shorts go to slots
             // 1..14. The last two bytes are read unsigned into slot 0 as the status word.
-            int[] numArray = new int[frameData.Length / 2];
-            int num = 1;
+            int[] rawValues = new int[frameData.Length / 2];
+            int slot = 1;
             int index;
             for (index = 0; index < frameData.Length; index += 2)
             {
                 if (index < (frameData.Length - 2))
                 {
-                    numArray[num] = BitConverter.ToInt16(frameData, index);
+                    rawValues[slot] = BitConverter.ToInt16(frameData, index);
                 }
                 else
                 {
-                    numArray[0] = BitConverter.ToUInt16(frameData, index);
+                    rawValues[0] = BitConverter.ToUInt16(frameData, index);
                 }
-                num++;
+                slot++;
             }
-            checkLittleSignal(numArray);
+            checkLittleSignal(rawValues);
             // For simulated data this all-zero array is what goes on to deriveLeadData. The
             // preprocessor output is not used.
             int[] result = new int[19];
             if (isRealData)
             {
-                result = ECG_preprocess.processRawData(numArray, 1, true);
-                int num2 = PreprocessedNum;
-                PreprocessedNum = num2 + 1;
+                result = ECG_preprocess.processRawData(rawValues, 1, true);
+                int preprocessedCount = PreprocessedNum;
+                PreprocessedNum = preprocessedCount + 1;
             }
             else
             {
-                ECG_preprocess.processRawData(numArray, 1, false);
+                ECG_preprocess.processRawData(rawValues, 1, false);
             }
             result = deriveLeadData(result);
             // The heart rate comes from the preprocessor state, which was just advanced by this

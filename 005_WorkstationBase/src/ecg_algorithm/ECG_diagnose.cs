@@ -566,9 +566,9 @@ namespace Workstation.Base.ecg_algorithm
 		/// </summary>
 		public static int Init(EcgSettings settings, int paceOn = 0)
 		{
-			string empty = string.Empty;
-			empty = Marshal.PtrToStringAnsi(ecgMeasureDiagVersion());
-			Console.WriteLine("ecgMeasureDiagVersion:" + empty);
+			string version = string.Empty;
+			version = Marshal.PtrToStringAnsi(ecgMeasureDiagVersion());
+			Console.WriteLine("ecgMeasureDiagVersion:" + version);
 			ecgMeasureDiagConf conf = default(ecgMeasureDiagConf);
 			conf.fs = 1000;
 			conf.lsbMv = 1000;
@@ -601,11 +601,11 @@ namespace Workstation.Base.ecg_algorithm
 		[HandleProcessCorruptedStateExceptions]
 		public static int Diagnose(ecgreport report, Dictionary<int, int[]> waveData, int paceOn, out TorteFenMeasureDiagOutput diagInfo)
 		{
-			int num = -1;
+			int result = -1;
 			int count = waveData.Keys.Count;
 			// Key 100 carries the lead-status channel, not a waveform, so it is left out of the
 			// lead count; without it the call returns -1 before any native memory is allocated.
-			int num2 = (waveData.ContainsKey(100) ? (count - 1) : count);
+			int leadCount = (waveData.ContainsKey(100) ? (count - 1) : count);
 			diagInfo = default(TorteFenMeasureDiagOutput);
 			if (!waveData.ContainsKey(100))
 			{
@@ -618,21 +618,21 @@ namespace Workstation.Base.ecg_algorithm
 			inp.patient.ageDays = 0;
 			inp.conf.BradyLimit = 60;
 			inp.conf.TachyLimit = 120;
-			inp.leadNum = num2;
+			inp.leadNum = leadCount;
 			// The status channel stays as 32-bit ints, while each waveform below is narrowed to
 			// 16-bit shorts.
-			int[] array = waveData[100];
+			int[] statusData = waveData[100];
 			inp.status.type = TorteFenLeadType.EcgLead_status;
 			// Every block allocated here is released in the finally block, so the native library
 			// must not keep these pointers once the analysis call returns.
-			IntPtr intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)) * array.Length);
-			Marshal.Copy(array, 0, intPtr, array.Length);
-			inp.status.data = intPtr;
-			inp.status.dataLen = array.Length;
+			IntPtr statusPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)) * statusData.Length);
+			Marshal.Copy(statusData, 0, statusPtr, statusData.Length);
+			inp.status.data = statusPtr;
+			inp.status.dataLen = statusData.Length;
 			// The slots start as IntPtr.Zero, so if the loop stops early the finally block frees
 			// zero pointers for the leads it never reached.
-			IntPtr[] array2 = new IntPtr[num2];
-			IntPtr intPtr2 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TorteFenLeadWave)) * num2);
+			IntPtr[] leadDataPtrs = new IntPtr[leadCount];
+			IntPtr wavesPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(TorteFenLeadWave)) * leadCount);
 			try
 			{
 				// The library is torn down and set up again before each analysis so that the
@@ -640,36 +640,36 @@ namespace Workstation.Base.ecg_algorithm
 				Deinit();
 				Thread.Sleep(100);
 				Init(CommonValues.EcgSettings, paceOn);
-				int num3 = 0;
+				int leadIndex = 0;
 				// Sorting the keys places the leads in ascending TorteFenLeadType order; the key
 				// itself is cast to the lead type, so keys must match that enum's values.
-				List<int> list = waveData.Keys.OrderBy((int o) => o).ToList();
+				List<int> sortedKeys = waveData.Keys.OrderBy((int o) => o).ToList();
 				for (int i = 0; i < count; i++)
 				{
-					if (list[i] != 100)
+					if (sortedKeys[i] != 100)
 					{
 						// Convert.ToInt16 throws OverflowException for samples outside
 						// -32768..32767, and the catch below then logs it and the method returns
 						// -1.
-						short[] array3 = Array.ConvertAll(waveData[list[i]], Convert.ToInt16);
-						int num4 = Marshal.SizeOf(typeof(short)) * array3.Length;
-						array2[num3] = Marshal.AllocHGlobal(num4);
-						Marshal.Copy(array3, 0, array2[num3], array3.Length);
+						short[] samples = Array.ConvertAll(waveData[sortedKeys[i]], Convert.ToInt16);
+						int byteCount = Marshal.SizeOf(typeof(short)) * samples.Length;
+						leadDataPtrs[leadIndex] = Marshal.AllocHGlobal(byteCount);
+						Marshal.Copy(samples, 0, leadDataPtrs[leadIndex], samples.Length);
 						// The lead structs are written one after another into a single block; the
 						// offset for the nth lead is n times the struct size.
 						Marshal.StructureToPtr(new TorteFenLeadWave
 						{
-							type = (TorteFenLeadType)list[i],
-							data = array2[num3],
-							dataLen = array3.Length
-						}, new IntPtr(intPtr2.ToInt64() + Marshal.SizeOf(typeof(TorteFenLeadWave)) * num3), fDeleteOld: false);
-						num3++;
+							type = (TorteFenLeadType)sortedKeys[i],
+							data = leadDataPtrs[leadIndex],
+							dataLen = samples.Length
+						}, new IntPtr(wavesPtr.ToInt64() + Marshal.SizeOf(typeof(TorteFenLeadWave)) * leadIndex), fDeleteOld: false);
+						leadIndex++;
 					}
 				}
-				inp.wave = intPtr2;
+				inp.wave = wavesPtr;
 				// Only a return value of 0 counts as success for the callers. The output pointers
 				// refer to memory owned by the library, so they are read before the next Deinit.
-				num = ecgMeasureDiagAnalysis(ref inp, ref diagInfo);
+				result = ecgMeasureDiagAnalysis(ref inp, ref diagInfo);
 			}
 			catch (Exception ex)
 			{
@@ -680,15 +680,15 @@ namespace Workstation.Base.ecg_algorithm
 			}
 			finally
 			{
-				IntPtr[] array4 = array2;
-				for (int j = 0; j < array4.Length; j++)
+				IntPtr[] ptrsToFree = leadDataPtrs;
+				for (int j = 0; j < ptrsToFree.Length; j++)
 				{
-					Marshal.FreeHGlobal(array4[j]);
+					Marshal.FreeHGlobal(ptrsToFree[j]);
 				}
-				Marshal.FreeHGlobal(intPtr2);
-				Marshal.FreeHGlobal(intPtr);
+				Marshal.FreeHGlobal(wavesPtr);
+				Marshal.FreeHGlobal(statusPtr);
 			}
-			return num;
+			return result;
 		}
 
 		/// <summary>
@@ -735,56 +735,56 @@ namespace Workstation.Base.ecg_algorithm
 				}
 				if (CommonValues.IsOutputMinnesotaCode && diagInfo.minneCount > 0)
 				{
-					IntPtr intPtr = diagInfo.minne;
+					IntPtr minnePtr = diagInfo.minne;
 					for (int i = 0; i < diagInfo.minneCount; i++)
 					{
-						string empty = string.Empty;
+						string codeText = string.Empty;
 						// Each code is three bytes. Zero parts are skipped and the rest are joined
 						// as decimal numbers, so group 1, site 2, code 3 gives "123", and each
 						// code is followed by a comma.
-						ZQMinnesotaCode zQMinnesotaCode = (ZQMinnesotaCode)Marshal.PtrToStructure(new IntPtr(intPtr.ToInt64() + Marshal.SizeOf(typeof(ZQMinnesotaCode)) * i), typeof(ZQMinnesotaCode));
-						if (zQMinnesotaCode.group > 0)
+						ZQMinnesotaCode minneCode = (ZQMinnesotaCode)Marshal.PtrToStructure(new IntPtr(minnePtr.ToInt64() + Marshal.SizeOf(typeof(ZQMinnesotaCode)) * i), typeof(ZQMinnesotaCode));
+						if (minneCode.group > 0)
 						{
-							empty += zQMinnesotaCode.group;
+							codeText += minneCode.group;
 						}
-						if (zQMinnesotaCode.site > 0)
+						if (minneCode.site > 0)
 						{
-							empty += zQMinnesotaCode.site;
+							codeText += minneCode.site;
 						}
-						if (zQMinnesotaCode.code > 0)
+						if (minneCode.code > 0)
 						{
-							empty += zQMinnesotaCode.code;
+							codeText += minneCode.code;
 						}
-						diagResultInfo.minnesotaCode = diagResultInfo.minnesotaCode + empty + ',';
+						diagResultInfo.minnesotaCode = diagResultInfo.minnesotaCode + codeText + ',';
 					}
 					// Trim removes only whitespace, so the trailing comma is kept.
 					diagResultInfo.minnesotaCode = diagResultInfo.minnesotaCode.Trim();
 				}
 				if (diagInfo.diagCount > 0)
 				{
-					string text = string.Empty;
+					string conclusion = string.Empty;
 					IntPtr diag = diagInfo.diag;
 					List<SimpleResult> diagnoseEntries = ZqQuery.GetDiagnoseEntries(CommonValues.LanguageID);
 					for (int j = 0; j < diagInfo.diagCount; j++)
 					{
 						int diagValue = Marshal.ReadInt32(diag, j * Marshal.SizeOf(typeof(int)));
-						byte[] array = new byte[100];
-						string text2 = string.Empty;
+						byte[] textBuffer = new byte[100];
+						string extraText = string.Empty;
 						int validLen = 0;
 						// A result of 1 or 2 means the buffer holds extra ASCII text. diagValue is
 						// then replaced by that result, so the lookup uses key "1" and not the
 						// original code.
-						int valueResult = ecgMeasureDiagValue(diagValue, array, ref validLen);
+						int valueResult = ecgMeasureDiagValue(diagValue, textBuffer, ref validLen);
 						if (valueResult == 1 || valueResult == 2)
 						{
-							text2 = Encoding.ASCII.GetString(array).TrimEnd('\0');
+							extraText = Encoding.ASCII.GetString(textBuffer).TrimEnd('\0');
 							diagValue = valueResult;
 						}
 						// Result 2 carries the reversed-lead text. It is stored apart from the
 						// conclusion and never added to it.
 						if (valueResult == 2)
 						{
-							diagResultInfo.reversedLeads = text2;
+							diagResultInfo.reversedLeads = extraText;
 						}
 						else if (diagnoseEntries != null && diagnoseEntries.Count > 0)
 						{
@@ -794,7 +794,7 @@ namespace Workstation.Base.ecg_algorithm
 								// Each matched entry adds its text, then any extra text, then a
 								// full stop. Codes that have no entry in the language table are
 								// dropped without notice.
-								text = text + simpleResult.Value + text2 + '.';
+								conclusion = conclusion + simpleResult.Value + extraText + '.';
 							}
 						}
 					}
@@ -802,22 +802,22 @@ namespace Workstation.Base.ecg_algorithm
 					// and the settings both ask for it.
 					if (readConclusion && CommonValues.IsOutputDiagResult)
 					{
-						diagResultInfo.diagnosticResult = text.TrimEndNewlines();
+						diagResultInfo.diagnosticResult = conclusion.TrimEndNewlines();
 					}
 				}
 				// When no beats are returned the result holds an empty array, never null.
-				ZQBeats[] array2 = new ZQBeats[0];
+				ZQBeats[] beats = new ZQBeats[0];
 				if (diagInfo.beatsCount > 0)
 				{
-					IntPtr intPtr3 = diagInfo.beats;
-					array2 = new ZQBeats[diagInfo.beatsCount];
+					IntPtr beatsPtr = diagInfo.beats;
+					beats = new ZQBeats[diagInfo.beatsCount];
 					for (int k = 0; k < diagInfo.beatsCount; k++)
 					{
-						Type typeFromHandle = typeof(ZQBeats);
-						array2[k] = (ZQBeats)Marshal.PtrToStructure(new IntPtr(intPtr3.ToInt64() + Marshal.SizeOf(typeFromHandle) * k), typeFromHandle);
+						Type beatStructType = typeof(ZQBeats);
+						beats[k] = (ZQBeats)Marshal.PtrToStructure(new IntPtr(beatsPtr.ToInt64() + Marshal.SizeOf(beatStructType) * k), beatStructType);
 					}
 				}
-				diagResultInfo.allZqBeats = array2;
+				diagResultInfo.allZqBeats = beats;
 			}
 			return diagResultInfo;
 		}
@@ -835,17 +835,17 @@ namespace Workstation.Base.ecg_algorithm
 				gMeasureInfo = default(ZQGlobalMeas);
 				return;
 			}
-			ZQMeasureResult zQMeasureResult = (ZQMeasureResult)Marshal.PtrToStructure(measurePtr, typeof(ZQMeasureResult));
-			leadNum = zQMeasureResult.leadNum;
-			gMeasureInfo = zQMeasureResult.globalMeas;
+			ZQMeasureResult measureResult = (ZQMeasureResult)Marshal.PtrToStructure(measurePtr, typeof(ZQMeasureResult));
+			leadNum = measureResult.leadNum;
+			gMeasureInfo = measureResult.globalMeas;
 			leadMeasures = new ZQLeadMeas[leadNum];
-			IntPtr intPtr = zQMeasureResult.leadMeas;
-			for (int num = 0; num < leadNum; num++)
+			IntPtr leadMeasArrayPtr = measureResult.leadMeas;
+			for (int i = 0; i < leadNum; i++)
 			{
 				// The per-lead results are read from the library's array one struct-size at a
 				// time.
-				IntPtr intPtr2 = new IntPtr(intPtr.ToInt64() + Marshal.SizeOf(typeof(ZQLeadMeas)) * num);
-				leadMeasures[num] = (ZQLeadMeas)Marshal.PtrToStructure(intPtr2, typeof(ZQLeadMeas));
+				IntPtr leadMeasPtr = new IntPtr(leadMeasArrayPtr.ToInt64() + Marshal.SizeOf(typeof(ZQLeadMeas)) * i);
+				leadMeasures[i] = (ZQLeadMeas)Marshal.PtrToStructure(leadMeasPtr, typeof(ZQLeadMeas));
 			}
 		}
 
@@ -863,14 +863,14 @@ namespace Workstation.Base.ecg_algorithm
 				diagSuccess = true;
 				if (diagInfo.avgBeatCount > 0)
 				{
-					IntPtr intPtr = diagInfo.avgBeat;
+					IntPtr avgBeatPtr = diagInfo.avgBeat;
 					result = new ZQAvgBeat[diagInfo.avgBeatCount];
 					for (int i = 0; i < diagInfo.avgBeatCount; i++)
 					{
-						Type typeFromHandle = typeof(ZQAvgBeat);
+						Type avgBeatStructType = typeof(ZQAvgBeat);
 						// Each data pointer still refers to memory owned by the library, so it is
 						// valid only until the library is torn down again.
-						result[i] = (ZQAvgBeat)Marshal.PtrToStructure(new IntPtr(intPtr.ToInt64() + Marshal.SizeOf(typeFromHandle) * i), typeFromHandle);
+						result[i] = (ZQAvgBeat)Marshal.PtrToStructure(new IntPtr(avgBeatPtr.ToInt64() + Marshal.SizeOf(avgBeatStructType) * i), avgBeatStructType);
 					}
 				}
 			}
