@@ -38,7 +38,7 @@ namespace Ecg.Report
             // 平均模板按 50 mm/s、20 mm/mV 放大显示
             speed = 50f;
             gain = 20f;
-            pixScale = 3.7795f;
+            pixScale = SysConstants.PIX_SCALE;
             rectWidh = 10;
             rectSize = new Size(rectWidh, picboxAll.Height);
             dicBeginEnd = new Dictionary<string, Tuple<float, float>>();

@@ -54,10 +54,10 @@ namespace Ecg.Report
                 preP1X = p1X;
                 // 3.7795 is pixels per millimetre at 96 dpi, so pixels / (3.7795 * speed) gives
                 // seconds and *1000 gives ms. At speed 25, 94 px is about 995 ms.
-                var pr = (qX - p1X) * 1000 / (3.7795f * speed);
+                var pr = (qX - p1X) * 1000 / (SysConstants.PIX_SCALE * speed);
                 tbxPr.Text = ((int)pr).ToString();
                 _templateInfo.PR = tbxPr.Text.SetLanguagAware("MiniGECG", _langs["measure"]);
-                var pLeft = (p2X - p1X) * 1000 / (3.7795f * speed);
+                var pLeft = (p2X - p1X) * 1000 / (SysConstants.PIX_SCALE * speed);
                 _templateInfo.P = ((int)pLeft).ToString().SetLanguagAware("MiniGECG", _langs["measure"]);
             }
             else if (isMovep2)
@@ -75,7 +75,7 @@ namespace Ecg.Report
                 }
 
                 preP2X = p2X;
-                var pLeft = (p2X - p1X) * 1000 / (3.7795f * speed);
+                var pLeft = (p2X - p1X) * 1000 / (SysConstants.PIX_SCALE * speed);
                 _templateInfo.P = ((int)pLeft).ToString().SetLanguagAware("MiniGECG", _langs["measure"]);
             }
             else if (isMoveq)
@@ -92,11 +92,11 @@ namespace Ecg.Report
                 }
 
                 preQX = qX;
-                var pr = (qX - p1X) * 1000 / (3.7795f * speed);
+                var pr = (qX - p1X) * 1000 / (SysConstants.PIX_SCALE * speed);
                 tbxPr.Text = ((int)pr).ToString();
-                var qrs = (sX - qX) * 1000 / (3.7795f * speed);
+                var qrs = (sX - qX) * 1000 / (SysConstants.PIX_SCALE * speed);
                 tbxQrs.Text = ((int)qrs).ToString();
-                var qt = (t2X - qX) * 1000 / (3.7795f * speed);
+                var qt = (t2X - qX) * 1000 / (SysConstants.PIX_SCALE * speed);
                 tbxQt.Text = ((int)qt).ToString();
                 // Bazett correction, QT / sqrt(RR in seconds), with rr in ms. QT 400 ms at rr 1000
                 // gives 400; at rr 640 it gives 500. If rr is zero the quotient is infinite and
@@ -119,7 +119,7 @@ namespace Ecg.Report
                 }
 
                 preSX = sX;
-                var qrs = (sX - qX) * 1000 / (3.7795f * speed);
+                var qrs = (sX - qX) * 1000 / (SysConstants.PIX_SCALE * speed);
                 tbxQrs.Text = ((int)qrs).ToString();
                 _templateInfo.QRS = tbxQrs.Text.SetLanguagAware("MiniGECG", _langs["measure"]);
             }
@@ -151,7 +151,7 @@ namespace Ecg.Report
                 }
 
                 preT2X = t2X;
-                var qt = (t2X - qX) * 1000 / (3.7795f * speed);
+                var qt = (t2X - qX) * 1000 / (SysConstants.PIX_SCALE * speed);
                 tbxQt.Text = ((int)qt).ToString();
                 var qtc = qt / Math.Sqrt(rr / 1000d);
                 tbxQtc.Text = ((int)qtc).ToString();

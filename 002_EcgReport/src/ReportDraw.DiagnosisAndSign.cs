@@ -159,7 +159,7 @@ namespace Ecg.Report
         {
             // This is the default pixels per millimetre, roughly 96 DPI divided by 25.4. The time
             // label offsets below are in millimetres, for example 15 mm becomes about 56.7 px.
-            float pixScale = 3.7795f;
+            float pixScale = SysConstants.PIX_SCALE;
             if (_fontScale > 0.0f)
                 pixScale = ReportHandler.GetPixScaleForExport();
             Rectangle graphicsRect = GraphicsRect;

@@ -92,7 +92,7 @@ namespace Ecg.Report
             if (_ecgData == null || _ecgData.Count == 0 || _rptInfo == null)
                 return;
 
-            float pixScale = (_fontScale > 0) ? ReportHandler.GetPixScaleForExport() : 3.7795f;
+            float pixScale = (_fontScale > 0) ? ReportHandler.GetPixScaleForExport() : SysConstants.PIX_SCALE;
             int cols = CommonFuns.GetLayoutTuple(layoutIndex).Item2;
             int totalPoints = _ecgData.Values.First().Length;
 
@@ -205,7 +205,7 @@ namespace Ecg.Report
                 return;
             VlpJson data = vlpInfo.DataInfo;
             int samplingRate = vlpInfo.EcgFileInfo.SamplingRate;
-            float pixScale = (_fontScale > 0) ? ReportHandler.GetPixScaleForExport() : 3.7795f;
+            float pixScale = (_fontScale > 0) ? ReportHandler.GetPixScaleForExport() : SysConstants.PIX_SCALE;
             Rectangle[] cells = splitRect(rect, 2, 3);
             using (Font font = new Font(fontName, SysConstants.ParaFontSize * Math.Max(_sizeScale, 0.5f)))
             {
@@ -248,7 +248,7 @@ namespace Ecg.Report
             {
                 // 节律导联不在数据里时（长时记录只存一个导联）画数据中的那个导联
                 int index = (SingleLead != null && waveform.ContainsKey(SingleLead.Index % 100)) ? SingleLead.Index % 100 : waveform.Keys.First();
-                float pixScale = (_fontScale > 0) ? ReportHandler.GetPixScaleForExport() : 3.7795f;
+                float pixScale = (_fontScale > 0) ? ReportHandler.GetPixScaleForExport() : SysConstants.PIX_SCALE;
                 int subtitleWidth = (int)(15 * pixScale);
                 Rectangle waveRect = new Rectangle(cells[0].X + subtitleWidth, cells[0].Y, cells[0].Width - subtitleWidth, cells[0].Height);
                 ReportHandler.DrawWaveform_OneLead(g, waveRect, new Lead(index, SysConstants.LeadAlias[index]), waveform[index], font,

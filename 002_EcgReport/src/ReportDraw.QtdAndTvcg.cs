@@ -149,7 +149,7 @@ namespace Ecg.Report
         {
             // This default converts millimetres to pixels at 96 DPI. It is replaced by the export
             // value whenever a font scale is set.
-            float pixScale = 3.7795f;
+            float pixScale = SysConstants.PIX_SCALE;
             if (_fontScale > 0)
             {
                 pixScale = ReportHandler.GetPixScaleForExport();
@@ -218,7 +218,7 @@ namespace Ecg.Report
         //绘制心电向量波形图像
         private void drawTvcgImage(Graphics graphics, ReportContent exportInfo, Dictionary<int, List<PointF>> Waveform)
         {
-            float pixScale = 3.7795f;
+            float pixScale = SysConstants.PIX_SCALE;
             if (_fontScale > 0)
             {
                 pixScale = ReportHandler.GetPixScaleForExport();

@@ -22,7 +22,7 @@ namespace Ecg.Report
                 DrawVCGImage2(d.g, fontName, d.exportInfo, d.vcgInfo);
                 return;
             }
-            d.pixScale = 3.7795f;
+            d.pixScale = SysConstants.PIX_SCALE;
             if (_fontScale > 0)
             {
                 d.pixScale = ReportHandler.GetPixScaleForExport();
@@ -140,7 +140,7 @@ namespace Ecg.Report
             // This line height is measured with the unscaled font before annotationFont is
             // replaced. It sizes the top band and the bottom panel.
             d.lineHeight = (int)d.g.MeasureString(_langs["3236"], d.annotationFont).Height;
-            d.pixScale = 3.7795f;
+            d.pixScale = SysConstants.PIX_SCALE;
             if (_fontScale > 0)
             {
                 d.pixScale = ReportHandler.GetPixScaleForExport();

@@ -77,7 +77,7 @@ namespace Ecg.Report
             return 8;
         }
 
-        public static void DrawGridLines(Graphics g, Rectangle gridRect, Color gridColor, out RectangleF realGridRect, float gap = 3.7795f)
+        public static void DrawGridLines(Graphics g, Rectangle gridRect, Color gridColor, out RectangleF realGridRect, float gap = SysConstants.PIX_SCALE)
         {
             using (var pen = new Pen(gridColor))
             {
@@ -194,7 +194,7 @@ namespace Ecg.Report
 
                     // Label offset is 0 at the screen scale of 3.7795 px/mm and 10 px at any other
                     // scale; the comparison is exact float equality.
-                    var offset = 10 * (pixScale == 3.7795f ? 0 : 1);
+                    var offset = 10 * (pixScale == SysConstants.PIX_SCALE ? 0 : 1);
                     var drawY = rect.Top + rect.Height / 2;
                     var sliceHalf = rect.Height / 4;
                     g.DrawLine(pen, rect.Left, drawY - sliceHalf, rect.Left, drawY + sliceHalf);
@@ -213,7 +213,7 @@ namespace Ecg.Report
                 {
                     pen.DashPattern = new float[] { 1.5f, 1.5f, 1.5f, 1.5f };
 
-                    var offset = 10 * (pixScale == 3.7795f ? 0 : 1);
+                    var offset = 10 * (pixScale == SysConstants.PIX_SCALE ? 0 : 1);
                     var drawY = rect.Top + rect.Height / 2;
                     // Marker spans two thirds of the row height here, against half the row in
                     // DrawLeadNames.
@@ -583,7 +583,7 @@ namespace Ecg.Report
         public static void DrawWaveform(Graphics g, Rectangle waveformRect,
             int layoutIndex, List<Lead> relatedLeads, Dictionary<int, PointD[]> ecgData, Font leadFont,
             float gain, float speed, int samplingRate, ref int pointOffset,
-            float pixScale = 3.7795f, bool showGrid = true, bool isPrint = false, int paceFlag = 0, int pageSize = -1)
+            float pixScale = SysConstants.PIX_SCALE, bool showGrid = true, bool isPrint = false, int paceFlag = 0, int pageSize = -1)
         {
             var realWaveRect = waveformRect;
             if (showGrid)
@@ -668,7 +668,7 @@ namespace Ecg.Report
         public static void DrawQTDWaveform(Graphics g, Rectangle waveformRect,
             QtdReportInfo reportInfo,
             int layoutIndex, List<Lead> relatedLeads, Dictionary<int, short[]> waveData, Font leadFont,
-            float gain, float speed, int offset, float pixScale = 3.7795f, bool showGrid = true, bool isPrint = false)
+            float gain, float speed, int offset, float pixScale = SysConstants.PIX_SCALE, bool showGrid = true, bool isPrint = false)
         {
             var realWaveRect = waveformRect;
             if (showGrid)
@@ -815,7 +815,7 @@ namespace Ecg.Report
 
         public static void DrawTvcgWaveform(Graphics g, Rectangle waveformRect,
             int layoutIndex, List<Lead> relatedLeads, Dictionary<int, List<PointF>> waveData, Font leadFont,
-            float gain, float speed, int offset, int samplingRate, float pixScale = 3.7795f, bool showGrid = true, bool isPrint = false)
+            float gain, float speed, int offset, int samplingRate, float pixScale = SysConstants.PIX_SCALE, bool showGrid = true, bool isPrint = false)
         {
             var realWaveRect = waveformRect;
             if (showGrid)
@@ -918,7 +918,7 @@ namespace Ecg.Report
 
         public static void DrawWaveform_OneLead(Graphics g, Rectangle waveformRect,
             Lead curLead, PointD[] leadData, Font leadFont,
-            float gain, float speed, int samplingRate, float pixScale = 3.7795f,
+            float gain, float speed, int samplingRate, float pixScale = SysConstants.PIX_SCALE,
             float sizeScale = 1f, int paceFlag = 0)
         {
             var graphicsInfo = new List<GraphicsInfo>();
@@ -1008,7 +1008,7 @@ namespace Ecg.Report
         {
             // Scales screen px/mm (3.7795, i.e. 96 dpi) by the export width against 1122.432, the
             // A4 width at that scale.
-            return 3.7795f * (SysConstants.EXPORT_SIZE_A4.Width / 1122.432f);
+            return SysConstants.PIX_SCALE * (SysConstants.EXPORT_SIZE_A4.Width / 1122.432f);
         }
 
         public static float GetSizeScaleForA4()

@@ -279,7 +279,7 @@ namespace Ecg.Report
                 this._graphicsInfo.Rect,
                 _waveSets.ScanSpeed,
                 this.SamplingRate,
-                3.7795f
+                SysConstants.PIX_SCALE
             );
 
             double samplingDuration = 8d;

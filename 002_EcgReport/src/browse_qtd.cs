@@ -183,7 +183,7 @@ namespace Ecg.Report
 				Array.Copy(leadSamples, index, visibleSamples, 0, visibleSamples.Length);
 				// 3.7795 is the pixels-per-millimetre factor for 96 DPI, the same one used when
 				// building the canvases.
-				graphicsInfo.CurrentRenderInfo = canvas.Render(visibleSamples, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
+				graphicsInfo.CurrentRenderInfo = canvas.Render(visibleSamples, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, SysConstants.PIX_SCALE, false);
 			}
 			picBoard.Refresh();
 			labBegin.Refresh();
@@ -388,7 +388,7 @@ namespace Ecg.Report
 			{
 				// The canvas channel height in pixels is channel width in mm times gain times
 				// pixels per mm.
-				int channelHeight = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
+				int channelHeight = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * SysConstants.PIX_SCALE);
 				for (int i = 0; i < _graphicsInfo.Count; i++)
 				{
 					GraphicsInfo gInfo = _graphicsInfo[i];
@@ -428,7 +428,7 @@ namespace Ecg.Report
 				{
 					continue;
 				}
-				RenderUnitInfo renderUnitInfo = canvas.Render(leadSamples, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
+				RenderUnitInfo renderUnitInfo = canvas.Render(leadSamples, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, SysConstants.PIX_SCALE, false);
 				// pointCount holds the point count of the last lead rendered and sets the page size
 				// used for scrolling.
 				pointCount = renderUnitInfo.Points.Count;
@@ -489,7 +489,7 @@ namespace Ecg.Report
 				EcgCanvas canvas = _graphicsInfo[relatedLead.Index].Canvas;
 				if (leadSamples.Length != 0)
 				{
-					canvas.Render(leadSamples, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, 3.7795f, false);
+					canvas.Render(leadSamples, _waveSettings.Gain, _waveSettings.ScanSpeed, out isArriveRight, samplingRate, SysConstants.PIX_SCALE, false);
 					if (isArriveRight)
 					{
 						return true;

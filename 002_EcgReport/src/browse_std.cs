@@ -87,7 +87,7 @@ namespace Ecg.Report
             // Calibration bar height in pixels. 3.7795 is pixels per millimetre at 96 DPI (96 /
             // 25.4), so ChannelWidth * Gain is in millimetres. For example, ChannelWidth 1 and
             // Gain 10 give 37.795, which rounds to 38 px.
-            int gridSize = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
+            int gridSize = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * SysConstants.PIX_SCALE);
             Color color = CommonValues.ReportWaveColor;
             Graphics graphics = e.Graphics;
             graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
@@ -152,7 +152,7 @@ namespace Ecg.Report
             {
                 // Box height converted to millivolts: pixels to millimetres, then divided by Gain.
                 // With Gain 10, a 75.59 px tall box is 20 mm, which shows as "2.0mV".
-                float GridValue = height2 / 3.7795f / _waveSettings.Gain;
+                float GridValue = height2 / SysConstants.PIX_SCALE / _waveSettings.Gain;
                 string sValue = GridValue.ToString("F1") + "mV";
 
                 using (StringFormat unitFormat = new StringFormat())
@@ -176,7 +176,7 @@ namespace Ecg.Report
                     // ScanSpeed in millimetres per second, then times 1000. With ScanSpeed 25, a
                     // 94.49 px wide box is 25 mm, which shows as "1000ms". Midpoints round away
                     // from zero.
-                    string ms = Convert.ToInt32(Math.Round(width2 / 3.7795f / _waveSettings.ScanSpeed * 1000, MidpointRounding.AwayFromZero)) + "ms";
+                    string ms = Convert.ToInt32(Math.Round(width2 / SysConstants.PIX_SCALE / _waveSettings.ScanSpeed * 1000, MidpointRounding.AwayFromZero)) + "ms";
                     SizeF msSizeF = graphics.MeasureString(ms, unitFont);
                     graphics.DrawString(ms, unitFont, Brushes.Black, x + (width2 - msSizeF.Width) / 2, rect.Bottom + 3);
                 }

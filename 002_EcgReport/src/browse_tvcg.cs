@@ -200,7 +200,7 @@ namespace Ecg.Report
                     ptDs.CopyTo(singlePoints);
 
                     renderInfo = canvas.RenderRpt(singlePoints.Skip(_startPosition).ToList(), _waveSettings.Gain,
-                        _waveSettings.ScanSpeed, out multChannel, samplingRate, 3.7795f,
+                        _waveSettings.ScanSpeed, out multChannel, samplingRate, SysConstants.PIX_SCALE,
                         true);
 
                     gInfo.CurrentRenderInfo = renderInfo;
@@ -212,7 +212,7 @@ namespace Ecg.Report
                     pts.CopyTo(points);
 
                     renderInfo = canvas.RenderRpt(points.Skip(_startPosition).ToList(), _waveSettings.Gain,
-                        _waveSettings.ScanSpeed, out vectorMultChannel, samplingRate, 3.7795f,
+                        _waveSettings.ScanSpeed, out vectorMultChannel, samplingRate, SysConstants.PIX_SCALE,
                         true);
 
                     gInfo.CurrentRenderInfo = renderInfo;
@@ -452,7 +452,7 @@ namespace Ecg.Report
 
             // The vertical scale handed to each canvas is ChannelWidth * Gain * 3.7795, rounded to
             // an int.
-            int ymsPerMm = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
+            int ymsPerMm = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * SysConstants.PIX_SCALE);
 
             for (int _i = 0; _i < _graphicsInfo.Count; _i++)
             {
@@ -493,7 +493,7 @@ namespace Ecg.Report
                     List<PointD> ptDs = _singleBeatData[i];
 
                     renderInfo = canvas.RenderRpt(ptDs, _waveSettings.Gain, _waveSettings.ScanSpeed,
-                        out multChannel, samplingRate, 3.7795f, true);
+                        out multChannel, samplingRate, SysConstants.PIX_SCALE, true);
                     // Only the point count from the time-series leads is kept. The last of them
                     // (Z) sets the scroll page size below.
                     pointCount = renderInfo.Points.Count;
@@ -508,7 +508,7 @@ namespace Ecg.Report
                     List<PointF> pts = _vectorData[i];
 
                     renderInfo = canvas.RenderRpt(pts, _waveSettings.Gain, _waveSettings.ScanSpeed,
-                        out vectorMultChannel, samplingRate, 3.7795f, true);
+                        out vectorMultChannel, samplingRate, SysConstants.PIX_SCALE, true);
 
                     if (vectorMultChannel)
                         cnt++;

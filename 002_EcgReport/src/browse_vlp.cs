@@ -366,7 +366,7 @@ namespace Ecg.Report
 				if (CommonValues.EcgSettings.ShowGrid == 1)
 				{
 					//绘制栅格
-					EcgCanvas.DrawGridForReport(g, rect, out gridRect, 3.7795f, 0.32f, false);
+					EcgCanvas.DrawGridForReport(g, rect, out gridRect, SysConstants.PIX_SCALE, 0.32f, false);
 				}
 
 				int pageMargin = 80;	//页面左右留白
@@ -380,7 +380,7 @@ namespace Ecg.Report
 				// Converts one sample to pixels: 25 mm/s divided by the sampling rate gives
 				// millimetres per sample, and 3.7795 is pixels per millimetre. At 1000 Hz that is
 				// 0.025 mm, about 0.094 px per sample.
-				float scale = speed / _propertyReportInfo.EcgFileInfo.SamplingRate * 3.7795f;
+				float scale = speed / _propertyReportInfo.EcgFileInfo.SamplingRate * SysConstants.PIX_SCALE;
 
 				List<int> rPos = vlpData.rPos.ToList();	//R波波峰偏移值
 				rPos.Sort();
@@ -473,7 +473,7 @@ namespace Ecg.Report
 			int[] arrY = rawData.Skip(startPos).ToArray();	//截取数组
 			// Same samples-to-pixels factor as the page layout, so X positions here line up with
 			// the RR labels placed by the caller.
-			float scale = speed / _propertyReportInfo.EcgFileInfo.SamplingRate * 3.7795f;
+			float scale = speed / _propertyReportInfo.EcgFileInfo.SamplingRate * SysConstants.PIX_SCALE;
 			float midline = rect.Top + (rect.Height / 2);
 
 			//绘制导联名称
@@ -498,7 +498,7 @@ namespace Ecg.Report
 
 				// Sample values are divided by 1000 before the 10 mm/mV gain, so 1000 units draw
 				// 10 mm (about 37.8 px) above the midline.
-				pt.Y = midline - arrY[i] / 1000f * gain * 3.7795f;
+				pt.Y = midline - arrY[i] / 1000f * gain * SysConstants.PIX_SCALE;
 				wavePoints.Add(pt);
 
 				endPos = startPos + i;

@@ -273,7 +273,7 @@ namespace Ecg.Sample
             picBoard.GridInfo = _backGridInfo;
             // 3.7795 is pixels per millimetre at 96 DPI, so the channel height in mm times the
             // gain gives the trace's pixel height.
-            optimumHV = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
+            optimumHV = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * SysConstants.PIX_SCALE);
 
             List<EcgCanvas> canvasList = new List<EcgCanvas>();
             foreach (var gInfo in _graphicsInfo)

@@ -622,7 +622,7 @@ namespace Ecg.Sample
 
             // 3.7795 is pixels per millimetre at 96 dpi, so the lead height in mm times gain
             // becomes pixels, e.g. 10 * 1 * 3.7795 ≈ 38 px.
-            int viewHeight = Convert.ToInt32(this._waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
+            int viewHeight = Convert.ToInt32(this._waveSettings.ChannelWidth * _waveSettings.Gain * SysConstants.PIX_SCALE);
 
             List<EcgCanvas> canvases = new List<EcgCanvas>();
             foreach (var gInfo in _graphicsInfo)

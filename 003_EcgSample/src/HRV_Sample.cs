@@ -646,7 +646,7 @@ namespace Ecg.Sample
             this.picBoard.BackgroundImage = gridImage;
             this.picBoard.GridInfo = _backGridInfo;
 
-            int ptsPerMM = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
+            int ptsPerMM = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * SysConstants.PIX_SCALE);
 
             List<EcgCanvas> list = new List<EcgCanvas>();
 

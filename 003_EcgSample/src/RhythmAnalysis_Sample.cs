@@ -612,7 +612,7 @@ namespace Ecg.Sample
             CommonFuns.DeinitGraphicsInfo(this._graphicsInfo);
 
             //chunked info
-            int subHeight = Convert.ToInt32(this._waveSettings.ChannelWidth * this._waveSettings.Gain * 3.7795f);
+            int subHeight = Convert.ToInt32(this._waveSettings.ChannelWidth * this._waveSettings.Gain * SysConstants.PIX_SCALE);
             // 3.7795 converts millimetres to pixels at 96 DPI. For ChannelWidth 10 and Gain 1, a
             // row is 38 px plus 30 px spacing, so a 680 px board gives 10 rows; at least one row
             // is always made.
@@ -662,7 +662,7 @@ namespace Ecg.Sample
             this.picBoard.GridInfo = _backGridInfo;
 
             //ecg-canvas
-            int intervalHeight = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
+            int intervalHeight = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * SysConstants.PIX_SCALE);
             List<EcgCanvas> canvases = new List<EcgCanvas>();
 
             for (int n = 0; n < this._graphicsInfo.Count; n++)

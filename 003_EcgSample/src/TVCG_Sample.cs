@@ -485,7 +485,7 @@ namespace Ecg.Sample
             this._backGridInfo = backgroundGrid;
             // The channel height is the channel width times gain, converted from millimetres to
             // pixels at 3.7795 px/mm (96 dpi). For example, 10 * 1 * 3.7795 gives 38 pixels.
-            int channelHeight = Convert.ToInt32(this._waveSettings.ChannelWidth * this._waveSettings.Gain * 3.7795f);
+            int channelHeight = Convert.ToInt32(this._waveSettings.ChannelWidth * this._waveSettings.Gain * SysConstants.PIX_SCALE);
             foreach (GraphicsInfoAdv graphicsInfo in this._graphicsInfo)
             {
                 Rectangle rect = graphicsInfo.Rect;
@@ -570,13 +570,13 @@ namespace Ecg.Sample
                     RenderUnitInfoAdv renderInfo;
                     if (index > 2)
                     {
-                        renderInfo = canvas.Render(vectorPoints, this._waveSettings.Gain, this._waveSettings.ScanSpeed, out vectorOverflow, 1000, 3.7795f, false);
+                        renderInfo = canvas.Render(vectorPoints, this._waveSettings.Gain, this._waveSettings.ScanSpeed, out vectorOverflow, 1000, SysConstants.PIX_SCALE, false);
                         if (vectorOverflow)
                             this._rdc.ClearDataOutput();
                     }
                     else
                     {
-                        renderInfo = canvas.Render(points, this._waveSettings.Gain, this._waveSettings.ScanSpeed, out pointsOverflow, 1000, 3.7795f, false);
+                        renderInfo = canvas.Render(points, this._waveSettings.Gain, this._waveSettings.ScanSpeed, out pointsOverflow, 1000, SysConstants.PIX_SCALE, false);
                         if (pointsOverflow)
                             this._rdc.ClearDataOutput();
                     }

@@ -514,7 +514,7 @@ namespace Ecg.Sample
             this._backGridInfo = new BackgroundGrid { GridImage = bmp, XMarkList = lstXGrid, YMarkList = lstYGrid };
             // 3.7795 converts millimetres to pixels at 96 DPI, so the scale is the channel width
             // in mm times the gain, given in pixels.
-            var scale = Convert.ToInt32(this._waveSettings.ChannelWidth * this._waveSettings.Gain * 3.7795f);
+            var scale = Convert.ToInt32(this._waveSettings.ChannelWidth * this._waveSettings.Gain * SysConstants.PIX_SCALE);
 
             foreach (var item in this._graphicsInfo)
             {
@@ -610,9 +610,9 @@ namespace Ecg.Sample
 
                             bool needClear = false;
                             if (i > 2)
-                                renderInfo = canvas.Render(pulseData, _waveSettings.Gain, _waveSettings.ScanSpeed, out needClear, 1000, 3.7795f, false);
+                                renderInfo = canvas.Render(pulseData, _waveSettings.Gain, _waveSettings.ScanSpeed, out needClear, 1000, SysConstants.PIX_SCALE, false);
                             else
-                                renderInfo = canvas.Render(frankData, _waveSettings.Gain, _waveSettings.ScanSpeed, out needClear, 1000, 3.7795f, false);
+                                renderInfo = canvas.Render(frankData, _waveSettings.Gain, _waveSettings.ScanSpeed, out needClear, 1000, SysConstants.PIX_SCALE, false);
 
                             if (needClear)
                                 this._rdc.ClearDataOutput();

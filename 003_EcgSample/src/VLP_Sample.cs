@@ -551,7 +551,7 @@ namespace Ecg.Sample
 
 			// 3.7795 converts millimetres to pixels (96 dpi / 25.4). For example, a channel width
 			// of 10 at gain 1 gives 38 pixels.
-			int ppm = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * 3.7795f);
+			int ppm = Convert.ToInt32(_waveSettings.ChannelWidth * _waveSettings.Gain * SysConstants.PIX_SCALE);
 			foreach (var info in _graphicsInfo)
 			{
 				Rectangle rect = info.Rect;
@@ -636,7 +636,7 @@ namespace Ecg.Sample
 
 							if (i > 2)
 							{
-								frame = can.Render(points, _waveSettings.Gain, _waveSettings.ScanSpeed, out redrawPoints, 1000, 3.7795f, false);
+								frame = can.Render(points, _waveSettings.Gain, _waveSettings.ScanSpeed, out redrawPoints, 1000, SysConstants.PIX_SCALE, false);
 								if (redrawPoints)
 								{
 									_rdc.ClearDataOutput();
@@ -644,7 +644,7 @@ namespace Ecg.Sample
 							}
 							else
 							{
-								frame = can.Render(values, _waveSettings.Gain, _waveSettings.ScanSpeed, out redrawValues, 1000, 3.7795f, false);
+								frame = can.Render(values, _waveSettings.Gain, _waveSettings.ScanSpeed, out redrawValues, 1000, SysConstants.PIX_SCALE, false);
 								if (redrawValues)
 								{
 									_rdc.ClearDataOutput();

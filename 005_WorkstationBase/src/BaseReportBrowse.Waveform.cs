@@ -53,7 +53,7 @@ namespace Workstation.Base
             int cellHeight = picBoard.Height / (xLimit + yCount);
 
             /**确定画布最大容量*/
-            _capacity = (int)(picBoard.Width / (pixelWaveRatio * 3.7795f)); //最小比例1：0.25，即1mm仅容纳一个点坐标
+            _capacity = (int)(picBoard.Width / (pixelWaveRatio * SysConstants.PIX_SCALE)); //最小比例1：0.25，即1mm仅容纳一个点坐标
 
             /**设置图形显示信息*/
             int xAxis = 0, yAxis = 0;
@@ -104,7 +104,7 @@ namespace Workstation.Base
         protected virtual void setCanvas()
         {
             /**设置画布的最大容量*/
-            _capacity = (int)Math.Ceiling(_waveSettings.ChannelWidth * 25 * _waveSettings.ScanSpeed * 3.7795f);
+            _capacity = (int)Math.Ceiling(_waveSettings.ChannelWidth * 25 * _waveSettings.ScanSpeed * SysConstants.PIX_SCALE);
 
             //是否画网格线
             if (_hideGrid)
@@ -168,7 +168,7 @@ namespace Workstation.Base
             // The render limit comes from the first cell only, so it assumes every cell has the
             // first cell's width.
             int renderCount = EcgCanvas.CalculateRenderLimit(_graphicsInfo.ElementAt(0).Value.Rect, _waveSettings.ScanSpeed,
-                _reportInfo.EcgFileInfo.SamplingRate, 3.7795f);
+                _reportInfo.EcgFileInfo.SamplingRate, SysConstants.PIX_SCALE);
             this.drawWave(waveData, hScrollBar.Value);
 
             // The scroller is shown only for recordings longer than 5.
@@ -230,7 +230,7 @@ namespace Workstation.Base
                             bool needMove = false;
                             var renderInfo = childCanvas.Render(newPoints, this._waveSettings.Gain,
                                 this._waveSettings.ScanSpeed, out needMove,
-                                this._reportInfo.EcgFileInfo.SamplingRate, 3.7795f, true, -1);
+                                this._reportInfo.EcgFileInfo.SamplingRate, SysConstants.PIX_SCALE, true, -1);
                             graphicItem.CurrentRenderInfo = renderInfo;
                             lastOne = renderInfo.Points.Count;
                         }
@@ -282,7 +282,7 @@ namespace Workstation.Base
                                 bool needMove = false;
                                 renderInfo = childCanvas.Render(newPoints, this._waveSettings.Gain,
                                   this._waveSettings.ScanSpeed, out needMove,
-                                  this._reportInfo.EcgFileInfo.SamplingRate, 3.7795f, true, -1);
+                                  this._reportInfo.EcgFileInfo.SamplingRate, SysConstants.PIX_SCALE, true, -1);
                             }
                             else
                             {
@@ -303,7 +303,7 @@ namespace Workstation.Base
                                 bool needMove = false;
                                 renderInfo = childCanvas.Render(newPoints, this._waveSettings.Gain,
                                     this._waveSettings.ScanSpeed, out needMove,
-                                    this._reportInfo.EcgFileInfo.SamplingRate, 3.7795f, true, renderLimit);
+                                    this._reportInfo.EcgFileInfo.SamplingRate, SysConstants.PIX_SCALE, true, renderLimit);
                                 if (renderInfo != null)
                                 {
                                     lastOne = renderInfo.Points.Count;

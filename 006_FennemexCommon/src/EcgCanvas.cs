@@ -344,7 +344,7 @@ namespace Fennemex.Common
         /// <param name="points">数据</param>
         /// <returns>返回绘制的图形的信息</returns>
         public RenderUnitInfo Render(short[] points, float gain, float speed, out bool arrivedMax,
-            int samplingRate = 1000, float pixScale = 3.7795f, bool drawInMemory = true)
+            int samplingRate = 1000, float pixScale = SysConstants.PIX_SCALE, bool drawInMemory = true)
         {
             arrivedMax = false;
             var info = (RenderUnitInfo)null;
@@ -398,7 +398,7 @@ namespace Fennemex.Common
         /// samples.
         /// </summary>
         public RenderUnitInfo Render(PointD[] points, float gain, float speed, out bool arrivedMax,
-            int samplingRate = 1000, float pixScale = 3.7795f, bool drawInMemory = true, int amountLimit = -1)
+            int samplingRate = 1000, float pixScale = SysConstants.PIX_SCALE, bool drawInMemory = true, int amountLimit = -1)
         {
             arrivedMax = false;
             RenderUnitInfo info = null;
@@ -510,7 +510,7 @@ namespace Fennemex.Common
             speedInMMPerSec = speed / 1000;
             for (index = 0; index <= points.Length - 1; index++)
             {
-                speedPixGap = speedInMMPerSec * 3.7795f;
+                speedPixGap = speedInMMPerSec * SysConstants.PIX_SCALE;
                 baseX += speedPixGap;
                 // Once the trace would pass the right edge, the whole call returns null and the
                 // carried points are dropped. The caller sees arrivedMax and has to start a new
@@ -549,7 +549,7 @@ namespace Fennemex.Common
 
                 // y is measured from the middle row, and positive values go up. Example: val 1000
                 // with gain 10 gives 1000/1000*10*3.7795 ≈ 37.8 px above BaseLineY.
-                var y = BaseLineY - val / 1000f * gain * 3.7795f;
+                var y = BaseLineY - val / 1000f * gain * SysConstants.PIX_SCALE;
                 renderPoints.Add(new PointF(baseX, y));
             }
 
@@ -648,7 +648,7 @@ namespace Fennemex.Common
                     speedInMMPerSec = speed / 1000; // 采样间隔距离（10mm/秒）
                     for (var i = 0; i <= points.Count - 1; i++)
                     {
-                        speedPixGap = speedInMMPerSec * 3.7795f;
+                        speedPixGap = speedInMMPerSec * SysConstants.PIX_SCALE;
                         baseX += speedPixGap;
                         if (baseX >= Width)
                         {
@@ -662,7 +662,7 @@ namespace Fennemex.Common
                             end = x;
                             startIndex = renderPoints.Count;
                         }
-                        var y = BaseLineY - points[i] / 1000f * gain * 3.7795f;
+                        var y = BaseLineY - points[i] / 1000f * gain * SysConstants.PIX_SCALE;
                         renderPoints.Add(new PointF(baseX, y));
                     }
 
@@ -730,7 +730,7 @@ namespace Fennemex.Common
                     speedInMMPerSec = speed / 1000; // 采样间隔距离（10mm/秒）
                     for (var i = 0; i <= points.Count - 1; i++)
                     {
-                        speedPixGap = speedInMMPerSec * 3.7795f;
+                        speedPixGap = speedInMMPerSec * SysConstants.PIX_SCALE;
                         baseX += speedPixGap;
                         if (baseX >= Width)
                         {
@@ -755,7 +755,7 @@ namespace Fennemex.Common
                             val = ((PointD)Convert.ChangeType(points[i], typeof(PointD))).Val;
                         }
 
-                        var y = BaseLineY - val/ 1000f * gain * 3.7795f;
+                        var y = BaseLineY - val/ 1000f * gain * SysConstants.PIX_SCALE;
 
                         renderPoints.Add(new PointF(baseX, y));
                     }
@@ -808,7 +808,7 @@ namespace Fennemex.Common
         /// <remarks>
         /// 网格布局需要绘制到禅城的矩形中，但是规格要求只能是整数个大格
         /// </remarks>
-        public static Rectangle CalculateRenderRectangle(Rectangle gridRect, float gap = 3.7795f, float sizeScale = 1)
+        public static Rectangle CalculateRenderRectangle(Rectangle gridRect, float gap = SysConstants.PIX_SCALE, float sizeScale = 1)
         {
             // Keeps only whole big cells (5 small cells of gap px). The result is centred
             // horizontally and aligned to the top. Example: width 1000 and gap 3.7795 give 52
@@ -832,7 +832,7 @@ namespace Fennemex.Common
         /// <param name="pixScale">过小的缩放可能效果不好,请采用默认缩放</param>
         /// <returns></returns>
         public static int CalculateRenderLimit(Rectangle rect, float speed, int samplingRate = 1000,
-            float pixScale = 3.7795f)
+            float pixScale = SysConstants.PIX_SCALE)
         {
             // This is the number of samples that fit across rect. Example: width 945, speed 25 and
             // rate 1000 give 945 / 0.0945 ≈ 10000.
@@ -850,7 +850,7 @@ namespace Fennemex.Common
         /// <param name="allH">生成的图片的高度</param>
         /// <param name="pixScale">单位缩放比例（1mm缩放为多少像素）</param>
         /// <returns></returns>
-        public static Bitmap DrawGridLines(int allW, int allH, float pixScale = 3.7795f)
+        public static Bitmap DrawGridLines(int allW, int allH, float pixScale = SysConstants.PIX_SCALE)
         {
             var img = new Bitmap(allW, allH);
             int markIndex = 0;
@@ -906,7 +906,7 @@ namespace Fennemex.Common
         /// 绘制采集用的背景网格，并返回大格线的位置（供 FennemexPicturebox 局部重绘网格）
         /// </summary>
         /// <param name="smallGridMarks">为 true 时小格位置也作为虚线标记返回</param>
-        public static Bitmap DrawGridLines(int allW, int allH, out List<GridMark> xMarkList, out List<GridMark> yMarkList, bool smallGridMarks, float pixScale = 3.7795f)
+        public static Bitmap DrawGridLines(int allW, int allH, out List<GridMark> xMarkList, out List<GridMark> yMarkList, bool smallGridMarks, float pixScale = SysConstants.PIX_SCALE)
         {
             xMarkList = new List<GridMark>();
             yMarkList = new List<GridMark>();
@@ -935,7 +935,7 @@ namespace Fennemex.Common
         /// <param name="gap">毫米与像素缩放</param>
         /// <param name="sizeScale">线条粗细的缩放比例</param>
         /// <param name="isPrint">是否是打印用</param>
-        public static void DrawGridForReport(Graphics g, Rectangle gridRect, out Rectangle realGridRect, float gap = 3.7795f, float sizeScale = 1,bool isPrint = false)
+        public static void DrawGridForReport(Graphics g, Rectangle gridRect, out Rectangle realGridRect, float gap = SysConstants.PIX_SCALE, float sizeScale = 1,bool isPrint = false)
         {
             var c = CommonValues.ReportGridColor5; //网格大格的线条颜色
             var bc = CommonValues.ReportGridColor1; //网格小格的点颜色
@@ -1010,7 +1010,7 @@ namespace Fennemex.Common
         /// <param name="gap">毫米与像素缩放</param>
         /// <param name="sizeScale">线条粗细的缩放比例</param>
         public static void DrawGridLinesForReport(Graphics g, Rectangle gridRect,Color gridColor, out Rectangle realGridRect,
-            float gap = 3.7795f, float sizeScale = 1)
+            float gap = SysConstants.PIX_SCALE, float sizeScale = 1)
         {
             //根据要绘制网格的区域与目标网格尺寸，算出真正的网格比例
             var verCount = (int)(gridRect.Height / (gap * 5)); //大格子
@@ -1104,7 +1104,7 @@ namespace Fennemex.Common
                         var basey = 3f;
                         // Pace marks are vertical lines PaceBoostHeight mm long at 3.7795 px per
                         // mm, starting 3 px below the top, at each recorded x.
-                        float boostHeight = CommonValues.PaceBoostHeight * 3.7795f;
+                        float boostHeight = CommonValues.PaceBoostHeight * SysConstants.PIX_SCALE;
 
                         foreach (float f in pacePos)
                             g.DrawLine(txpen, offsetX + f, basey, offsetX + f, basey + boostHeight);

@@ -266,7 +266,7 @@ namespace Fennemex.Common
         /// <param name="arrivedMax"></param>
         /// <param name="pixScale"></param>
         /// <returns></returns>
-        public RenderUnitInfoAdv Render(List<PointD> points, float gain, float speed, out bool arrivedMax, int samplingRate = 1000, float pixScale = 3.7795f, bool isBrowse = false)
+        public RenderUnitInfoAdv Render(List<PointD> points, float gain, float speed, out bool arrivedMax, int samplingRate = 1000, float pixScale = SysConstants.PIX_SCALE, bool isBrowse = false)
         {
             lock (_lockObj)
             {
@@ -362,7 +362,7 @@ namespace Fennemex.Common
         /// This variant always starts at x = 0 and keeps no continuation state. It never clears the
         /// canvas, even when the edge is reached.
         /// </summary>
-        public RenderUnitInfoAdv RenderRpt(List<PointD> points, float gain, float speed, out bool arrivedMax, int samplingRate = 1000, float pixScale = 3.7795f, bool isBrowse = false)
+        public RenderUnitInfoAdv RenderRpt(List<PointD> points, float gain, float speed, out bool arrivedMax, int samplingRate = 1000, float pixScale = SysConstants.PIX_SCALE, bool isBrowse = false)
         {
             lock (_lockObj)
             {
@@ -425,7 +425,7 @@ namespace Fennemex.Common
         /// <param name="arrivedMax"></param>
         /// <param name="pixScale"></param>
         /// <returns></returns>
-        public RenderUnitInfoAdv Render(List<PointF> points, float gain, float speed, out bool arrivedMax, int samplingRate = 1000, float pixScale = 3.7795f, bool isBrowse = false)
+        public RenderUnitInfoAdv Render(List<PointF> points, float gain, float speed, out bool arrivedMax, int samplingRate = 1000, float pixScale = SysConstants.PIX_SCALE, bool isBrowse = false)
         {
             lock (_lockObj)
             {
@@ -522,7 +522,7 @@ namespace Fennemex.Common
         /// <param name="arrivedMax"></param>
         /// <param name="pixScale"></param>
         /// <returns></returns>
-        public RenderUnitInfoAdv RenderRpt(List<PointF> points, float gain, float speed, out bool arrivedMax, int samplingRate = 1000, float pixScale = 3.7795f, bool isBrowse = false)
+        public RenderUnitInfoAdv RenderRpt(List<PointF> points, float gain, float speed, out bool arrivedMax, int samplingRate = 1000, float pixScale = SysConstants.PIX_SCALE, bool isBrowse = false)
         {
             lock (_lockObj)
             {

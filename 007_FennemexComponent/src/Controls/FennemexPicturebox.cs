@@ -274,7 +274,7 @@ namespace Fennemex.Component.Controls
                     float paceY = canvasPos.Y + 3;
                     // 3.7795 pixels per millimetre matches 96 DPI. For example, a height of 10
                     // gives about 37.8 pixels, starting 3 pixels below the canvas top.
-                    float paceHeight = CommonValues.PaceBoostHeight * 3.7795f;
+                    float paceHeight = CommonValues.PaceBoostHeight * SysConstants.PIX_SCALE;
                     foreach (float dot in renderInfo.PacePositions)
                     {
                         g.DrawLine(Pens.White, canvasPos.X + dot, paceY, canvasPos.X + dot, paceY + paceHeight);

@@ -255,7 +255,7 @@ namespace Fennemex.Component.Controls
                 if (RenderInfo.BaseCanvas.IsPaceOn && !RenderInfo.LeadStatus)
                 {
                     var top = canvasPos.Y + 3;
-                    var fullHeight = CommonValues.PaceBoostHeight * 3.7795f;
+                    var fullHeight = CommonValues.PaceBoostHeight * SysConstants.PIX_SCALE;
 
                     foreach (var pos in RenderInfo.PacePositions)
                     {
