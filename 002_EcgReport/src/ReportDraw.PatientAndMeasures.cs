@@ -19,16 +19,16 @@ namespace Ecg.Report
 			string idLabel = this._langs["PatId"];
 			string genderLabel = this._langs["PatGender"];
 			string titleLabel = this._langs["PatTitle"];
-			string physicianLabel = this._langs["RefPhysician"];
 			string roomLabel = this._langs["Room"];
+			string bedLabel = this._langs["Ctl-PatientBed"];
 			string[] labels = new string[6]
 			{
-				nameLabel,
 				idLabel,
+				nameLabel,
 				genderLabel,
 				titleLabel,
-				physicianLabel,
-				roomLabel
+				roomLabel,
+				bedLabel
 			};
 			float maxWidth = ReportHandler.GetMaxWidth(labels, graphics, this._infoFont);
 			// The label column is capped at half the rectangle, so the value column always keeps
@@ -53,9 +53,9 @@ namespace Ecg.Report
 							graphics.DrawString(labels[i], this._infoFont, labelBrush, labelRect, labelFormat);
 						}
 					}
-					string pid = this._langs["PatId"] + SysConstants.Colon + patInfo.pid;
-					string nameValue = this._langs["PatId"] + SysConstants.Colon + patInfo.name;
-					string genderValue = this._langs["PatId"] + SysConstants.Colon + SysConstants.Genders[patInfo.gender];
+					string pid = SysConstants.Colon + patInfo.pid;
+					string nameValue = SysConstants.Colon + patInfo.name;
+					string genderValue = SysConstants.Colon + SysConstants.Genders[patInfo.gender];
 					string ageText;
 					// An age of zero or less leaves the age text empty, with no unit.
 					if (patInfo.age > 0)
@@ -75,9 +75,9 @@ namespace Ecg.Report
 					{
 						ageText = string.Empty;
 					}
-					string ageValue = this._langs["PatId"] + SysConstants.Colon + ageText;
-					string departmentValue = this._langs["PatId"] + SysConstants.Colon + patInfo.department;
-					string bedNoValue = this._langs["PatId"] + SysConstants.Colon + patInfo.bedNo;
+					string ageValue = SysConstants.Colon + ageText;
+					string departmentValue = SysConstants.Colon + patInfo.department;
+					string bedNoValue = SysConstants.Colon + patInfo.bedNo;
 					string[] values = new string[6]
 					{
 						pid,
@@ -111,7 +111,7 @@ namespace Ecg.Report
 			for (int i = 0; i < measureList.Count; i++)
 			{
 				names[i] = measureList[i].Item1;
-				values[i] = this._langs["PatId"] + SysConstants.Colon + measureList[i].Item2;
+				values[i] = SysConstants.Colon + measureList[i].Item2;
 			}
 			using (StringFormat stringFormat = StringFormat.GenericTypographic)
 			{

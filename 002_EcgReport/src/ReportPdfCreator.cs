@@ -321,16 +321,16 @@ namespace Ecg.Report
 			}
 
 			patientInfo patient = _rptDrawer.ExportInfo.patientInfo;
-			string pid = _langs["Ctl-PatientName"] + "    " + patient.pid;
-			string name = _langs["Ctl-PatientName"] + "    " + patient.name;
-			string gender = _langs["Ctl-PatientName"] + "    " + SysConstants.Genders[patient.gender];
+			string pid = "    " + patient.pid;
+			string name = "    " + patient.name;
+			string gender = "    " + SysConstants.Genders[patient.gender];
 			// An age of zero or less prints no number and no unit.
-			string ageStr = _langs["Ctl-PatientName"] + "    " +
+			string ageStr = "    " +
 			                (patient.age > 0
 				                ? patient.age.ToString() + CommonFuns.GetAgeUnits(patient.ageUnit, patient.age.ToString())
 				                : string.Empty);
-			string dept = _langs["Ctl-PatientName"] + "    " + patient.department;
-			string bedNo = _langs["Ctl-PatientName"] + "    " + patient.bedNo;
+			string dept = "    " + patient.department;
+			string bedNo = "    " + patient.bedNo;
 			string[] valueArray = { pid, name, gender, ageStr, dept, bedNo };
 
 			// Each row is spaced at 1.3 times the text size. The first row is placed one row below
@@ -387,7 +387,7 @@ namespace Ecg.Report
 			for (int i = 0; i < list.Count; i++)
 			{
 				canvas.ShowTextAligned(Element.ALIGN_LEFT, list[i].Item1, MeasureRect.Left, yPos, 0.0f);
-				canvas.ShowTextAligned(Element.ALIGN_LEFT, _langs["Ctl-PatientName"] + "    " + list[i].Item2, MeasureRect.Left + maxWidth + _ptScale / 2, yPos, 0.0f);
+				canvas.ShowTextAligned(Element.ALIGN_LEFT, "    " + list[i].Item2, MeasureRect.Left + maxWidth + _ptScale / 2, yPos, 0.0f);
 				yPos = yPos - h;
 			}
 			canvas.EndText();
