@@ -36,7 +36,7 @@ namespace Workstation.Base
             dataset.Add(DicomTag.SpecificCharacterSet, "ISO_IR 192");
             dataset.Add(DicomTag.InstanceCreationDate, DateTime.Now.ToString("yyyyMMdd", System.Globalization.CultureInfo.DefaultThreadCurrentCulture));
             dataset.Add(DicomTag.InstanceCreationTime, DateTime.Now.ToString("HHmmss", System.Globalization.CultureInfo.InvariantCulture));
-            dataset.Add(DicomTag.SOPClassUID, "1.2.840.10008.5.1.4.1.1.9.1.3");
+            dataset.Add(DicomTag.SOPClassUID, "1.2.840.10008.5.1.4.1.1.9.1.2");
             dataset.Add(DicomTag.SOPInstanceUID, new DicomUID[] { studyUID });
             dataset.Add(DicomTag.StudyDate, studytime.Substring(0, 8));
             dataset.Add(DicomTag.ContentDate, studytime.Substring(0, 8));
@@ -83,10 +83,9 @@ namespace Workstation.Base
             dataset.Add(DicomTag.SeriesNumber, "1");
             dataset.Add(DicomTag.InstanceNumber, "1");
             dataset.Add(DicomTag.Laterality, ":");
-            // The location is joined with ":" and encoded with Encoding.Default, the system ANSI
-            // code page, unlike the UTF-8 fields.
+            // The location is joined with ":" and encoded in UTF-8, as SpecificCharacterSet declares.
             string location = fennemex.patientInfo.department + ":" + fennemex.patientInfo.bedNo;
-            dataset.Add(DicomTag.CurrentPatientLocation, Encoding.Default, location);
+            dataset.Add(DicomTag.CurrentPatientLocation, Encoding.UTF8, location);
             dataset.Add(DicomTag.PatientInstitutionResidence, "自动生成");
             dataset.Add(DicomTag.PatientState, "自动生成");
             dataset.Add(DicomTag.VisitComments, "自动生成");
@@ -123,9 +122,9 @@ namespace Workstation.Base
             dataset.Add(acquisitionContextSequence);
             dataset.Add(DicomTag.ReasonForTheRequestedProcedure, "");
 
-            // There are exactly 13 measurements, and their index fixes the unit: 0 is bpm, 1 to 9
-            // are ms, and 10 to 12 are mV. The three axis entries at 7 to 9 are therefore labelled
-            // ms as well. Reordering the switch cases means changing these bounds to match.
+            // There are exactly 13 measurements, and their index fixes the unit: 0 is bpm, 1 to 6
+            // are ms, the three axes at 7 to 9 are degrees, and 10 to 12 are mV. Reordering the
+            // switch cases means changing these bounds to match.
             EcgMeasure1[] measures1 = new EcgMeasure1[13];
             for (int i = 0; i < 13; i++)
             {
@@ -144,10 +143,15 @@ namespace Workstation.Base
                     measure.measureUnit.codeValue = "/min";
                     measure.measureUnit.codeMeaning = "bpm";
                 }
-                else if (i <= 9)
+                else if (i <= 6)
                 {
                     measure.measureUnit.codeValue = "ms";
                     measure.measureUnit.codeMeaning = "ms";
+                }
+                else if (i <= 9)
+                {
+                    measure.measureUnit.codeValue = "deg";
+                    measure.measureUnit.codeMeaning = "deg";
                 }
                 else
                 {
