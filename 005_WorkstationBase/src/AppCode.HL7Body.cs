@@ -296,17 +296,14 @@ namespace Workstation.Base
                     if (dtVoc.MDtVocMap.ContainsKey(refid))
                     {
                         XmlElement newElement = (XmlElement)dtVoc.MDtVocMap[refid].CloneNode(true);
-                        // A copied entry that has children is expanded in place but is not
-                        // substituted for n. Only leaf entries replace the original child.
+                        // A copied entry that has children is expanded first; either way the
+                        // copy, renamed, replaces the original child.
                         if (newElement.FirstChild != null)
                         {
                             DtVocTypeParse(newElement, dtVoc);
                         }
-                        else
-                        {
-                            newElement = (XmlElement)RenameNode(newElement, n.Attributes["zid"].Value);
-                            item.ReplaceChild(newElement, n);
-                        }
+                        newElement = (XmlElement)RenameNode(newElement, n.Attributes["zid"].Value);
+                        item.ReplaceChild(newElement, n);
                     }
                     n = Next;
                 }
