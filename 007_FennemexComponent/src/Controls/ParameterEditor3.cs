@@ -24,15 +24,14 @@ namespace Fennemex.Component.Controls
             get { return GetValue(); }
             set
             {
-                // Splits "a/b/c" on slashes, e.g. "12/3/45" gives 12, 3 and 45. When a leading
-                // part is empty, that box gets "0" and the search moves on to the next slash.
+                // Splits "a/b/c" on slashes, e.g. "12/3/45" gives 12, 3 and 45. An empty part
+                // gives its box "0".
                 int startIndex = value.IndexOf('/');
                 if (startIndex != 0)
                     this.txtMeasure1.Text = value.Substring(0, startIndex);
                 else
                 {
                     this.txtMeasure1.Text = "0";
-                    startIndex = value.IndexOf('/', startIndex + 1);
                 }
                 int endIndex = value.IndexOf('/', startIndex + 1);
                 if (endIndex != startIndex + 1)
@@ -40,7 +39,6 @@ namespace Fennemex.Component.Controls
                 else
                 {
                     this.txtMeasure2.Text = "0";
-                    endIndex = value.IndexOf('/', endIndex + 1);
                 }
                 this.txtMeasure3.Text = value.Substring(endIndex + 1);
             }
