@@ -87,8 +87,6 @@ namespace Fennemex.Component
                                 }
                             }
                         }
-
-                        ct.Text = CommonValues.Langs[ct.Text];
                     }
                 }
 
