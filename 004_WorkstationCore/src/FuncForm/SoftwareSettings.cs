@@ -290,11 +290,11 @@ namespace Workstation.Core.FuncForm
 
                 foreach (var item in logs)
                 {
-                    // Fields are joined with bare commas and no quoting, so a title or parameter
-                    // text containing a comma or line break shifts the CSV columns.
+                    // A text field holding a comma, quote or line break is quoted, its quotes
+                    // doubled, so it stays in its column.
                     // operate_date.Value throws when a log has no operation date, which aborts the
                     // rest of the file.
-                    str = item.id + $",{item.operate_date.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}," + item.title + "," + item.parameters + "," + item.type + "," + item.userName;
+                    str = item.id + $",{item.operate_date.Value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)}," + csvField(item.title) + "," + csvField(item.parameters) + "," + item.type + "," + csvField(item.userName);
                     sw.WriteLine(str);
                 }
 
@@ -313,6 +313,9 @@ namespace Workstation.Core.FuncForm
             // exception leaves before this line and no log entry is made. The elapsed time covers
             // the write and the query, not the dialog.
             log.logParam(_langs["ExportLog"], otherDesc, "", sw4.Elapsed.TotalMilliseconds, user.Loginer.username, _langs["SystemSetting"], "", "SoftwareSettings", "btnExport_Click");
+
+            string csvField(string text) =>
+                text != null && text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + text.Replace("\"", "\"\"") + "\"" : text;
         }
 
         #endregion
