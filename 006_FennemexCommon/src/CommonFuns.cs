@@ -1892,11 +1892,11 @@ namespace Fennemex.Common
                                         primaryMutex.ReleaseMutex();
                                         Console.WriteLine("Stream content created successfully, primary mutex has been released.");
                                         // wait till the feature process hands the mutex back
-                                        receivedResponse = primaryMutex.WaitOne(waitDuration);
+                                        bool mutexReturned = primaryMutex.WaitOne(waitDuration);
                                         Console.WriteLine("Attempt to get bacth func backbone thread handler.");
                                         using (var stream = mmf.CreateViewStream())
                                         {
-                                            if (receivedResponse)
+                                            if (mutexReturned)
                                             {
                                                 using (BinaryReader reader = new BinaryReader(stream))
                                                 {
@@ -1908,6 +1908,9 @@ namespace Fennemex.Common
                                                 }
                                             }
                                         }
+                                        // Set only once the reply is read, so a caller waiting on
+                                        // another thread returns the parsed result.
+                                        receivedResponse = mutexReturned;
                                     }
                                 }
                             }, null);
