@@ -121,7 +121,7 @@ namespace Workstation.Tests
             var db = FennemexEntities.Instance;
             var days = new[] { new DateTime(2020, 2, 29), new DateTime(2020, 3, 1), new DateTime(2020, 3, 2) };
             for (int i = 0; i < 8; i++)
-                db.log.Add(new log { type = "info", title = "T" + i, parameters = "p" + i, userId = "doctor", operate_date = days[i == 0 ? 0 : i < 5 ? 1 : 2].AddHours(9 + i) });
+                db.log.Add(new log { type = "info", title = "T" + i, parameters = i == 7 ? "p,7" : "p" + i, userId = "doctor", operate_date = days[i == 0 ? 0 : i < 5 ? 1 : 2].AddHours(9 + i) });
             db.SaveChanges();
 
             var form = Open("superadmin");
@@ -141,7 +141,7 @@ namespace Workstation.Tests
             form.Dispose();
             var rows = File.ReadAllLines(csv).Skip(3).ToList();
             Assert.Equal(7, rows.Count);
-            Assert.EndsWith(",2020-03-02 16:00:00,T7,p7,info,doctor", rows[0]);
+            Assert.EndsWith(",2020-03-02 16:00:00,T7,\"p,7\",info,doctor", rows[0]);
         }
 
         [Fact]

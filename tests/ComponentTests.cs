@@ -65,6 +65,16 @@ namespace Workstation.Tests
         }
 
         [Fact]
+        public void ThreePartEditorGivesAnEmptyPartZero()
+        {
+            var editor = new ParameterEditor3("ms");
+            editor.Value = "/3/45";
+            Assert.Equal("0/3/45 ms", editor.Value);
+            editor.Value = "12//45";
+            Assert.Equal("12/0/45 ms", editor.Value);
+        }
+
+        [Fact]
         public void PictureboxDrawsATrace()
         {
             var box = new FennemexPicturebox { Size = new Size(400, 200), BackColor = Color.Black };

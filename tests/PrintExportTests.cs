@@ -210,6 +210,23 @@ namespace Workstation.Tests
         }
 
         [Fact]
+        public void PatientBlockShowsAnEmptyFieldAsItsLabelAndColonAlone()
+        {
+            AppCode.InitializeSystemSettings(true);
+            var draw = new ReportDraw(new Size(1123, 794), "", 0, null, "WenQuanYi Micro Hei");
+            using (var page = new Bitmap(1123, 794))
+            using (var g = Graphics.FromImage(page))
+            {
+                g.Clear(Color.White);
+                draw.DrawPatientInfo(g, new patientInfo { pid = "", name = "", gender = "M", department = "", bedNo = "" });
+                // the department and bed rows: nothing drawn in the block's right 40 %
+                Rectangle r = draw.PatientRect;
+                Assert.DoesNotContain(Enumerable.Range(r.X + r.Width * 3 / 5, r.Width * 2 / 5).SelectMany(x =>
+                    Enumerable.Range(r.Y + r.Height * 4 / 6, r.Height / 3).Select(y => page.GetPixel(x, y))), c => c.GetBrightness() < 0.5f);
+            }
+        }
+
+        [Fact]
         public void ConvertExportsTheSelectedReportsInEachFormatAndLogsIt()
         {
             string folder = TestData.NewFolder(), pid = "E" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -223,7 +240,11 @@ namespace Workstation.Tests
 
             Assert.Single(shown);
             string file = Path.ChangeExtension(Directory.GetFiles(settings.ExportPath, pid + "0*.pdf").Single(), null);
-            Assert.Contains("打印0", Run("pdftotext", "\"" + file + ".pdf\" -"));
+            string text = Run("pdftotext", "-layout \"" + file + ".pdf\" -");
+            Assert.Contains("打印0", text);
+            // each value beside its caption alone
+            Assert.Matches(@"病人编号\s+" + pid + "0", text);
+            Assert.Matches(@"心率\s+--", text);
             Run("pdftoppm", "-r 72 -png -singlefile \"" + file + ".pdf\" \"" + file + "-page\"");
             Assert.True(LogoInHeader(new Bitmap(file + "-page.png")));
             // each image is the page fitted into the scaled export size, keeping its aspect ratio (one pixel of rounding)
@@ -238,6 +259,8 @@ namespace Workstation.Tests
             string dicom = Run("dcmdump", "\"" + file + ".dcm\"");
             Assert.Contains(pid + "0", dicom);
             Assert.Contains("(003a,0005) US 12", dicom);
+            Assert.Contains("=GeneralECGWaveformStorage", dicom);
+            Assert.Contains("[deg]", dicom);
             // 10 s at 1000 Hz: 10000 samples a channel, as the data holds them (12 channels of 2 bytes)
             Assert.Matches(@"UL 10000 +# +4, 1 NumberOfWaveformSamples", dicom);
             Assert.Contains("# 240000, 1 WaveformData", dicom);
@@ -248,6 +271,14 @@ namespace Workstation.Tests
             Assert.Equal("AnnotatedECG", aecg.DocumentElement.Name);
             Assert.Equal("打印0", aecg.SelectSingleNode("//patientRole/patient/name").InnerText);
             Assert.Matches("^[0-9]{14}$", aecg.SelectSingleNode("/AnnotatedECG/effectiveTime/low/@value").Value);
+            // a vocabulary entry with children of its own is expanded and renamed like a leaf
+            var vocabulary = new XmlDocument();
+            vocabulary.LoadXml("<v><PN><ST zid=\"given\"/></PN><ST/><item><PN zid=\"name\"/></item></v>");
+            var dtVoc = new SchemaDtVoc();
+            dtVoc.MDtVocMap["PN"] = (XmlElement)vocabulary.DocumentElement.ChildNodes[0];
+            dtVoc.MDtVocMap["ST"] = (XmlElement)vocabulary.DocumentElement.ChildNodes[1];
+            AppCode.DtVocTypeParse((XmlElement)vocabulary.DocumentElement.ChildNodes[2], dtVoc);
+            Assert.Equal("<item><name><given /></name></item>", vocabulary.DocumentElement.ChildNodes[2].OuterXml);
             Assert.Equal(2, Directory.GetFiles(settings.ExportPath, pid + "*.pdf").Length);
             Assert.Contains(FennemexEntities.Instance.log.ToList(), l => l.parameters != null && l.parameters.Contains(pid + "1"));
 

@@ -257,6 +257,12 @@ namespace Workstation.Tests
                 Assert.Equal("User name", Field<Label>(login, "labUserName").Text);
                 Assert.Equal("Log in", Field<Control>(login, "btnLogin").Text);
                 Assert.Equal("Select a report", CommonValues.Langs["Err_NoSelection"]);
+                // a form's title is translated once, though its translation is a key too
+                using (var sampling = new Form { Text = "采样" })
+                {
+                    Fennemex.Component.UIFuns.LoadControlText(sampling);
+                    Assert.Equal("Sampling", sampling.Text);
+                }
 
                 CommonValues.LanguageID = 2052;
                 AppCode.InitializeSystemSettings(true);
