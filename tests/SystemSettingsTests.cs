@@ -63,6 +63,7 @@ namespace Workstation.Tests
                 // A scale too long for an int counts as above 100.
                 Field<TextBox>(dlg, "tbxScale").Text = "99999999999";
                 Assert.Equal("100", Field<TextBox>(dlg, "tbxScale").Text);
+                Field<TextBox>(dlg, "tbxScale").Text = "";
                 var formats = Field<Fennemex.Component.Controls.FennemexComboBox>(dlg, "cbxFileFormat").CheckedListBox;
                 formats.SetItemChecked(formats.Items.Cast<ListItem>().ToList().FindIndex(i => (EcgFormat)i.Value == EcgFormat.EcgFormat_XML_NW), true);
                 // SCP (XML without waves) takes no scale; Mono raises no TextChanged when the box shows the checked formats, so the handler is run as that event would run it
@@ -70,6 +71,8 @@ namespace Workstation.Tests
                 Assert.False(Field<TextBox>(dlg, "tbxScale").Enabled);
                 Field<Button>(dlg, "btnOK").PerformClick();
                 Assert.True(dlg.IsDisposed);
+                // An empty scale box is stored as no scale, in the shared copy too.
+                Assert.Null(CommonValues.EcgSettings.Scale);
 
                 LoadEcgSettings();
                 var es = CommonValues.EcgSettings;

@@ -1152,9 +1152,9 @@ namespace Fennemex.Utilities
         public static T DeepClone<T>(T obj)
         {
             //如果是字符串或值类型则直接返回
-            if (obj is string || obj.GetType().IsValueType)
+            if (obj == null || obj is string || obj.GetType().IsValueType)
                 return obj;
-            // Strings and value types are returned as is. Arrays are copied element by element.
+            // A null, strings and value types are returned as is. Arrays are copied element by element.
             object retval;
             if (obj.GetType().IsArray)
             {
@@ -1185,8 +1185,7 @@ namespace Fennemex.Utilities
                     BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance))
                 {
                     var fieldValue = field.GetValue(obj);
-                    try { field.SetValue(retval, DeepClone(fieldValue)); }
-                    catch { }
+                    field.SetValue(retval, DeepClone(fieldValue));
                 }
             }
             return (T)retval;
