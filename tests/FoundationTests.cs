@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using Fennemex.Common;
@@ -28,6 +29,24 @@ namespace Workstation.Tests
             raw[0] = 0; raw[1 + 1] = 40000; raw[19 + 1 + 1] = -123;
             var leads = TORTEFENParseUtils.GetLeadWaveData(raw, new short[raw.Length], new[] { new Lead { Index = 1 } });
             Assert.Equal(new short[] { 32767, -123 }, leads[1].Select(p => p.Val).ToArray());
+        }
+
+        [Fact]
+        public void ImagesAreScaledNotCropped()
+        {
+            Func<Bitmap> halfBlack = () =>
+            {
+                var b = new Bitmap(40, 20);
+                using (var g = Graphics.FromImage(b)) { g.Clear(Color.White); g.FillRectangle(Brushes.Black, 20, 0, 20, 20); }
+                return b;
+            };
+            using (var fitted = CommonFuns.GetFittedImage(halfBlack(), 20, 0))
+            using (var resized = CommonFuns.GetResizedImage(halfBlack(), new Size(80, 40)))
+            {
+                Assert.Equal(new Size(20, 10), fitted.Size);
+                Assert.Equal(Color.Black.ToArgb(), fitted.GetPixel(15, 5).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), resized.GetPixel(70, 30).ToArgb());
+            }
         }
 
         [Fact]

@@ -785,9 +785,9 @@ namespace Fennemex.Common
                 return null;
             }
             Bitmap result;
-            // Clone copies a region of the source at the computed size, converting to 8bpp
-            // indexed; it crops rather than scales.
-            result = img.Clone(new Rectangle(0, 0, wDest, hDest), System.Drawing.Imaging.PixelFormat.Format8bppIndexed) as Bitmap;
+            // The source is scaled to the computed size, then converted to 8bpp indexed.
+            using (Bitmap scaled = new Bitmap(img, wDest, hDest))
+                result = scaled.Clone(new Rectangle(0, 0, wDest, hDest), System.Drawing.Imaging.PixelFormat.Format8bppIndexed) as Bitmap;
             // The source bitmap is disposed here, so the caller must not use it after this call.
             img.Dispose();
             img = null;
@@ -802,9 +802,9 @@ namespace Fennemex.Common
         public static Bitmap GetResizedImage(Bitmap img, Size size)
         {
             Bitmap result;
-            // Crops to size from the top-left, converts to 8bpp indexed and disposes the input
-            // bitmap.
-            result = img.Clone(new Rectangle(0, 0, size.Width, size.Height), System.Drawing.Imaging.PixelFormat.Format8bppIndexed) as Bitmap;
+            // Scales to size, converts to 8bpp indexed and disposes the input bitmap.
+            using (Bitmap scaled = new Bitmap(img, size))
+                result = scaled.Clone(new Rectangle(0, 0, size.Width, size.Height), System.Drawing.Imaging.PixelFormat.Format8bppIndexed) as Bitmap;
             img.Dispose();
             img = null;
             return result;
