@@ -75,6 +75,14 @@ namespace Workstation.Tests
         }
 
         [Fact]
+        public void ClonedPropertiesAreThoseOfTheSharedType()
+        {
+            var target = new PropertyReportInfo { FilePath = "kept.xml" };
+            UIFuns.ClonePropertyValues<BasicReportInfo>(new BasicReportInfo { Name = "Li", PId = "7" }, target);
+            Assert.Equal(new[] { "Li", "7", "kept.xml" }, new[] { target.Name, target.PId, target.FilePath });
+        }
+
+        [Fact]
         public void PictureboxDrawsATrace()
         {
             var box = new FennemexPicturebox { Size = new Size(400, 200), BackColor = Color.Black };

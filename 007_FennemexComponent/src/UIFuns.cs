@@ -28,7 +28,7 @@ namespace Fennemex.Component
         public static void ClonePropertyValues<T>(T FromObject,T ToObject)
         {
             //获取T的属性
-            PropertyInfo[] piArray = ToObject.GetType().GetProperties();
+            PropertyInfo[] piArray = typeof(T).GetProperties();
             foreach (PropertyInfo pi in piArray)
             {
                 //如果属性可写 则复制值
